@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// LOD manager debuger.
+/// </summary>
+public class LODManagerDebuger : MonoBehaviour
+{
+	
+}
