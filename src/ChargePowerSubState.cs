@@ -1,9 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Landano.Mvc;
 using TelraTia.LandanoAnimations;
-using TelraTia.LandanoAnimations.Editor;
-using TelraTia.LandanoAnimations.Presets;
 
 /// <summary>
 /// Special power that shows a charge effect animation and particles while the power is active.

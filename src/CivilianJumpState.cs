@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Sellerio.Helpers;
 using UnityEngine;
 
 public class CivilianJumpState : CivilianState

@@ -1,10 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Actions;
-using TelraTia.LandanoAnimations;
-using TelraTia.LandanoAnimations.Editor;
-using TelraTia.LandanoAnimations.Presets;
-using Landano.Mvc;
 using DG.Tweening;
 using UnityEngine;
 

@@ -150,7 +150,7 @@ public class FTUXDisasterMenuState : BaseDisasterMenuState
 
 	protected void ShowDisasterScenesInBlueState()
 	{
-		FakeCityStateToBlue( GameEnums.eCityState.BLUE, true, unshowDestruction: true );
+		FakeCityStateToBlue( GameEnums.eCityState.BLUE, true, disableCameraAfterAFrame: true );
 
 		ScaleUpDisasterScenes();
 	}

@@ -1,6 +1,4 @@
-using Landano.Mvc;
 using DG.Tweening;
-using Subway.Landano.VoiceOvers;
 using UnityEngine;
 
 /// <summary>

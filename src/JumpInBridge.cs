@@ -1,4 +1,3 @@
-using Landano.Mvc;
 using UnityEngine;
 using System.Collections;
 
@@ -77,7 +76,7 @@ public class JumpInBridge : JumpingSubState
 
         PlayMiddleAnimation();
 
-        StartSFX(m_StartAudioClip);
+        StartSFX(m_StartAudioClip, false);
 
         StartCoroutine(AnimIntoPortal(JUMP_DURATION));
     }

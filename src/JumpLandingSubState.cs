@@ -1,4 +1,3 @@
-using Landano.Mvc;
 
 public class JumpLandingSubState : CharacterSubState
 {

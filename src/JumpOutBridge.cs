@@ -1,7 +1,5 @@
-using Landano.Mvc;
 using UnityEngine;
 using System.Collections;
-using Landano.Utils;
 
 /// <summary>
 /// Brings the character out of a lane portal, on foot or, on the bottom lane, as a vehicle.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Landano.Mvc;
-using Actions;
 
 /// <summary>
 /// Jump made of two iTween moves: up to m_MaxHeight, then back to 0, each taking half the jump

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Landano.Mvc;
 
 /// <summary>
 /// Shield power that grows in, pulses when hit, and fades out when its two-second timer runs out.

@@ -71,7 +71,7 @@ public class MainMenuView : View {
         LoadingScreen loadingScreenInstance = FlowManager.Instance.GetComponentInChildren<LoadingScreen>(true);
         // The cast assumes the found loading screen is a TransformerLoadingScreen. Any other
         // subtype gives null here.
-        if (loadingScreenInstance != null && (loadingScreenInstance as TransformerLoadingScreen).PortalObjective == TransformerLoadingScreen.ePortalObjective.WATER_LEVEL) {
+        if (loadingScreenInstance != null && (loadingScreenInstance as TransformerLoadingScreen).PortalObjective == TransformerLoadingScreen.eLoadingPortalObjective.NONE) {
             (loadingScreenInstance as TransformerLoadingScreen).SetupForMainMenu();
         }
 

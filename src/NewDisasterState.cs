@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using TelraTia.Extensions;
-using TelraTia.VisualComponents;
 using System.Collections;
 using System.Collections.Generic;
 using GameEnums;

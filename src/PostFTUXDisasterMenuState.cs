@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 using TelraTia.Extensions;
-using TelraTia.VisualComponents;
-using PlayerManagement;
 using System.Collections.Generic;
 
 /// <summary>
@@ -214,7 +212,7 @@ public class PostFTUXDisasterMenuState : BaseDisasterMenuState
   {
     for ( int i = 0; i < CurrentMainMenuContext.DisasterLevels.Count; ++i )
     {
-      TurnOffDisasterScreen( CurrentMainMenuContext.DisasterLevels[ i ] );
+      TurnOffDisasterScreen( CurrentMainMenuContext.DisasterLevels[ i ], false );
     }
   }
 
@@ -240,7 +238,7 @@ public class PostFTUXDisasterMenuState : BaseDisasterMenuState
     // Order of the sequence: fade in, alert, 5 seconds of earthquake, music, alert out, scenes
     // shown, two voice-overs, scenes hidden, zoom to projector, which finally ends the intro.
     yield return StartCoroutine( HideBlackScreen( FADE_IN_TIME ) );
-    CurrentMainMenuContext.TransitionAlertInterface( true );
+    CurrentMainMenuContext.TransitionAlertInterface( true, MainMenuContext.ALERT_INTERFACE_APPEARRING_TIME );
     yield return new WaitForSeconds( 0.55f );
 
     ScaleUpAppearAlertBarAndIcon();
@@ -275,7 +273,7 @@ public class PostFTUXDisasterMenuState : BaseDisasterMenuState
     yield return new WaitForSeconds( 2.5f );
     StopAlertBarAndIcon();
     yield return new WaitForSeconds( 1.0f );
-    CurrentMainMenuContext.TransitionAlertInterface( false );
+    CurrentMainMenuContext.TransitionAlertInterface( false, MainMenuContext.ALERT_INTERFACE_APPEARRING_TIME );
     yield return new WaitForSeconds( 0.15f );
     CurrentMainMenuContext.TransitionInterface( true );
     yield return new WaitForSeconds( 0.5f );

@@ -1,10 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Landano.Mvc;
-using TelraTia.LandanoAnimations;
-using TelraTia.LandanoAnimations.Editor;
-using TelraTia.LandanoAnimations.Presets;
-using Actions;
 
 /// <summary>
 /// Rage power that runs a pooled special effect for two seconds.

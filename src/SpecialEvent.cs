@@ -132,7 +132,7 @@ public class SpecialEvent : MonoBehaviour
         for (int index = 0; index < 3; index++)
         {
             CivilianContext civilian = SequencePoolController.Instance.GetNextAvailableCivilian();
-            civilian.Init(false, eCivilianStateId.HELP);
+            civilian.Init(false, eCivilianStateId.HELP, unit.UnitData);
 civilian.HideHint(true);
             civilian.transform.localScale = unit.TopLowCivilianAnchor.localScale;
             civilian.transform.position = unit.TopLowCivilianAnchor.position;

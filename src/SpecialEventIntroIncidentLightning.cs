@@ -1,5 +1,4 @@
 using UnityEngine;
-using TelraTia.TimeTracking;
 
 /// <summary>
 /// Intro-panel lightning that shows the bolt and its impact effect for a fixed time and then

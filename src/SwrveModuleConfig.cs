@@ -171,6 +171,7 @@ public class SwrveModuleConfig
                                  { Keys.APP_ID, AppId },
                                  { Keys.APP_KEY, AppKey },
                                  { Keys.PUSH_NOTIFICATION_ENABLED, PushNotificationEnabled },
+                                 { Keys.AUTO_DOWNLOAD_CAMPAIGNS_AND_RESOURCES, AutoDownloadCampaignsAndResources },
                                  { Keys.USE_UNITY_ID, UseUnityId },
                                  { Keys.TALK_ENABLED, TalkEnabled },
                                  { Keys.CONVERSATIONS_ENABLED, ConversationsEnabled },
@@ -196,6 +197,10 @@ public class SwrveModuleConfig
             if (table.ContainsKey(Keys.PUSH_NOTIFICATION_ENABLED))
             {
                 entry.PushNotificationEnabled = (bool)table[Keys.PUSH_NOTIFICATION_ENABLED];
+            }
+            if (table.ContainsKey(Keys.AUTO_DOWNLOAD_CAMPAIGNS_AND_RESOURCES))
+            {
+                entry.AutoDownloadCampaignsAndResources = (bool)table[Keys.AUTO_DOWNLOAD_CAMPAIGNS_AND_RESOURCES];
             }
             if (table.ContainsKey(Keys.USE_UNITY_ID))
             {

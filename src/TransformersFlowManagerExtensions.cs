@@ -8,7 +8,6 @@ public static class TransformersFlowManagerExtensions
 		FlowManager.OnViewDisplayed onViewDisplayed = null,
 		LoadSceneMode loadingMode = LoadSceneMode.Additive)
 	{
-		// None of the parameters are used; every call reports success.
-		return true;
+		return flowManager.TriggerAction(actionKey, parameters, onViewDisplayed, loadingMode);
 	}
 }

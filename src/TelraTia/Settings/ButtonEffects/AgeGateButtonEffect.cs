@@ -3,7 +3,6 @@ using TelraTia.AgeGates;
 using TelraTia.BelnoTra;
 using TelraTia.BelnoTra.ButtonEffects.JSON;
 using TelraTia.BelnoTra.Configurations;
-using TelraTia.Configurations;
 using TelraTia.Settings.Configurations;
 using UnityEngine;
 
@@ -102,7 +101,8 @@ namespace TelraTia.Settings.ButtonEffects
 
         protected virtual void OnAgeGateSuccess()
         {
-            
+            // Passing the gate leads on to the settings.
+            FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", null, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
         }
 
         private void SetConfiguration(SettingsConfiguration configuration)

@@ -1,0 +1,736 @@
+using System.Collections.Generic;
+using ObjectPool;
+using TelraTia.BudgeAnimations;
+using TelraTia.Extensions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The game scenes (GAME_SCENE, FTUX_GAME_SCENE) and the prefabs the gameplay loads: the gameplay
+// contexts, the track's units and what they pool (obstacles, energon patterns, civilians,
+// buildings, hearts), the characters, their portals and the in-game UI with its mission panels.
+// Art is blank: plain renderers, animations as named clips of a fixed length.
+public static partial class Scenes
+{
+    #region Constants
+
+    public const string GAME_SCENE_NAME = "GAME_SCENE";
+    public const string FTUX_GAME_SCENE_NAME = "FTUX_GAME_SCENE";
+    public const string GAMEPLAY_CONTEXT_FOLDER = "Prefabs/Game/GamePlayContexts/GamePlayContext";
+    public const string MISSION_PANEL_FOLDER = "Prefabs/UI/InGameUI/MissionPanels/";
+
+    // Lanes in world units: the bot runs on the top lane, the vehicle on the bottom one.
+    public const float GAME_TOP_LANE_Y = 0f;
+    public const float GAME_BOTTOM_LANE_Y = -310f;
+    public const float GAME_CHARACTER_X = -600f;
+    public const float GAME_UNIT_WIDTH = 1024f;
+    public const float GAME_TRACK_BASE_SPEED = 600f;
+
+    private const float GAME_CLIP_LENGTH = 0.25f;
+
+    public static readonly GameEnums.eLevel[] GAME_CITIES =
+    {
+        GameEnums.eLevel.GRIFFIN_ROCK,
+        GameEnums.eLevel.SEAWEED_TOWN,
+        GameEnums.eLevel.FROSTBURG,
+        GameEnums.eLevel.TECHNOPOLIS
+    };
+
+    public static readonly GameEnums.eCharacters[] GAME_CHARACTERS =
+    {
+        GameEnums.eCharacters.HEATWAVE,
+        GameEnums.eCharacters.CHASE,
+        GameEnums.eCharacters.BOULDER,
+        GameEnums.eCharacters.BLADES,
+        GameEnums.eCharacters.OPTIMUS_PRIME,
+        GameEnums.eCharacters.BUMBLEBEE,
+        GameEnums.eCharacters.QUICKSHADOW
+    };
+
+    public static readonly string[] GAME_ENERGON_PATTERNS = { "E_LINE", "E_ARC" };
+
+    #endregion
+
+    #region Registration
+
+    public static void RegisterGame()
+    {
+        SceneManager.RegisterScene(GAME_SCENE_NAME, () => BuildGameScene(GAME_SCENE_NAME, false));
+        SceneManager.RegisterScene(FTUX_GAME_SCENE_NAME, () => BuildGameScene(FTUX_GAME_SCENE_NAME, true));
+
+        // The game types played by the base context; the others register their own.
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "RescueStragglers", BuildGamePlayContext<GamePlayContext>("GamePlayContextRescueStragglers"));
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "EvacuateCity", BuildGamePlayContext<GamePlayContext>("GamePlayContextEvacuateCity"));
+
+        Resources.RegisterPrefab("Prefabs/Game/Units/Unit", BuildGameUnit("Unit"));
+        Resources.RegisterPrefab("Prefabs/Game/Units/FTUXUnit", BuildGameUnit("FTUXUnit"));
+
+        for (int i = 0; i < GAME_CITIES.Length; i++)
+        {
+            string city = GAME_CITIES[i].ToString().EnumToAssetName();
+            Resources.RegisterPrefab("Prefabs/Game/Obstacles/" + city + "/ObstacleLow", BuildGameObstacle("ObstacleLow", GameEnums.eObstacleHeight.LOW));
+            Resources.RegisterPrefab("Prefabs/Game/Obstacles/" + city + "/ObstacleHigh", BuildGameObstacle("ObstacleHigh", GameEnums.eObstacleHeight.HIGH));
+            Resources.RegisterPrefab("Prefabs/Game/Buildings/" + GameConstants.LEVEL_BUILDINGS[GAME_CITIES[i]], BuildGameBuilding(GameConstants.LEVEL_BUILDINGS[GAME_CITIES[i]]));
+            Resources.RegisterPrefab("Prefabs/Game/LevelLayouts/" + city, BuildGameLevelLayout(city));
+            Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "DisasterIcons/" + GameConstants.LEVEL_DISASTER_ICON[GAME_CITIES[i]], GameRendererObject(GameConstants.LEVEL_DISASTER_ICON[GAME_CITIES[i]]));
+        }
+
+        for (int i = 0; i < GAME_ENERGON_PATTERNS.Length; i++)
+        {
+            Resources.RegisterPrefab("Prefabs/Game/EnergonPatterns/" + GAME_ENERGON_PATTERNS[i], BuildGameEnergonPattern(GAME_ENERGON_PATTERNS[i], i == 1));
+        }
+
+        Resources.RegisterPrefab("Prefabs/Game/Heart/Heart", BuildGameHeart("Heart", 1));
+        Resources.RegisterPrefab("Prefabs/Game/Heart/Triple_Heart", BuildGameHeart("Triple_Heart", 3));
+        Resources.RegisterPrefab("Prefabs/Game/Civilians/Civilian", BuildGameCivilian());
+        Resources.RegisterPrefab("Prefabs/HumanPuppet/HumanBuilder", BuildGameHumanBuilder());
+        Resources.RegisterPrefab("Prefabs/Game/Portals/TopLanePortal", BuildGamePortal("TopLanePortal"));
+        Resources.RegisterPrefab("Prefabs/Game/Portals/BottomLanePortal", BuildGamePortal("BottomLanePortal"));
+
+        for (int i = 0; i < GAME_CHARACTERS.Length; i++)
+        {
+            Resources.RegisterPrefab("Prefabs/Game/Characters/" + GAME_CHARACTERS[i].ToString().EnumToAssetName(), BuildGameCharacter(GAME_CHARACTERS[i]));
+        }
+
+        Resources.RegisterPrefab("Prefabs/UI/InGameUI/GameUI", BuildGameUI());
+        AddGameMissionPanels();
+    }
+
+    #endregion
+
+    #region Game Scene
+
+    /// <summary>
+    /// The view root; the view creates the gameplay context for the level data's game type.
+    /// </summary>
+    public static void BuildGameScene(string name, bool isFtux)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+
+        GameSceneView view = root.AddComponent<GameSceneView>();
+        Set(view, "m_IsFTUX", isFtux);
+
+        DebugButtons debugButtons = GameChild(root, "DebugButtons").AddComponent<DebugButtons>();
+        Set(view, "m_DebugButtonsHandler", debugButtons);
+
+        root.SetActive(true);
+    }
+
+    #endregion
+
+    #region Gameplay Context
+
+    /// <summary>
+    /// A gameplay context with its play states (intro, play, outro), the game camera, the two
+    /// lanes and the track controllers. Game types with their own context pass its type and add
+    /// their parts to the returned root before registering it.
+    /// </summary>
+    public static GameObject BuildGamePlayContext<T>(string name) where T : GamePlayContext
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        T context = root.AddComponent<T>();
+
+        GameObject states = GameChild(root, "States");
+        GameChild(states, "Intro").AddComponent<GamePlayIntroState>();
+        GameChild(states, "Play").AddComponent<GamePlayState>();
+        GameChild(states, "Outro").AddComponent<GamePlayOutroState>();
+
+        GameObject cameraObject = GameChild(root, "GameCamera");
+        cameraObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
+        Camera camera = cameraObject.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 700f;
+        MiniGameCameraHandler cameraHandler = cameraObject.AddComponent<MiniGameCameraHandler>();
+        Set(cameraHandler, "m_GameCamera", camera);
+
+        GameObject lanes = GameChild(root, "Lanes");
+        lanes.AddComponent<RepositionToResizeGameCamera>();
+        Set(context, "m_TopLane", BuildGameLane(lanes, "TopLane", GameEnums.eLane.TOP, GAME_TOP_LANE_Y));
+        Set(context, "m_BottomLane", BuildGameLane(lanes, "BottomLane", GameEnums.eLane.BOTTOM, GAME_BOTTOM_LANE_Y));
+
+        GameObject track = GameChild(root, "Track");
+        SequenceController sequenceController = track.AddComponent<SequenceController>();
+        Set(sequenceController, "m_BaseSpeed", GAME_TRACK_BASE_SPEED);
+        GameChild(track, "Pools").AddComponent<SequencePoolController>();
+        GameChild(root, "LaneColoring").AddComponent<LaneColoringController>();
+        GameChild(root, "Speed").AddComponent<SpeedController>();
+        GameChild(root, "SpecialEvents").AddComponent<SpecialEventController>();
+
+        GameObject hints = GameChild(root, "Hints");
+        GameHintProvider hintProvider = hints.AddComponent<GameHintProvider>();
+        GameObject swipeObject = GameChild(hints, "SwipeUpHint");
+        SwipeHint swipeHint = swipeObject.AddComponent<SwipeHint>();
+        Set(swipeHint, "m_Animator", GameAnimationData(GameRenderer(GameChild(swipeObject, "Hand")), "SwipeUp"));
+        Set(swipeHint, "m_AnimationName", "SwipeUp");
+        Set(swipeHint, "m_RepeatCount", 2);
+        Set(hintProvider, "m_SwipeUpHint", swipeHint);
+        Set(hintProvider, "m_SpecialAbilityHint", GameRenderer(GameChild(hints, "SpecialAbilityHint")).AddComponent<PulseHint>());
+
+        GameObject shadow = GameChild(root, "BotShadow");
+        GameRenderer(GameChild(shadow, "Shadow"));
+        shadow.AddComponent<BotShadowController>();
+
+        AddGamePlayContextParts(root);
+        return root;
+    }
+
+    /// <summary>
+    /// Where the missions' part adds what every gameplay context holds for the specials (the
+    /// special pool the context initializes with the team) and events.
+    /// </summary>
+    static partial void AddGamePlayContextParts(GameObject contextRoot);
+
+    private static Lane BuildGameLane(GameObject parent, string name, GameEnums.eLane laneType, float y)
+    {
+        GameObject laneObject = GameChild(parent, name);
+        laneObject.transform.localPosition = new Vector3(0f, y, 0f);
+        Lane lane = laneObject.AddComponent<Lane>();
+        Set(lane, "m_LaneType", laneType);
+
+        GameObject anchor = GameChild(laneObject, "CharacterAnchor");
+        anchor.transform.localPosition = new Vector3(GAME_CHARACTER_X, 0f, 0f);
+        Set(lane, "m_CharacterAnchor", anchor.transform);
+        Set(lane, "m_Shadow", GameRenderer(GameChild(laneObject, "Shadow")));
+        Set(lane, "m_CameraOffset", GameChild(laneObject, "CameraOffset").transform);
+        return lane;
+    }
+
+    /// <summary>
+    /// The city's scenery: clouds and a far skyline that scroll behind the track.
+    /// </summary>
+    public static GameObject BuildGameLevelLayout(string city)
+    {
+        GameObject root = new GameObject(city);
+        root.SetActive(false);
+        LevelLayoutController layout = root.AddComponent<LevelLayoutController>();
+        Set(layout, "m_UpperLane", GameChild(root, "UpperLane"));
+        Set(layout, "m_LowerLane", GameChild(root, "LowerLane"));
+
+        GameObject clouds = GameChild(root, "Clouds");
+        CloudsController cloudsController = clouds.AddComponent<CloudsController>();
+        Set(cloudsController, "m_BackgroundMovingObjects", new List<BackgroundMovingObject> { GameBackgroundObject(clouds, "Cloud0", 300f), GameBackgroundObject(clouds, "Cloud1", 300f) });
+
+        GameObject farCity = GameChild(root, "FarCity");
+        farCity.transform.localPosition = new Vector3(0f, 300f, 10f);
+        FarCityController farCityController = farCity.AddComponent<FarCityController>();
+        List<BackgroundMovingObject> skyline = new List<BackgroundMovingObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            skyline.Add(GameBackgroundObject(farCity, "Skyline" + i, 1500f));
+        }
+        Set(farCityController, "m_BackgroundMovingObjects", skyline);
+
+        Set(layout, "m_MovingObjectControllers", new List<MovingObjectController> { cloudsController, farCityController });
+        Set(layout, "m_LevelAmbianceParticles", new List<ToggableParticles>());
+        return root;
+    }
+
+    private static BackgroundMovingObject GameBackgroundObject(GameObject parent, string name, float width)
+    {
+        GameObject movingObject = GameRenderer(GameChild(parent, name));
+        BackgroundMovingObject background = movingObject.AddComponent<BackgroundMovingObject>();
+        Set(background, "m_BeginAnchor", GameAnchor(movingObject, "BeginAnchor", -width / 2f, 0f));
+        Set(background, "m_EndAnchor", GameAnchor(movingObject, "EndAnchor", width / 2f, 0f));
+        background.BaseSpeed = 60f;
+        return background;
+    }
+
+    #endregion
+
+    #region Track
+
+    /// <summary>
+    /// A track unit with the anchors where its content is placed: top lane content at the top
+    /// lane's height, bottom lane content at the bottom one's.
+    /// </summary>
+    public static GameObject BuildGameUnit(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        Unit unit = root.AddComponent<Unit>();
+        Set(unit, "m_Width", GAME_UNIT_WIDTH);
+
+        Set(unit, "m_TopObstacleAnchor", GameAnchor(root, "TopObstacle", GAME_TOP_LANE_Y));
+        Set(unit, "m_BottomObstacleAnchor", GameAnchor(root, "BottomObstacle", GAME_BOTTOM_LANE_Y));
+        Set(unit, "m_TopEnergonAnchor", GameAnchor(root, "TopEnergon", GAME_TOP_LANE_Y));
+        Set(unit, "m_BottomEnergonAnchor", GameAnchor(root, "BottomEnergon", GAME_BOTTOM_LANE_Y));
+        Set(unit, "m_TopHeartAnchor", GameAnchor(root, "TopHeart", GAME_TOP_LANE_Y));
+        Set(unit, "m_BottomHeartAnchor", GameAnchor(root, "BottomHeart", GAME_BOTTOM_LANE_Y));
+        Set(unit, "m_BuildingAnchor", GameAnchor(root, "Building", GAME_TOP_LANE_Y + 200f));
+        Set(unit, "m_TopLowCivilianAnchor", GameAnchor(root, "TopLowCivilian", GAME_TOP_LANE_Y));
+        Set(unit, "m_BottomCivilianAnchor", GameAnchor(root, "BottomCivilian", GAME_BOTTOM_LANE_Y));
+        Set(unit, "m_TopAnchorInFrontOfCharacter", GameAnchor(root, "TopInFrontOfCharacter", GAME_TOP_LANE_Y));
+        Set(unit, "m_TopGrassAnchor", GameAnchor(root, "TopGrass", GAME_TOP_LANE_Y - 50f));
+        Set(unit, "m_TopGrassUnderWalkLaneAnchor", GameAnchor(root, "TopGrassUnderWalkLane", GAME_TOP_LANE_Y - 100f));
+        Set(unit, "m_BladesLaneStartRoadAnchor", GameAnchor(root, "BladesLaneStart", GAME_BOTTOM_LANE_Y));
+        Set(unit, "m_BladesLaneRoadAnchor", GameAnchor(root, "BladesLane", GAME_BOTTOM_LANE_Y));
+        Set(unit, "m_BladesLaneEndRoadAnchor", GameAnchor(root, "BladesLaneEnd", GAME_BOTTOM_LANE_Y));
+        GameRenderer(GameChild(root, "Road"));
+        return root;
+    }
+
+    /// <summary>
+    /// An obstacle that fits both lanes; the runner hits its trigger.
+    /// </summary>
+    public static GameObject BuildGameObstacle(string name, GameEnums.eObstacleHeight height)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
+        collider.isTrigger = true;
+        collider.size = new Vector2(100f, height == GameEnums.eObstacleHeight.HIGH ? 300f : 100f);
+        collider.offset = new Vector2(0f, collider.size.y / 2f);
+
+        PoolableObstacleCollection obstacle = root.AddComponent<PoolableObstacleCollection>();
+        Set(obstacle, "m_LaneCompatibility", new List<GameEnums.eLane> { GameEnums.eLane.TOP, GameEnums.eLane.BOTTOM });
+        Set(obstacle, "m_Height", height);
+        Set(obstacle, "m_Colliders", new List<Collider2D> { collider });
+        Set(obstacle, "m_Visual", GameRenderer(GameChild(root, "Visual")));
+        return root;
+    }
+
+    /// <summary>
+    /// Five energons in a line on the lane, or in an arc over a jump.
+    /// </summary>
+    public static GameObject BuildGameEnergonPattern(string name, bool isArc)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        root.AddComponent<PoolableObject>();
+
+        List<Energon> energons = new List<Energon>();
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject energonObject = GameChild(root, "Energon" + i);
+            float x = (i - 2) * 150f;
+            float y = isArc ? 300f - Mathf.Abs(i - 2) * 100f : 50f;
+            energonObject.transform.localPosition = new Vector3(x, y, 0f);
+
+            BoxCollider2D collider = energonObject.AddComponent<BoxCollider2D>();
+            collider.isTrigger = true;
+            collider.size = new Vector2(60f, 60f);
+
+            Energon energon = energonObject.AddComponent<Energon>();
+            Set(energon, "m_Collider", collider);
+            Set(energon, "m_VisualContainer", GameRenderer(GameChild(energonObject, "Visual")));
+            Set(energon, "m_EffectContainer", GameChild(energonObject, "Effect"));
+            energons.Add(energon);
+        }
+
+        EnergonPattern pattern = root.AddComponent<EnergonPattern>();
+        Set(pattern, "m_Energons", energons);
+        return root;
+    }
+
+    public static GameObject BuildGameHeart(string name, int heartCount)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        root.AddComponent<PoolableObject>();
+        BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
+        collider.isTrigger = true;
+        collider.size = new Vector2(80f * heartCount, 80f);
+
+        HeartCollection heart = root.AddComponent<HeartCollection>();
+        Set(heart, "m_HeartCount", heartCount);
+        Set(heart, "m_Collider", collider);
+        Set(heart, "m_Visual", GameRenderer(GameChild(root, "Visual")));
+        return root;
+    }
+
+    /// <summary>
+    /// A building behind the top lane, with anchors for a civilian on its roof or balcony.
+    /// </summary>
+    public static GameObject BuildGameBuilding(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        GameBudgeAnimator(root, "Anim");
+        Building building = root.AddComponent<Building>();
+        Set(building, "m_Animator", root.GetComponent<Animator>());
+
+        GameObject container = GameChild(root, "PropsAndBuildings");
+        GameRenderer(GameChild(container, "Building01"));
+        Set(building, "m_PropsAndBuildingContainer", container.transform);
+        // The building finds its civilian anchors by name and places them as their properties say.
+        GameAnchor(container, "CivilianAnchorHigh", 0f);
+        GameAnchor(container, "CivilianAnchorMedium", 0f);
+        Set(building, "m_CivilianHighAnchorProperties", GameAnchor(root, "CivilianHighProperties", 400f));
+        Set(building, "m_CivilianMediumAnchorProperties", GameAnchor(root, "CivilianMediumProperties", 200f));
+        Set(building, "m_CivilianHighOverlayName", "CivilianHighOverlay");
+        Set(building, "m_CivilianMediumOverlayName", "CivilianMediumOverlay");
+        Set(building, "m_ConflictualBuildingsDatas", new List<Building.ConflictualBuildingsData>());
+        Set(building, "m_BuildingPropsDatas", new List<Building.BuildingPropData>());
+        return root;
+    }
+
+    /// <summary>
+    /// A civilian waiting for rescue: its states (help, jump, run) and a trigger the runner touches.
+    /// </summary>
+    public static GameObject BuildGameCivilian()
+    {
+        GameObject root = new GameObject("Civilian");
+        root.SetActive(false);
+        BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
+        collider.isTrigger = true;
+        collider.size = new Vector2(100f, 200f);
+
+        AnimationDataController animation = root.AddComponent<AnimationDataController>();
+        CivilianContext civilian = root.AddComponent<CivilianContext>();
+        Set(civilian, "m_Collider", collider);
+        Set(civilian, "m_AnimationController", animation);
+        Set(civilian, "m_PuppetContainer", GameChild(root, "Puppet").transform);
+        Set(civilian, "m_HintController", GameAnimationData(GameChild(root, "Hint"), "IdleWaves"));
+        Set(civilian, "m_BalloonHint", GameRenderer(GameChild(root, "Balloon")).AddComponent<AlriLix>());
+        Set(civilian, "m_FemaleSaved", new AudioClip[0]);
+        Set(civilian, "m_MaleSaved", new AudioClip[0]);
+
+        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.HELP);
+        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.RUNNING);
+        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING);
+        return root;
+    }
+
+    /// <summary>
+    /// The civilian's puppet: a male and a female body sharing one animator.
+    /// </summary>
+    public static GameObject BuildGameHumanBuilder()
+    {
+        GameObject root = new GameObject("HumanBuilder");
+        root.SetActive(false);
+        HumanBuilder builder = root.AddComponent<HumanBuilder>();
+        Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help"));
+        Set(builder, "m_MaleBody", GameRenderer(GameChild(root, "Male")));
+        Set(builder, "m_FemaleBody", GameRenderer(GameChild(root, "Female")));
+        return root;
+    }
+
+    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState) where T : CivilianState
+    {
+        T state = GameChild(root, stateId).AddComponent<T>();
+        state.m_CivilianStateId = stateId;
+        Set(state, "m_OnEndState", onEndState);
+        Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(state, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(state, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
+    }
+
+    /// <summary>
+    /// A lane portal: two animated halves and the path a character follows through its mouth.
+    /// </summary>
+    public static GameObject BuildGamePortal(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        InGamePortal portal = root.AddComponent<InGamePortal>();
+        Set(portal, "m_PortalBottom", GameAnimationData(GameChild(root, "Bottom"), "start", "Cycle", "end"));
+        Set(portal, "m_PortalTop", GameAnimationData(GameChild(root, "Top"), "start", "Cycle", "end"));
+
+        GameObject pathObject = GameChild(root, "Path");
+        BezierPath path = pathObject.AddComponent<BezierPath>();
+        Set(path, "m_ControlPoints", new List<Transform>
+        {
+            GameChild(pathObject, "Mouth").transform,
+            GameAnchor(pathObject, "Lane", -250f, -300f)
+        });
+        Set(portal, "m_Path", path);
+        return root;
+    }
+
+    #endregion
+
+    #region Characters
+
+    /// <summary>
+    /// A bot with its two modes: the bot on the top lane and the vehicle on the bottom lane. Each
+    /// mode runs, jumps, double-jumps, transforms into the other while changing lane, is hit, and
+    /// comes out of or goes into a portal.
+    /// </summary>
+    public static GameObject BuildGameCharacter(GameEnums.eCharacters characterId)
+    {
+        GameObject root = new GameObject(characterId.ToString().EnumToAssetName());
+        root.SetActive(false);
+
+        AnimationDataController animation = GameAnimationData(root, "TruckCycle", "BotJump", "BotJumpEnd");
+        GameObject body = GameRenderer(GameChild(root, "Body"));
+        BoxCollider2D collider = body.AddComponent<BoxCollider2D>();
+        collider.size = new Vector2(150f, 200f);
+        collider.offset = new Vector2(0f, 100f);
+        body.AddComponent<Rigidbody2D>().isKinematic = true;
+        body.tag = "Player";
+
+        CharacterAnchors anchors = root.AddComponent<CharacterAnchors>();
+        Set(anchors, "m_SpecialPowerAnchor", GameAnchor(root, "SpecialPower", 100f));
+        Set(anchors, "m_DoubleJumpAnchor", GameAnchor(root, "DoubleJump", 0f));
+        Set(anchors, "m_BotShadowAnchor", GameAnchor(root, "BotShadow", 0f));
+        Set(anchors, "m_VehicleShadowAnchor", GameAnchor(root, "VehicleShadow", 0f));
+        Set(anchors, "m_SpecialShadowAnchor", GameAnchor(root, "SpecialShadow", 0f));
+
+        Character character = root.AddComponent<Character>();
+        Set(character, "m_CharacterId", characterId);
+        Set(character, "m_AnimationController", animation);
+        Set(character, "m_CharacterAnchors", anchors);
+        Set(character, "m_Colliders", new List<Collider2D> { collider });
+        Set(character, "m_Renderers", new List<Renderer> { body.GetComponent<Renderer>() });
+
+        BuildGameCharacterMode(root, eCharacterStateId.BOT_MODE, eCharacterStateId.VEHICULE_MODE, collider);
+        BuildGameCharacterMode(root, eCharacterStateId.VEHICULE_MODE, eCharacterStateId.BOT_MODE, collider);
+        AddCharacterSpecialMode(root, characterId);
+        return root;
+    }
+
+    /// <summary>
+    /// Where the missions' part adds the special mode (its state and sub-states) to a character.
+    /// </summary>
+    static partial void AddCharacterSpecialMode(GameObject characterRoot, GameEnums.eCharacters characterId);
+
+    private static void BuildGameCharacterMode(GameObject root, string modeId, string otherModeId, Collider2D collider)
+    {
+        GameObject modeObject = GameChild(root, modeId);
+        CharacterState mode = modeObject.AddComponent<CharacterState>();
+        Set(mode, "m_CharacterStateID", modeId);
+        Set(mode, "m_OnChangeState", otherModeId);
+        Set(mode, "m_ModeStateColliders", new List<Collider2D> { collider });
+
+        List<State> subStates = new List<State>();
+        subStates.Add(GameSubState<RunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE,
+            eCharacterSubStateId.JUMPING, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(GameSubState<JumpingSubState>(modeObject, eCharacterSubStateId.JUMPING, eCharacterSubStateId.JUMP_LANDING,
+            eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+        subStates.Add(GameSubState<JumpLandingSubState>(modeObject, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.RUNNING,
+            eCharacterSubStateId.JUMPING, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(GameSubState<DoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+        subStates.Add(GameSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING,
+            eCharacterSubStateId.JUMPING, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.HITTING_OBSTACLE));
+        TransformingSubState transforming = GameSubState<TransformingSubState>(modeObject, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.NONE,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE);
+        Set(transforming, "m_OnChangeState", otherModeId);
+        subStates.Add(transforming);
+        subStates.Add(GameSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(GameSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(GameSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(GameSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        Set(mode, "m_SubStates", subStates);
+    }
+
+    private static T GameSubState<T>(GameObject modeObject, string id, string onEnd, string onActionPress, string onChangeLane, string onHitObstacle) where T : CharacterSubState
+    {
+        T subState = GameChild(modeObject, id).AddComponent<T>();
+        Set(subState, "m_CharacterSubStateID", id);
+        Set(subState, "m_OnEndState", onEnd);
+        Set(subState, "m_OnActionPress", onActionPress);
+        Set(subState, "m_OnActionHold", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnActionRelease", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnChangeLane", onChangeLane);
+        Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnSpecialPress", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnSpecialDone", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnHitObstacle", onHitObstacle);
+        Set(subState, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(subState, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(subState, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
+        return subState;
+    }
+
+    #endregion
+
+    #region In-Game UI
+
+    /// <summary>
+    /// The HUD: power meter with the special button, pause button, hearts, the anchor of the
+    /// mission panel, the touch input and the hurt flash.
+    /// </summary>
+    public static GameObject BuildGameUI()
+    {
+        GameObject root = new GameObject("GameUI");
+        root.SetActive(false);
+        GameUI gameUI = root.AddComponent<GameUI>();
+
+        MeterUIPanel meter = GameButtonPanel<MeterUIPanel>(root, "PowerMeter");
+        GameObject meterContainer = GameChild(meter.gameObject, "Container");
+        Set(meter, "m_MeterRenderer", GameRenderer(GameChild(meterContainer, "Meter")).GetComponent<Renderer>());
+        Set(meter, "m_MeterMaterial", GameMaterial());
+        Set(meter, "m_ButtonSprite", GameRenderer(GameChild(meter.gameObject, "ButtonSprite")).AddComponent<AlriLix>());
+        Set(meter, "m_BurningMeter", GameChild(meterContainer, "Burning").AddComponent<ParticleSystem>());
+        Set(meter, "m_MeterContainerTransform", meterContainer.transform);
+        GameObject trail = GameChild(meter.gameObject, "EnergonTrail");
+        trail.AddComponent<PoolableObject>();
+        Set(meter, "m_EnergonTrail", trail.AddComponent<EnergonToMeterTrail>());
+        Set(meter, "m_EnergonTrailDestination", GameChild(meterContainer, "TrailDestination").transform);
+
+        PausePanel pause = GameButtonPanel<PausePanel>(root, "Pause");
+
+        GameObject livesObject = GameChild(root, "Lives");
+        LifeUIPanel lives = livesObject.AddComponent<LifeUIPanel>();
+        lives.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
+        Set(lives, "m_AddHeartParticle", GameChild(livesObject, "AddHeart").AddComponent<ParticleSystem>());
+        List<BudgeAnimator> hearts = new List<BudgeAnimator>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject heart = GameRenderer(GameChild(livesObject, "Heart" + i));
+            heart.transform.localPosition = new Vector3(i * 80f, 0f, 0f);
+            hearts.Add(GameBudgeAnimator(heart, "FULL", "HALF"));
+        }
+        Set(lives, "m_AnimatedHearts", hearts);
+
+        // The jump button; lane changes come from swipes on the touch controller.
+        GameObject controls = GameChild(root, "Controls");
+        InGameUIController controller = controls.AddComponent<InGameUIController>();
+        Set(controller, "m_ActionButton", AddUiButton<JumpButton>(controls, "JumpButton", new Vector3(800f, -400f, 0f)));
+
+        Set(gameUI, "m_PowerMeterPanel", meter);
+        Set(gameUI, "m_PausePanel", pause);
+        Set(gameUI, "m_LifePanel", lives);
+        Set(gameUI, "m_MissionPanelAnchor", GameChild(root, "MissionPanelAnchor").transform);
+        Set(gameUI, "m_GameTouchController", GameChild(root, "Touch").AddComponent<GameTouchController>());
+        Set(gameUI, "m_HurtUnderlay", GameRenderer(GameChild(root, "HurtUnderlay")).GetComponent<Renderer>());
+        return root;
+    }
+
+    /// <summary>
+    /// One panel per game type, as GameUI names them.
+    /// </summary>
+    private static void AddGameMissionPanels()
+    {
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "FtuxMissionUIPanel", GameMissionPanel<MissionUIPanel>("FtuxMissionUIPanel").gameObject);
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "RescueMissionPanel", GameFleeDisasterPanel<RescueMissionPanel>("RescueMissionPanel").gameObject);
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "SpecialEventMissionPanel", GameFleeDisasterPanel<SpecialEventMissionPanel>("SpecialEventMissionPanel").gameObject);
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "MoroccoEscapePanel", GameTimeLinePanel<MoroccoEscapeMissionPanel>("MoroccoEscapePanel").gameObject);
+
+        CivilianMissionPanel civilians = GameMissionPanel<CivilianMissionPanel>("CivilianMissionPanel");
+        List<GameObject> icons = new List<GameObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            icons.Add(GameRenderer(GameChild(civilians.gameObject, "Civilian" + i)));
+        }
+        Set(civilians, "m_CivilianIcons", icons);
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "CivilianMissionPanel", civilians.gameObject);
+
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "MorbotMissionPanel", GameMorbotPanel("MorbotMissionPanel", GameEnums.eGameType.MORBOT_KING));
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "CatchBaddiesMissionPanel", GameMorbotPanel("CatchBaddiesMissionPanel", GameEnums.eGameType.CATCH_BADDIES));
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "MorbotLeaderMissionPanel", GameMorbotPanel("MorbotLeaderMissionPanel", GameEnums.eGameType.MORBOT_LEADER));
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "DisasterMachineMissionPanel", GameMorbotPanel("DisasterMachineMissionPanel", GameEnums.eGameType.DISASTER_MACHINE));
+    }
+
+    private static T GameMissionPanel<T>(string name) where T : MissionUIPanel
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        T panel = root.AddComponent<T>();
+        panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
+        return panel;
+    }
+
+    private static T GameTimeLinePanel<T>(string name) where T : TimeLineMissionPanel
+    {
+        T panel = GameMissionPanel<T>(name);
+        GameObject meterBegin = GameChild(panel.gameObject, "MeterBegin");
+        GameObject meterEnd = GameChild(panel.gameObject, "MeterEnd");
+        meterEnd.transform.localPosition = new Vector3(600f, 0f, 0f);
+        Set(panel, "m_MeterBegin", meterBegin.transform);
+        Set(panel, "m_MeterEnd", meterEnd.transform);
+        Set(panel, "m_TransformerIcon", GameRenderer(GameChild(panel.gameObject, "TransformerIcon")).AddComponent<AlriLix>());
+        Set(panel, "m_RescueIcon", GameRenderer(GameChild(panel.gameObject, "RescueIcon")).AddComponent<AlriLix>());
+        return panel;
+    }
+
+    private static T GameFleeDisasterPanel<T>(string name) where T : FleeDisasterMissionPanel
+    {
+        T panel = GameTimeLinePanel<T>(name);
+        Set(panel, "m_Filler", GameRenderer(GameChild(panel.gameObject, "Filler")).GetComponent<Renderer>());
+        Set(panel, "m_StartFiller", GameRenderer(GameChild(panel.gameObject, "StartFiller")).GetComponent<Renderer>());
+        Set(panel, "m_DisasterIconAnchor", GameChild(panel.gameObject, "DisasterIconAnchor").transform);
+        return panel;
+    }
+
+    private static GameObject GameMorbotPanel(string name, GameEnums.eGameType gameType)
+    {
+        MorbotMissionPanel panel = GameMissionPanel<MorbotMissionPanel>(name);
+        Set(panel, "m_GameType", gameType);
+        Set(panel, "m_MorbotLifeRenderer", GameRenderer(GameChild(panel.gameObject, "Life")).GetComponent<Renderer>());
+        Set(panel, "m_ColorGradient", new Gradient());
+        return panel.gameObject;
+    }
+
+    private static T GameButtonPanel<T>(GameObject parent, string name) where T : UIButtonPanel
+    {
+        GameObject panelObject = GameChild(parent, name);
+        GameObject buttonObject = GameRenderer(GameChild(panelObject, "Button"));
+        buttonObject.AddComponent<Collider>();
+        CustomGameButton button = buttonObject.AddComponent<CustomGameButton>();
+        T panel = panelObject.AddComponent<T>();
+        Set(panel, "m_UIButton", button);
+        panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
+        return panel;
+    }
+
+    #endregion
+
+    #region Helpers
+
+    private static GameObject GameChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    private static Transform GameAnchor(GameObject parent, string name, float y)
+    {
+        return GameAnchor(parent, name, 0f, y);
+    }
+
+    private static Transform GameAnchor(GameObject parent, string name, float x, float y)
+    {
+        GameObject anchor = GameChild(parent, name);
+        anchor.transform.localPosition = new Vector3(x, y, 0f);
+        return anchor.transform;
+    }
+
+    private static Material GameMaterial()
+    {
+        return new Material(Shader.Find("Unlit/Transparent"));
+    }
+
+    private static GameObject GameRenderer(GameObject gameObject)
+    {
+        gameObject.AddComponent<MeshRenderer>().sharedMaterial = GameMaterial();
+        return gameObject;
+    }
+
+    private static GameObject GameRendererObject(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        return GameRenderer(root);
+    }
+
+    private static BudgeAnimator GameBudgeAnimator(GameObject gameObject, params string[] clipNames)
+    {
+        AnimationClip[] clips = new AnimationClip[clipNames.Length];
+        for (int i = 0; i < clipNames.Length; i++)
+        {
+            clips[i] = new AnimationClip();
+            clips[i].name = clipNames[i];
+            clips[i].length = GAME_CLIP_LENGTH;
+        }
+        gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(clips);
+        return gameObject.AddComponent<BudgeAnimator>();
+    }
+
+    private static AnimationDataController GameAnimationData(GameObject gameObject, params string[] clipNames)
+    {
+        BudgeAnimator budgeAnimator = GameBudgeAnimator(gameObject, clipNames);
+        AnimationDataController controller = gameObject.AddComponent<AnimationDataController>();
+        controller.Animator = budgeAnimator;
+        return controller;
+    }
+
+    #endregion
+}

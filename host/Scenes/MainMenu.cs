@@ -1,0 +1,695 @@
+using System.Collections.Generic;
+using TelraTia.BudgeAnimations;
+using TelraTia.Extensions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The main menu scene ("MainMenu" view key) and the prefabs it loads: what the engine would load from
+// the menu scene and its Resources. Art is blank: renderers with plain materials, animations as named
+// clips of a fixed length whose events fire as the animation events of the real clips do.
+public static partial class Scenes
+{
+    #region Constants
+
+    public const string MENU_SCENE_NAME = "MainMenu";
+    public const string MENU_DISASTER_SCENE_FOLDER = "Prefabs/MainMenu/DisasterScenes/";
+    public const string MENU_BOT_FOLDER = "Prefabs/MainMenu/Bots/";
+
+    private const float MENU_CLIP_LENGTH = 0.5f;
+
+    private static readonly GameEnums.eLevel[] MENU_CITIES =
+    {
+        GameEnums.eLevel.GRIFFIN_ROCK,
+        GameEnums.eLevel.SEAWEED_TOWN,
+        GameEnums.eLevel.FROSTBURG,
+        GameEnums.eLevel.TECHNOPOLIS
+    };
+
+    private static readonly GameEnums.eCharacters[] MENU_BOTS =
+    {
+        GameEnums.eCharacters.HEATWAVE,
+        GameEnums.eCharacters.CHASE,
+        GameEnums.eCharacters.BOULDER,
+        GameEnums.eCharacters.BLADES,
+        GameEnums.eCharacters.OPTIMUS_PRIME,
+        GameEnums.eCharacters.BUMBLEBEE,
+        GameEnums.eCharacters.QUICKSHADOW
+    };
+
+    #endregion
+
+    #region Registration
+
+    public static void RegisterMainMenu()
+    {
+        SceneManager.RegisterScene(MENU_SCENE_NAME, BuildMainMenu);
+
+        for (int i = 0; i < MENU_CITIES.Length; i++)
+        {
+            Resources.RegisterPrefab(MENU_DISASTER_SCENE_FOLDER + MENU_CITIES[i].ToString().EnumToAssetName(), BuildMenuDisasterScene(MENU_CITIES[i]));
+        }
+
+        for (int i = 0; i < MENU_BOTS.Length; i++)
+        {
+            Resources.RegisterPrefab(MENU_BOT_FOLDER + MENU_BOTS[i].ToString().EnumToAssetName(), BuildMenuBot(MENU_BOTS[i]));
+        }
+
+        Resources.RegisterPrefab("Prefabs/Planet/Planet", BuildMenuPlanet());
+    }
+
+    #endregion
+
+    #region Main Menu Scene
+
+    /// <summary>
+    /// The menu scene: its cameras and the view root holding the context, its eight states and what
+    /// they drive. Everything is built under inactive roots so that Awake runs once the fields are set.
+    /// </summary>
+    public static void BuildMainMenu()
+    {
+        BuildMenuCameras();
+
+        GameObject root = new GameObject("MainMenu");
+        root.SetActive(false);
+
+        MainMenuView view = root.AddComponent<MainMenuView>();
+
+        GameObject background = MenuChild(root, "Background");
+        GameObject room = MenuChild(background, "Room");
+        room.AddComponent<DepthLevelComponent>();
+        MenuDepthLevels(room.GetComponent<DepthLevelComponent>());
+        GameObject portal = MenuChild(background, "Portal");
+        GameObject portalAnchor = MenuChild(portal, "PortalAnchor");
+
+        GameObject uiElement = MenuChild(root, "UI");
+
+        MainMenuContext context = MenuChild(root, "MainMenuContext").AddComponent<MainMenuContext>();
+        Set(view, "m_MainMenuContext", context);
+
+        // Shared screens.
+        GameObject screenFilter = MenuRenderer(MenuChild(root, "ScreenFilter"));
+        screenFilter.AddComponent<MaterialFadeComponent>();
+
+        GameObject projector = MenuRenderer(MenuChild(root, "ProjectorScreen"));
+        AnimatedClippingComponent projectorClipping = projector.AddComponent<AnimatedClippingComponent>();
+
+        GameObject alertInterface = MenuRenderer(MenuChild(root, "AlertInterface"));
+        AnimatedClippingComponent alertClipping = alertInterface.AddComponent<AnimatedClippingComponent>();
+
+        GameObject hologram = MenuRenderer(MenuChild(root, "HolographicInterface"));
+        MenuAnimator(hologram,
+            MenuClip("TransitionIn", MENU_CLIP_LENGTH, "ANIM_TransitionInComplete"),
+            MenuClip("TransitionOut", MENU_CLIP_LENGTH, "ANIM_TransitionOutComplete"),
+            MenuClip("InterfaceIn", MENU_CLIP_LENGTH),
+            MenuClip("InterfaceOut", MENU_CLIP_LENGTH));
+        HolographicInterfaceController hologramController = hologram.AddComponent<HolographicInterfaceController>();
+        Set(hologramController, "m_Fill", hologram.GetComponent<MeshRenderer>());
+
+        GameObject planetViewer = MenuChild(root, "PlanetViewer");
+        PlanetViewer planetViewerComponent = planetViewer.AddComponent<PlanetViewer>();
+        Set(planetViewerComponent, "m_ProjectionRenderer", MenuRenderer(MenuChild(planetViewer, "Projection")).GetComponent<Renderer>());
+
+        SettingsButtonPanel settingsPanel = MenuButtonPanel<SettingsButtonPanel>(uiElement, "SettingsPanel");
+
+        CodyController cody = BuildMenuCody(root);
+
+        // City buttons on the table, with their cards, and the bot light spots for 1 to 3 bots.
+        GameObject table = MenuChild(root, "Table");
+        List<GameObject> disasterLevels = new List<GameObject>();
+        for (int i = 0; i < MENU_CITIES.Length; i++)
+        {
+            disasterLevels.Add(BuildMenuDisasterLevel(table, MENU_CITIES[i]));
+        }
+
+        List<CharacterLightSpotCollection> botSpaces = new List<CharacterLightSpotCollection>();
+        for (int count = 1; count <= 3; count++)
+        {
+            botSpaces.Add(BuildMenuLightSpots(root, count));
+        }
+
+        Set(context, "m_ScreenFilter", screenFilter);
+        Set(context, "m_HolographicInterfaceController", hologramController);
+        Set(context, "m_PlanetViewer", planetViewerComponent);
+        Set(context, "m_PortalAnchor", portalAnchor.transform);
+        Set(context, "m_AlertInterfaceClippingComponents", new List<AnimatedClippingComponent> { alertClipping });
+        Set(context, "m_ProjectorDisasterScreenClippingComponents", new List<AnimatedClippingComponent> { projectorClipping });
+        Set(context, "m_ProjectorDisasterScreenObject", projector);
+        Set(context, "m_SettingsPanel", settingsPanel);
+        Set(context, "m_Cody", cody);
+        Set(context, "m_DisasterSceneRenderMaterial", MenuMaterial());
+        Set(context, "m_GriffinRockDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.GRIFFIN_ROCK.ToString().EnumToAssetName());
+        Set(context, "m_SeaweedTownDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.SEAWEED_TOWN.ToString().EnumToAssetName());
+        Set(context, "m_FrostBurgDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.FROSTBURG.ToString().EnumToAssetName());
+        Set(context, "m_TechnopolisDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.TECHNOPOLIS.ToString().EnumToAssetName());
+        Set(context, "m_RoomAsset", room);
+        Set(context, "m_PortalAsset", portal);
+        Set(context, "m_UiElement", uiElement);
+        Set(context, "m_DisasterLevels", disasterLevels);
+        Set(context, "m_BotSpaceSetups", botSpaces);
+
+        // The world map and its city markers, shared by the states that flash it.
+        GameObject worldMap = MenuRenderer(MenuChild(root, "WorldMap"));
+        List<MapLocationPulse> pulses = new List<MapLocationPulse>();
+        for (int i = 0; i < MENU_CITIES.Length; i++)
+        {
+            pulses.Add(BuildMenuMapLocation(worldMap, MENU_CITIES[i]));
+        }
+
+        BuildMenuStates(context.gameObject, table, worldMap, pulses, uiElement, room);
+
+        root.SetActive(true);
+    }
+
+    /// <summary>
+    /// The world camera (with the child that shakes it) and the GUI camera, as the menu scene holds them.
+    /// </summary>
+    private static void BuildMenuCameras()
+    {
+        GameObject mainCamera = new GameObject("Main Camera");
+        mainCamera.tag = "MainCamera";
+        Camera camera = mainCamera.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 384f;
+        MenuChild(mainCamera, "CameraShake").AddComponent<GUICamera>();
+
+        GameObject guiCamera = new GameObject("GUI Camera");
+        guiCamera.AddComponent<Camera>().orthographic = true;
+        guiCamera.GetComponent<Camera>().orthographicSize = 384f;
+        guiCamera.AddComponent<GUICamera>();
+
+        Set(CameraManager.Instance, "m_MainCamera", camera);
+        Set(CameraManager.Instance, "m_GUICamera", guiCamera.GetComponent<Camera>());
+    }
+
+    private static void BuildMenuStates(GameObject contextObject, GameObject table, GameObject worldMap, List<MapLocationPulse> pulses, GameObject uiElement, GameObject room)
+    {
+        MenuState<MarketingState>(contextObject, eMainMenuStateId.MARKETING_STATE);
+
+        DisasterMenuState disasterMenu = MenuState<DisasterMenuState>(contextObject, eMainMenuStateId.DISASTER_MENU_STATE);
+        MenuBaseDisasterMenuFields(disasterMenu, table, worldMap, pulses);
+
+        NewDisasterState newDisaster = MenuState<NewDisasterState>(contextObject, eMainMenuStateId.NEW_DISASTER_STATE);
+        Set(newDisaster, "m_WorldMap", worldMap);
+        Set(newDisaster, "m_AlertBackground", MenuRenderer(MenuChild(newDisaster.gameObject, "AlertBackground")));
+        Set(newDisaster, "m_AlertBar", MenuRenderer(MenuChild(newDisaster.gameObject, "AlertBar")));
+        Set(newDisaster, "m_AlertIcon", MenuRenderer(MenuChild(newDisaster.gameObject, "AlertIcon")));
+        Set(newDisaster, "m_MapLocationPulses", pulses);
+
+        BuildMenuCharacterSelection(MenuState<CharacterSelectionState>(contextObject, eMainMenuStateId.CHARACTER_SELECTION_STATE), uiElement);
+
+        BuildMenuCharacterPayoff(MenuState<CharacterPayoffState>(contextObject, eMainMenuStateId.CHARACTER_PAYOFF_STATE));
+
+        DisasterPayoffState disasterPayoff = MenuState<DisasterPayoffState>(contextObject, eMainMenuStateId.DISASTER_PAYOFF_STATE);
+        GameObject payoffPanel = MenuChild(disasterPayoff.gameObject, "PayoffUIPanel");
+        List<GameObject> payoffAnchors = new List<GameObject>();
+        for (int i = 0; i <= 8; i++)
+        {
+            GameObject anchor = MenuChild(payoffPanel, "PayoffAnchor" + i);
+            anchor.transform.localPosition = new Vector3(i * 40f, 0f, 0f);
+            payoffAnchors.Add(anchor);
+        }
+        Set(disasterPayoff, "m_WorldMap", worldMap);
+        Set(disasterPayoff, "m_PayoffUIPanel", payoffPanel);
+        Set(disasterPayoff, "m_PayoffIndicator", MenuRenderer(MenuChild(payoffPanel, "PayoffIndicator")));
+        Set(disasterPayoff, "m_PayoffAnchors", payoffAnchors);
+
+        FTUXDisasterMenuState ftux = MenuState<FTUXDisasterMenuState>(contextObject, eMainMenuStateId.FTUX_DISASTER_MENU_STATE);
+        MenuBaseDisasterMenuFields(ftux, table, worldMap, pulses);
+        Set(ftux, "m_MainMenuUI", uiElement);
+        GameObject carousel = MenuChild(ftux.gameObject, "ScrollingCarousel");
+        for (int i = 0; i < MENU_BOTS.Length; i++)
+        {
+            MenuRenderer(MenuChild(carousel, "Picture" + i)).transform.localPosition = new Vector3(i * 150f, 0f, 0f);
+        }
+        Set(ftux, "m_ScrollingCarousel", carousel.AddComponent<ScrollingCarouselComponent>());
+
+        PostFTUXDisasterMenuState postFtux = MenuState<PostFTUXDisasterMenuState>(contextObject, eMainMenuStateId.POST_FTUX_DISASTER_MENU_STATE);
+        MenuBaseDisasterMenuFields(postFtux, table, worldMap, pulses);
+        Set(postFtux, "m_RoomRenderers", new Renderer[] { MenuRenderer(room).GetComponent<Renderer>() });
+        Set(postFtux, "m_BlackScreen", MenuRenderer(MenuChild(postFtux.gameObject, "BlackScreen")).GetComponent<Renderer>());
+        Set(postFtux, "m_TextGameObject", MenuChild(postFtux.gameObject, "MeanwhileText"));
+        Set(postFtux, "m_AlertBar", MenuRenderer(MenuChild(postFtux.gameObject, "AlertBar")));
+        Set(postFtux, "m_AlertIcon", MenuRenderer(MenuChild(postFtux.gameObject, "AlertIcon")));
+    }
+
+    private static void MenuBaseDisasterMenuFields(BaseDisasterMenuState state, GameObject table, GameObject worldMap, List<MapLocationPulse> pulses)
+    {
+        Set(state, "m_Table", table);
+        Set(state, "m_WorldMap", worldMap);
+        Set(state, "m_MapLocationPulses", pulses);
+    }
+
+    /// <summary>
+    /// One city on the table: the scaling button with its collider and pulse, the glow, and the card.
+    /// </summary>
+    private static GameObject BuildMenuDisasterLevel(GameObject table, GameEnums.eLevel city)
+    {
+        GameObject level = MenuRenderer(MenuChild(table, "DisasterLevel" + city.ToString().EnumToAssetName()));
+        level.transform.localScale = Vector3.zero;
+        level.AddComponent<Collider>();
+        level.AddComponent<AlriLix>();
+        ScalingUIButton button = level.AddComponent<ScalingUIButton>();
+        Set(button, "m_NormalScale", MainMenuContext.DISASTER_DISPLAY_FINAL_SCALE);
+        level.AddComponent<PulseHint>();
+
+        GameObject card = MenuChild(level, "StaticDisasterScene");
+        StaticDisasterScene staticScene = card.AddComponent<StaticDisasterScene>();
+        Set(staticScene, "m_CityType", city);
+        Set(staticScene, "m_Frame", MenuSprite(card, "Frame"));
+        Set(staticScene, "m_FrameNoProgressionBar", MenuSprite(card, "FrameNoProgressionBar"));
+        Set(staticScene, "m_ProgressionBar", MenuSprite(card, "ProgressionBar"));
+        Set(staticScene, "m_ProgressionIndicator", MenuSprite(card, "ProgressionIndicator"));
+        List<Transform> anchors = new List<Transform>();
+        for (int i = 0; i <= 8; i++)
+        {
+            anchors.Add(MenuChild(card, "IndicatorAnchor" + i).transform);
+        }
+        Set(staticScene, "m_IndicatorAnchors", anchors);
+        Set(staticScene, "m_RewardBannerController", BuildMenuRewardBanners(card));
+        Set(staticScene, "m_GlowAsset", MenuChild(card, "Glow"));
+        Set(staticScene, "m_DisabledAsset", MenuChild(card, "Disabled"));
+        Set(staticScene, "m_PeacefulAsset", MenuChild(card, "Peaceful"));
+        Set(staticScene, "m_RedStateCityAssets", new List<AlriLix> { MenuSprite(card, "RedCity") });
+        Set(staticScene, "m_YellowStateCityAssets", new List<AlriLix> { MenuSprite(card, "YellowCity") });
+        Set(staticScene, "m_GreenStateCityAssets", new List<AlriLix> { MenuSprite(card, "GreenCity") });
+        Set(staticScene, "m_BlueStateCityAssets", new List<AlriLix> { MenuSprite(card, "BlueCity") });
+        Set(staticScene, "m_EvacuateCityAssets", new List<AlriLix> { MenuSprite(card, "EvacuateCity") });
+        Set(staticScene, "m_RescueStragglersAssets", new List<AlriLix> { MenuSprite(card, "RescueStragglers") });
+        Set(staticScene, "m_MorbotKingAssets", new List<AlriLix> { MenuSprite(card, "MorbotKing") });
+        Set(staticScene, "m_DisasterMachineAssets", new List<AlriLix> { MenuSprite(card, "DisasterMachine") });
+        return level;
+    }
+
+    private static RewardBannersController BuildMenuRewardBanners(GameObject parent)
+    {
+        GameObject banners = MenuChild(parent, "RewardBanners");
+        RewardBannersController controller = banners.AddComponent<RewardBannersController>();
+        Set(controller, "m_SilverBannerIcon", MenuSprite(banners, "SilverIcon"));
+        Set(controller, "m_GoldBannerIcon", MenuSprite(banners, "GoldIcon"));
+        Set(controller, "m_SilverBannerAnimationController", MenuAnimationData(MenuChild(banners, "SilverBanner"), "Show", "Idle"));
+        Set(controller, "m_GoldBannerAnimationController", MenuAnimationData(MenuChild(banners, "GoldBanner"), "Show", "Idle"));
+        Set(controller, "m_ShowAnimation", new AnimationDataController.PlayerAnimationData("Show"));
+        Set(controller, "m_IdleAnimation", new AnimationDataController.PlayerAnimationData("Idle", true));
+        return controller;
+    }
+
+    private static MapLocationPulse BuildMenuMapLocation(GameObject worldMap, GameEnums.eLevel city)
+    {
+        GameObject location = MenuChild(worldMap, "MapLocation" + city.ToString().EnumToAssetName());
+        MapLocationPulse pulse = location.AddComponent<MapLocationPulse>();
+        Set(pulse, "m_Light", MenuRenderer(MenuChild(location, "Light")));
+        Set(pulse, "m_Dot", MenuRenderer(MenuChild(location, "Dot")));
+        Set(pulse, "m_Pulse", MenuRenderer(MenuChild(location, "Pulse")));
+        Set(pulse, "m_City", city);
+        return pulse;
+    }
+
+    /// <summary>
+    /// A row of light spots for a team of the given size; each spot holds a selection bot that loads
+    /// the bot's prefab when one is placed on it.
+    /// </summary>
+    private static CharacterLightSpotCollection BuildMenuLightSpots(GameObject root, int count)
+    {
+        GameObject setup = MenuChild(root, "LightSpots" + count);
+        CharacterLightSpotCollection collection = setup.AddComponent<CharacterLightSpotCollection>();
+        List<CharacterLightSpotButton> buttons = new List<CharacterLightSpotButton>();
+        for (int i = 0; i < count; i++)
+        {
+            GameObject spot = MenuChild(setup, "LightSpot" + i);
+            spot.transform.localPosition = new Vector3((i - (count - 1) * 0.5f) * 200f, -150f, 0f);
+            spot.AddComponent<Collider>();
+            spot.AddComponent<RepositionToResizeCam>();
+            CharacterLightSpotButton button = spot.AddComponent<CharacterLightSpotButton>();
+            Set(button, "m_Bot", MenuSelectionBot(spot, "Bot"));
+            Set(button, "m_LightSpotContainer", MenuRenderer(MenuChild(spot, "LightSpotContainer")));
+            Set(button, "m_MissionBaseSprite", MenuSprite(spot, "MissionBase"));
+            Set(button, "m_MissionIconSprite", MenuSprite(spot, "MissionIcon"));
+            Set(button, "m_MissionIconSpriteOff", MenuSprite(spot, "MissionIconOff"));
+            Set(button, "m_Hint", MenuGlow(spot));
+            buttons.Add(button);
+        }
+        Set(collection, "m_LightSpotButtons", buttons);
+        setup.SetActive(false);
+        return collection;
+    }
+
+    private static void BuildMenuCharacterSelection(CharacterSelectionState state, GameObject uiElement)
+    {
+        List<CharacterSelectionButton> buttons = new List<CharacterSelectionButton>();
+        for (int i = 0; i < MENU_BOTS.Length; i++)
+        {
+            // The lock reads the pack from the object's name, the bot's asset name.
+            GameObject buttonObject = MenuChild(state.gameObject, MENU_BOTS[i].ToString().EnumToAssetName());
+            buttonObject.transform.localScale = new Vector3(0f, 0f, 1f);
+            MenuSprite(buttonObject, "Portrait");
+            MenuChild(buttonObject, "Collider").AddComponent<Collider>();
+            CharacterSelectionButton button = buttonObject.AddComponent<CharacterSelectionButton>();
+            Set(button, "m_ButtonNamePrefix", MENU_BOTS[i].ToString().EnumToAssetName());
+            Set(button, "m_CharacterType", MENU_BOTS[i]);
+            Set(button, "m_GlowHint", MenuGlow(buttonObject));
+            buttonObject.AddComponent<CustomLockableItem>();
+            buttons.Add(button);
+        }
+
+        GameObject countdownPanel = MenuChild(state.gameObject, "CountdownPanel");
+        countdownPanel.transform.position = MainMenuContext.CHECK_MARK_PANEL_HIDE_POSITION;
+        CountdownScreen countdown = countdownPanel.AddComponent<CountdownScreen>();
+        GameObject[] numbers = new GameObject[3];
+        for (int i = 0; i < numbers.Length; i++)
+        {
+            numbers[i] = MenuRenderer(MenuChild(countdownPanel, "Number" + (i + 1)));
+            numbers[i].SetActive(false);
+        }
+        Set(countdown, "m_CountdownNumbersVisual", numbers);
+
+        Set(state, "m_CharacterSelectionButtons", buttons);
+        Set(state, "m_CountdownPanel", countdownPanel);
+        Set(state, "m_CountdownScreen", countdown);
+        Set(state, "m_BackButtonPanel", MenuButtonPanel<UIButtonPanel>(uiElement, "BackButtonPanel"));
+    }
+
+    private static void BuildMenuCharacterPayoff(CharacterPayoffState state)
+    {
+        GameObject heroPose = MenuChild(state.gameObject, "HeroPose");
+        CharacterPayoffHeroPoseController poseController = heroPose.AddComponent<CharacterPayoffHeroPoseController>();
+        GameObject container = MenuChild(heroPose, "CharacterContainer");
+        List<BotPayoffController> controllers = new List<BotPayoffController>();
+        for (int count = 1; count <= 3; count++)
+        {
+            GameObject team = MenuChild(container, "Team" + count);
+            BotPayoffController controller = team.AddComponent<BotPayoffController>();
+            List<CharacterSelectionBot> bots = new List<CharacterSelectionBot>();
+            for (int i = 0; i < count; i++)
+            {
+                CharacterSelectionBot bot = MenuSelectionBot(team, "Bot" + i);
+                bot.transform.localPosition = new Vector3((i - (count - 1) * 0.5f) * 200f, 0f, 0f);
+                bots.Add(bot);
+            }
+            Set(controller, "m_Bots", bots);
+            team.SetActive(false);
+            controllers.Add(controller);
+        }
+        Set(poseController, "m_CharacterContainer", container.transform);
+        Set(poseController, "m_BotControllers", controllers);
+
+        Set(state, "m_HeroPoseSequence", poseController);
+        Set(state, "m_ScreenFlash", MenuRenderer(MenuChild(state.gameObject, "ScreenFlash")).GetComponent<Renderer>());
+    }
+
+    /// <summary>
+    /// Cody on the hologram: his body and mouth animators with the clips he plays, and his shoulder.
+    /// </summary>
+    private static CodyController BuildMenuCody(GameObject root)
+    {
+        GameObject codyObject = MenuChild(root, "Cody");
+        GameObject body = MenuChild(codyObject, "Body");
+        MenuAnimationData(body,
+            "in", "out", "YeahSir",
+            "NeutralToHappyPose", "HappyPoseIdle", "HappyPoseToNeutral",
+            "NeutralToStressed", "StressedIdle", "StressedToNeutral",
+            "NeutralToPoint", "PointIdle", "PointToNeutral",
+            "NeutralToCOMEON", "COMEONidle", "COMEONToNeutral");
+        GameObject mouth = MenuChild(body, "Mouth");
+        MenuAnimationData(mouth, "Happy_Idle", "Normal_Idle", "Ohoh_Idle", "Talk_Cycle");
+
+        CodyController cody = codyObject.AddComponent<CodyController>();
+        Set(cody, "m_CodyBudgeAnimator", body.GetComponent<AnimationDataController>());
+        Set(cody, "m_CodyShoulder", MenuChild(body, "Shoulder").transform);
+        Set(cody, "m_MouthAnimator", mouth.GetComponent<AnimationDataController>());
+        return cody;
+    }
+
+    #endregion
+
+    #region Prefabs
+
+    /// <summary>
+    /// A city's disaster scene, rendered by its own camera onto the projector: state and mission
+    /// groups, and the animated elements the selection and payoff play for each mission.
+    /// </summary>
+    private static GameObject BuildMenuDisasterScene(GameEnums.eLevel city)
+    {
+        GameObject root = new GameObject("DisasterScene" + city.ToString().EnumToAssetName());
+        root.SetActive(false);
+
+        MenuChild(root, "RenderCamera").AddComponent<Camera>().enabled = false;
+
+        DisasterScene scene = root.AddComponent<DisasterScene>();
+        Set(scene, "m_CityType", city);
+
+        // The city in each danger colour and the assets of each mission.
+        Set(scene, "m_RedStateAssets", new List<GameObject> { MenuVisualElement(root, "RedState") });
+        Set(scene, "m_YellowSateAssets", new List<GameObject> { MenuVisualElement(root, "YellowState") });
+        Set(scene, "m_GreenStateAssets", new List<GameObject> { MenuVisualElement(root, "GreenState") });
+        Set(scene, "m_BlueStateAssets", new List<GameObject> { MenuVisualElement(root, "BlueState") });
+        Set(scene, "m_EvacuateCityAssets", new List<GameObject> { MenuVisualElement(root, "EvacuateCityAssets") });
+        Set(scene, "m_RescueStragglersAssets", new List<GameObject> { MenuVisualElement(root, "RescueStragglersAssets") });
+        Set(scene, "m_CatchBaddiesAssets", new List<GameObject> { MenuVisualElement(root, "CatchBaddiesAssets") });
+        Set(scene, "m_MorbotKingAssets", new List<GameObject> { MenuVisualElement(root, "MorbotKingAssets") });
+        Set(scene, "m_DisasterMachineAssets", new List<GameObject> { MenuVisualElement(root, "DisasterMachineAssets") });
+
+        // The animated scene the bot selection and the payoff play for each mission.
+        GameObject evacuate = MenuChild(root, "EvacuateCityElements");
+        EvacuateCityVisualElements evacuateElements = evacuate.AddComponent<EvacuateCityVisualElements>();
+        Set(evacuateElements, "m_LeftCivilianSprite", MenuSprite(evacuate, "LeftCivilian"));
+        Set(evacuateElements, "m_RightCivilianSprite", MenuSprite(evacuate, "RightCivilian"));
+        Set(evacuateElements, "m_CenterCivilianSprite", MenuSprite(evacuate, "CenterCivilian"));
+
+        GameObject rescue = MenuChild(root, "RescueStragglersElements");
+        GameObject stragglers = MenuChild(rescue, "Stragglers");
+        MenuSprite(stragglers, "Straggler");
+        RescueStragglersVisualElements rescueElements = rescue.AddComponent<RescueStragglersVisualElements>();
+        Set(rescueElements, "m_AnimationDataController", MenuAnimationData(stragglers, "Loop"));
+        Set(rescueElements, "m_LoopingAnimation", new AnimationDataController.PlayerAnimationData("Loop", true));
+
+        GameObject catchBaddies = MenuChild(root, "CatchBaddiesElements");
+        CatchBaddiesVisualElements catchElements = catchBaddies.AddComponent<CatchBaddiesVisualElements>();
+        Set(catchElements, "m_MorbotAnimators", new List<AnimationDataController> { MenuAnimationData(MenuRenderer(MenuChild(catchBaddies, "Morbot")), "Loop") });
+        Set(catchElements, "m_MorbotLoopingAnimationData", new AnimationDataController.PlayerAnimationData("Loop", true));
+
+        GameObject king = MenuChild(root, "MorbotKingElements");
+        MorbotKingVisualElement kingElements = king.AddComponent<MorbotKingVisualElement>();
+        Set(kingElements, "m_MorbotKingAnimator", MenuAnimationData(MenuRenderer(MenuChild(king, "MorbotKing")), "Idle", "TauntLeft", "TauntRight"));
+        Set(kingElements, "m_IdleAnimation", new AnimationDataController.PlayerAnimationData("Idle"));
+        Set(kingElements, "m_TauntLeftAnimation", new AnimationDataController.PlayerAnimationData("TauntLeft"));
+        Set(kingElements, "m_TauntRightAnimation", new AnimationDataController.PlayerAnimationData("TauntRight"));
+
+        GameObject machine = MenuChild(root, "DisasterMachineElements");
+        GameObject machineObject = MenuRenderer(MenuChild(machine, "DisasterMachine"));
+        AnimationDataController machineAnimation = MenuAnimationData(machineObject, "RetractIdle", "Activate", "ActiveIdle", "Destroyed");
+        DisasterMachineController machineController = machineObject.AddComponent<DisasterMachineController>();
+        Set(machineController, "m_AnimationController", machineAnimation);
+        Set(machineController, "m_LightOrb", machineObject.GetComponent<Renderer>());
+        DisasterMachineVisualElements machineElements = machine.AddComponent<DisasterMachineVisualElements>();
+        Set(machineElements, "m_DisasterMachineController", machineController);
+        Set(machineElements, "m_MorbotLoopAnimation", new AnimationDataController.PlayerAnimationData("Loop", true));
+        Set(machineElements, "m_MorbotAnimators", new List<AnimationDataController> { MenuAnimationData(MenuRenderer(MenuChild(machine, "Morbot")), "Loop") });
+
+        Set(scene, "m_AnimatedVisualElements", new List<AnimatedVisualElements> { evacuateElements, rescueElements, catchElements, kingElements, machineElements });
+        return root;
+    }
+
+    /// <summary>
+    /// A bot as it stands on a light spot: the animator with its start, idle and roll-out clips.
+    /// </summary>
+    private static GameObject BuildMenuBot(GameEnums.eCharacters character)
+    {
+        GameObject root = new GameObject(character.ToString().EnumToAssetName());
+        root.SetActive(false);
+        MenuRenderer(root);
+        MenuBudgeAnimator(root, "Start", "Idle", "Play");
+        return root;
+    }
+
+    /// <summary>
+    /// The planet with its animation rig (the named anchors its parts move under), its beams and the
+    /// camera that renders it onto the projector.
+    /// </summary>
+    private static GameObject BuildMenuPlanet()
+    {
+        GameObject root = new GameObject("Planet");
+        root.SetActive(false);
+
+        GameObject rig = MenuChild(root, "PlanetRig");
+        AnimationDataController rigAnimation = MenuAnimationData(rig, "Loop");
+        MenuChild(rig, "Earth_Anchor_child");
+        MenuChild(rig, "Earth_Atmosfere_Anchor_child");
+        MenuChild(rig, "Cloud_Anchor_child");
+        MenuChild(rig, "Cloud_Shadow_Anchor_child");
+
+        Planet planet = root.AddComponent<Planet>();
+        Set(planet, "m_Animation", rigAnimation);
+        Set(planet, "m_LoopAnimationData", new AnimationDataController.PlayerAnimationData("Loop", true));
+        Set(planet, "m_EarthGameObject", MenuRenderer(MenuChild(root, "Earth")));
+        Set(planet, "m_AtmosphereGameObject", MenuRenderer(MenuChild(root, "Atmosphere")));
+        Set(planet, "m_CloudsGameObject", MenuRenderer(MenuChild(root, "Clouds")));
+        Set(planet, "m_CloudsShadowGameObject", MenuRenderer(MenuChild(root, "CloudsShadow")));
+
+        List<PlanetBeam> beams = new List<PlanetBeam>();
+        for (int i = 0; i < MENU_CITIES.Length; i++)
+        {
+            GameObject beamObject = MenuChild(root, "Beam" + MENU_CITIES[i].ToString().EnumToAssetName());
+            PlanetBeam beam = beamObject.AddComponent<PlanetBeam>();
+            Set(beam, "m_Level", MENU_CITIES[i]);
+            Set(beam, "m_Animation", MenuAnimationData(MenuChild(beamObject, "BeamAnimation"), "Appear", "ShowLoop", "Disappear"));
+            Set(beam, "m_AppearanceAnimationData", new AnimationDataController.PlayerAnimationData("Appear"));
+            Set(beam, "m_ShowLoopAnimationData", new AnimationDataController.PlayerAnimationData("ShowLoop", true));
+            Set(beam, "m_DisappearanceAnimationData", new AnimationDataController.PlayerAnimationData("Disappear"));
+            beams.Add(beam);
+        }
+        Set(planet, "m_PlanetBeams", beams);
+
+        Camera renderCamera = MenuChild(root, "RenderCamera").AddComponent<Camera>();
+        Set(planet, "m_RenderCamera", renderCamera);
+        return root;
+    }
+
+    #endregion
+
+    #region Helpers
+
+    private static T MenuState<T>(GameObject contextObject, eMainMenuStateId id) where T : MainMenuState
+    {
+        string stateId = id.Value;
+        T state = MenuChild(contextObject, stateId).AddComponent<T>();
+        state.m_MainMenuStateId = stateId;
+        return state;
+    }
+
+    private static GameObject MenuChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    private static Material MenuMaterial()
+    {
+        return new Material(Shader.Find("Unlit/Transparent"));
+    }
+
+    /// <summary>
+    /// A blank renderer stands for the object's art.
+    /// </summary>
+    private static GameObject MenuRenderer(GameObject gameObject)
+    {
+        if (gameObject.GetComponent<MeshRenderer>() == null)
+        {
+            gameObject.AddComponent<MeshRenderer>().sharedMaterial = MenuMaterial();
+        }
+        return gameObject;
+    }
+
+    private static AlriLix MenuSprite(GameObject parent, string name)
+    {
+        return MenuRenderer(MenuChild(parent, name)).AddComponent<AlriLix>();
+    }
+
+    /// <summary>
+    /// A blank sprite the disaster scene fades in and out with its group.
+    /// </summary>
+    private static GameObject MenuVisualElement(GameObject parent, string name)
+    {
+        GameObject group = MenuChild(parent, name);
+        MenuSprite(group, name + "Sprite").gameObject.AddComponent<AlriLixVisualElements>();
+        return group;
+    }
+
+    private static GlowHint MenuGlow(GameObject parent)
+    {
+        GameObject glow = MenuRenderer(MenuChild(parent, "Glow"));
+        GlowHint hint = glow.AddComponent<GlowHint>();
+        Set(hint, "m_Glow", glow.GetComponent<Renderer>());
+        return hint;
+    }
+
+    private static CharacterSelectionBot MenuSelectionBot(GameObject parent, string name)
+    {
+        GameObject botObject = MenuChild(parent, name);
+        ResourceAssetLoader.Loader loader = botObject.AddComponent<ResourceAssetLoader.Loader>();
+        Set(loader, "m_AssetFolder", MENU_BOT_FOLDER);
+        return botObject.AddComponent<CharacterSelectionBot>();
+    }
+
+    private static T MenuButtonPanel<T>(GameObject parent, string name) where T : UIButtonPanel
+    {
+        GameObject panelObject = MenuChild(parent, name);
+        GameObject buttonObject = MenuRenderer(MenuChild(panelObject, "Button"));
+        buttonObject.AddComponent<Collider>();
+        CustomGameButton button = buttonObject.AddComponent<CustomGameButton>();
+        T panel = panelObject.AddComponent<T>();
+        Set(panel, "m_UIButton", button);
+        panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
+        return panel;
+    }
+
+    private static void MenuDepthLevels(DepthLevelComponent depth)
+    {
+        Set(depth, "m_DefaultLevelData", MenuDepth(Vector3.zero, Vector3.one));
+        Set(depth, "m_Level1Data", MenuDepth(Vector3.zero, Vector3.one));
+        Set(depth, "m_Level2Data", MenuDepth(new Vector3(0f, 0f, 50f), Vector3.one * 1.2f));
+        Set(depth, "m_Level3Data", MenuDepth(new Vector3(0f, 0f, 100f), Vector3.one * 1.4f));
+    }
+
+    private static DepthLevelComponent.DepthLevelData MenuDepth(Vector3 position, Vector3 scale)
+    {
+        DepthLevelComponent.DepthLevelData data = new DepthLevelComponent.DepthLevelData();
+        data.m_Position = position;
+        data.m_Scale = scale;
+        return data;
+    }
+
+    /// <summary>
+    /// A clip of the given length; each named event is sent at its end, as the real clips' end events.
+    /// </summary>
+    private static AnimationClip MenuClip(string name, float length, params string[] endEvents)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        for (int i = 0; i < endEvents.Length; i++)
+        {
+            AnimationEvent animationEvent = new AnimationEvent();
+            animationEvent.time = length;
+            animationEvent.functionName = endEvents[i];
+            clip.AddEvent(animationEvent);
+        }
+        return clip;
+    }
+
+    private static Animator MenuAnimator(GameObject gameObject, params AnimationClip[] clips)
+    {
+        Animator animator = gameObject.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController(clips);
+        return animator;
+    }
+
+    private static BudgeAnimator MenuBudgeAnimator(GameObject gameObject, params string[] clipNames)
+    {
+        AnimationClip[] clips = new AnimationClip[clipNames.Length];
+        for (int i = 0; i < clipNames.Length; i++)
+        {
+            // The budge animator's clips report their start and end through these events.
+            clips[i] = MenuClip(clipNames[i], MENU_CLIP_LENGTH, BudgeAnimator.ON_ANIMATION_END_CALLBACK_NAME);
+            AnimationEvent startEvent = new AnimationEvent();
+            startEvent.time = 0f;
+            startEvent.functionName = BudgeAnimator.ON_ANIMATION_START_CALLBACK_NAME;
+            clips[i].AddEvent(startEvent);
+        }
+        MenuAnimator(gameObject, clips);
+        BudgeAnimator budgeAnimator = gameObject.AddComponent<BudgeAnimator>();
+        // A serialized array is empty, never null: no idle clips play by default.
+        Set(budgeAnimator, "m_DefaultAnimations", new AnimationClip[0]);
+        return budgeAnimator;
+    }
+
+    private static AnimationDataController MenuAnimationData(GameObject gameObject, params string[] clipNames)
+    {
+        BudgeAnimator budgeAnimator = MenuBudgeAnimator(gameObject, clipNames);
+        AnimationDataController controller = gameObject.AddComponent<AnimationDataController>();
+        controller.Animator = budgeAnimator;
+        return controller;
+    }
+
+    #endregion
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// A sprite whose tint and alpha animation curves drive; color and Alpha set the tint on its
+/// renderer's material.
+/// </summary>
+public class BudgeAnimationCurveSprite : MonoBehaviour
+{
+    #region Members
+
+    [SerializeField]
+    protected Color m_Color = Color.white;
+
+    #endregion
+
+    #region Properties
+
+    public Color color
+    {
+        get { return m_Color; }
+        set
+        {
+            m_Color = value;
+            Apply();
+        }
+    }
+
+    public float Alpha
+    {
+        get { return m_Color.a; }
+        set
+        {
+            m_Color.a = value;
+            Apply();
+        }
+    }
+
+    #endregion
+
+    #region Protected Methods
+
+    protected void Apply()
+    {
+        Renderer spriteRenderer = GetComponent<Renderer>();
+        if (spriteRenderer != null)
+        {
+            spriteRenderer.material.color = m_Color;
+        }
+    }
+
+    #endregion
+}

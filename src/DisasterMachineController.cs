@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The disaster machine the leader guards: retracted, activated (deployed), destroyed. A decoy
+/// glows red, the real one white.
+/// </summary>
+public class DisasterMachineController : MonoBehaviour
+{
+    #region Enums
+    public enum DisasterMachineType
+    {
+        REAL,
+        DECOY
+    }
+    #endregion
+
+    #region Members
+    protected const string RETRACT_IDLE_ANIMATION = "RetractIdle";
+    protected const string ACTIVATE_ANIMATION = "Activate";
+    protected const string ACTIVE_IDLE_ANIMATION = "ActiveIdle";
+    protected const string DESTROYED_ANIMATION = "Destroyed";
+
+    [SerializeField]
+    protected AnimationDataController m_AnimationController = null;
+    [SerializeField]
+    protected Renderer m_LightOrb = null;
+    [SerializeField]
+    protected List<ParticleSystem> m_DestroyedParticles = new List<ParticleSystem>();
+
+    protected DisasterMachineType m_Type = DisasterMachineType.DECOY;
+    protected bool m_IsActivated;
+    protected bool m_IsDestroyed;
+    #endregion
+
+    #region Properties
+    public DisasterMachineType Type
+    {
+        get { return m_Type; }
+        set
+        {
+            m_Type = value;
+            if (m_LightOrb != null)
+            {
+                m_LightOrb.material.color = (m_Type == DisasterMachineType.REAL) ? Color.white : Color.red;
+            }
+        }
+    }
+
+    public bool IsActivated { get { return m_IsActivated; } }
+    public bool IsDestroyed { get { return m_IsDestroyed; } }
+    #endregion
+
+    #region Public Methods
+    public void Initialize()
+    {
+        m_IsActivated = false;
+        m_IsDestroyed = false;
+        for (int i = 0; i < m_DestroyedParticles.Count; i++)
+        {
+            m_DestroyedParticles[i].Stop(true);
+        }
+        SetToRetractIdle();
+    }
+
+    /// <summary>
+    /// Deploys the machine, then keeps it running.
+    /// </summary>
+    public void ActivateMachine()
+    {
+        m_IsActivated = true;
+        Play(ACTIVATE_ANIMATION, false, () => { Play(ACTIVE_IDLE_ANIMATION, true, null); });
+    }
+
+    public void ActivateMachineImmediately()
+    {
+        m_IsActivated = true;
+        Play(ACTIVE_IDLE_ANIMATION, true, null);
+    }
+
+    public void SetToRetractIdle()
+    {
+        m_IsActivated = false;
+        Play(RETRACT_IDLE_ANIMATION, true, null);
+    }
+
+    public void SetToDestroyedState()
+    {
+        m_IsActivated = false;
+        m_IsDestroyed = true;
+        Play(DESTROYED_ANIMATION, false, null);
+        for (int i = 0; i < m_DestroyedParticles.Count; i++)
+        {
+            m_DestroyedParticles[i].Play(true);
+        }
+    }
+    #endregion
+
+    #region Protected Methods
+    protected void Play(string animationName, bool loop, System.Action onDone)
+    {
+        if (m_AnimationController != null && m_AnimationController.Animator != null)
+        {
+            m_AnimationController.PlayAnimation(new AnimationDataController.PlayerAnimationData(animationName, loop), onDone, true);
+        }
+        else if (onDone != null)
+        {
+            onDone();
+        }
+    }
+    #endregion
+}

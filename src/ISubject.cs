@@ -1,0 +1,9 @@
+/// <summary>
+/// Sends notifications to its registered observers.
+/// </summary>
+public interface ISubject
+{
+    void RegisterObserver(IObserver observer);
+    void UnregisterObserver(IObserver observer);
+    void NotifyObservers(sNotification notification);
+}

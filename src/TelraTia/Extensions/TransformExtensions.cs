@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace TelraTia.Extensions
+{
+    public static class TransformExtensions
+    {
+        /// <summary>
+        /// Puts the transform back at its parent's origin, unrotated and at scale one.
+        /// </summary>
+        public static void ResetLocalValues(this Transform transform)
+        {
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
+            transform.localScale = Vector3.one;
+        }
+    }
+}

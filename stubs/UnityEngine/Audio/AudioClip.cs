@@ -1,0 +1,54 @@
+// Stand-in for the Unity engine: UnityEngine.AudioClip (a length in samples at a frequency; no sound data).
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        #region Members
+
+        [SerializeField]
+        private int m_Samples;
+
+        [SerializeField]
+        private int m_Channels = 1;
+
+        [SerializeField]
+        private int m_Frequency = 44100;
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>Seconds: samples over frequency.</summary>
+        public float length
+        {
+            get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; }
+        }
+
+        public int samples { get { return m_Samples; } }
+
+        public int channels { get { return m_Channels; } }
+
+        public int frequency { get { return m_Frequency; } }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>A clip of lengthSamples silent samples (what a placeholder for a missing sound asset uses).</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            AudioClip clip = new AudioClip();
+            clip.name = name;
+            clip.m_Samples = lengthSamples;
+            clip.m_Channels = channels;
+            clip.m_Frequency = frequency;
+            return clip;
+        }
+
+        public bool LoadAudioData() { return true; }
+
+        public bool UnloadAudioData() { return true; }
+
+        #endregion
+    }
+}

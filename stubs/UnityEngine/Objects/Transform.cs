@@ -1,0 +1,368 @@
+// Stand-in for the Unity engine: UnityEngine.Transform (real parent/child hierarchy, local and world space).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        #region Members
+
+        [NonSerialized] internal Transform m_Parent;
+        [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
+        [SerializeField] private Vector3 m_LocalPosition = Vector3.zero;
+        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] private Vector3 m_LocalScale = Vector3.one;
+
+        #endregion
+
+        #region Properties
+
+        public Transform parent
+        {
+            get { return m_Parent; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.m_Parent != null)
+                {
+                    t = t.m_Parent;
+                }
+                return t;
+            }
+        }
+
+        public int childCount { get { return m_Children.Count; } }
+        public bool hasChanged { get; set; }
+
+        public Vector3 localPosition
+        {
+            get { return m_LocalPosition; }
+            set
+            {
+                m_LocalPosition = value;
+                hasChanged = true;
+            }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return m_LocalRotation; }
+            set
+            {
+                m_LocalRotation = Quaternion.Normalize(value);
+                hasChanged = true;
+            }
+        }
+
+        public Vector3 localScale
+        {
+            get { return m_LocalScale; }
+            set
+            {
+                m_LocalScale = value;
+                hasChanged = true;
+            }
+        }
+
+        public Vector3 position
+        {
+            get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
+            set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+            set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return m_LocalRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
+        }
+
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        }
+
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == this)
+            {
+                return;
+            }
+            for (Transform t = parent; t != null; t = t.m_Parent)
+            {
+                if (t == this)
+                {
+                    Debug.LogError("Cannot make a GameObject a child of itself.");
+                    return;
+                }
+            }
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
+            bool wasActive = m_GameObject.activeInHierarchy;
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+            }
+            if (parent == null && m_Parent != null)
+            {
+                m_GameObject.m_Scene = m_Parent.m_GameObject.RootScene;
+            }
+            m_Parent = parent;
+            if (parent != null)
+            {
+                parent.m_Children.Add(this);
+            }
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
+                m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            }
+            hasChanged = true;
+            OnParentChanged();
+            bool nowActive = m_GameObject.activeInHierarchy;
+            if (wasActive != nowActive)
+            {
+                EngineLoop.OnHierarchyActiveChanged(m_GameObject, nowActive);
+            }
+        }
+
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+        {
+            this.position = position;
+            this.rotation = rotation;
+        }
+
+        public Transform GetChild(int index) { return m_Children[index]; }
+
+        public int GetSiblingIndex() { return m_Parent == null ? SiblingsOfRoot().IndexOf(this) : m_Parent.m_Children.IndexOf(this); }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (m_Parent == null)
+            {
+                return;
+            }
+            List<Transform> siblings = m_Parent.m_Children;
+            siblings.Remove(this);
+            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
+        }
+
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in current.m_Children)
+                {
+                    if (child.IsLiveObject && child.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    return null;
+                }
+                current = next;
+            }
+            return current;
+        }
+
+        public Transform FindChild(string n) { return Find(n); }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.m_Parent)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform child in m_Children.ToArray())
+            {
+                child.SetParent(null, true);
+            }
+        }
+
+        public Vector3 TransformPoint(Vector3 position)
+        {
+            Vector3 p = m_LocalRotation * Vector3.Scale(m_LocalScale, position) + m_LocalPosition;
+            return m_Parent == null ? p : m_Parent.TransformPoint(p);
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+
+        public Vector3 InverseTransformPoint(Vector3 position)
+        {
+            Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
+            p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+            return new Vector3(Divide(p.x, m_LocalScale.x), Divide(p.y, m_LocalScale.y), Divide(p.z, m_LocalScale.z));
+        }
+
+        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
+
+        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
+
+        public Vector3 TransformVector(Vector3 vector) { return TransformPoint(vector) - TransformPoint(Vector3.zero); }
+        public Vector3 InverseTransformVector(Vector3 vector) { return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero); }
+
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            if (relativeTo == Space.World)
+            {
+                position += translation;
+            }
+            else
+            {
+                position += TransformDirection(translation);
+            }
+        }
+
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(Vector3 translation, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation; }
+
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion delta = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = m_LocalRotation * delta;
+            }
+            else
+            {
+                rotation = delta * rotation;
+            }
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            if (relativeTo == Space.Self)
+            {
+                localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
+            }
+            else
+            {
+                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+            }
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 direction = worldPosition - position;
+            if (direction != Vector3.zero)
+            {
+                rotation = Quaternion.LookRotation(direction, worldUp);
+            }
+        }
+
+        public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
+
+        #endregion
+
+        #region Internal Methods
+
+        internal virtual void OnParentChanged()
+        {
+        }
+
+        private List<Transform> SiblingsOfRoot()
+        {
+            List<Transform> roots = new List<Transform>();
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
+            {
+                if (go.m_Transform.m_Parent == null && go.RootScene == m_GameObject.RootScene)
+                {
+                    roots.Add(go.m_Transform);
+                }
+            }
+            return roots;
+        }
+
+        private static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        #endregion
+    }
+
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+}

@@ -1,0 +1,93 @@
+using GameEnums;
+using UnityEngine;
+using Xunit;
+
+// The character job: swipes change lane (transforming between vehicle and bot), the action jumps,
+// obstacles cost lives with a moment of invincibility after each hit.
+public class CharacterTests
+{
+    private static void Swipe(float deltaY)
+    {
+        Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Input.PressTouch(0, start);
+        EngineLoop.Frame(GameplayBoot.FRAME);
+        Input.MoveTouch(0, start + new Vector2(0f, deltaY));
+        EngineLoop.Frame(GameplayBoot.FRAME);
+        Input.ReleaseTouch(0);
+        EngineLoop.Frame(GameplayBoot.FRAME);
+    }
+
+    private static bool IsRunning(Character character)
+    {
+        return character.CharacterState.CurrentSubState != null && character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
+    }
+
+    [Fact]
+    public void SwipeMovesOneLaneAndNoFurtherThanTheLastLane()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        Assert.Equal(eLane.BOTTOM, context.CurrentLane.LaneType);
+        Assert.Equal((string)eCharacterStateId.VEHICULE_MODE, character.CharacterState.StateId);
+
+        Swipe(100f);
+        GameplayBoot.RunUntil(() => IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.BOT_MODE);
+        Assert.Equal(eLane.TOP, context.CurrentLane.LaneType);
+        Assert.Equal(context.CurrentLane.CharacterAnchor, character.transform.parent);
+        Assert.Equal(Vector3.zero, character.transform.localPosition);
+
+        // Nothing is above the top lane.
+        Swipe(100f);
+        GameplayBoot.Run(0.5f);
+        Assert.Equal(eLane.TOP, context.CurrentLane.LaneType);
+        Assert.Equal((string)eCharacterStateId.BOT_MODE, character.CharacterState.StateId);
+
+        Swipe(-100f);
+        GameplayBoot.RunUntil(() => IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.VEHICULE_MODE);
+        Assert.Equal(eLane.BOTTOM, context.CurrentLane.LaneType);
+    }
+
+    [Fact]
+    public void JumpGoesUpAndLandsBackInRunning()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+
+        JumpButton jumpButton = Object.FindObjectOfType<JumpButton>();
+        jumpButton.OnButtonDown();
+        jumpButton.OnButtonFire();
+        EngineLoop.Frame(GameplayBoot.FRAME);
+        Assert.Equal((string)eCharacterSubStateId.JUMPING, character.CharacterState.CurrentSubState.StateId);
+        GameplayBoot.Run(0.5f);
+        Assert.True(character.transform.localPosition.y > 100f);
+
+        GameplayBoot.RunUntil(() => IsRunning(character), 90);
+        Assert.Equal(0f, character.transform.localPosition.y, 1);
+    }
+
+    [Fact]
+    public void ObstacleHitCostsLivesButNotDuringTheInvincibility()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        int lives = character.LivesLeft;
+
+        GameplayBoot.ObstacleOnCharacter();
+        GameplayBoot.Run(0.1f);
+        Assert.Equal(lives - 2, character.LivesLeft);
+        Assert.Equal(lives - 2, GameUI.Instance.LifeUI.LastLifeCount);
+
+        // A second obstacle right after is ignored while the character blinks.
+        GameplayBoot.Run(0.5f);
+        GameplayBoot.ObstacleOnCharacter();
+        GameplayBoot.Run(0.1f);
+        Assert.True(character.IsInvincible);
+        Assert.Equal(lives - 2, character.LivesLeft);
+
+        GameplayBoot.RunUntil(() => !character.IsInvincible, 120);
+        GameplayBoot.ObstacleOnCharacter();
+        GameplayBoot.Run(0.1f);
+        Assert.Equal(lives - 4, character.LivesLeft);
+    }
+
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameEnums;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Opening a game scene the way the menu does: level data in the DisasterManager, then the flow's
+// GO_TO_GAME_SCENE; the game scene view builds the gameplay context for the game type.
+internal static class GameplayBoot
+{
+    public const float FRAME = 1f / 30f;
+    public const string MENU_VIEW = "TestMenu";
+
+    public static DisasterManager LevelData(eGameType gameType, eLevel city, int missionIndex, params eCharacters[] characters)
+    {
+        EngineLoop.Reset();
+        ProgressionTracker.ResetLevelDifficultyProgression();
+        Scenes.RegisterAll();
+
+        // The menu's cameras: the main one, which the game scene turns off while it plays, and the
+        // one the UI draws with.
+        Scenes.Set(CameraManager.Instance, "m_MainCamera", new GameObject("MainCamera").AddComponent<Camera>());
+        GameObject guiCamera = new GameObject("GUICamera");
+        guiCamera.AddComponent<GUICamera>();
+        Scenes.Set(CameraManager.Instance, "m_GUICamera", guiCamera.AddComponent<Camera>());
+
+        GameObject root = new GameObject("DisasterManager");
+        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
+        DisasterManager manager = root.AddComponent<DisasterManager>();
+        Scenes.Set(manager, "m_CurrentLevelData", levelData);
+        manager.Init();
+
+        levelData.CityType = city;
+        levelData.GameType = gameType;
+        levelData.CurrentMissionIndex = missionIndex;
+        levelData.CurrentCharacterIndex = 0;
+        levelData.Characters = new List<eCharacters>(characters);
+        levelData.PlayStateTypes = characters.Select(c => ePlayStateType.MISSION).ToList();
+        return manager;
+    }
+
+    public static GamePlayContext OpenGameScene()
+    {
+        // The game scene replaces the menu, which a close brings back: a plain view stands for it.
+        SceneManager.RegisterScene(MENU_VIEW, () => new GameObject(MENU_VIEW).AddComponent<View>());
+        Scenes.Set(FlowManager.Instance, "m_StartViewKey", MENU_VIEW);
+        RunUntil(() => FlowManager.Instance.CurrentView != null);
+
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE");
+        RunUntil(() => GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null);
+        return GamePlayContext.Instance;
+    }
+
+    /// <summary>
+    /// Runs until the first character is out of its portal and the play state runs.
+    /// </summary>
+    public static GamePlayContext StartRun(eGameType gameType = eGameType.RESCUE_STRAGGLERS, int missionIndex = 0)
+    {
+        LevelData(gameType, eLevel.GRIFFIN_ROCK, missionIndex, eCharacters.HEATWAVE, eCharacters.CHASE);
+        OpenGameScene();
+        RunUntil(() => GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY &&
+            GamePlayContext.Instance.CurrentCharacter.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING);
+        return GamePlayContext.Instance;
+    }
+
+    public static void RunUntil(Func<bool> condition, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++)
+        {
+            EngineLoop.Frame(FRAME);
+        }
+        Assert.True(condition(), "condition not reached in " + maxFrames + " frames");
+    }
+
+    public static void Run(float seconds)
+    {
+        EngineLoop.Run(Mathf.CeilToInt(seconds / FRAME), FRAME);
+    }
+
+    public static List<Unit> SpawnedUnits()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Unit>().Where(u => !u.IsAvailable).OrderBy(u => u.transform.position.x).ToList();
+    }
+
+    /// <summary>
+    /// An obstacle from the track's pool, put where the current character runs.
+    /// </summary>
+    public static PoolableObstacleCollection ObstacleOnCharacter()
+    {
+        Character character = GamePlayContext.Instance.CurrentCharacter;
+        // Obstacles come with the mission's sequences, past the blank units the track starts with.
+        RunUntil(() => SpawnedUnits().Exists(u => u.PositionIsInUnit(character.transform.position) && u.UnitData.SequenceData != null));
+        PoolableObstacleCollection obstacle = SequencePoolController.Instance.GetNextAvailableObstacles(GamePlayContext.Instance.CurrentLane.LaneType, eObstacleHeight.LOW);
+        obstacle.transform.position = character.transform.position;
+        obstacle.EnableColliders(true);
+        return obstacle;
+    }
+
+    public static T Field<T>(object target, string name)
+    {
+        for (Type type = target.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                return (T)field.GetValue(target);
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+}
+
+public class GameplayTests
+{
+    [Fact]
+    public void GameSceneCreatesTheContextOfItsGameTypeAndLaysTheFirstUnits()
+    {
+        GameplayBoot.LevelData(eGameType.EVACUATE_CITY, eLevel.SEAWEED_TOWN, 0, eCharacters.BLADES, eCharacters.BOULDER);
+        GamePlayContext context = GameplayBoot.OpenGameScene();
+
+        Assert.StartsWith("GamePlayContextEvacuateCity", context.name);
+        Assert.Equal(eLevel.SEAWEED_TOWN, context.CurrentLevel);
+        Assert.Equal(eCharacters.BLADES, context.CurrentCharacter.CharacterId);
+        Assert.Equal(2, context.Characters.Count);
+        Assert.Equal((string)eGamePlayStateID.INTRO, context.CurrentState.StateId);
+        Assert.IsType<CivilianMissionPanel>(GameUI.Instance.MissionUIPanel);
+
+        // Four blank units from the left edge of the camera, the next one queued off screen.
+        List<Unit> units = GameplayBoot.SpawnedUnits();
+        Assert.True(units.Count >= 4);
+        Assert.Equal(MiniGameCameraHandler.Instance.GetCameraLimit(MiniGameCameraHandler.eCameraLimit.LEFT).x, units[0].transform.position.x, 1);
+        for (int i = 1; i < units.Count; i++)
+        {
+            Assert.Equal(units[i - 1].transform.position.x + units[i].Width, units[i].transform.position.x, 1);
+        }
+    }
+
+    [Fact]
+    public void TrackScrollsAtTheSpeedAndRecyclesUnitsThatLeaveTheScreen()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        GameplayBoot.RunUntil(() => Mathf.Approximately(SpeedController.Instance.GetSpeedMultiplier(), context.CurrentCharacter.GetSpeed(eCharacterStateId.VEHICULE_MODE)));
+
+        Unit first = GameplayBoot.SpawnedUnits()[0];
+        float start = first.transform.position.x;
+        GameplayBoot.Run(0.5f);
+        float expected = Scenes.GAME_TRACK_BASE_SPEED * SpeedController.Instance.GetSpeedMultiplier() * 0.5f;
+        Assert.Equal(start - expected, first.transform.position.x, 0);
+
+        // Running on, the units that scrolled past the left edge go back to the pool while new
+        // ones keep coming from the mission's sequences.
+        float leftEdge = MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.LEFT);
+        GameplayBoot.Run(6f);
+        Assert.True(first.IsAvailable || first.transform.position.x > leftEdge);
+        List<Unit> units = GameplayBoot.SpawnedUnits();
+        Assert.All(units, u => Assert.True(u.transform.position.x + u.Width / 2f >= leftEdge));
+        Assert.Contains(units, u => u.UnitData != null && u.UnitData.SequenceData != null && u.UnitData.SequenceData.Name.StartsWith("GriffinRock"));
+    }
+
+    [Fact]
+    public void MissionEndGoesBackToTheMenuThroughTheFlow()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Scenes.Set(context.GetState(eGamePlayStateID.PLAY), "m_MissionDuration", 1f);
+        context.SetCurrentState(eGamePlayStateID.PLAY);
+
+        // The first character's part ends: the next one takes over through the portals.
+        GameplayBoot.RunUntil(() => context.CurrentCharacterIndex == 1);
+        Assert.Equal(eCharacters.CHASE, context.CurrentCharacter.CharacterId);
+        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
+
+        // After the last part the outro closes the game scene toward the menu, where the payoff is.
+        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.OUTRO);
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == GameplayBoot.MENU_VIEW);
+        Assert.Equal(Scenes.GAME_SCENE_NAME, FlowManager.Instance.FromViewKey);
+    }
+}

@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using TelraTia.Voiceovers.VoiceoverResources;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The main menu jobs: the first state the menu picks, city selection, bot selection with the
+// countdown and the launch into the game scene, and the payoff after a finished game. The menu runs
+// as the start runs it: the flow opens the "MainMenu" scene and frames go by.
+public class MainMenuTests
+{
+    private const float FRAME = 1f / 30f;
+    private const int GRIFFIN_ROCK_INDEX = 0;
+    private const int SEAWEED_TOWN_INDEX = 1;
+
+    #region Helpers
+
+    /// <summary>
+    /// Stands in for the game scene: keeps what the flow handed it.
+    /// </summary>
+    private class GameSceneStandIn : View
+    {
+        public static Dictionary<string, object> LoadedParameters;
+
+        public override void OnViewLoaded(Dictionary<string, object> parameters)
+        {
+            LoadedParameters = parameters;
+        }
+    }
+
+    /// <summary>
+    /// A voice-over that records that it started.
+    /// </summary>
+    private class HeardVoiceover : VoiceoverResource
+    {
+        public static List<string> Heard = new List<string>();
+
+        public override void OnStarted()
+        {
+            Heard.Add(Name);
+            base.OnStarted();
+        }
+    }
+
+    /// <summary>
+    /// Stands in for the intro video view: closes once the video would be over.
+    /// </summary>
+    private class IntroVideoStandIn : View
+    {
+        private int m_Frames;
+
+        private void Update()
+        {
+            if (++m_Frames == 30)
+            {
+                FlowManager.Instance.TriggerAction("CLOSE");
+            }
+        }
+    }
+
+    private class CountdownObserver : IObserver
+    {
+        public List<string> Keys = new List<string>();
+
+        public void OnNotify(ISubject subject, object args)
+        {
+            Keys.Add(((sNotification)args).Key);
+        }
+    }
+
+    private readonly List<string> m_States = new List<string>();
+
+    private DisasterManager BootMenu(bool ftuxCompleted, int griffinRockMissionIndex = 0)
+    {
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+        GameSceneStandIn.LoadedParameters = null;
+        SceneManager.RegisterScene("GAME_SCENE", () => new GameObject("GameScene").AddComponent<GameSceneStandIn>());
+        SceneManager.RegisterScene("FTUX_GAME_SCENE", () => new GameObject("FtuxGameScene").AddComponent<GameSceneStandIn>());
+        SceneManager.RegisterScene("CATASTROPHE_INTROS", () => new GameObject("IntroVideo").AddComponent<IntroVideoStandIn>());
+
+        SaveManager.Instance.Save("FTUX_Completed", ftuxCompleted);
+        SaveManager.Instance.Save("GriffinRockCurrentMissionIndex", griffinRockMissionIndex);
+
+        GameObject root = new GameObject("DisasterManager");
+        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
+        DisasterManager manager = root.AddComponent<DisasterManager>();
+        Scenes.Set(manager, "m_CurrentLevelData", levelData);
+        manager.Init();
+
+        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+        return manager;
+    }
+
+    private string CurrentState
+    {
+        get
+        {
+            MainMenuContext context = MainMenuContext.Instance;
+            return context != null && context.CurrentState != null ? context.CurrentState.StateId : null;
+        }
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds (false after maxSeconds), noting each state entered.
+    /// </summary>
+    private bool RunUntil(Func<bool> condition, float maxSeconds)
+    {
+        for (float time = 0f; time < maxSeconds; time += FRAME)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            EngineLoop.Frame(FRAME);
+            string state = CurrentState;
+            if (state != null && (m_States.Count == 0 || m_States[m_States.Count - 1] != state))
+            {
+                m_States.Add(state);
+            }
+        }
+        return condition();
+    }
+
+    private void Run(float seconds)
+    {
+        RunUntil(() => false, seconds);
+    }
+
+    private static void Tap(UIButton button)
+    {
+        button.OnButtonDown();
+        button.OnButtonFire();
+        button.OnButtonUp();
+    }
+
+    /// <summary>
+    /// Boots into the city selection and waits for its intro to end (the cities can be tapped).
+    /// </summary>
+    private DisasterManager BootCitySelection()
+    {
+        DisasterManager manager = BootMenu(true);
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 2f));
+        Run(3f);
+        return manager;
+    }
+
+    private static CharacterSelectionButton FirstUnlockedBot()
+    {
+        foreach (CharacterSelectionButton button in UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>())
+        {
+            if (!button.IsLocked)
+            {
+                return button;
+            }
+        }
+        return null;
+    }
+
+    #endregion
+
+    #region Initial State
+
+    [Fact]
+    public void FirstRun_EntersFtuxMenuWithOneUnlockedHero()
+    {
+        DisasterManager manager = BootMenu(false);
+
+        Assert.True(RunUntil(() => CurrentState != null, 2f));
+
+        Assert.Equal(eMainMenuStateId.FTUX_DISASTER_MENU_STATE.Value, m_States[0]);
+        Assert.Equal(GameEnums.eGameType.FTUX, manager.CurrentLevelData.GameType);
+        Assert.Equal(GameEnums.eLevel.FTUX, manager.CurrentLevelData.CityType);
+        Assert.Equal(new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE }, manager.CurrentLevelData.Characters);
+    }
+
+    [Fact]
+    public void TutorialExit_SavesFtuxDoneThenPostFtuxLeadsToBotSelection()
+    {
+        DisasterManager manager = BootMenu(false);
+        Assert.True(RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == "FTUX_GAME_SCENE", 20f));
+
+        // The tutorial's game context ends the tutorial this way.
+        ((FTUXDisasterMenuState)MainMenuContext.Instance.GetState(eMainMenuStateId.FTUX_DISASTER_MENU_STATE.Value)).ExitTutorial();
+
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 40f));
+        Assert.Equal(new List<string>
+        {
+            eMainMenuStateId.FTUX_DISASTER_MENU_STATE.Value,
+            eMainMenuStateId.POST_FTUX_DISASTER_MENU_STATE.Value,
+            eMainMenuStateId.CHARACTER_SELECTION_STATE.Value
+        }, m_States);
+        Assert.True(SaveManager.Instance.Load("FTUX_Completed", false));
+        Assert.True(SaveManager.Instance.Load("PlanetBeamStatus" + GameEnums.eLevel.GRIFFIN_ROCK, false));
+        Assert.Equal(GameEnums.eGameType.EVACUATE_CITY, manager.ForcedGameType);
+        Assert.Equal(GameEnums.eLevel.GRIFFIN_ROCK, MainMenuContext.Instance.SelectedDisasterScene.CityType);
+    }
+
+    [Fact]
+    public void AfterFtux_GoesThroughMarketingToCitySelection()
+    {
+        BootMenu(true);
+
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 2f));
+
+        Assert.Equal(new List<string> { eMainMenuStateId.MARKETING_STATE.Value, eMainMenuStateId.DISASTER_MENU_STATE.Value }, m_States);
+    }
+
+    [Fact]
+    public void CityDueToUnlock_AlertsNewCityThenGoesToBotSelection()
+    {
+        // Griffin Rock past its fifth mission makes Seaweed Town due.
+        BootMenu(true, 5);
+
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 15f));
+
+        Assert.Equal(new List<string>
+        {
+            eMainMenuStateId.MARKETING_STATE.Value,
+            eMainMenuStateId.NEW_DISASTER_STATE.Value,
+            eMainMenuStateId.CHARACTER_SELECTION_STATE.Value
+        }, m_States);
+        Assert.True(SaveManager.Instance.Load("SeaweedTownUnlocked", false));
+        Assert.Equal(GameEnums.eLevel.SEAWEED_TOWN, MainMenuContext.Instance.SelectedDisasterScene.CityType);
+    }
+
+    #endregion
+
+    #region City Selection
+
+    [Fact]
+    public void PlayableCity_LeadsToBotSelection()
+    {
+        BootCitySelection();
+
+        Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
+
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
+        Assert.Equal(GameEnums.eLevel.GRIFFIN_ROCK, MainMenuContext.Instance.SelectedDisasterScene.CityType);
+    }
+
+    [Fact]
+    public void LockedCity_PlaysItsRefusalAndStays()
+    {
+        BootCitySelection();
+        HeardVoiceover refusal = ScriptableObject.CreateInstance<HeardVoiceover>();
+        refusal.Name = "CITY_NO_DANGER_YET";
+        refusal.AudioClip = AudioClip.Create(refusal.Name, 44100, 1, 44100, false);
+        Resources.Register(VOController.VO_Path + refusal.Name, refusal);
+        HeardVoiceover.Heard.Clear();
+
+        Tap(MainMenuContext.Instance.DisasterLevelButtons[SEAWEED_TOWN_INDEX]);
+        Run(3f);
+
+        Assert.Contains("CITY_NO_DANGER_YET", HeardVoiceover.Heard);
+        Assert.Equal(eMainMenuStateId.DISASTER_MENU_STATE.Value, CurrentState);
+        Assert.Null(MainMenuContext.Instance.ActiveLightSpotConfiguration);
+    }
+
+    #endregion
+
+    #region Bot Selection
+
+    [Fact]
+    public void FullTeam_CountsDownThenSavesLevelAndLaunchesGameThroughPortal()
+    {
+        DisasterManager manager = BootCitySelection();
+        Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
+        Run(3f);
+        CountdownObserver countdown = new CountdownObserver();
+        UnityEngine.Object.FindObjectOfType<CountdownScreen>().RegisterObserver(countdown);
+
+        // The first mission needs one bot: the team is full with the first one placed.
+        Tap(FirstUnlockedBot());
+        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 15f));
+
+        Assert.Equal(new List<string> { CountdownScreen.COUNTDOWN_STARTED, CountdownScreen.COUNTDOWN_ENDED }, countdown.Keys.GetRange(0, 2));
+        Assert.Equal("GO_TO_GAME_SCENE", FlowManager.Instance.PreviousActionKey);
+        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE, GameSceneStandIn.LoadedParameters["PortalObjective"]);
+        Assert.Equal(new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE }, manager.CurrentLevelData.Characters);
+        Assert.Equal(GameEnums.eLevel.GRIFFIN_ROCK, manager.CurrentLevelData.CityType);
+        Assert.Equal(0, manager.CurrentLevelData.CurrentMissionIndex);
+        Assert.Equal(GameEnums.eGameType.EVACUATE_CITY, manager.CurrentLevelData.GameType);
+        Assert.Equal(new List<GameEnums.ePlayStateType> { GameEnums.ePlayStateType.MISSION }, manager.CurrentLevelData.PlayStateTypes);
+    }
+
+    [Fact]
+    public void LockedBot_StopsAtTheStoreWithoutJoiningTheTeam()
+    {
+        BootCitySelection();
+        Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
+        Run(3f);
+
+        CharacterSelectionButton locked = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>(), button => button.IsLocked);
+        Tap(locked);
+        Run(1f);
+
+        Assert.Equal("GO_TO_BUY_BOT_POPUP", FlowManager.Instance.PreviousActionKey);
+        Assert.False(locked.IsSelected);
+        Assert.True(MainMenuContext.Instance.ActiveLightSpotConfiguration.HasFreeButtons);
+    }
+
+    #endregion
+
+    #region Payoff
+
+    [Fact]
+    public void BackFromFinishedGame_PayoffCompletesMissionAndSavesNextIndex()
+    {
+        DisasterManager manager = BootCitySelection();
+        manager.CurrentLevelData.CityType = GameEnums.eLevel.GRIFFIN_ROCK;
+        manager.CurrentLevelData.CurrentMissionIndex = 0;
+        manager.CurrentLevelData.GameType = GameEnums.eGameType.EVACUATE_CITY;
+        manager.CurrentLevelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE");
+        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 5f));
+        m_States.Clear();
+
+        // A won game closes with no "Parameters" entry.
+        FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_MAINMENU } });
+
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 20f));
+        Assert.Equal(new List<string>
+        {
+            eMainMenuStateId.CHARACTER_PAYOFF_STATE.Value,
+            eMainMenuStateId.DISASTER_PAYOFF_STATE.Value,
+            eMainMenuStateId.MARKETING_STATE.Value,
+            eMainMenuStateId.DISASTER_MENU_STATE.Value
+        }, m_States);
+        Assert.Equal(1, SaveManager.Instance.Load("GriffinRockCurrentMissionIndex", 0));
+        Assert.Equal(1, manager.GetCityStatus(GameEnums.eLevel.GRIFFIN_ROCK).m_CurrentMissionIndex);
+    }
+
+    #endregion
+}

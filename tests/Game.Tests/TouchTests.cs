@@ -1,0 +1,52 @@
+using UnityEngine;
+using Xunit;
+
+// Screen touches reach the game's touch handlers through TouchManager: the lane swipe area
+// (TransformationMotion) sees a touch first and lets it through to the game's swipe and tap
+// controller (GameTouchController).
+public class TouchTests
+{
+    private const float FRAME = 1f / 30f;
+
+    private static void Tap(int fingerId)
+    {
+        Input.PressTouch(fingerId, new Vector2(300f, 300f));
+        EngineLoop.Frame(FRAME);
+        Input.ReleaseTouch(fingerId);
+        EngineLoop.Run(2, FRAME);
+    }
+
+    [Fact]
+    public void SwipesAndTapsReachBothHandlersUntilTouchesAreSuspended()
+    {
+        EngineLoop.Reset();
+        GameTouchController controller = new GameObject("GameTouchController").AddComponent<GameTouchController>();
+        int taps = 0, swipesUp = 0, swipesDown = 0;
+        controller.Initialize(() => taps++, () => swipesUp++, () => swipesDown++, null);
+        TransformationMotion laneSwipe = new GameObject("TransformationMotion").AddComponent<TransformationMotion>();
+        int laneChanges = 0;
+        laneSwipe.OnSwip += () => laneChanges++;
+
+        Input.PressTouch(0, new Vector2(500f, 500f));
+        EngineLoop.Frame(FRAME);
+        Input.MoveTouch(0, new Vector2(505f, 420f));
+        EngineLoop.Frame(FRAME);
+        Assert.Equal(1, swipesDown);
+        Assert.Equal(1, laneChanges);
+        Input.ReleaseTouch(0);
+        EngineLoop.Run(2, FRAME);
+        Assert.Equal(0, taps);
+
+        Tap(1);
+        Assert.Equal(1, taps);
+        Assert.Equal(0, swipesUp);
+
+        // During menu transitions new touches reach no handler.
+        SingletonComponent<TouchManager>.Instance.IsHandlingTouches = false;
+        Tap(2);
+        Assert.Equal(1, taps);
+        SingletonComponent<TouchManager>.Instance.IsHandlingTouches = true;
+        Tap(3);
+        Assert.Equal(2, taps);
+    }
+}
