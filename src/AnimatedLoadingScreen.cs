@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -34,15 +32,6 @@ public class AnimatedLoadingScreen : LoadingScreen
     protected virtual void Update()
     {
         m_AnimationTimer.Update();
-    }
-
-    #endregion
-
-    #region Public Methods
-
-    public override void Show(Action show, Dictionary<string, object> flowParameters)
-    {
-        base.Show(show, flowParameters);
     }
 
     #endregion

@@ -45,16 +45,15 @@ public class Character : Context
     protected int m_LivesLeft;
     protected bool m_IsInvincible;
     protected Coroutine m_VulnerableCoroutine;
-    protected string m_CurrentShader = string.Empty;
 
-    public GameEnums.eSwipe QueuedSwipe = GameEnums.eSwipe.NONE;
-    public bool IsJumping;
-    public bool IsTransformSlowDownActive;
-    public bool IsAutoJumpOutOfPortal;
-    public bool SpecialModeActivated;
-    public bool SpecialModeFinishing;
-    public bool SpecialModeHintShown;
-    public bool FtuxInvincible;
+    protected GameEnums.eSwipe m_QueuedSwipe = GameEnums.eSwipe.NONE;
+    protected bool m_IsJumping;
+    protected bool m_IsTransformSlowDownActive;
+    protected bool m_IsAutoJumpOutOfPortal;
+    protected bool m_SpecialModeActivated;
+    protected bool m_SpecialModeFinishing;
+    protected bool m_SpecialModeHintShown;
+    protected bool m_FtuxInvincible;
 
     public Action OnSpecialModeActivated;
     public Action OnJumpOutBridgeCompleteDelegate;
@@ -108,6 +107,54 @@ public class Character : Context
         get { return m_TransformingToSpecialModeCollider; }
     }
 
+    public GameEnums.eSwipe QueuedSwipe
+    {
+        get { return m_QueuedSwipe; }
+        set { m_QueuedSwipe = value; }
+    }
+
+    public bool IsJumping
+    {
+        get { return m_IsJumping; }
+        set { m_IsJumping = value; }
+    }
+
+    public bool IsTransformSlowDownActive
+    {
+        get { return m_IsTransformSlowDownActive; }
+        set { m_IsTransformSlowDownActive = value; }
+    }
+
+    public bool IsAutoJumpOutOfPortal
+    {
+        get { return m_IsAutoJumpOutOfPortal; }
+        set { m_IsAutoJumpOutOfPortal = value; }
+    }
+
+    public bool SpecialModeActivated
+    {
+        get { return m_SpecialModeActivated; }
+        set { m_SpecialModeActivated = value; }
+    }
+
+    public bool SpecialModeFinishing
+    {
+        get { return m_SpecialModeFinishing; }
+        set { m_SpecialModeFinishing = value; }
+    }
+
+    public bool SpecialModeHintShown
+    {
+        get { return m_SpecialModeHintShown; }
+        set { m_SpecialModeHintShown = value; }
+    }
+
+    public bool FtuxInvincible
+    {
+        get { return m_FtuxInvincible; }
+        set { m_FtuxInvincible = value; }
+    }
+
     public int LivesLeft
     {
         get { return m_LivesLeft; }
@@ -119,11 +166,6 @@ public class Character : Context
     public bool IsInvincible
     {
         get { return m_IsInvincible || FtuxInvincible; }
-    }
-
-    public string CurrentShader
-    {
-        get { return m_CurrentShader; }
     }
 
     #endregion
@@ -311,10 +353,12 @@ public class Character : Context
         ChangeShader(CLIP_SHADER, true);
     }
 
+    /// <summary>
+    /// Art is blank here, so a shader change only matters for the clip: any shader but the clip
+    /// one shows the whole character again.
+    /// </summary>
     public void ChangeShader(string shaderName, bool keepClip)
     {
-        m_CurrentShader = shaderName;
-
         if (!keepClip)
         {
             SetClipValues(float.MinValue, float.MaxValue);
@@ -333,6 +377,21 @@ public class Character : Context
                 m_Renderers[i].material.SetFloat(CLIP_LEFT_PROPERTY, left);
                 m_Renderers[i].material.SetFloat(CLIP_RIGHT_PROPERTY, right);
             }
+        }
+    }
+
+    /// <summary>
+    /// Leaving the special mode ends it: the next full meter starts a new one.
+    /// </summary>
+    public override void SetCurrentState(string stateId)
+    {
+        bool wasSpecial = m_CurrentState != null && m_CurrentState.StateId == (string)eCharacterStateId.SPECIAL_MODE;
+        base.SetCurrentState(stateId);
+
+        if (wasSpecial && stateId != (string)eCharacterStateId.SPECIAL_MODE)
+        {
+            SpecialModeActivated = false;
+            SpecialModeFinishing = false;
         }
     }
 

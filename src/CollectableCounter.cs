@@ -22,16 +22,6 @@ public class CollectableCounter : SingletonComponent<CollectableCounter>
         get { return m_Counter; }
     }
 
-    public float MaxEnergonCount
-    {
-        get { return m_MaxEnergonCount; }
-    }
-
-    public bool IsDepleting
-    {
-        get { return m_IsDepleting; }
-    }
-
     #endregion
 
     #region Unity Life Cycle

@@ -1,4 +1,3 @@
-using UnityEngine;
 using TelraTia.Extensions;
 
 /// <summary>

@@ -10,18 +10,8 @@ public class EnergonToMeterTrail : MonoBehaviour
 {
     #region Members
 
-    protected float m_EnergonValue;
     protected Tweener m_XTweener;
     protected Tweener m_YTweener;
-
-    #endregion
-
-    #region Properties / Accessors
-
-    public float EnergonValue
-    {
-        get { return m_EnergonValue; }
-    }
 
     #endregion
 
@@ -32,7 +22,6 @@ public class EnergonToMeterTrail : MonoBehaviour
     /// </summary>
     public void Initialize(Vector3 camPoint, Vector3 position, float movementDuration, Ease xEaseType, Ease yEaseType, float energonValue)
     {
-        m_EnergonValue = energonValue;
         transform.position = camPoint;
 
         KillTweens();

@@ -68,7 +68,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 
     public View CurrentView
     {
-        get { return m_Views.Count > 0 ? m_Views[m_Views.Count - 1].View : null; }
+        get { return Top != null ? Top.View : null; }
     }
 
     /// <summary>
@@ -100,6 +100,11 @@ public class FlowManager : SingletonComponent<FlowManager>
             }
             return m_LoadingScreen;
         }
+    }
+
+    private OpenedView Top
+    {
+        get { return m_Views.Count > 0 ? m_Views[m_Views.Count - 1] : null; }
     }
 
     /// <summary>
@@ -229,11 +234,6 @@ public class FlowManager : SingletonComponent<FlowManager>
             return Enum.Parse(enumType, (string)enumValue["Value"]);
         }
         return value;
-    }
-
-    private OpenedView Top
-    {
-        get { return m_Views.Count > 0 ? m_Views[m_Views.Count - 1] : null; }
     }
 
     private void Enqueue(Request request)

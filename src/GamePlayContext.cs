@@ -24,8 +24,6 @@ public class GamePlayContext : Context
     [SerializeField]
     protected Lane m_BottomLane;
     [SerializeField]
-    protected Transform m_CharactersAnchor;
-    [SerializeField]
     [TypeSafeEnum(typeof(eGamePlayStateID))]
     protected string m_StartStateId = eGamePlayStateID.INTRO;
 
@@ -416,7 +414,7 @@ public class GamePlayContext : Context
         {
             string prefabName = TelraTia.Extensions.EnumExtensions.EnumToAssetName(characterIds[i].ToString());
             Character character = Instantiate(Resources.Load<Character>(CHARACTER_PREFAB_PATH + prefabName));
-            character.transform.parent = m_CharactersAnchor != null ? m_CharactersAnchor : transform;
+            character.transform.parent = transform;
             character.transform.localPosition = Vector3.zero;
             character.gameObject.SetActive(false);
             m_Characters.Add(character);

@@ -64,6 +64,7 @@ public class GamePlayState : State
         ActivateTouches();
         SpeedController.Instance.SetSpeedMultiplier(GamePlayContext.CurrentCharacter.GetSpeed(GamePlayContext.CurrentCharacter.CharacterState.StateId), 1f, DG.Tweening.Ease.InOutQuad, false);
 
+        ShowMissionPanelOfPlayState();
         GameUI.Instance.ShowAllGameUI();
         GameUI.Instance.SwitchCharacter(GamePlayContext.CurrentCharacter);
 
@@ -135,6 +136,28 @@ public class GamePlayState : State
     protected void ActivateTouches()
     {
         GameUI.Instance.TouchController.gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Special events and leader fights have their own panel, which the game type preloads; a
+    /// mission part after them gets the game type's panel back.
+    /// </summary>
+    protected void ShowMissionPanelOfPlayState()
+    {
+        GameEnums.eGameType current = GameUI.Instance.MissionUIPanel.GameType;
+        if (m_PlayStateType == GameEnums.ePlayStateType.SPECIAL_EVENT && current != GameEnums.eGameType.SPECIAL_EVENT)
+        {
+            GameUI.Instance.SwitchMissionPanels(GameEnums.eGameType.SPECIAL_EVENT, true);
+        }
+        else if (m_PlayStateType == GameEnums.ePlayStateType.MORBOT_LEADER && current != GameEnums.eGameType.MORBOT_LEADER)
+        {
+            GameUI.Instance.SwitchMissionPanels(GameEnums.eGameType.MORBOT_LEADER, true);
+        }
+        else if (m_PlayStateType == GameEnums.ePlayStateType.MISSION &&
+            (current == GameEnums.eGameType.SPECIAL_EVENT || current == GameEnums.eGameType.MORBOT_LEADER))
+        {
+            GameUI.Instance.SwitchMissionPanels(GamePlayContext.GameType, true);
+        }
     }
 
     protected virtual void OnObjectiveAccomplished()

@@ -11,9 +11,7 @@ public class MiniGameCameraHandler : MonoBehaviour
     public enum eCameraLimit
     {
         LEFT,
-        RIGHT,
-        TOP,
-        BOTTOM
+        RIGHT
     }
 
     protected static MiniGameCameraHandler m_Instance;
@@ -165,17 +163,7 @@ public class MiniGameCameraHandler : MonoBehaviour
     protected float EdgeAt(eCameraLimit limit, float orthographicSize, Vector3 position)
     {
         float halfWidth = orthographicSize * m_GameCamera.aspect;
-        switch (limit)
-        {
-            case eCameraLimit.LEFT:
-                return position.x - halfWidth;
-            case eCameraLimit.RIGHT:
-                return position.x + halfWidth;
-            case eCameraLimit.TOP:
-                return position.y + orthographicSize;
-            default:
-                return position.y - orthographicSize;
-        }
+        return limit == eCameraLimit.LEFT ? position.x - halfWidth : position.x + halfWidth;
     }
 
     #endregion

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// The observer list shared by Subject, SubjectObserver, State and Context. Notifying walks a copy,
 /// so an observer may unregister itself while it is notified.
 /// </summary>
-public class ObserverList
+internal class ObserverList
 {
     #region Members
 

@@ -38,11 +38,6 @@ public class PoolableObstacleCollection : MonoBehaviour, IPoolable
         get { return m_Height; }
     }
 
-    public bool IsDestroyed
-    {
-        get { return m_IsDestroyed; }
-    }
-
     #endregion
 
     #region Unity Life Cycle

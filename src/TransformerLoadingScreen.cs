@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
-using System;
-using ObjectPool;
 
 /// <summary>
 /// Loading screen drawn as a portal. m_CurrentParent and m_CurrentPosition hold the last placement

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Root component of a view's scene. The FlowManager loads the scene, hands the action's parameters

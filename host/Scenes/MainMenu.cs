@@ -79,7 +79,8 @@ public static partial class Scenes
         room.AddComponent<DepthLevelComponent>();
         MenuDepthLevels(room.GetComponent<DepthLevelComponent>());
         GameObject portal = MenuChild(background, "Portal");
-        GameObject portalAnchor = MenuChild(portal, "PortalAnchor");
+        // The loading portal sits here; it stays active while the portal art is hidden.
+        GameObject portalAnchor = MenuChild(background, "PortalAnchor");
 
         GameObject uiElement = MenuChild(root, "UI");
 

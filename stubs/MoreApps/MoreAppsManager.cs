@@ -1,5 +1,5 @@
-// Stand-in for the cross-promotion ("more apps") service: its button is never drawn or tapped here;
-// the stand-in only keeps whether it was asked to show the button.
+// Stand-in for the cross-promotion ("more apps") service: its button is never drawn here, so it is
+// never tapped and its callbacks never run; asking to show it is written to the log.
 using System;
 using UnityEngine;
 
@@ -11,8 +11,6 @@ public class MoreAppsManager
 
     public Action moreAppsTappedCallback;
     public Action moreAppsFinishedCallback;
-
-    private bool m_IsButtonShown;
 
     #endregion
 
@@ -35,29 +33,21 @@ public class MoreAppsManager
         get { return s_Instance == null; }
     }
 
-    public bool IsButtonShown
-    {
-        get { return m_IsButtonShown; }
-    }
-
     #endregion
 
     #region Public Methods
 
     public void ShowMoreAppsButton(string location, string anchorPrefabPath)
     {
-        m_IsButtonShown = true;
         Debug.Log(string.Format("MoreAppsManager: more-apps button asked at '{0}' (nothing drawn)", location));
     }
 
     public void HideMoreAppsButton()
     {
-        m_IsButtonShown = false;
     }
 
     public void HideMoreAppsButtonImmediately()
     {
-        m_IsButtonShown = false;
     }
 
     #endregion

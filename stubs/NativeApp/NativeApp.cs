@@ -13,15 +13,6 @@ namespace Budge.UI
 
         #endregion
 
-        #region Properties
-
-        public static MonoBehaviour Listener
-        {
-            get { return s_Listener; }
-        }
-
-        #endregion
-
         #region Public Methods
 
         public static void SetListener(MonoBehaviour listener)

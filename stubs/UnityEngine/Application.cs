@@ -185,6 +185,7 @@ namespace UnityEngine
         {
             systemMemorySize = 2048;
             graphicsMemorySize = 512;
+            Graphics.activeTier = Rendering.GraphicsTier.Tier3;
         }
     }
 }

@@ -90,4 +90,20 @@ public class CharacterTests
         Assert.Equal(lives - 4, character.LivesLeft);
     }
 
+    [Fact]
+    public void LastLifeLostEndsTheRunAsTheContextDecides()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+
+        while (character.LivesLeft > 0)
+        {
+            GameplayBoot.RunUntil(() => !character.IsInvincible && IsRunning(character), 120);
+            GameplayBoot.ObstacleOnCharacter();
+            EngineLoop.Frame(GameplayBoot.FRAME);
+        }
+
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is FailPopupView);
+        Assert.Equal(0f, SpeedController.Instance.GetSpeedMultiplier());
+    }
 }

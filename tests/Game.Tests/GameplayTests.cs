@@ -49,7 +49,10 @@ internal static class GameplayBoot
         Scenes.Set(FlowManager.Instance, "m_StartViewKey", MENU_VIEW);
         RunUntil(() => FlowManager.Instance.CurrentView != null);
 
-        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE");
+        // As the bot selection launches it, through the portal.
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add("PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE);
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", parameters);
         RunUntil(() => GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null);
         return GamePlayContext.Instance;
     }
@@ -158,6 +161,54 @@ public class GameplayTests
         List<Unit> units = GameplayBoot.SpawnedUnits();
         Assert.All(units, u => Assert.True(u.transform.position.x + u.Width / 2f >= leftEdge));
         Assert.Contains(units, u => u.UnitData != null && u.UnitData.SequenceData != null && u.UnitData.SequenceData.Name.StartsWith("GriffinRock"));
+    }
+
+    [Fact]
+    public void RestartFromThePauseMenuResetsTheLevel()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        context.CurrentCharacter.RemoveLife(2);
+
+        GameUI.Instance.PausePanel.UIButton.OnButtonDown();
+        GameUI.Instance.PausePanel.UIButton.OnButtonFire();
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is PauseMenuView);
+        GameplayBoot.Run(0.2f);
+        Assert.True(PauseManager.Instance.IsPaused);
+
+        UIButton startOver = GameplayBoot.Field<UIButton>(FlowManager.Instance.CurrentView, "m_ResetLevelButton");
+        startOver.OnButtonDown();
+        startOver.OnButtonFire();
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance != context && GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null);
+
+        GamePlayContext restarted = GamePlayContext.Instance;
+        Assert.False(PauseManager.Instance.IsPaused);
+        Assert.Equal((string)eGamePlayStateID.INTRO, restarted.CurrentState.StateId);
+        Assert.Equal((int)GameConstants.CHARACTER_MAX_LIVES, restarted.CurrentCharacter.LivesLeft);
+        Assert.Equal(eCharacters.HEATWAVE, restarted.CurrentCharacter.CharacterId);
+        GameplayBoot.Run(0.2f);
+        Assert.True(context == null);
+    }
+
+    [Fact]
+    public void LosingEveryLifeOpensTheFailPopupAndCountsAFailedAttempt()
+    {
+        // Griffin Rock's third mission is EASY; three failed attempts lower it one step.
+        Assert.Equal(eDifficulty.EASY, ProgressionTracker.GetDifficulty(eLevel.GRIFFIN_ROCK, 2));
+        for (int attempt = 0; attempt < 3; attempt++)
+        {
+            GamePlayContext context = GameplayBoot.StartRun(eGameType.RESCUE_STRAGGLERS, 2);
+            if (attempt == 0)
+            {
+                Assert.Equal(eDifficulty.EASY, context.ActiveMission.Difficulty);
+            }
+
+            context.CurrentCharacter.RemoveLife((int)GameConstants.CHARACTER_MAX_LIVES);
+            GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is FailPopupView);
+            Assert.True(PauseManager.Instance.IsPaused);
+            Assert.Equal(0f, SpeedController.Instance.GetSpeedMultiplier());
+        }
+
+        Assert.Equal(eDifficulty.VERY_EASY, ProgressionTracker.GetDifficulty(eLevel.GRIFFIN_ROCK, 2));
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TelraTia.Voiceovers.VoiceoverResources;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -26,20 +25,6 @@ public class MainMenuTests
         public override void OnViewLoaded(Dictionary<string, object> parameters)
         {
             LoadedParameters = parameters;
-        }
-    }
-
-    /// <summary>
-    /// A voice-over that records that it started.
-    /// </summary>
-    private class HeardVoiceover : VoiceoverResource
-    {
-        public static List<string> Heard = new List<string>();
-
-        public override void OnStarted()
-        {
-            Heard.Add(Name);
-            base.OnStarted();
         }
     }
 
@@ -83,14 +68,11 @@ public class MainMenuTests
         SaveManager.Instance.Save("FTUX_Completed", ftuxCompleted);
         SaveManager.Instance.Save("GriffinRockCurrentMissionIndex", griffinRockMissionIndex);
 
-        GameObject root = new GameObject("DisasterManager");
-        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
-        DisasterManager manager = root.AddComponent<DisasterManager>();
-        Scenes.Set(manager, "m_CurrentLevelData", levelData);
-        manager.Init();
-
-        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
-        return manager;
+        // The start: the flow opens the intro, which holds the level data manager and goes on to
+        // the main menu.
+        Scenes.BuildFlowManager(Scenes.INTRO_VIEW_KEY);
+        Assert.True(RunUntil(() => !DisasterManager.IsInstanceNull, 1f));
+        return DisasterManager.Instance;
     }
 
     private string CurrentState
@@ -244,16 +226,12 @@ public class MainMenuTests
     public void LockedCity_PlaysItsRefusalAndStays()
     {
         BootCitySelection();
-        HeardVoiceover refusal = ScriptableObject.CreateInstance<HeardVoiceover>();
-        refusal.Name = "CITY_NO_DANGER_YET";
-        refusal.AudioClip = AudioClip.Create(refusal.Name, 44100, 1, 44100, false);
-        Resources.Register(VOController.VO_Path + refusal.Name, refusal);
-        HeardVoiceover.Heard.Clear();
+        AudioSource voiceSource = TelraTia.Voiceovers.VoiceoverManager.Instance.GetComponent<AudioSource>();
 
         Tap(MainMenuContext.Instance.DisasterLevelButtons[SEAWEED_TOWN_INDEX]);
-        Run(3f);
 
-        Assert.Contains("CITY_NO_DANGER_YET", HeardVoiceover.Heard);
+        Assert.True(RunUntil(() => voiceSource.clip != null && voiceSource.clip.name == "CITY_NO_DANGER_YET", 1f));
+        Run(3f);
         Assert.Equal(eMainMenuStateId.DISASTER_MENU_STATE.Value, CurrentState);
         Assert.Null(MainMenuContext.Instance.ActiveLightSpotConfiguration);
     }
@@ -315,8 +293,8 @@ public class MainMenuTests
         manager.CurrentLevelData.CurrentMissionIndex = 0;
         manager.CurrentLevelData.GameType = GameEnums.eGameType.EVACUATE_CITY;
         manager.CurrentLevelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
-        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE");
-        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 5f));
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
+        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null && FlowManager.Instance.IsIdle, 10f));
         m_States.Clear();
 
         // A won game closes with no "Parameters" entry.

@@ -49,4 +49,36 @@ public class TouchTests
         Tap(3);
         Assert.Equal(2, taps);
     }
+
+    [Fact]
+    public void AHeldTouchSwipesAgainOnlyAfterTheResetTimeCountedOutsidePauses()
+    {
+        EngineLoop.Reset();
+        GameTouchController controller = new GameObject("GameTouchController").AddComponent<GameTouchController>();
+        int swipesDown = 0;
+        controller.Initialize(null, null, () => swipesDown++, null);
+
+        Input.PressTouch(0, new Vector2(500f, 900f));
+        EngineLoop.Frame(FRAME);
+        Input.MoveTouch(0, new Vector2(500f, 850f));
+        EngineLoop.Frame(FRAME);
+        Assert.Equal(1, swipesDown);
+
+        // Paused, the 0.3 s reset does not count down, so the held touch cannot swipe again.
+        SingletonComponent<PauseManager>.Instance.Pause();
+        EngineLoop.Run(30, FRAME);
+        Input.MoveTouch(0, new Vector2(500f, 800f));
+        EngineLoop.Frame(FRAME);
+        Input.MoveTouch(0, new Vector2(500f, 700f));
+        EngineLoop.Frame(FRAME);
+        Assert.Equal(1, swipesDown);
+
+        SingletonComponent<PauseManager>.Instance.Resume();
+        EngineLoop.Run(12, FRAME);
+        Input.MoveTouch(0, new Vector2(500f, 690f));
+        EngineLoop.Frame(FRAME);
+        Input.MoveTouch(0, new Vector2(500f, 600f));
+        EngineLoop.Frame(FRAME);
+        Assert.Equal(2, swipesDown);
+    }
 }

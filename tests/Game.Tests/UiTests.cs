@@ -110,6 +110,76 @@ public class UiTests
         Assert.Empty(log.States);
     }
 
+    // The in-game pause button: a PausePanel around a game button.
+    private static CustomGameButton AddPauseButton(View under)
+    {
+        GameObject panel = new GameObject("PausePanel");
+        panel.SetActive(false);
+        panel.transform.SetParent(under.transform, false);
+        PausePanel pausePanel = panel.AddComponent<PausePanel>();
+        CustomGameButton button = Scenes.AddUiButton<CustomGameButton>(panel, "PauseButton", Vector3.zero);
+        Scenes.Set(pausePanel, "m_UIButton", button);
+        panel.SetActive(true);
+        EngineLoop.Run(2);
+        return button;
+    }
+
+    private static View Pause(CustomGameButton pauseButton)
+    {
+        pauseButton.OnButtonDown();
+        pauseButton.OnButtonFire();
+        EngineLoop.Run(10);
+        Assert.True(PauseManager.Instance.IsPaused);
+        Assert.Equal(0f, Time.timeScale);
+        return FlowManager.Instance.CurrentView;
+    }
+
+    [Fact]
+    public void PauseThenResumeStartOverAndHomeHandTheGameSceneTheParametersItReads()
+    {
+        UnderView under = Boot();
+        CustomGameButton pauseButton = AddPauseButton(under);
+        AudioManager.Instance.PlayMusic(AudioClip.Create("Music", 441000, 1, 44100, false));
+
+        View pauseMenu = Pause(pauseButton);
+        Assert.Equal("PAUSE_MENU", pauseMenu.Key);
+        Assert.False(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
+        Press(pauseMenu, "ResumeButton");
+        Assert.Same(under, FlowManager.Instance.CurrentView);
+        Assert.False(PauseManager.Instance.IsPaused);
+        Assert.True(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
+        Assert.False(under.Returns[0].ContainsKey(PauseMenuView.PARAMETER_KEY));
+
+        Press(Pause(pauseButton), "StartOverButton");
+        Assert.Equal(PauseMenuView.RESET_LEVEL_KEY, under.Returns[1][PauseMenuView.PARAMETER_KEY]);
+        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.RESET_GAMESCENE, under.Returns[1]["PortalObjective"]);
+
+        Press(Pause(pauseButton), "HomeButton");
+        Assert.Equal(PauseMenuView.GOTO_MAIN_MENU_KEY, under.Returns[2][PauseMenuView.PARAMETER_KEY]);
+        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.SNAP_TOWARD_MAINMENU, under.Returns[2]["PortalObjective"]);
+        Assert.Equal(new[] { "PAUSE_MENU", "PAUSE_MENU", "PAUSE_MENU" }, under.FromKeys);
+        Assert.False(PauseManager.Instance.IsPaused);
+    }
+
+    [Fact]
+    public void FailPopupOffersStartOverAndGoesHomeOnTheBackButton()
+    {
+        UnderView under = Boot();
+
+        FlowManager.Instance.TriggerAction("GO_TO_FAIL_POPUP");
+        EngineLoop.Run(10);
+        Press(FlowManager.Instance.CurrentView, "StartOverButton");
+        Assert.Equal(PauseMenuView.RESET_LEVEL_KEY, under.Returns[0][PauseMenuView.PARAMETER_KEY]);
+
+        FlowManager.Instance.TriggerAction("GO_TO_FAIL_POPUP");
+        EngineLoop.Run(10);
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Run(10);
+        Assert.Equal(PauseMenuView.GOTO_MAIN_MENU_KEY, under.Returns[1][PauseMenuView.PARAMETER_KEY]);
+        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.SNAP_TOWARD_MAINMENU, under.Returns[1]["PortalObjective"]);
+        Assert.Equal(new[] { "FAIL_POPUP", "FAIL_POPUP" }, under.FromKeys);
+    }
+
     [Fact]
     public void AgeGateLetsThroughOnTheRightAnswerOnlyAndTheSettingsOpenAfterIt()
     {

@@ -1,0 +1,100 @@
+using TelraTia.BudgeAnimations;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The flow's part of what the engine would load: the intro view's scene, the loading portal prefab
+// and the flow manager object with its loading screen.
+public static partial class Scenes
+{
+    public const string INTRO_VIEW_KEY = "INTRO";
+
+    // Seconds of the portal's clips; the loops have no end callback.
+    private const float PORTAL_CLIP_LENGTH = 0.5f;
+
+    public static void RegisterFlow()
+    {
+        SceneManager.RegisterScene(INTRO_VIEW_KEY, BuildIntro);
+        Resources.RegisterPrefab("Prefabs/Loading/LoadingPortal", BuildLoadingPortal());
+    }
+
+    /// <summary>
+    /// The first scene: the intro view, and the game's level data manager, which stays loaded under
+    /// the menu with the intro. The code that initialises that manager on start is not in the first
+    /// commit, so the builder does it as the scene loads.
+    /// </summary>
+    private static void BuildIntro()
+    {
+        new GameObject("IntroView").AddComponent<IntroView>();
+
+        GameObject managerRoot = new GameObject("DisasterManager");
+        CurrentLevelData levelData = managerRoot.AddComponent<CurrentLevelData>();
+        DisasterManager disasterManager = managerRoot.AddComponent<DisasterManager>();
+        Set(disasterManager, "m_CurrentLevelData", levelData);
+        disasterManager.Init();
+    }
+
+    /// <summary>
+    /// The flow manager object, with its loading screen as a child, opening startViewKey first.
+    /// </summary>
+    public static FlowManager BuildFlowManager(string startViewKey)
+    {
+        GameObject root = new GameObject("FlowManager");
+        root.SetActive(false);
+        FlowManager flowManager = root.AddComponent<FlowManager>();
+        Set(flowManager, "m_StartViewKey", startViewKey);
+
+        GameObject loadingScreen = new GameObject("LoadingScreen");
+        loadingScreen.transform.SetParent(root.transform, false);
+        loadingScreen.AddComponent<TransformerLoadingScreen>();
+
+        root.SetActive(true);
+        return flowManager;
+    }
+
+    private static GameObject BuildLoadingPortal()
+    {
+        GameObject root = new GameObject("LoadingPortal");
+        root.SetActive(false);
+        root.AddComponent<Animator>();
+        root.AddComponent<AnimationDataController>();
+        TransformersLoadingAnimation portal = root.AddComponent<TransformersLoadingAnimation>();
+
+        GameObject portalRing = BuildPortalAnimation("Portal", root.transform);
+        GameObject glow = BuildPortalAnimation("Glow", root.transform);
+
+        GameObject middleGreen = new GameObject("MiddleGreen");
+        middleGreen.transform.SetParent(root.transform, false);
+
+        GameObject backgroundFiller = new GameObject("BackgroundFiller");
+        backgroundFiller.transform.SetParent(root.transform, false);
+        MeshRenderer fillerRenderer = backgroundFiller.AddComponent<MeshRenderer>();
+        fillerRenderer.sharedMaterial = new Material((Shader)null) { name = "BackgroundFiller", color = Color.black };
+
+        Set(portal, "m_PortalAnimator", portalRing.GetComponent<Animator>());
+        Set(portal, "m_GlowAnimator", glow.GetComponent<Animator>());
+        Set(portal, "m_PortalAnimDataController", portalRing.GetComponent<AnimationDataController>());
+        Set(portal, "m_GlowAnimDataController", glow.GetComponent<AnimationDataController>());
+        Set(portal, "m_MiddleGreen", middleGreen);
+        Set(portal, "m_BackgroundFiller", backgroundFiller);
+        Set(portal, "m_BgFillerRenderer", fillerRenderer);
+        return root;
+    }
+
+    private static GameObject BuildPortalAnimation(string name, Transform parent)
+    {
+        GameObject animated = new GameObject(name);
+        animated.transform.SetParent(parent, false);
+        Animator animator = animated.AddComponent<Animator>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController(
+            PortalClip("Open", false), PortalClip("Close", false), PortalClip("OpenCycle", true), PortalClip("Close_Idle", true));
+        BudgeAnimator budgeAnimator = animated.AddComponent<BudgeAnimator>();
+        AnimationDataController dataController = animated.AddComponent<AnimationDataController>();
+        Set(dataController, "m_Animation", budgeAnimator);
+        return animated;
+    }
+
+    private static AnimationClip PortalClip(string name, bool isLooping)
+    {
+        return new AnimationClip { name = name, length = PORTAL_CLIP_LENGTH, isLooping = isLooping };
+    }
+}

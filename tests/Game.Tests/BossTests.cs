@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The boss jobs: the disaster machine's Simon mini-game, the Morbot King fight and the tutorial's
+// end, run through the game's own code with the start's scene builders.
+public class BossTests
+{
+    private const float FRAME = 1f / 30f;
+
+    #region Helpers
+
+    /// <summary>
+    /// Stands in for the game scene the mini-game opens over.
+    /// </summary>
+    private class GameSceneStandIn : View
+    {
+    }
+
+    private static DisasterManager BootLevel(GameEnums.eLevel city, int missionIndex)
+    {
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+
+        GameObject root = new GameObject("DisasterManager");
+        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
+        DisasterManager manager = root.AddComponent<DisasterManager>();
+        Scenes.Set(manager, "m_CurrentLevelData", levelData);
+        manager.Init();
+        manager.CurrentLevelData.CityType = city;
+        manager.CurrentLevelData.CurrentMissionIndex = missionIndex;
+        return manager;
+    }
+
+    private static bool RunUntil(Func<bool> condition, float maxSeconds)
+    {
+        for (float time = 0f; time < maxSeconds; time += FRAME)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            EngineLoop.Frame(FRAME);
+        }
+        return condition();
+    }
+
+    /// <summary>
+    /// The buttons of the pattern shown (open and pressable), or null once the view is closed.
+    /// </summary>
+    private static List<SimonButton> WaitForPattern(SimonMissionView view)
+    {
+        List<SimonButton> lit = new List<SimonButton>();
+        RunUntil(() =>
+        {
+            lit.Clear();
+            if (FlowManager.Instance.CurrentView != view)
+            {
+                return true;
+            }
+            foreach (SimonButton button in view.GetComponentsInChildren<SimonButton>())
+            {
+                if (button.Collider.enabled)
+                {
+                    lit.Add(button);
+                }
+            }
+            return lit.Count > 0;
+        }, 30f);
+        return lit.Count > 0 ? lit : null;
+    }
+
+    #endregion
+
+    [Fact]
+    public void SimonTakesItsRoundsFromTheDifficultyStartsOverAfterAFailedRoundAndClosesAfterTheLast()
+    {
+        // Griffin Rock's fifth mission is AVERAGE: 7 rounds, the first shown at once, so 6 patterns.
+        BootLevel(GameEnums.eLevel.GRIFFIN_ROCK, 4);
+        SceneManager.RegisterScene("FTUX_GAME_SCENE", () => new GameObject("GameScene").AddComponent<GameSceneStandIn>());
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE_FTUX");
+        FlowManager.Instance.TriggerAction("SIMON_MINI_GAME");
+        Assert.True(RunUntil(() => FlowManager.Instance.CurrentView is SimonMissionView, 5f));
+        SimonMissionView view = (SimonMissionView)FlowManager.Instance.CurrentView;
+
+        // One pattern done, then one of several buttons left unfinished until the door's time runs out.
+        foreach (SimonButton button in WaitForPattern(view))
+        {
+            button.OnButtonDown();
+        }
+        List<SimonButton> pattern = WaitForPattern(view);
+        while (pattern.Count < 2)
+        {
+            pattern.ForEach(b => b.OnButtonDown());
+            pattern = WaitForPattern(view);
+        }
+        pattern[0].OnButtonDown();
+        EngineLoop.Run((int)(13f / FRAME), FRAME);
+
+        int rounds = 0;
+        for (pattern = WaitForPattern(view); pattern != null; pattern = WaitForPattern(view))
+        {
+            pattern.ForEach(b => b.OnButtonDown());
+            rounds++;
+        }
+
+        Assert.Equal(6, rounds);
+        Assert.True(RunUntil(() => FlowManager.Instance.CurrentView is GameSceneStandIn, 5f));
+    }
+}
