@@ -247,6 +247,9 @@ public class Character : Context
 
     public void OnSpecialDone()
     {
+        // The special mode is over: the next running must not transform again.
+        SpecialModeActivated = false;
+        SpecialModeFinishing = false;
         CharacterState.OnSpecialDone();
     }
 
@@ -377,21 +380,6 @@ public class Character : Context
                 m_Renderers[i].material.SetFloat(CLIP_LEFT_PROPERTY, left);
                 m_Renderers[i].material.SetFloat(CLIP_RIGHT_PROPERTY, right);
             }
-        }
-    }
-
-    /// <summary>
-    /// Leaving the special mode ends it: the next full meter starts a new one.
-    /// </summary>
-    public override void SetCurrentState(string stateId)
-    {
-        bool wasSpecial = m_CurrentState != null && m_CurrentState.StateId == (string)eCharacterStateId.SPECIAL_MODE;
-        base.SetCurrentState(stateId);
-
-        if (wasSpecial && stateId != (string)eCharacterStateId.SPECIAL_MODE)
-        {
-            SpecialModeActivated = false;
-            SpecialModeFinishing = false;
         }
     }
 

@@ -19,6 +19,21 @@ public class LaneProjectile : MonoBehaviour
     }
     #endregion
 
+    #region Unity Life Cycle
+    /// <summary>
+    /// Obstacles of the track that the power reaches are destroyed.
+    /// </summary>
+    protected void OnTriggerEnter2D(Collider2D other)
+    {
+        PoolableObstacleCollection obstacle = other.GetComponentInParent<PoolableObstacleCollection>();
+        if (obstacle != null &&
+            (m_CurrentLane == GameEnums.eLane.NONE || obstacle.LaneCompatibility.Contains(m_CurrentLane)))
+        {
+            obstacle.SelfDestroy();
+        }
+    }
+    #endregion
+
     #region Public Methods
     public bool Reaches(GameEnums.eLane lane)
     {

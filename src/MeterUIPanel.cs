@@ -206,7 +206,8 @@ public class MeterUIPanel : UIButtonPanel
         while (true)
         {
             energonRatio = CollectableCounter.Instance.Counter / GameConstants.MAXIMUM_ENERGON_COUNT;
-            if (Mathf.Approximately(energonRatio, m_CurrentVisualRatio))
+            // Exact match: an approximate one could stop the meter just short of full.
+            if (energonRatio == m_CurrentVisualRatio)
             {
                 yield return m_WaitForEndOfFrame;
                 continue;

@@ -25,11 +25,6 @@ public class RepositionToResizeCam : MonoBehaviour
         m_LayoutPosition = transform.localPosition;
     }
 
-    protected void OnEnable()
-    {
-        m_LayoutPosition = transform.localPosition;
-    }
-
     protected void LateUpdate()
     {
         Camera camera = m_Camera != null ? m_Camera : Camera.main;

@@ -18,6 +18,9 @@ public class eCharacterSubStateId : TypeSafeEnum
     public static readonly eCharacterSubStateId JUMPING_IN_BRIDGE = new eCharacterSubStateId();
     public static readonly eCharacterSubStateId USING_SPECIAL_POWER = new eCharacterSubStateId();
     public static readonly eCharacterSubStateId CATCH_MORBOT = new eCharacterSubStateId();
+    // Ids the characters' inspector data gives the transformation into and out of special mode.
+    public static readonly eCharacterSubStateId TRANSFORMING_SPECIAL = new eCharacterSubStateId();
+    public static readonly eCharacterSubStateId SPECIAL_DONE = new eCharacterSubStateId();
     #endregion
 
     #region Operators

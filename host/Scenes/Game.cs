@@ -57,9 +57,11 @@ public static partial class Scenes
         SceneManager.RegisterScene(GAME_SCENE_NAME, () => BuildGameScene(GAME_SCENE_NAME, false));
         SceneManager.RegisterScene(FTUX_GAME_SCENE_NAME, () => BuildGameScene(FTUX_GAME_SCENE_NAME, true));
 
-        // The game types played by the base context; the others register their own.
+        // The game types played by the base context and the tutorial's; the missions with their own
+        // parts (morbots, machine, king, escape) register theirs.
         Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "RescueStragglers", BuildGamePlayContext<GamePlayContext>("GamePlayContextRescueStragglers"));
         Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "EvacuateCity", BuildGamePlayContext<GamePlayContext>("GamePlayContextEvacuateCity"));
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "Ftux", BuildGamePlayContext<GamePlayContextFtux>("GamePlayContextFtux"));
 
         Resources.RegisterPrefab("Prefabs/Game/Units/Unit", BuildGameUnit("Unit"));
         Resources.RegisterPrefab("Prefabs/Game/Units/FTUXUnit", BuildGameUnit("FTUXUnit"));

@@ -11,10 +11,580 @@ public static partial class Scenes
     // Clips of the missions' placeholder animators last this long.
     public const float MISSION_CLIP_LENGTH = 0.2f;
 
+    // The power's clips on the bot; a power that ends by itself loops its middle clip.
+    public const string POWER_START_CLIP = "PowerStart";
+    public const string POWER_LOOP_CLIP = "PowerLoop";
+    public const string POWER_END_CLIP = "PowerEnd";
+    public const float POWER_LOOP_LENGTH = 1.5f;
+
+    public const string SPECIAL_POWERS_FOLDER = "Prefabs/Game/CharacterSpecialEffects/SpecialPowers/";
+    public const string DOUBLE_JUMPS_FOLDER = "Prefabs/Game/CharacterSpecialEffects/DoubleJumps/";
+
     public static void RegisterMissions()
     {
         SceneManager.RegisterScene("DISASTER_MACHINE_POP_UP", () => BuildSimonView());
+        RegisterSpecials();
+        RegisterMorbots();
+        RegisterEvents();
     }
+
+    #region Morbots
+    public const string MORBOTS_FOLDER = "Prefabs/Game/Morbots/";
+    public const string MORBOT_PUPPETS_FOLDER = "Prefabs/Game/Morbots/Puppets/";
+
+    // Every morbot state, the clip it loops (empty for a state that ends by itself) and the state
+    // that follows it.
+    private static readonly string[][] MORBOT_STATES =
+    {
+        new[] { "FLYING", "Fly", "" },
+        new[] { "FLYING_MACHINE", "FlyMachine", "" },
+        new[] { "FLY_TO_SHOOT", "FlyToShoot", "" },
+        new[] { "CHARGE_SHOOT_ROAD", "", "FLY_TO_SHOOT" },
+        new[] { "CHARGE_SHOOT_BOT", "", "FLY_TO_SHOOT" },
+        new[] { "CHARGE_SHOOT_BOT_NO_RECOIL", "", "FLY_TO_SHOOT" },
+        new[] { "SHOOT_ROAD_TO_SHOOT_BOT", "", "FLY_TO_SHOOT" },
+        new[] { "SHOOT_BOT_TO_SHOOT_ROAD", "", "FLY_TO_SHOOT" },
+        new[] { "GUN_JAM", "", "FLY_TO_SHOOT" },
+        new[] { "FLY_HIT", "FlyHit", "" },
+        new[] { "FLY_KO", "FlyKO", "" },
+        new[] { "INTRO_GROUND_IDLE_TO_SHOOT", "GroundIdle", "" },
+        new[] { "INTRO_GROUND_LOOK_BACK_AND_RUN", "", "FLYING" },
+        new[] { "INTRO_SHOOT_STATE_GROUND", "ShootGround", "" },
+        new[] { "INTRO_SHOOT_STATE_LEFT", "ShootLeft", "" },
+        new[] { "INTRO_SHOOT_STATE_RIGHT", "ShootRight", "" },
+        new[] { "INTRO_SHOOT_STATE_LEFT_TO_RIGHT", "", "INTRO_SHOOT_STATE_RIGHT" },
+        new[] { "INTRO_SHOOT_STATE_RIGHT_IDLE", "ShootRightIdle", "" },
+    };
+
+    private static void RegisterMorbots()
+    {
+        Resources.RegisterPrefab(MORBOT_PUPPETS_FOLDER + "Morbot", BuildMorbotPuppet());
+        GameObject weaponExplosion = MissionPrefabRoot("WeaponExplosion");
+        MissionChild(weaponExplosion, "Explosion").AddComponent<ParticleSystem>();
+        Resources.RegisterPrefab(MORBOT_PUPPETS_FOLDER + "WeaponExplosion", weaponExplosion);
+        Resources.RegisterPrefab(MORBOTS_FOLDER + "Morbot", BuildMorbot());
+    }
+
+    /// <summary>
+    /// A morbot: its context with one state per morbot state id; the puppet is loaded at run time.
+    /// </summary>
+    public static GameObject BuildMorbot()
+    {
+        GameObject root = MissionPrefabRoot("Morbot");
+        ResourceAssetLoader.Loader loader = root.AddComponent<ResourceAssetLoader.Loader>();
+        Set(loader, "m_AssetFolder", MORBOT_PUPPETS_FOLDER);
+        root.AddComponent<CharacterCustomization.Customizer>();
+        AnimationDataController animation = root.AddComponent<AnimationDataController>();
+        MorbotContext morbot = root.AddComponent<MorbotContext>();
+        Set(morbot, "m_AnimationController", animation);
+        Set(morbot, "m_Loader", loader);
+        Set(morbot, "m_PuppetAnchor", MissionChild(root, "PuppetAnchor").transform);
+        Set(morbot, "m_StartStateID", (string)eMorebotStateId.FLYING);
+        root.AddComponent<MorbotsBuilder>();
+
+        GameObject states = MissionChild(root, "States");
+        for (int i = 0; i < MORBOT_STATES.Length; i++)
+        {
+            MorbotState state = MissionChild(states, MORBOT_STATES[i][0]).AddComponent<MorbotState>();
+            Set(state, "m_MorbotStateId", MORBOT_STATES[i][0]);
+            Set(state, "m_OnEndState", MORBOT_STATES[i][2]);
+            bool loops = MORBOT_STATES[i][1].Length > 0;
+            Set(state, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData(loops ? MORBOT_STATES[i][1] : "Transition", loops));
+        }
+        return root;
+    }
+
+    /// <summary>
+    /// The morbot's puppet: its animator and the bones the code looks up by name.
+    /// </summary>
+    public static GameObject BuildMorbotPuppet()
+    {
+        GameObject root = MissionPrefabRoot("Morbot");
+        MissionRenderer(MissionChild(root, "Body"));
+        foreach (string bone in new[] { "Glow", "Glow 2", "LeftHand 2", "Machine05", "TBottomArm_child" })
+        {
+            MissionChild(root, bone);
+        }
+        List<string> clips = new List<string> { "Transition" };
+        for (int i = 0; i < MORBOT_STATES.Length; i++)
+        {
+            if (MORBOT_STATES[i][1].Length > 0)
+            {
+                clips.Add(MORBOT_STATES[i][1]);
+            }
+        }
+        MissionAnimationData(root, clips.ToArray());
+        Object.DestroyImmediate(root.GetComponent<AnimationDataController>());
+        return root;
+    }
+    #endregion
+
+    #region Events and attacks
+    public const string SPECIAL_EVENTS_FOLDER = "Prefabs/Game/SpecialEvents/SpecialEvent";
+    public const string LEADER_EVENTS_FOLDER = "Prefabs/Game/MorbotLeaderEvents/MorbotLeaderEvent";
+    public const string INTRO_PANELS_FOLDER = "Prefabs/Game/IntroPanels/";
+
+    private static void RegisterEvents()
+    {
+        GameEnums.eLevel[] cities = { GameEnums.eLevel.GRIFFIN_ROCK, GameEnums.eLevel.SEAWEED_TOWN, GameEnums.eLevel.FROSTBURG, GameEnums.eLevel.TECHNOPOLIS };
+        for (int i = 0; i < cities.Length; i++)
+        {
+            string city = TelraTia.Extensions.EnumExtensions.EnumToAssetName(cities[i].ToString());
+            Resources.RegisterPrefab(LEADER_EVENTS_FOLDER + city, BuildLeaderEvent(city));
+            Resources.RegisterPrefab(SPECIAL_EVENTS_FOLDER + city, BuildSpecialEvent(city));
+        }
+
+        GameObject viewer = MissionPrefabRoot("IntroViewer");
+        Set(viewer.AddComponent<IntroViewer>(), "m_Camera", viewer.AddComponent<Camera>());
+        Resources.RegisterPrefab(INTRO_PANELS_FOLDER + "IntroViewer", viewer);
+        foreach (string size in new[] { "IntroPanelSmall", "IntroPanelLarge" })
+        {
+            GameObject panelObject = MissionPrefabRoot(size);
+            IntroUIPanel panel = panelObject.AddComponent<IntroUIPanel>();
+            Set(panel, "m_Renderer", MissionRenderer(panelObject));
+            panel.m_HiddenPositionDiff = new Vector3(0f, -1500f, 0f);
+            Resources.RegisterPrefab(INTRO_PANELS_FOLDER + size, panelObject);
+        }
+        GameObject fade = MissionPrefabRoot("IntroFadeController");
+        IntroFadeController fadeController = fade.AddComponent<IntroFadeController>();
+        Set(fadeController, "m_Renderer", MissionRenderer(fade));
+        Set(fadeController, "m_FullColor", new Color(0f, 0f, 0f, 0.6f));
+        Resources.RegisterPrefab(INTRO_PANELS_FOLDER + "IntroFadeController", fade);
+    }
+
+    /// <summary>
+    /// The leader fight of a city: the leader's controller with its flight anchors and charging
+    /// effects, and the attacks it fires (shots, and sprays).
+    /// </summary>
+    public static GameObject BuildLeaderEvent(string city)
+    {
+        GameObject root = MissionPrefabRoot("MorbotLeaderEvent" + city);
+        SpecialEventFrostburg leaderEvent = root.AddComponent<SpecialEventFrostburg>();
+
+        GameObject controllerObject = MissionChild(root, "MorbotLeader");
+        ResourceAssetLoader.Loader loader = controllerObject.AddComponent<ResourceAssetLoader.Loader>();
+        Set(loader, "m_AssetFolder", MORBOTS_FOLDER);
+        SpecialEventMorbotController controller = controllerObject.AddComponent<SpecialEventMorbotController>();
+        MorbotLeaderChargingEffect charging = BuildChargingEffect();
+        Set(controller, "m_GriffinRockChargingEffectPrefab", charging);
+        Set(controller, "m_FrostBurgChargingEffectPrefab", charging);
+        Set(controller, "m_SeaweedTownChargingEffectPrefab", charging);
+        Set(controller, "m_TechnopolisChargingEffectPrefab", charging);
+        Set(controller, "m_IntroAnchors", new List<Transform>
+        {
+            MissionAnchor(controllerObject, "Intro0", new Vector3(1200f, 400f, 0f)),
+            MissionAnchor(controllerObject, "Intro1", new Vector3(600f, 300f, 0f)),
+            MissionAnchor(controllerObject, "Intro2", new Vector3(300f, 250f, 0f))
+        });
+        Set(controller, "m_HoverBotStateAnchorShootRoad", MissionAnchor(controllerObject, "HoverBotRoad", new Vector3(300f, 250f, 0f)));
+        Set(controller, "m_HoverVehicleStateAnchorShootRoad", MissionAnchor(controllerObject, "HoverVehicleRoad", new Vector3(350f, 250f, 0f)));
+        Set(controller, "m_HoverSpecialStateAnchorShootRoad", MissionAnchor(controllerObject, "HoverSpecialRoad", new Vector3(400f, 250f, 0f)));
+        Set(controller, "m_HoverBotStateAnchorShootBot", MissionAnchor(controllerObject, "HoverBotBot", new Vector3(-300f, 250f, 0f)));
+        Set(controller, "m_HoverVehicleStateAnchorShootBot", MissionAnchor(controllerObject, "HoverVehicleBot", new Vector3(-350f, 250f, 0f)));
+        Set(controller, "m_HoverSpecialStateAnchorShootBot", MissionAnchor(controllerObject, "HoverSpecialBot", new Vector3(-400f, 250f, 0f)));
+        Set(controller, "m_TransitionShootRoadToBotAnchors", new List<Transform>
+        {
+            MissionAnchor(controllerObject, "Transition0", new Vector3(0f, 400f, 0f)),
+            MissionAnchor(controllerObject, "Transition1", new Vector3(-300f, 250f, 0f))
+        });
+        Set(controller, "m_OutroParticles", new List<ParticleSystem> { MissionChild(controllerObject, "Outro").AddComponent<ParticleSystem>() });
+        Set(leaderEvent, "m_SpecialEventMorbotController", controller);
+        Set(leaderEvent, "m_AttackPrefabs", new List<MorbotLeaderShootingIncident> { BuildShootingIncident(), BuildSprayIncident() });
+        return root;
+    }
+
+    private static MorbotLeaderChargingEffect BuildChargingEffect()
+    {
+        GameObject root = MissionPrefabRoot("ChargingEffect");
+        MorbotLeaderChargingEffect effect = root.AddComponent<MorbotLeaderChargingEffect>();
+        Set(effect, "m_Particles", new List<ParticleSystem> { MissionChild(root, "Glow").AddComponent<ParticleSystem>() });
+        return effect;
+    }
+
+    /// <summary>
+    /// A city's special event: lightning strikes on the lanes (Seaweed Town's comes with its heavy
+    /// rain), after an intro of panels showing the city's stranded people.
+    /// </summary>
+    public static GameObject BuildSpecialEvent(string city)
+    {
+        GameObject root = MissionPrefabRoot("SpecialEvent" + city);
+        SpecialEventMultipleIncidents specialEvent;
+        if (city == "SeaweedTown")
+        {
+            specialEvent = root.AddComponent<SpecialEventSeaweedTown>();
+            Set(specialEvent, "m_CloudParticles", MissionChild(root, "Clouds").AddComponent<ParticleSystem>());
+        }
+        else
+        {
+            specialEvent = root.AddComponent<SpecialEventMultipleIncidents>();
+        }
+        Set(specialEvent, "m_IncidentPrefabs", new List<Incident> { BuildLightningIncident() });
+
+        GameObject introObject = MissionChild(root, "Intro");
+        SpecialEventIntroController intro = introObject.AddComponent<SpecialEventIntroController>();
+        Set(intro, "m_EnvironmentParticleSystems", new[] { MissionChild(introObject, "Environment").AddComponent<ParticleSystem>() });
+        Set(intro, "m_IntroIncidents", new List<SpecialEventIntroIncident>());
+        Set(intro, "m_StartPositions", new List<Transform> { MissionAnchor(introObject, "Start", new Vector3(300f, 600f, 0f)) });
+        Set(intro, "m_EndPositions", new List<Transform> { MissionAnchor(introObject, "End", new Vector3(300f, 0f, 0f)) });
+        Set(specialEvent, "m_SpecialEventIntroController", intro);
+        return root;
+    }
+
+    private static T BuildIncidentBase<T>(string name) where T : Incident
+    {
+        GameObject root = MissionPrefabRoot(name);
+        BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
+        collider.isTrigger = true;
+        collider.size = new Vector2(150f, 200f);
+        collider.offset = new Vector2(0f, 100f);
+        T incident = root.AddComponent<T>();
+        Set(incident, "m_Collider", collider);
+        GameObject impactObject = MissionChild(root, "Impact");
+        Impact impact = impactObject.AddComponent<Impact>();
+        Set(impact, "m_Particles", new List<ParticleSystem> { MissionChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
+        Set(incident, "m_Impact", impact);
+        return incident;
+    }
+
+    private static TargetHint BuildTargetHint(GameObject parent)
+    {
+        GameObject hintObject = MissionChild(parent, "TargetHint");
+        TargetHint hint = hintObject.AddComponent<TargetHint>();
+        Set(hint, "m_HintAnimationAnchor", MissionChild(hintObject, "Anchor").transform);
+        Set(hint, "m_HintSprite", MissionRenderer(MissionChild(hintObject, "Sprite")));
+        Set(hint, "m_OutLine", MissionRenderer(MissionChild(hintObject, "Outline")));
+        return hint;
+    }
+
+    /// <summary>
+    /// The leader's shot: a target on the lane ahead of the bot, the shot flying to it, then the
+    /// blast coming down the lane.
+    /// </summary>
+    public static MorbotLeaderShootingIncident BuildShootingIncident()
+    {
+        MorbotLeaderShootingIncident incident = BuildIncidentBase<MorbotLeaderShootingIncident>("MorbotLeaderShootingIncident");
+        Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
+        GameObject projectile = MissionRenderer(MissionChild(incident.gameObject, "Projectile")).gameObject;
+        Set(incident, "m_IncidentProjectile", projectile.AddComponent<GenericMorbotProjectile>());
+        return incident;
+    }
+
+    /// <summary>
+    /// The leader's spray: a flame thrower sweeping the target lane.
+    /// </summary>
+    public static MorbotLeaderSprayIncident BuildSprayIncident()
+    {
+        MorbotLeaderSprayIncident incident = BuildIncidentBase<MorbotLeaderSprayIncident>("MorbotLeaderSprayIncident");
+        Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
+        GameObject projectile = MissionRenderer(MissionChild(incident.gameObject, "Projectile")).gameObject;
+        Set(incident, "m_IncidentProjectile", projectile.AddComponent<GenericMorbotProjectile>());
+
+        GameObject flames = MissionChild(incident.gameObject, "FlameThrower");
+        FlameThrower flameThrower = flames.AddComponent<FlameThrower>();
+        Set(flameThrower, "m_FlameThrowerAimTransform", MissionChild(flames, "Aim").transform);
+        GameObject fire = MissionChild(flames, "Fire");
+        Set(flameThrower, "m_FireParticles", fire.AddComponent<ParticleSystem>());
+        Set(flameThrower, "m_FireRenderer", fire.AddComponent<ParticleSystemRenderer>());
+        GameObject fireBack = MissionChild(flames, "FireBack");
+        Set(flameThrower, "m_FireBackShadow", fireBack.AddComponent<ParticleSystem>());
+        Set(flameThrower, "m_FireBackRenderer", fireBack.AddComponent<ParticleSystemRenderer>());
+        Set(flameThrower, "m_FireImpact", MissionChild(flames, "Impact").AddComponent<ParticleSystem>());
+        Set(flameThrower, "m_FireImpactShadow", MissionChild(flames, "ImpactShadow").AddComponent<ParticleSystem>());
+        GameObject triggerObject = MissionChild(flames, "Trigger");
+        BoxCollider2D triggerCollider = triggerObject.AddComponent<BoxCollider2D>();
+        triggerCollider.isTrigger = true;
+        triggerCollider.size = new Vector2(800f, 200f);
+        FlameThrowerTrigger trigger = triggerObject.AddComponent<FlameThrowerTrigger>();
+        Set(trigger, "m_Collider", triggerCollider);
+        Set(flameThrower, "m_FlameTrigger", trigger);
+        Set(incident, "m_FlameThrower", flameThrower);
+        return incident;
+    }
+
+    /// <summary>
+    /// A lightning strike: a target on a lane, then the bolt where the bot runs.
+    /// </summary>
+    public static LightningBoltsIncident BuildLightningIncident()
+    {
+        LightningBoltsIncident incident = BuildIncidentBase<LightningBoltsIncident>("LightningBoltsIncident");
+        Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
+        GameObject boltObject = MissionChild(incident.gameObject, "Bolt");
+        LightningBolt bolt = boltObject.AddComponent<LightningBolt>();
+        Set(bolt, "m_ImpactAnimation", new AnimationDataController.PlayerAnimationData("Strike"));
+        Set(bolt, "m_Animations", new List<AnimationDataController> { MissionAnimationData(MissionChild(boltObject, "Strike"), "Strike") });
+        Set(incident, "m_LightningBolt", bolt);
+        return incident;
+    }
+    #endregion
+
+    #region Specials
+    /// <summary>
+    /// The specials the pool preloads: the special powers with their hit colliders (marked with
+    /// LaneProjectile) and the double-jump effects.
+    /// </summary>
+    private static void RegisterSpecials()
+    {
+        GameObject waterJet = MissionPrefabRoot("WaterJetSpecial");
+        WaterJetSpecial waterJetSpecial = waterJet.AddComponent<WaterJetSpecial>();
+        Set(waterJetSpecial, "m_Collider", MissionSpecialCollider(waterJet));
+        Set(waterJetSpecial, "m_JetParticles", new List<ParticleSystem> { MissionChild(waterJet, "Jet").AddComponent<ParticleSystem>() });
+        MissionSpecialSFX(waterJetSpecial);
+        Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "WaterJetSpecial", waterJet);
+
+        GameObject leap = MissionPrefabRoot("PrimalLeapLandingSpecial");
+        PrimalLeapLandingSpecial leapSpecial = leap.AddComponent<PrimalLeapLandingSpecial>();
+        Set(leapSpecial, "m_Collider", MissionSpecialCollider(leap));
+        Set(leapSpecial, "m_LandingParticles", MissionChild(leap, "Landing").AddComponent<ParticleSystem>());
+        MissionSpecialSFX(leapSpecial);
+        Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "PrimalLeapLandingSpecial", leap);
+
+        GameObject rage = MissionPrefabRoot("PrimalRageSpecial");
+        PrimalRageSpecial rageSpecial = rage.AddComponent<PrimalRageSpecial>();
+        List<AnimationDataController> waves = new List<AnimationDataController>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject wave = MissionChild(rage, "Wave" + i);
+            MissionSpecialCollider(wave);
+            waves.Add(MissionAnimationData(wave, "play"));
+        }
+        Set(rageSpecial, "m_AnimationControllers", waves);
+        MissionSpecialSFX(rageSpecial);
+        Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "PrimalRageSpecial", rage);
+
+        GameObject dash = MissionPrefabRoot("QuickShadowDashSpecial");
+        QuickShadowDashSpecial dashSpecial = dash.AddComponent<QuickShadowDashSpecial>();
+        Set(dashSpecial, "m_Collider", MissionSpecialCollider(dash));
+        Set(dashSpecial, "m_EndAnchor", MissionAnchor(dash, "End", new Vector3(600f, 0f, 0f)));
+        Set(dashSpecial, "m_ColliderExpandTarget", MissionAnchor(dash, "ExpandTarget", new Vector3(600f, 0f, 0f)));
+        MissionSpecialSFX(dashSpecial);
+        Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "QuickShadowDashSpecial", dash);
+
+        GameObject waterJump = MissionPrefabRoot("WaterJetJumpSpecial");
+        WaterJetJumpSpecial waterJumpSpecial = waterJump.AddComponent<WaterJetJumpSpecial>();
+        Set(waterJumpSpecial, "m_JetAnchor", MissionAnchor(waterJump, "JetAnchor", Vector3.zero));
+        Set(waterJumpSpecial, "m_JetParticles", new List<ParticleSystem> { MissionChild(waterJump, "Jet").AddComponent<ParticleSystem>() });
+        MissionSpecialSFX(waterJumpSpecial);
+        Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "WaterJetJumpSpecial", waterJump);
+
+        GameObject blades = MissionPrefabRoot("BladeHelicopterJumpSpecial");
+        BladeHelicopterJumpSpecial bladesSpecial = blades.AddComponent<BladeHelicopterJumpSpecial>();
+        Set(bladesSpecial, "m_DustAnchor", MissionAnchor(blades, "DustAnchor", Vector3.zero));
+        Set(bladesSpecial, "m_DustParticles", new List<ParticleSystem> { MissionChild(blades, "Dust").AddComponent<ParticleSystem>() });
+        MissionSpecialSFX(bladesSpecial);
+        Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "BladeHelicopterJumpSpecial", blades);
+
+        GameObject wingBlade = MissionPrefabRoot("OptimusWingBladeSpecial");
+        OptimusWingBladeJumpSpecial wingBladeSpecial = wingBlade.AddComponent<OptimusWingBladeJumpSpecial>();
+        Set(wingBladeSpecial, "m_ParticleSystem", MissionChild(wingBlade, "Blade").AddComponent<ParticleSystem>());
+        MissionSpecialSFX(wingBladeSpecial);
+        Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "OptimusWingBladeSpecial", wingBlade);
+
+        GameObject chaseLight = MissionPrefabRoot("ChaseLightJumpSpecial");
+        ChaseLightJumpSpecial chaseLightSpecial = chaseLight.AddComponent<ChaseLightJumpSpecial>();
+        Set(chaseLightSpecial, "m_ParticleSystem", MissionChild(chaseLight, "Light").AddComponent<ParticleSystem>());
+        MissionSpecialSFX(chaseLightSpecial);
+        Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "ChaseLightJumpSpecial", chaseLight);
+
+        GameObject boulder = MissionPrefabRoot("BoulderJumpSpecial");
+        BoulderJumpSpecial boulderSpecial = boulder.AddComponent<BoulderJumpSpecial>();
+        Set(boulderSpecial, "m_FXAnchor", MissionAnchor(boulder, "FXAnchor", Vector3.zero));
+        Set(boulderSpecial, "m_DustParticles", new List<ParticleSystem> { MissionChild(boulder, "Dust").AddComponent<ParticleSystem>() });
+        MissionSpecialSFX(boulderSpecial);
+        Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "BoulderJumpSpecial", boulder);
+    }
+
+    /// <summary>
+    /// Every gameplay context holds the special pool, which the context fills with the team's
+    /// specials.
+    /// </summary>
+    static partial void AddGamePlayContextParts(GameObject contextRoot)
+    {
+        MissionChild(contextRoot, "SpecialPool").AddComponent<SpecialPoolController>();
+    }
+
+    /// <summary>
+    /// The special mode of a bot: running at the special speed, jumping, changing lane, its power
+    /// (on a right swipe) and the way back to its normal modes when the meter is empty. Its other
+    /// modes get the transformation into it.
+    /// </summary>
+    static partial void AddCharacterSpecialMode(GameObject characterRoot, GameEnums.eCharacters characterId)
+    {
+        Character character = characterRoot.GetComponent<Character>();
+        Collider2D collider = characterRoot.GetComponentInChildren<Collider2D>(true);
+
+        // The bot's animator also holds the clips of its power.
+        Animator animator = characterRoot.GetComponent<Animator>();
+        List<AnimationClip> clips = new List<AnimationClip>(animator.runtimeAnimatorController.animationClips);
+        clips.Add(MissionClip(POWER_START_CLIP, MISSION_CLIP_LENGTH));
+        clips.Add(MissionClip(POWER_LOOP_CLIP, POWER_LOOP_LENGTH));
+        clips.Add(MissionClip(POWER_END_CLIP, MISSION_CLIP_LENGTH));
+        animator.runtimeAnimatorController = new RuntimeAnimatorController(clips.ToArray());
+
+        GameObject vfxObject = MissionChild(characterRoot, "PowerUpVFX");
+        PowerUpVFX vfx = vfxObject.AddComponent<PowerUpVFX>();
+        Set(vfx, "m_VFXVisual", MissionRenderer(MissionChild(vfxObject, "Visual")).gameObject);
+        Set(vfx, "m_Rays", MissionRenderer(MissionChild(vfxObject, "Rays")).gameObject);
+        Set(vfx, "m_Aura", MissionRenderer(MissionChild(vfxObject, "Aura")).gameObject);
+        Set(vfx, "m_LandingParticleSystem", MissionChild(vfxObject, "Landing").AddComponent<ParticleSystem>());
+        Set(character, "m_PowerUpVFX", vfx);
+
+        BoxCollider2D transformingCollider = MissionChild(characterRoot, "TransformingCollider").AddComponent<BoxCollider2D>();
+        transformingCollider.size = new Vector2(300f, 300f);
+        transformingCollider.enabled = false;
+        Set(character, "m_TransformingToSpecialModeCollider", transformingCollider);
+
+        // The normal modes transform into the special mode when the meter is full.
+        foreach (CharacterState mode in characterRoot.GetComponentsInChildren<CharacterState>(true))
+        {
+            foreach (CharacterSubState subState in mode.GetComponentsInChildren<CharacterSubState>(true))
+            {
+                string id = (string)typeof(CharacterSubState).GetField("m_CharacterSubStateID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(subState);
+                if (id == (string)eCharacterSubStateId.RUNNING || id == (string)eCharacterSubStateId.JUMP_LANDING || id == (string)eCharacterSubStateId.DOUBLE_JUMP_LANDING)
+                {
+                    Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.TRANSFORMING_SPECIAL);
+                }
+            }
+            TransformingSpecialSubState transformingSpecial = MissionSubState<TransformingSpecialSubState>(mode.gameObject, eCharacterSubStateId.TRANSFORMING_SPECIAL, eCharacterSubStateId.NONE,
+                eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
+            Set(transformingSpecial, "m_OnChangeState", (string)eCharacterStateId.SPECIAL_MODE);
+            List<State> modeSubStates = (List<State>)typeof(CharacterState).GetField("m_SubStates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mode);
+            modeSubStates.Add(transformingSpecial);
+        }
+
+        GameObject modeObject = MissionChild(characterRoot, eCharacterStateId.SPECIAL_MODE);
+        CharacterState specialMode;
+        if (characterId == GameEnums.eCharacters.QUICKSHADOW)
+        {
+            specialMode = modeObject.AddComponent<QuickShadowSpecialModeState>();
+            GameObject flames = MissionChild(modeObject, "Flames");
+            MissionChild(flames, "Flame").AddComponent<ParticleSystem>();
+            Set(specialMode, "m_SpecialFlameFXContainer", flames.transform);
+        }
+        else
+        {
+            specialMode = modeObject.AddComponent<CharacterState>();
+        }
+        Set(specialMode, "m_CharacterStateID", (string)eCharacterStateId.SPECIAL_MODE);
+        Set(specialMode, "m_OnChangeState", (string)eCharacterStateId.BOT_MODE);
+        Set(specialMode, "m_ModeStateColliders", new List<Collider2D> { collider });
+        Set(specialMode, "m_BaseScale", 1.2f);
+
+        List<State> subStates = new List<State>();
+        CharacterSubState running;
+        if (characterId == GameEnums.eCharacters.QUICKSHADOW)
+        {
+            running = MissionSubState<QuickShadowRunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
+        }
+        else if (characterId == GameEnums.eCharacters.BOULDER)
+        {
+            running = MissionSubState<BoulderSpecialRunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
+        }
+        else
+        {
+            running = MissionSubState<RunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
+        }
+        Set(running, "m_OnSpecialPress", (string)eCharacterSubStateId.USING_SPECIAL_POWER);
+        Set(running, "m_OnSpecialDone", (string)eCharacterSubStateId.SPECIAL_DONE);
+        subStates.Add(running);
+
+        subStates.Add(MissionSubState<JumpingSubState>(modeObject, eCharacterSubStateId.JUMPING, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+        subStates.Add(MissionSubState<JumpLandingSubState>(modeObject, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
+        if (characterId == GameEnums.eCharacters.QUICKSHADOW)
+        {
+            subStates.Add(MissionSubState<QuickShadowDoubleJumpState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+        }
+        else
+        {
+            subStates.Add(MissionSubState<BotDoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+        }
+        subStates.Add(MissionSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(MissionSubState<ChangingLaneSubState>(modeObject, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(BuildPowerSubState(modeObject, characterId));
+        subStates.Add(MissionSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(MissionSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(MissionSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(MissionSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+
+        SpecialDoneSubState specialDone = MissionSubState<SpecialDoneSubState>(modeObject, eCharacterSubStateId.SPECIAL_DONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
+        foreach (string field in new[] { "m_OnSpecialDoneOnTopLaneAnimationStart", "m_OnSpecialDoneOnTopLaneAnimationMiddle", "m_OnSpecialDoneOnTopLaneAnimationEnd",
+            "m_OnSpecialDoneOnButtomLaneAnimationStart", "m_OnSpecialDoneOnButtomLaneAnimationMiddle", "m_OnSpecialDoneOnButtomLaneAnimationEnd" })
+        {
+            Set(specialDone, field, new AnimationDataController.PlayerAnimationData());
+        }
+        subStates.Add(specialDone);
+        Set(specialMode, "m_SubStates", subStates);
+    }
+
+    /// <summary>
+    /// Each bot's power: Heatwave's water jet, Bumblebee's raptor leap, Optimus Prime's primal
+    /// rage, QuickShadow's dash, Blades' whirlwind, Chase's lightning shield, Boulder's charge.
+    /// </summary>
+    private static CharacterSubState BuildPowerSubState(GameObject modeObject, GameEnums.eCharacters characterId)
+    {
+        CharacterSubState power = BuildPowerSubStateOf(modeObject, characterId);
+        // The water jet, the rage and the shield end themselves (their timers); the others end
+        // with their clips.
+        bool endsItself = characterId == GameEnums.eCharacters.HEATWAVE || characterId == GameEnums.eCharacters.OPTIMUS_PRIME || characterId == GameEnums.eCharacters.CHASE;
+        Set(power, "m_StartAnimation", new AnimationDataController.PlayerAnimationData(POWER_START_CLIP));
+        Set(power, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData(POWER_LOOP_CLIP, endsItself));
+        Set(power, "m_EndAnimation", new AnimationDataController.PlayerAnimationData(POWER_END_CLIP));
+        return power;
+    }
+
+    private static CharacterSubState BuildPowerSubStateOf(GameObject modeObject, GameEnums.eCharacters characterId)
+    {
+        string id = eCharacterSubStateId.USING_SPECIAL_POWER;
+        string running = eCharacterSubStateId.RUNNING;
+        string none = eCharacterSubStateId.NONE;
+        string changingLane = eCharacterSubStateId.CHANGING_LANE;
+        switch (characterId)
+        {
+            case GameEnums.eCharacters.HEATWAVE:
+                WaterJetAttackSubState waterJet = MissionSubState<WaterJetAttackSubState>(modeObject, id, running, none, none, none);
+                Set(waterJet, "m_StartPointAnchor", MissionAnchor(waterJet.gameObject, "JetStart", new Vector3(100f, 100f, 0f)));
+                Set(waterJet, "m_EndPointAnchor", MissionAnchor(waterJet.gameObject, "JetEnd", new Vector3(1300f, 100f, 0f)));
+                Set(waterJet, "m_MinParticleInfo", MissionParticleInfo(0.2f, 0f));
+                Set(waterJet, "m_MaxParticleInfo", MissionParticleInfo(0.6f, 30f));
+                return waterJet;
+            case GameEnums.eCharacters.BUMBLEBEE:
+                RaptorAttackSubState raptor = MissionSubState<RaptorAttackSubState>(modeObject, id, running, none, changingLane, none);
+                Set(raptor, "m_TransitionToLoopAnimation", new AnimationDataController.PlayerAnimationData());
+                Set(raptor, "m_TransitionToEndAnimation", new AnimationDataController.PlayerAnimationData());
+                Set(raptor, "m_FlyingParticleSystem", MissionChild(raptor.gameObject, "Flying").AddComponent<ParticleSystem>());
+                Set(raptor, "m_StartPointAnchor", MissionAnchor(raptor.gameObject, "LandingStart", new Vector3(100f, 0f, 0f)));
+                Set(raptor, "m_EndPointAnchor", MissionAnchor(raptor.gameObject, "LandingEnd", new Vector3(900f, 0f, 0f)));
+                return raptor;
+            case GameEnums.eCharacters.OPTIMUS_PRIME:
+                return MissionSubState<PrimalRagePowerSubState>(modeObject, id, running, none, none, none);
+            case GameEnums.eCharacters.QUICKSHADOW:
+                QuickShadowDashSubState dash = MissionSubState<QuickShadowDashSubState>(modeObject, id, running, none, none, none);
+                Set(dash, "m_OnBeginParticleSystem", MissionChild(dash.gameObject, "BeginBurst").AddComponent<ParticleSystem>());
+                Set(dash, "m_OnEndParticleSystem", MissionChild(dash.gameObject, "EndBurst").AddComponent<ParticleSystem>());
+                return dash;
+            case GameEnums.eCharacters.BLADES:
+                WhirlwindPowerSubState whirlwind = MissionSubState<WhirlwindPowerSubState>(modeObject, id, running, none, none, none);
+                GameObject bladeFX = MissionChild(whirlwind.gameObject, "BladeFX");
+                Set(whirlwind, "m_BladeFX", MissionAnimationData(bladeFX, "start").Animator);
+                MissionSpecialCollider(bladeFX);
+                Set(whirlwind, "m_ParticleSystem", new[] { MissionChild(whirlwind.gameObject, "Wind").AddComponent<ParticleSystem>() });
+                return whirlwind;
+            case GameEnums.eCharacters.CHASE:
+                LightningShieldPowerSubState shield = MissionSubState<LightningShieldPowerSubState>(modeObject, id, running, none, none, none);
+                GameObject shieldAnchor = MissionRenderer(MissionChild(shield.gameObject, "Shield")).gameObject;
+                MissionSpecialCollider(shieldAnchor);
+                Set(shield, "m_Anchor", shieldAnchor.transform);
+                Set(shield, "m_ShieldHitParticleSystem", MissionChild(shieldAnchor, "Hit").AddComponent<ParticleSystem>());
+                return shield;
+            default:
+                ChargePowerSubState charge = MissionSubState<ChargePowerSubState>(modeObject, id, running, none, none, none);
+                GameObject chargeFX = MissionChild(charge.gameObject, "ChargeFX");
+                MissionSpecialCollider(chargeFX);
+                Set(charge, "m_ChargeFX", chargeFX.AddComponent<TelraTia.LandanoAnimations.LandanoAnimator>());
+                Set(charge, "m_ParticleSystem", new[] { MissionChild(charge.gameObject, "Dust").AddComponent<ParticleSystem>() });
+                return charge;
+        }
+    }
+    #endregion
 
     #region Simon view
     /// <summary>
@@ -88,6 +658,69 @@ public static partial class Scenes
     #endregion
 
     #region Helpers
+    public static GameObject MissionPrefabRoot(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        return root;
+    }
+
+    /// <summary>
+    /// The hit box of a special power: it clears what it overlaps (see LaneProjectile).
+    /// </summary>
+    public static BoxCollider2D MissionSpecialCollider(GameObject parent)
+    {
+        GameObject colliderObject = MissionChild(parent, "Collider");
+        BoxCollider2D collider = colliderObject.AddComponent<BoxCollider2D>();
+        collider.isTrigger = true;
+        collider.size = new Vector2(300f, 150f);
+        colliderObject.AddComponent<LaneProjectile>();
+        return collider;
+    }
+
+    private static void MissionSpecialSFX(BaseSpecial special)
+    {
+        Set(special, "m_SFX", AudioClip.Create(special.name + "SFX", 4410, 1, 44100, false));
+        Set(special, "m_OnEndSFX", AudioClip.Create(special.name + "EndSFX", 4410, 1, 44100, false));
+    }
+
+    private static AnimationClip MissionClip(string name, float length)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        return clip;
+    }
+
+    private static ParticleSystemInfo MissionParticleInfo(float lifetime, float rotation)
+    {
+        ParticleSystemInfo info = new ParticleSystemInfo();
+        info.StartLifetime.Min = lifetime;
+        info.StartLifetime.Max = lifetime;
+        info.StartRotation.Min = rotation;
+        info.StartRotation.Max = rotation;
+        return info;
+    }
+
+    private static T MissionSubState<T>(GameObject modeObject, string id, string onEnd, string onActionPress, string onChangeLane, string onHitObstacle) where T : CharacterSubState
+    {
+        T subState = MissionChild(modeObject, id).AddComponent<T>();
+        Set(subState, "m_CharacterSubStateID", id);
+        Set(subState, "m_OnEndState", onEnd);
+        Set(subState, "m_OnActionPress", onActionPress);
+        Set(subState, "m_OnActionHold", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnActionRelease", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnChangeLane", onChangeLane);
+        Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnSpecialPress", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnSpecialDone", (string)eCharacterSubStateId.NONE);
+        Set(subState, "m_OnHitObstacle", onHitObstacle);
+        Set(subState, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(subState, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(subState, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
+        return subState;
+    }
+
     public static GameObject MissionChild(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);

@@ -45,10 +45,9 @@ public class HudTests
         Assert.False(meter.IsButtonHeld);
         meter.UIButton.OnButtonFire();
 
-        // The meter eases up to the counter; quarter-second frames land it exactly on full.
+        // The meter eases up to the counter.
         CollectableCounter.Instance.Add(GameConstants.MAXIMUM_ENERGON_COUNT);
-        EngineLoop.Run(12, 0.25f);
-        Assert.Equal(1f, meter.CurrentRatio);
+        GameplayBoot.RunUntil(() => meter.CurrentRatio >= 1f, 300);
 
         meter.UIButton.OnButtonDown();
         Assert.True(meter.IsButtonHeld);

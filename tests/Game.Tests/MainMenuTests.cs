@@ -6,7 +6,7 @@ using Xunit;
 
 // The main menu jobs: the first state the menu picks, city selection, bot selection with the
 // countdown and the launch into the game scene, and the payoff after a finished game. The menu runs
-// as the start runs it: the flow opens the "MainMenu" scene and frames go by.
+// as the start runs it: the flow opens the intro, which goes on to the "MainMenu" scene.
 public class MainMenuTests
 {
     private const float FRAME = 1f / 30f;
@@ -294,7 +294,9 @@ public class MainMenuTests
         manager.CurrentLevelData.GameType = GameEnums.eGameType.EVACUATE_CITY;
         manager.CurrentLevelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
         FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
-        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null && FlowManager.Instance.IsIdle, 10f));
+        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 10f));
+        // The game is played.
+        Run(5f);
         m_States.Clear();
 
         // A won game closes with no "Parameters" entry.

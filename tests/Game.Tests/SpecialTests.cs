@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using GameEnums;
+using UnityEngine;
+using Xunit;
+
+// The specials: a full meter transforms the bot into its special mode, a right swipe fires its
+// power (Heatwave's water jet here), the power clears the obstacles it reaches and the bot runs
+// again; the empty meter brings the bot back to its normal mode.
+public class SpecialTests
+{
+    #region Helpers
+
+    private static bool IsRunning(Character character)
+    {
+        return character.CharacterState != null && character.CharacterState.CurrentSubState != null &&
+            character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
+    }
+
+    /// <summary>
+    /// A run whose meter is filled: the bot transforms and runs in special mode.
+    /// </summary>
+    private static Character RunInSpecialMode(List<string> subStatesBegun)
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        character.OnCharacterSubStateBeginDelegate += id => subStatesBegun.Add(id);
+
+        CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && IsRunning(character), 600);
+        return character;
+    }
+
+    #endregion
+
+    [Fact]
+    public void ASpecialFiredWithAFullMeterRunsThePowerBackToRunningAndTheMeterEmpties()
+    {
+        List<string> subStatesBegun = new List<string>();
+        Character character = RunInSpecialMode(subStatesBegun);
+        Assert.Contains((string)eCharacterSubStateId.TRANSFORMING_SPECIAL, subStatesBegun);
+
+        character.OnSwipeRight();
+        GameplayBoot.Run(0.1f);
+        Assert.Equal((string)eCharacterSubStateId.USING_SPECIAL_POWER, character.CharacterState.CurrentSubState.StateId);
+        Assert.IsType<WaterJetAttackSubState>(character.CharacterState.CurrentSubState);
+
+        // The jet sweeps for two seconds, then the bot runs on in special mode.
+        GameplayBoot.RunUntil(() => IsRunning(character), 120);
+        Assert.Equal((string)eCharacterStateId.SPECIAL_MODE, character.CharacterState.StateId);
+
+        // The meter runs out and the bot leaves its special mode.
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && IsRunning(character), 600);
+        Assert.Equal(0f, CollectableCounter.Instance.Counter);
+        Assert.Contains((string)eCharacterSubStateId.SPECIAL_DONE, subStatesBegun);
+        Assert.False(character.SpecialModeActivated);
+    }
+
+    [Fact]
+    public void ASpecialPressedWithTheMeterNotFullDoesNothing()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        string mode = character.CharacterState.StateId;
+        List<string> subStatesBegun = new List<string>();
+        character.OnCharacterSubStateBeginDelegate += id => subStatesBegun.Add(id);
+
+        CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT / 2);
+        character.OnSwipeRight();
+        GameplayBoot.Run(1f);
+
+        Assert.Empty(subStatesBegun);
+        Assert.True(IsRunning(character));
+        Assert.Equal(mode, character.CharacterState.StateId);
+    }
+
+    [Fact]
+    public void AnObstacleInTheReachOfTheWaterJetIsCleared()
+    {
+        Character character = RunInSpecialMode(new List<string>());
+
+        PoolableObstacleCollection inReach = SequencePoolController.Instance.GetNextAvailableObstacles(GamePlayContext.Instance.CurrentLane.LaneType, eObstacleHeight.LOW);
+        inReach.transform.position = character.transform.position + new Vector3(500f, 50f, 0f);
+        inReach.EnableColliders(true);
+        PoolableObstacleCollection outOfReach = SequencePoolController.Instance.GetNextAvailableObstacles(GamePlayContext.Instance.CurrentLane.LaneType, eObstacleHeight.LOW);
+        outOfReach.transform.position = character.transform.position + new Vector3(500f, 1000f, 0f);
+        outOfReach.EnableColliders(true);
+
+        character.OnSwipeRight();
+        GameplayBoot.RunUntil(() => GameplayBoot.Field<bool>(inReach, "m_IsDestroyed"), 75);
+        Assert.False(GameplayBoot.Field<bool>(outOfReach, "m_IsDestroyed"));
+    }
+
+    [Fact]
+    public void TheSpecialDoneStateRestoresTheTimeScale()
+    {
+        Character character = RunInSpecialMode(new List<string>());
+
+        // A slow motion (a civilian's jump) still running when the special ends.
+        Time.timeScale = 0.25f;
+        character.OnSpecialDone();
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && IsRunning(character), 300);
+
+        Assert.Equal(1f, Time.timeScale);
+    }
+}
