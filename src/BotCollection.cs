@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
-/// The rescue bots chasing Morocco's pod in the escape run: once the intro is over they slowly
-/// catch up, and the run is lost if they reach the pod.
+/// The rescue bots chasing Morocco's pod in the escape run: once the intro is over, every obstacle
+/// the pod hits lets them close in, and the run is lost if they reach the pod.
 /// </summary>
 public class BotCollection : MonoBehaviour
 {
@@ -11,21 +12,20 @@ public class BotCollection : MonoBehaviour
     [SerializeField]
     protected List<Collider2D> m_Colliders = new List<Collider2D>();
     [SerializeField]
-    protected float m_CatchUpSpeed = 15f;
+    protected float m_CatchUpPerHit = 300f;
+    [SerializeField]
+    protected float m_CatchUpDuration = 0.5f;
 
     protected bool m_IsCatchingUp;
-    #endregion
-
-    #region Properties
-    public bool IsCatchingUp { get { return m_IsCatchingUp; } }
+    protected Character m_Pod;
     #endregion
 
     #region Unity Life Cycle
-    protected void Update()
+    protected void OnDestroy()
     {
-        if (m_IsCatchingUp)
+        if (m_Pod != null)
         {
-            transform.localPosition += Vector3.right * m_CatchUpSpeed * Time.deltaTime;
+            m_Pod.OnCharacterHitObstacle -= OnPodHit;
         }
     }
 
@@ -53,10 +53,20 @@ public class BotCollection : MonoBehaviour
     public void StartCatchingUp()
     {
         m_IsCatchingUp = true;
+        m_Pod = GamePlayContext.Instance.CurrentCharacter;
+        m_Pod.OnCharacterHitObstacle += OnPodHit;
     }
     #endregion
 
     #region Private Methods
+    private void OnPodHit(float hittingTime)
+    {
+        if (m_IsCatchingUp)
+        {
+            transform.DOLocalMoveX(transform.localPosition.x + m_CatchUpPerHit, m_CatchUpDuration);
+        }
+    }
+
     private void SetColliders(bool enabled)
     {
         for (int i = 0; i < m_Colliders.Count; i++)

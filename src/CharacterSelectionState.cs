@@ -387,7 +387,15 @@ public class CharacterSelectionState : MainMenuState
         // turns off the disaster camera and looping sounds.
         if (!m_GoingBack)
         {
-            CurrentMainMenuContext.SaveCurrentLevelData();
+            // A run forced to Morocco's escape gets its own fixed level data (the pod, no bots).
+            if (DisasterManager.Instance.UseForcedValues && DisasterManager.Instance.ForcedGameType == GameEnums.eGameType.MOROCCO_ESCAPE)
+            {
+                CurrentMainMenuContext.SaveCurrentLevelDataMorocco();
+            }
+            else
+            {
+                CurrentMainMenuContext.SaveCurrentLevelData();
+            }
         
             VoiceoverManager.Instance.UnloadAllVoiceovers(false);
 

@@ -29,8 +29,6 @@ public class DisasterMachineController : MonoBehaviour
     protected List<ParticleSystem> m_DestroyedParticles = new List<ParticleSystem>();
 
     protected DisasterMachineType m_Type = DisasterMachineType.DECOY;
-    protected bool m_IsActivated;
-    protected bool m_IsDestroyed;
     #endregion
 
     #region Properties
@@ -47,15 +45,11 @@ public class DisasterMachineController : MonoBehaviour
         }
     }
 
-    public bool IsActivated { get { return m_IsActivated; } }
-    public bool IsDestroyed { get { return m_IsDestroyed; } }
     #endregion
 
     #region Public Methods
     public void Initialize()
     {
-        m_IsActivated = false;
-        m_IsDestroyed = false;
         for (int i = 0; i < m_DestroyedParticles.Count; i++)
         {
             m_DestroyedParticles[i].Stop(true);
@@ -68,26 +62,21 @@ public class DisasterMachineController : MonoBehaviour
     /// </summary>
     public void ActivateMachine()
     {
-        m_IsActivated = true;
         Play(ACTIVATE_ANIMATION, false, () => { Play(ACTIVE_IDLE_ANIMATION, true, null); });
     }
 
     public void ActivateMachineImmediately()
     {
-        m_IsActivated = true;
         Play(ACTIVE_IDLE_ANIMATION, true, null);
     }
 
     public void SetToRetractIdle()
     {
-        m_IsActivated = false;
         Play(RETRACT_IDLE_ANIMATION, true, null);
     }
 
     public void SetToDestroyedState()
     {
-        m_IsActivated = false;
-        m_IsDestroyed = true;
         Play(DESTROYED_ANIMATION, false, null);
         for (int i = 0; i < m_DestroyedParticles.Count; i++)
         {

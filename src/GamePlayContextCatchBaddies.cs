@@ -52,8 +52,9 @@ public class GamePlayContextCatchBaddies : GamePlayContext
     /// </summary>
     public override void OnCharacterObjectiveAccomplished()
     {
+        // The leader fight ends with the leader's own outro, not with a catch of the group.
         MorbotContext trailOffBot = m_MorbotGroupController != null ? m_MorbotGroupController.TrailOffBot : null;
-        if (trailOffBot == null || CurrentCharacter == null)
+        if (trailOffBot == null || CurrentCharacter == null || CurrentPlayStateType == GameEnums.ePlayStateType.MORBOT_LEADER)
         {
             base.OnCharacterObjectiveAccomplished();
             return;

@@ -31,7 +31,6 @@ public class GamePlayContextFtux : GamePlayContext
 
     #region Properties / Accessors
     public bool IsWaitingForPlayerInput { get { return m_IsWaitingForPlayerInput; } }
-    public bool IsTutorialOver { get { return m_IsTutorialOver; } }
 
     public eFtuxStep CurrentStep
     {
@@ -97,7 +96,7 @@ public class GamePlayContextFtux : GamePlayContext
             return;
         }
 
-        VOController.PlayVoiceOver(VoiceOverDataUtils.GetFTUXStepHintVO(CurrentStep));
+        PlayStepVoiceOver(VoiceOverDataUtils.GetFTUXStepHintVO(CurrentStep));
 
         if (CurrentStep == eFtuxStep.SINGLE_JUMP || CurrentStep == eFtuxStep.DOUBLE_JUMP)
         {
@@ -119,7 +118,7 @@ public class GamePlayContextFtux : GamePlayContext
             SingletonComponent<TimeScaleController>.Instance.SetTimeScale(1f, 0.15f);
         }
 
-        VOController.PlayVoiceOver(VoiceOverDataUtils.GetFTUXCompletedStepHintVO(CurrentStep));
+        PlayStepVoiceOver(VoiceOverDataUtils.GetFTUXCompletedStepHintVO(CurrentStep));
 
         m_StepTimer.m_OnDone = NextStep;
         m_StepTimer.Start(m_DelayBetweenSteps);
@@ -176,6 +175,17 @@ public class GamePlayContextFtux : GamePlayContext
         {
             SingletonComponent<TimeScaleController>.Instance.SetTimeScale(1f, 0f);
             Debug.LogError("No tutorial menu state to return to");
+        }
+    }
+
+    /// <summary>
+    /// Some steps have no line (an empty name).
+    /// </summary>
+    protected void PlayStepVoiceOver(string voName)
+    {
+        if (!string.IsNullOrEmpty(voName))
+        {
+            VOController.PlayVoiceOver(voName);
         }
     }
 

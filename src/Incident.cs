@@ -36,7 +36,6 @@ public class Incident : MonoBehaviour
     #endregion
 
     #region Properties
-    public Lane Lane { get { return m_Lane; } }
     public bool IsDestroyed { get { return m_IsDestroyed; } }
     public float SpeedMultiplier { set { m_SpeedMultiplier = value; } }
     #endregion

@@ -49,11 +49,6 @@ public class MorbotKingAttacks
         protected float m_Speed = 1f;
         protected Action m_OnComplete;
         protected IEnumerator m_StepRoutine;
-        protected bool m_IsRunning;
-        #endregion
-
-        #region Properties
-        public bool IsRunning { get { return m_IsRunning; } }
         #endregion
 
         public AttackSequence(List<AttackSequenceData> steps)
@@ -68,7 +63,6 @@ public class MorbotKingAttacks
             m_OnComplete = onComplete;
             m_Speed = speed > 0f ? speed : 1f;
             m_CurrentStep = 0;
-            m_IsRunning = true;
             PlayStep();
         }
 
@@ -82,7 +76,6 @@ public class MorbotKingAttacks
                 CoroutineRunner.CancelInvocation(m_StepRoutine);
                 m_StepRoutine = null;
             }
-            m_IsRunning = false;
             m_OnComplete = null;
         }
         #endregion
@@ -100,7 +93,6 @@ public class MorbotKingAttacks
 
             if (m_CurrentStep >= m_Steps.Count)
             {
-                m_IsRunning = false;
                 Action onComplete = m_OnComplete;
                 m_OnComplete = null;
                 onComplete.SafeInvoke();

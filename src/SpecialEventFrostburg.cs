@@ -123,10 +123,14 @@ public class SpecialEventFrostburg : SpecialEvent
         m_SpecialEventMorbotController.SetReadyShoot();
     }
 
+    /// <summary>
+    /// After its last attack the leader is hit and goes down.
+    /// </summary>
     protected override void OnEnd()
     {
         m_AttackTimer.Stop();
         m_SpecialEventMorbotController.StopChargingShot();
+        m_SpecialEventMorbotController.PlayOutro();
         base.OnEnd();
     }
     #endregion

@@ -238,6 +238,8 @@ public class Unit : MonoBehaviour
         m_OnDissapearance = null;
         m_UnitData = null;
         m_IsAvailable = true;
+        // Back under the pool, out of any intro container that is destroyed after.
+        transform.parent = SequencePoolController.Instance.transform;
     }
 
     public void RemoveEnergons()

@@ -388,9 +388,10 @@ public static partial class Scenes
         Set(civilian, "m_FemaleSaved", new AudioClip[0]);
         Set(civilian, "m_MaleSaved", new AudioClip[0]);
 
-        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.HELP);
-        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.RUNNING);
-        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING);
+        // Each state loops its clip until the civilian is reached or has landed.
+        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.JUMP, "Help");
+        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.RUNNING, "Jump");
+        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING, "Run");
         return root;
     }
 
@@ -408,13 +409,13 @@ public static partial class Scenes
         return root;
     }
 
-    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState) where T : CivilianState
+    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip) where T : CivilianState
     {
         T state = GameChild(root, stateId).AddComponent<T>();
         state.m_CivilianStateId = stateId;
         Set(state, "m_OnEndState", onEndState);
         Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
-        Set(state, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(state, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData(loopClip, true));
         Set(state, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
     }
 

@@ -26,7 +26,212 @@ public static partial class Scenes
         RegisterSpecials();
         RegisterMorbots();
         RegisterEvents();
+        RegisterMissionContexts();
     }
+
+    #region Mission game contexts
+    private static void RegisterMissionContexts()
+    {
+        GameObject catchBaddies = BuildGamePlayContext<GamePlayContextCatchBaddies>("GamePlayContextCatchBaddies");
+        AddCatchBaddiesParts(catchBaddies);
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "CatchBaddies", catchBaddies);
+
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "DisasterMachine", BuildDisasterMachineContext());
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "MorbotKing", BuildMorbotKingContext());
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "MoroccoEscape", BuildMoroccoEscapeContext());
+        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "Ftux", BuildGamePlayContext<GamePlayContextFtux>("GamePlayContextFtux"));
+        Resources.RegisterPrefab("Prefabs/Game/Characters/MoroccoPod", BuildGameCharacter(GameEnums.eCharacters.MOROCCO_POD));
+    }
+
+    /// <summary>
+    /// The morbot group flying ahead (its anchors, the first one the leader's) and where the bot
+    /// catches the trail-off morbot.
+    /// </summary>
+    private static void AddCatchBaddiesParts(GameObject root)
+    {
+        GamePlayContextCatchBaddies context = root.GetComponent<GamePlayContextCatchBaddies>();
+
+        GameObject setupObject = MissionChild(root, "CatchMorbotSetup");
+        CatchMorbotSetup setup = setupObject.AddComponent<CatchMorbotSetup>();
+        Transform morbotAnchor = MissionAnchor(setupObject, "MorbotAnchor", new Vector3(-250f, 250f, 0f));
+        Set(setup, "m_MorbotAnchor", morbotAnchor);
+        Set(setup, "m_PlayerAnchor", MissionAnchor(setupObject, "PlayerAnchor", new Vector3(-600f, 0f, 0f)).gameObject);
+        GameObject pathObject = MissionChild(setupObject, "Path");
+        BezierPath path = pathObject.AddComponent<BezierPath>();
+        Set(path, "m_ControlPoints", new List<Transform>
+        {
+            MissionAnchor(pathObject, "Start", new Vector3(-600f, 0f, 0f)),
+            MissionAnchor(pathObject, "Up", new Vector3(-500f, 400f, 0f)),
+            MissionAnchor(pathObject, "Down", new Vector3(-300f, 400f, 0f)),
+            MissionAnchor(pathObject, "OnMorbot", new Vector3(-250f, 300f, 0f))
+        });
+        Set(setup, "m_Path", path);
+        Set(context, "m_CatchMorbotSetup", setup);
+
+        GameObject groupObject = MissionChild(root, "MorbotGroup");
+        MorbotGroupController group = groupObject.AddComponent<MorbotGroupController>();
+        List<MorbotAnchor> anchors = new List<MorbotAnchor>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject anchorObject = MissionChild(groupObject, "Anchor" + i);
+            MorbotAnchor anchor = anchorObject.AddComponent<MorbotAnchor>();
+            float y = 300f + i * 60f;
+            Set(anchor, "m_StartAnchor", MissionAnchor(anchorObject, "Start", new Vector3(600f + i * 150f, y, 0f)));
+            Set(anchor, "m_EndAnchor", MissionAnchor(anchorObject, "End", new Vector3(200f + i * 150f, y, 0f)));
+            Set(anchor, "m_CurrentTransform", MissionAnchor(anchorObject, "Current", new Vector3(600f + i * 150f, y, 0f)));
+            Set(anchor, "m_TrailOffAnchor", MissionAnchor(anchorObject, "TrailOff", new Vector3(-250f, 250f, 0f)));
+            Set(anchor, "m_IntroStartAnchor", MissionAnchor(anchorObject, "IntroStart", new Vector3(-200f + i * 100f, 100f, 0f)));
+            Set(anchor, "m_IntroEndAnchor", MissionAnchor(anchorObject, "IntroEnd", new Vector3(1500f, y, 0f)));
+            anchors.Add(anchor);
+        }
+        Set(group, "m_Anchors", anchors);
+        Set(group, "m_LeaderAnchor", anchors[0]);
+        Set(context, "m_MorbotGroupController", group);
+        Set(context, "m_NumberOfMorbots", 3);
+    }
+
+    private static T ReplaceState<T>(GameObject root, string stateName) where T : State
+    {
+        Transform stateObject = root.transform.Find("States/" + stateName);
+        Object.DestroyImmediate(stateObject.GetComponent<State>());
+        return stateObject.gameObject.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The catch-baddies run ending with the leader fight, whose outro brings the bot to the
+    /// disaster machine.
+    /// </summary>
+    public static GameObject BuildDisasterMachineContext()
+    {
+        GameObject root = BuildGamePlayContext<DisasterMachineContext>("GamePlayContextDisasterMachine");
+        AddCatchBaddiesParts(root);
+        ReplaceState<MorbotLeaderOutroState>(root, "Outro");
+
+        GameObject machineObject = MissionChild(root, "DisasterMachine");
+        DisasterMachineController machine = machineObject.AddComponent<DisasterMachineController>();
+        Set(machine, "m_AnimationController", MissionAnimationData(MissionRenderer(MissionChild(machineObject, "Body")).gameObject, "RetractIdle", "Activate", "ActiveIdle", "Destroyed"));
+        Set(machine, "m_LightOrb", MissionRenderer(MissionChild(machineObject, "LightOrb")));
+        Set(machine, "m_DestroyedParticles", new List<ParticleSystem> { MissionChild(machineObject, "Explosion").AddComponent<ParticleSystem>() });
+        Set(root.GetComponent<DisasterMachineContext>(), "m_DisasterMachineController", machine);
+        return root;
+    }
+
+    /// <summary>
+    /// The Morbot King fight: the King walking ahead of the lanes with its detachable arms and
+    /// cannons, the spears it throws, and the play, winning and outro states of the fight.
+    /// </summary>
+    public static GameObject BuildMorbotKingContext()
+    {
+        GameObject root = BuildGamePlayContext<MorbotKingGamePlayContext>("GamePlayContextMorbotKing");
+        MorbotKingGamePlayContext context = root.GetComponent<MorbotKingGamePlayContext>();
+        MorbotKing king = BuildMorbotKing(root);
+        Set(context, "m_MorbotKing", king);
+        Set(context, "m_TopLaneAnchorOverride", MissionAnchor(root, "TopLaneAnchor", new Vector3(-400f, 0f, 0f)));
+        Set(context, "m_BottomLaneAnchorOVerride", MissionAnchor(root, "BottomLaneAnchor", new Vector3(-400f, -310f, 0f)));
+
+        GamePlayMorbotKingPlayState play = ReplaceState<GamePlayMorbotKingPlayState>(root, "Play");
+        Set(play, "m_MorbotKing", king);
+        // The fight ends with the King, not with a time line.
+        Set(play, "m_MissionDuration", float.MaxValue);
+        MissionChild(root.transform.Find("States").gameObject, "Winning").AddComponent<GamePlayWinningState>();
+
+        GamePlayMorbotKingOutroState outro = ReplaceState<GamePlayMorbotKingOutroState>(root, "Outro");
+        Set(outro, "m_MorbotKing", king);
+        GameObject jumpObject = MissionChild(root, "MoroccoJump");
+        BezierPath jump = jumpObject.AddComponent<BezierPath>();
+        Set(jump, "m_ControlPoints", new List<Transform>
+        {
+            MissionAnchor(jumpObject, "Land", new Vector3(0f, -300f, 0f)),
+            MissionAnchor(jumpObject, "Top", new Vector3(150f, 200f, 0f)),
+            MissionAnchor(jumpObject, "Start", new Vector3(300f, 0f, 0f))
+        });
+        Set(outro, "m_JumpPath", jump);
+        Set(outro, "m_OutOfScreenPosition", MissionAnchor(root, "OutOfScreen", new Vector3(-2500f, -300f, 0f)));
+        GameObject morocco = MissionRenderer(MissionChild(root, "Morocco")).gameObject;
+        Set(outro, "m_MoroccoController", MissionAnimationData(morocco, "JumpStart", "Jump", "JumpEnd", "RunCycle"));
+        morocco.SetActive(false);
+        Set(outro, "m_DarkeningQuad", MissionRenderer(MissionChild(root, "DarkeningQuad")));
+        Set(outro, "m_MoroccoEscape", AudioClip.Create("MoroccoEscape", 4410, 1, 44100, false));
+        return root;
+    }
+
+    public static MorbotKing BuildMorbotKing(GameObject parent)
+    {
+        GameObject kingObject = MissionChild(parent, "MorbotKing");
+        kingObject.transform.localPosition = new Vector3(700f, -150f, 0f);
+        MorbotKing king = kingObject.AddComponent<MorbotKing>();
+        Set(king, "m_Actions", kingObject.AddComponent<MorbotKingActions>());
+
+        List<MorbotKingPart> childParts = new List<MorbotKingPart>();
+        MorbotKingPart[] detachable = new MorbotKingPart[4];
+        string[] partNames = { "Body", "Legs", "RightArm", "LeftArm", "RightCannon", "LeftCannon" };
+        for (int i = 0; i < partNames.Length; i++)
+        {
+            GameObject partObject = MissionRenderer(MissionChild(kingObject, partNames[i])).gameObject;
+            MorbotKingPart part = partObject.AddComponent<MorbotKingPart>();
+            Set(part, "m_AnchorID", "KingAnchor" + partNames[i]);
+            Set(part, "m_Animator", MissionAnimationData(partObject, System.Enum.GetNames(typeof(MorbotKingAction.eMorbotKingAction))));
+            childParts.Add(part);
+            if (i >= 2)
+            {
+                detachable[i - 2] = part;
+            }
+        }
+        Set(king, "m_ChildParts", childParts);
+        Set(king, "m_AttackParts", new List<MorbotKingPart>(detachable));
+        Set(king, "m_RightArm", detachable[0]);
+        Set(king, "m_LeftArm", detachable[1]);
+        Set(king, "m_RightCannon", detachable[2]);
+        Set(king, "m_LeftCannon", detachable[3]);
+        Set(king, "m_PartFinalDestination", MissionAnchor(kingObject, "PartFloor", new Vector3(0f, -600f, 0f)));
+
+        GameObject obstacles = MissionChild(kingObject, "Spears");
+        MorbotsObstacleController obstacleController = obstacles.AddComponent<MorbotsObstacleController>();
+        Set(obstacleController, "m_SmallSpearPrefab", RegisterIncident(BuildIncidentBase<Incident>("SmallSpear")));
+        Set(obstacleController, "m_MediumSpearPrefab", RegisterIncident(BuildIncidentBase<Incident>("MediumSpear")));
+        Set(obstacleController, "m_LargeSpearPrefab", RegisterIncident(BuildIncidentBase<Incident>("LargeSpear")));
+        Set(king, "m_ObstacleController", obstacleController);
+
+        Set(king, "m_DeathExplosion", MissionChild(kingObject, "DeathExplosion").AddComponent<ParticleSystem>());
+        Set(king, "m_PartLossExplosion", MissionChild(kingObject, "PartLossExplosion").AddComponent<ParticleSystem>());
+        Set(king, "m_LightningExplosion", MissionChild(kingObject, "LightningExplosion").AddComponent<ParticleSystem>());
+        Set(king, "m_IntroDust", new List<ParticleSystem> { MissionChild(kingObject, "Dust").AddComponent<ParticleSystem>() });
+        Set(king, "m_PlasmaAura", MissionRenderer(MissionChild(kingObject, "PlasmaAura")));
+        foreach (string clip in new[] { "m_TauntSFX", "m_HurtSFX", "m_LosePartSFX", "m_FinalExplosionSFX" })
+        {
+            Set(king, clip, AudioClip.Create(clip, 4410, 1, 44100, false));
+        }
+        return king;
+    }
+
+    /// <summary>
+    /// Morocco's escape: Morocco runs into the pod, which bursts away from the chasing bots.
+    /// </summary>
+    public static GameObject BuildMoroccoEscapeContext()
+    {
+        GameObject root = BuildGamePlayContext<GamePlayContextMoroccoEscape>("GamePlayContextMoroccoEscape");
+        GamePlayContextMoroccoEscape context = root.GetComponent<GamePlayContextMoroccoEscape>();
+        Set(context, "m_TopLaneAnchorOverride", MissionAnchor(root, "TopLaneAnchor", new Vector3(-200f, 0f, 0f)));
+        Set(context, "m_BottomLaneAnchorOVerride", MissionAnchor(root, "BottomLaneAnchor", new Vector3(-200f, -310f, 0f)));
+
+        MoroccoEscapeIntroState intro = ReplaceState<MoroccoEscapeIntroState>(root, "Intro");
+        GameObject introObject = MissionChild(root, "MoroccoIntro");
+        Set(intro, "m_Morocco", MissionAnimationData(MissionRenderer(MissionChild(introObject, "Morocco")).gameObject, "RunCycle", "JumpStart", "Jump", "JumpEnd"));
+        GameObject pod = MissionRenderer(MissionChild(introObject, "Pod")).gameObject;
+        pod.transform.localPosition = new Vector3(-200f, -310f, 0f);
+        Set(intro, "m_Pod", MissionAnimationData(pod, "StartToBotRunCycle", "BotRunCycle"));
+        Set(intro, "m_EnterPodAnchor", MissionAnchor(introObject, "EnterPod", new Vector3(-200f, -250f, 0f)));
+        GameObject botsObject = MissionChild(introObject, "Bots");
+        botsObject.transform.localPosition = new Vector3(-1500f, -310f, 0f);
+        BotCollection bots = botsObject.AddComponent<BotCollection>();
+        BoxCollider2D botsCollider = botsObject.AddComponent<BoxCollider2D>();
+        botsCollider.isTrigger = true;
+        botsCollider.size = new Vector2(300f, 300f);
+        Set(bots, "m_Colliders", new List<Collider2D> { botsCollider });
+        Set(intro, "m_Bots", bots);
+        return root;
+    }
+    #endregion
 
     #region Morbots
     public const string MORBOTS_FOLDER = "Prefabs/Game/Morbots/";
@@ -198,6 +403,7 @@ public static partial class Scenes
         GameObject root = MissionPrefabRoot("ChargingEffect");
         MorbotLeaderChargingEffect effect = root.AddComponent<MorbotLeaderChargingEffect>();
         Set(effect, "m_Particles", new List<ParticleSystem> { MissionChild(root, "Glow").AddComponent<ParticleSystem>() });
+        Resources.RegisterPrefab(INCIDENTS_FOLDER + "ChargingEffect", root);
         return effect;
     }
 
@@ -213,6 +419,15 @@ public static partial class Scenes
         {
             specialEvent = root.AddComponent<SpecialEventSeaweedTown>();
             Set(specialEvent, "m_CloudParticles", MissionChild(root, "Clouds").AddComponent<ParticleSystem>());
+
+            // The city's weather, which the storm darkens and floods with heavy rain.
+            GameObject weatherObject = MissionChild(root, "Weather");
+            WeaterController weather = weatherObject.AddComponent<WeaterController>();
+            Set(weather, "m_LightRain", MissionChild(weatherObject, "LightRain").AddComponent<ParticleSystem>());
+            GameObject heavyRainAnchor = MissionChild(weatherObject, "HeavyRainAnchor");
+            Set(weather, "m_HeavyRain", MissionChild(heavyRainAnchor, "HeavyRain").AddComponent<ParticleSystem>());
+            Set(weather, "m_HeavyRainAnchor", heavyRainAnchor);
+            Set(weather, "m_Darken", MissionRenderer(MissionChild(weatherObject, "Darken")).gameObject);
         }
         else
         {
@@ -228,6 +443,17 @@ public static partial class Scenes
         Set(intro, "m_EndPositions", new List<Transform> { MissionAnchor(introObject, "End", new Vector3(300f, 0f, 0f)) });
         Set(specialEvent, "m_SpecialEventIntroController", intro);
         return root;
+    }
+
+    public const string INCIDENTS_FOLDER = "Prefabs/Game/Incidents/";
+
+    /// <summary>
+    /// Incidents are prefabs of their own, which the events and the King instantiate.
+    /// </summary>
+    private static T RegisterIncident<T>(T incident) where T : Incident
+    {
+        Resources.RegisterPrefab(INCIDENTS_FOLDER + incident.name, incident.gameObject);
+        return incident;
     }
 
     private static T BuildIncidentBase<T>(string name) where T : Incident
@@ -266,7 +492,7 @@ public static partial class Scenes
         Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
         GameObject projectile = MissionRenderer(MissionChild(incident.gameObject, "Projectile")).gameObject;
         Set(incident, "m_IncidentProjectile", projectile.AddComponent<GenericMorbotProjectile>());
-        return incident;
+        return RegisterIncident(incident);
     }
 
     /// <summary>
@@ -298,7 +524,7 @@ public static partial class Scenes
         Set(trigger, "m_Collider", triggerCollider);
         Set(flameThrower, "m_FlameTrigger", trigger);
         Set(incident, "m_FlameThrower", flameThrower);
-        return incident;
+        return RegisterIncident(incident);
     }
 
     /// <summary>
@@ -313,7 +539,7 @@ public static partial class Scenes
         Set(bolt, "m_ImpactAnimation", new AnimationDataController.PlayerAnimationData("Strike"));
         Set(bolt, "m_Animations", new List<AnimationDataController> { MissionAnimationData(MissionChild(boltObject, "Strike"), "Strike") });
         Set(incident, "m_LightningBolt", bolt);
-        return incident;
+        return RegisterIncident(incident);
     }
     #endregion
 
@@ -436,6 +662,11 @@ public static partial class Scenes
         // The normal modes transform into the special mode when the meter is full.
         foreach (CharacterState mode in characterRoot.GetComponentsInChildren<CharacterState>(true))
         {
+            // The catch of a morbot, at the end of a catch-baddies part.
+            List<State> normalSubStates = (List<State>)typeof(CharacterState).GetField("m_SubStates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mode);
+            normalSubStates.Add(MissionSubState<CatchMorbotSubState>(mode.gameObject, eCharacterSubStateId.CATCH_MORBOT, eCharacterSubStateId.NONE,
+                eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+
             foreach (CharacterSubState subState in mode.GetComponentsInChildren<CharacterSubState>(true))
             {
                 string id = (string)typeof(CharacterSubState).GetField("m_CharacterSubStateID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(subState);
@@ -579,6 +810,7 @@ public static partial class Scenes
                 ChargePowerSubState charge = MissionSubState<ChargePowerSubState>(modeObject, id, running, none, none, none);
                 GameObject chargeFX = MissionChild(charge.gameObject, "ChargeFX");
                 MissionSpecialCollider(chargeFX);
+                chargeFX.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new[] { MissionClip("start", POWER_LOOP_LENGTH) });
                 Set(charge, "m_ChargeFX", chargeFX.AddComponent<TelraTia.LandanoAnimations.LandanoAnimator>());
                 Set(charge, "m_ParticleSystem", new[] { MissionChild(charge.gameObject, "Dust").AddComponent<ParticleSystem>() });
                 return charge;

@@ -31,6 +31,21 @@ namespace DG.Tweening
                 () => Mathf.Abs(endValue - startValue));
         }
 
+        /// <summary>Kills the tweens of this target or id (going to their end first when complete is true); returns how many.</summary>
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            int killed = 0;
+            foreach (Tween tween in s_Tweens.ToArray())
+            {
+                if (tween.m_Owner == null && tween.IsActive && (tween.m_Target == targetOrId || Equals(tween.id, targetOrId)))
+                {
+                    tween.Kill(complete);
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         #endregion
 
         #region Internal Methods

@@ -1,7 +1,5 @@
-// Stand-in for the app store's catalogue of packs: which pack sells which item. A local table: the
-// first hero (the one every fallback in the game picks) is free, every other bot is sold in its own
-// pack named "<ITEM>_PACK".
-using System.Collections.Generic;
+// Stand-in for the app store's catalogue of packs: which pack sells which item. No catalogue can be
+// had here, so every item is sold in its own pack named "<ITEM>_PACK" and nothing is free.
 
 public class PackDefinition
 {
@@ -10,8 +8,6 @@ public class PackDefinition
     private const string PACK_SUFFIX = "_PACK";
 
     private static PackDefinition s_Instance;
-
-    private readonly HashSet<string> m_FreeItems = new HashSet<string> { "HEATWAVE" };
 
     #endregion
 
@@ -34,14 +30,10 @@ public class PackDefinition
     #region Public Methods
 
     /// <summary>
-    /// The pack name (a string) selling the item, or null for a free item.
+    /// The pack name (a string) selling the item.
     /// </summary>
     public object GetPackForItem(string itemName)
     {
-        if (m_FreeItems.Contains(itemName))
-        {
-            return null;
-        }
         return itemName + PACK_SUFFIX;
     }
 

@@ -22,9 +22,6 @@ namespace UnityEngine
 
         #region Properties
 
-        // Stand-in only: the last Java method called through the bridge, as "class.method(args)".
-        public static string LastCall { get; private set; }
-
         #endregion
 
         #region Public Methods
@@ -46,25 +43,9 @@ namespace UnityEngine
             return default(FieldType);
         }
 
-        public FieldType Get<FieldType>(string fieldName) { return GetStatic<FieldType>(fieldName); }
-
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-        {
-            Record(methodName, args);
-            return default(ReturnType);
-        }
-
-        public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
-
         public void Dispose()
         {
         }
-
-        #endregion
-
-        #region Internal Methods
-
-        internal static void ResetState() { LastCall = null; }
 
         #endregion
 
@@ -72,8 +53,7 @@ namespace UnityEngine
 
         private void Record(string methodName, object[] args)
         {
-            LastCall = string.Format("{0}.{1}({2})", m_ClassName, methodName, string.Join(", ", args ?? new object[0]));
-            Debug.Log("AndroidJavaObject call (no Java VM): " + LastCall);
+            Debug.Log(string.Format("AndroidJavaObject call (no Java VM): {0}.{1}({2})", m_ClassName, methodName, string.Join(", ", args ?? new object[0])));
         }
 
         #endregion

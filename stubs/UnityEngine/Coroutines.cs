@@ -46,10 +46,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     // Polled once a frame as a nested routine: keeps waiting while keepWaiting is true.
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -64,61 +60,6 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float m_WaitUntilTime = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntilTime < 0f)
-                {
-                    m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
-                }
-                bool wait = Time.realtimeSinceStartup < m_WaitUntilTime;
-                if (!wait)
-                {
-                    m_WaitUntilTime = -1f;
-                }
-                return wait;
-            }
-        }
-
-        public override void Reset() { m_WaitUntilTime = -1f; }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     // Done at once for asset work; scene loads finish on the next frame (SceneManager).
     public class AsyncOperation : YieldInstruction
     {
@@ -126,9 +67,6 @@ namespace UnityEngine
         private bool m_IsDone;
 
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {
@@ -153,7 +91,6 @@ namespace UnityEngine
                 return;
             }
             m_IsDone = true;
-            progress = 1f;
             Action<AsyncOperation> handler = m_Completed;
             m_Completed = null;
             if (handler != null)

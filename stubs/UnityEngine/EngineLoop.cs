@@ -26,7 +26,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string MethodName;
             public float Time;
-            public float RepeatRate;
         }
 
         #endregion
@@ -42,7 +41,6 @@ namespace UnityEngine
 
             CallStarts();
             ForEachLive(c => c.m_LifeCycle.HasFixedUpdate, c => c.m_LifeCycle.FixedUpdate());
-            ResumeCoroutines(co => co.m_Wait is WaitForFixedUpdate);
             CallStarts();
             ForEachLive(c => c.m_LifeCycle.HasUpdate, c => c.m_LifeCycle.Update());
             RunInvokes();
@@ -96,8 +94,6 @@ namespace UnityEngine
             Time.ResetState();
             PlayerPrefs.ResetState();
             Application.ResetState();
-            AndroidJavaObject.ResetState();
-            Screen.ResetState();
             SystemInfo.ResetState();
             Random.InitState(0);
         }
@@ -314,23 +310,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
         {
-            s_Invokes.Add(new InvokeEntry { Owner = owner, MethodName = methodName, Time = Time.time + time, RepeatRate = repeatRate });
+            s_Invokes.Add(new InvokeEntry { Owner = owner, MethodName = methodName, Time = Time.time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            s_Invokes.RemoveAll(e => e.Owner == (object)owner && (methodName == null || e.MethodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return s_Invokes.Exists(e => e.Owner == (object)owner && (methodName == null || e.MethodName == methodName));
-        }
-
-        // Calls the named method on every script of the object; true if one had it.
-        internal static bool SendMessageTo(GameObject go, string methodName, object value) { return StandInMessages.Send(go, methodName, value); }
+        internal static void CancelInvokes(MonoBehaviour owner) { s_Invokes.RemoveAll(e => e.Owner == (object)owner); }
 
         #endregion
 
@@ -391,18 +376,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                s_Invokes.Remove(entry);
                 if (!entry.Owner.IsLiveObject)
                 {
-                    s_Invokes.Remove(entry);
                     continue;
-                }
-                if (entry.RepeatRate > 0f)
-                {
-                    entry.Time += entry.RepeatRate;
-                }
-                else
-                {
-                    s_Invokes.Remove(entry);
                 }
                 MethodInfo method = LifeCycle.FindMethod(entry.Owner.GetType(), entry.MethodName, 0);
                 if (method == null)
@@ -417,7 +394,7 @@ namespace UnityEngine
         private static bool IsDueAfterUpdate(Coroutine co)
         {
             object wait = co.m_Wait;
-            if (wait is WaitForEndOfFrame || wait is WaitForFixedUpdate || wait is Coroutine)
+            if (wait is WaitForEndOfFrame || wait is Coroutine)
             {
                 return false;
             }
@@ -594,7 +571,7 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour)
             {
                 StopCoroutines(behaviour, co => true);
-                CancelInvoke(behaviour, null);
+                CancelInvokes(behaviour);
             }
             component.m_Destroyed = true;
             s_Components.Remove(component);

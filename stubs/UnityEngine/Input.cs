@@ -16,38 +16,16 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
         Alpha1 = 49,
         Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        Alpha3 = 51
     }
 
     public static class Input
@@ -66,24 +44,16 @@ namespace UnityEngine
         private static readonly List<FingerState> s_Fingers = new List<FingerState>();
         private static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
         private static Touch[] s_Touches = new Touch[0];
-
         #endregion
 
         #region Properties
 
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey { get { return s_KeysDown.Count > 0 || s_Touches.Length > 0; } }
-        public static bool anyKeyDown { get { return s_KeysDown.Count > 0; } }
 
         // The engine emulates the mouse with the first touch on a device.
         public static Vector3 mousePosition { get { return s_Touches.Length > 0 ? (Vector3)s_Touches[0].position : s_LastMousePosition; } }
-
-        private static Vector3 s_LastMousePosition;
 
         #endregion
 
@@ -95,8 +65,6 @@ namespace UnityEngine
             FingerState finger = new FingerState();
             finger.Touch.fingerId = fingerId;
             finger.Touch.position = screenPos;
-            finger.Touch.rawPosition = screenPos;
-            finger.Touch.tapCount = 1;
             finger.Touch.phase = TouchPhase.Began;
             s_Fingers.Add(finger);
         }
@@ -122,7 +90,7 @@ namespace UnityEngine
             }
         }
 
-        // Down for the next frame, up the frame after.
+        // Down for the next frame only.
         public static void PressKey(KeyCode key) { s_PendingKeys.Add(key); }
 
         #endregion
@@ -132,8 +100,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return s_Touches[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Touches.Length > 0 && s_Touches[0].phase == TouchPhase.Began; }
 
@@ -150,11 +116,8 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            s_KeysUp.Clear();
-            s_KeysUp.UnionWith(s_KeysDown);
             s_KeysDown.Clear();
             s_KeysDown.UnionWith(s_PendingKeys);
-            s_KeysUp.ExceptWith(s_KeysDown);
             s_PendingKeys.Clear();
 
             List<Touch> touches = new List<Touch>();
@@ -189,7 +152,6 @@ namespace UnityEngine
                     finger.Touch.phase = TouchPhase.Ended;
                     finger.PendingRelease = false;
                 }
-                finger.Touch.deltaTime = Time.unscaledDeltaTime;
                 touches.Add(finger.Touch);
             }
             s_Touches = touches.ToArray();
@@ -204,7 +166,6 @@ namespace UnityEngine
             s_Fingers.Clear();
             s_PendingKeys.Clear();
             s_KeysDown.Clear();
-            s_KeysUp.Clear();
             s_Touches = new Touch[0];
             s_LastMousePosition = Vector3.zero;
         }

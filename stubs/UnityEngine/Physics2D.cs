@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public bool usedByEffector { get; set; }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(true); } }
 
         // World-space box of the collider, thin in z as the engine's 2D bounds.
@@ -23,30 +22,14 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            Bounds b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
-
-        public bool IsTouching(Collider2D collider) { return Physics2D.Overlaps(this, collider); }
-
         internal virtual Vector2 LocalSize() { return Vector2.zero; }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
 
         internal override Vector2 LocalSize() { return size; }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-
-        internal override Vector2 LocalSize() { return new Vector2(radius * 2f, radius * 2f); }
     }
 
     public enum RigidbodyType2D
@@ -59,22 +42,8 @@ namespace UnityEngine
     // Plain body: the stand-in moves nothing.
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public bool isKinematic { get; set; }
-        public RigidbodyType2D bodyType { get; set; }
-        public bool simulated { get; set; } = true;
-        public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
 
-        public void MovePosition(Vector2 position) { this.position = position; }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class Collider : Component

@@ -36,8 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return m_Bytes; } }
-
         public override string ToString() { return text; }
     }
 
@@ -85,70 +83,11 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            List<T> result = new List<T>();
-            foreach (Object asset in LoadAll(path, typeof(T)))
-            {
-                result.Add((T)asset);
-            }
-            return result.ToArray();
-        }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string folder = Normalize(path);
-            List<Object> result = new List<Object>();
-            foreach (KeyValuePair<string, Object> pair in s_Assets)
-            {
-                if ((folder.Length == 0 || pair.Key == folder || pair.Key.StartsWith(folder + "/")) && pair.Value)
-                {
-                    Object match = Match(pair.Value, systemTypeInstance);
-                    if (match != null)
-                    {
-                        result.Add(match);
-                    }
-                }
-            }
-            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-            {
-                string directory = Path.Combine(Root, folder);
-                if (Directory.Exists(directory))
-                {
-                    foreach (string file in Directory.GetFiles(directory))
-                    {
-                        if (Array.IndexOf(s_TextExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0)
-                        {
-                            result.Add(new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
-                        }
-                    }
-                }
-            }
-            return result.ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest(Load(path, type));
-            request.Complete();
-            return request;
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation operation = new AsyncOperation();
             operation.Complete();
             return operation;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         #endregion
@@ -196,15 +135,4 @@ namespace UnityEngine
         #endregion
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        private readonly Object m_Asset;
-
-        internal ResourceRequest(Object asset)
-        {
-            m_Asset = asset;
-        }
-
-        public Object asset { get { return m_Asset; } }
-    }
 }

@@ -22,6 +22,7 @@ public class BossTests
     private static DisasterManager BootLevel(GameEnums.eLevel city, int missionIndex)
     {
         EngineLoop.Reset();
+        ProgressionTracker.ResetLevelDifficultyProgression();
         Scenes.RegisterAll();
 
         GameObject root = new GameObject("DisasterManager");
@@ -108,5 +109,55 @@ public class BossTests
 
         Assert.Equal(6, rounds);
         Assert.True(RunUntil(() => FlowManager.Instance.CurrentView is GameSceneStandIn, 5f));
+    }
+
+    [Fact]
+    public void TheMorbotKingLosesAPartWhenHurtAndItsOutroStartsWhenItsLifeIsGone()
+    {
+        GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.HEATWAVE, GameEnums.eCharacters.CHASE);
+        MorbotKingGamePlayContext context = (MorbotKingGamePlayContext)GameplayBoot.OpenGameScene();
+        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
+        MorbotKing king = GameplayBoot.Field<MorbotKing>(context, "m_MorbotKing");
+        MorbotKingPart rightArm = GameplayBoot.Field<MorbotKingPart>(king, "m_RightArm");
+
+        // Two bots share the King's life: a hurt short of the first one's share costs no part.
+        king.HurtMorbotKing(20);
+        Assert.False(rightArm.IsDestroyed);
+        king.HurtMorbotKing(30);
+        Assert.True(rightArm.IsDestroyed);
+
+        // The arm falls off, and the second bot takes over the fight.
+        GameplayBoot.RunUntil(() => context.CurrentCharacterIndex == 1 && context.CurrentState.StateId == eGamePlayStateID.PLAY, 900);
+
+        king.HurtMorbotKing(50);
+        GameplayBoot.RunUntil(() => context.CurrentState is GamePlayMorbotKingOutroState, 60);
+
+        // The King dies, Morocco jumps away and the game scene closes back to the menu.
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == GameplayBoot.MENU_VIEW, 900);
+    }
+
+    [Fact]
+    public void TheTutorialEndSavesItAsCompletedAndReturnsToTheMenu()
+    {
+        GameplayBoot.LevelData(GameEnums.eGameType.FTUX, GameEnums.eLevel.FTUX, 0, GameEnums.eCharacters.HEATWAVE);
+        SaveManager.Instance.Save("FTUX_Completed", false);
+        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance is GamePlayContextFtux && GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY, 3000);
+        GamePlayContextFtux context = (GamePlayContextFtux)GamePlayContext.Instance;
+        Character character = context.CurrentCharacter;
+
+        // The player jumps when the tutorial waits for it, until its last step is done.
+        GameplayBoot.RunUntil(() =>
+        {
+            if (context.IsWaitingForPlayerInput)
+            {
+                character.OnActionPress();
+            }
+            return SaveManager.Instance.Load("FTUX_Completed", false);
+        }, 3000);
+
+        Assert.True(SaveManager.Instance.Load("FTUX_Completed", false));
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == "MainMenu", 300);
+        Assert.Equal(1f, Time.timeScale);
     }
 }

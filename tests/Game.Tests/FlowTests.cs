@@ -133,8 +133,6 @@ public class FlowTests
         RunUntilIdle(flowManager);
         Assert.Equal("GAME_SCENE", flowManager.CurrentView.Key);
         Assert.False(SceneManager.GetSceneByName("BASE").isLoaded);
-        // Lets the portal finish opening out of view before the next change.
-        EngineLoop.Run(60, FRAME_TIME);
 
         flowManager.TriggerAction("CLOSE", new Dictionary<string, object>
         {

@@ -59,6 +59,7 @@ public class MainMenuTests
     private DisasterManager BootMenu(bool ftuxCompleted, int griffinRockMissionIndex = 0)
     {
         EngineLoop.Reset();
+        InAppStore.Reset();
         Scenes.RegisterAll();
         GameSceneStandIn.LoadedParameters = null;
         SceneManager.RegisterScene("GAME_SCENE", () => new GameObject("GameScene").AddComponent<GameSceneStandIn>());
@@ -244,6 +245,8 @@ public class MainMenuTests
     public void FullTeam_CountsDownThenSavesLevelAndLaunchesGameThroughPortal()
     {
         DisasterManager manager = BootCitySelection();
+        // The store answers unpaid: the player has bought the first bot.
+        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
         Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
         Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
         Run(3f);
@@ -295,8 +298,6 @@ public class MainMenuTests
         manager.CurrentLevelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
         FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
         Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 10f));
-        // The game is played.
-        Run(5f);
         m_States.Clear();
 
         // A won game closes with no "Parameters" entry.

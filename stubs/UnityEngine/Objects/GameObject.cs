@@ -102,8 +102,6 @@ namespace UnityEngine
             set { m_Layer = value; }
         }
 
-        public bool isStatic { get; set; }
-
         public Scene scene { get { return new Scene(RootScene); } }
 
         internal SceneData RootScene { get { return m_Transform.root.m_GameObject.m_Scene; } }
@@ -143,13 +141,10 @@ namespace UnityEngine
             }
             foreach (object attribute in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                RequireComponent require = (RequireComponent)attribute;
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                Type required = ((RequireComponent)attribute).m_Type0;
+                if (required != null && GetComponent(required) == null && !typeof(Transform).IsAssignableFrom(required) && !required.IsAbstract)
                 {
-                    if (required != null && GetComponent(required) == null && !typeof(Transform).IsAssignableFrom(required) && !required.IsAbstract)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(required);
                 }
             }
             Component component = Component.Create(componentType, this);
@@ -182,12 +177,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -300,63 +289,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> result = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                result.AddRange(t.m_GameObject.GetComponents<T>());
-            }
-            return result.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!EngineLoop.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError(string.Format("SendMessage {0} has no receiver!", methodName));
-            }
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (GameObject go in SelfAndDescendants(false))
-            {
-                received |= EngineLoop.SendMessageTo(go, methodName, parameter);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError(string.Format("BroadcastMessage {0} has no receiver!", methodName));
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                received |= EngineLoop.SendMessageTo(t.m_GameObject, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError(string.Format("SendMessage {0} has no receiver!", methodName));
-            }
-        }
 
         // Active objects only; a path "a/b" is looked up from a root object.
         public static GameObject Find(string name)
@@ -392,33 +324,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.activeInHierarchy && go.CompareTag(tag))
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.activeInHierarchy && go.CompareTag(tag))
-                {
-                    result.Add(go);
-                }
-            }
-            return result.ToArray();
-        }
-
         #endregion
 
         #region Internal Methods
@@ -450,9 +355,4 @@ namespace UnityEngine
         #endregion
     }
 
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
 }

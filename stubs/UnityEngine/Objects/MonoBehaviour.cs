@@ -7,12 +7,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        #region Properties
-
-        public bool useGUILayout { get; set; }
-
-        #endregion
-
         #region Public Methods
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -50,14 +44,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, co => co.m_MethodName == methodName); }
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, co => true); }
 
-        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
 
         #endregion
 

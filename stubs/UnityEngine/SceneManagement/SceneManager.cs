@@ -36,10 +36,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_Data != null ? m_Data.Name : null; } }
         public bool isLoaded { get { return m_Data != null && m_Data.IsLoaded; } }
-        public bool IsValid() { return m_Data != null; }
-        public int handle { get { return m_Data != null ? m_Data.Handle : 0; } }
-        public int buildIndex { get { return SceneManager.BuildIndexOf(name); } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -59,7 +55,7 @@ namespace UnityEngine.SceneManagement
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Data == rhs.m_Data; }
         public static bool operator !=(Scene lhs, Scene rhs) { return lhs.m_Data != rhs.m_Data; }
         public override bool Equals(object other) { return other is Scene s && s.m_Data == m_Data; }
-        public override int GetHashCode() { return handle; }
+        public override int GetHashCode() { return m_Data != null ? m_Data.Handle : 0; }
     }
 
     public static class SceneManager
@@ -90,9 +86,6 @@ namespace UnityEngine.SceneManagement
         }
 
         #region Properties
-
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_BuildOrder.Count; } }
 
         // New objects go to the scene being built, else to the active scene.
         internal static SceneData TargetScene { get { return s_Building ?? s_Active; } }
@@ -125,20 +118,6 @@ namespace UnityEngine.SceneManagement
         #endregion
 
         #region Public Methods
-
-        public static Scene GetActiveScene() { return new Scene(s_Active); }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.Data == null || !scene.Data.IsLoaded)
-            {
-                return false;
-            }
-            s_Active = scene.Data;
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index]); }
 
         public static Scene GetSceneByName(string name)
         {
@@ -199,11 +178,6 @@ namespace UnityEngine.SceneManagement
             PendingOperation[] pending = s_Pending.ToArray();
             foreach (PendingOperation operation in pending)
             {
-                if (!operation.Operation.allowSceneActivation)
-                {
-                    operation.Operation.progress = 0.9f;
-                    continue;
-                }
                 s_Pending.Remove(operation);
                 if (operation.Unload)
                 {
@@ -283,7 +257,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 s_Active = scene;
-                Time.OnLevelLoaded();
             }
         }
 

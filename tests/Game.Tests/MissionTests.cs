@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using GameEnums;
+using UnityEngine;
+using Xunit;
+
+// The missions: civilians rescued by the bot, morbots caught at the end of a part, and the morbot
+// leader's attacks on the lanes, in runs opened as the menu opens them.
+public class MissionTests
+{
+    #region Helpers
+
+    private static bool IsRunning(Character character)
+    {
+        return character.CharacterState != null && character.CharacterState.CurrentSubState != null &&
+            character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
+    }
+
+    private static MorbotLeaderShootingIncident LeaderShotAtTheBot()
+    {
+        MorbotLeaderShootingIncident shot = Object.Instantiate(Resources.Load<MorbotLeaderShootingIncident>(Scenes.INCIDENTS_FOLDER + "MorbotLeaderShootingIncident"));
+        shot.Init(MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.RIGHT),
+                  MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.LEFT),
+                  SpeedController.Instance.GetSpeedMultiplier());
+        shot.SetIncidentWarningDuration(0.5f);
+        shot.LaunchProjectile(shot.transform.position + new Vector3(0f, 600f, 0f));
+        return shot;
+    }
+
+    #endregion
+
+    [Fact]
+    public void ACivilianReachedByTheBotIsSavedOnceAndTheRescueCountRises()
+    {
+        GamePlayContext context = GameplayBoot.StartRun(eGameType.EVACUATE_CITY);
+        Character character = context.CurrentCharacter;
+        CivilianMissionPanel panel = (CivilianMissionPanel)GameUI.Instance.MissionUIPanel;
+        int rescued = panel.CurrentCivilianCount;
+
+        CivilianContext civilian = SequencePoolController.Instance.GetNextAvailableCivilian();
+        civilian.Init(true, eCivilianStateId.HELP, null);
+        civilian.transform.position = character.transform.position;
+        GameplayBoot.RunUntil(() => civilian.IsSaved, 30);
+        Assert.False(civilian.Collider.enabled);
+
+        // The civilian jumps into the bot, then counts.
+        GameplayBoot.RunUntil(() => panel.CurrentCivilianCount > rescued, 300);
+        GameplayBoot.Run(2f);
+        Assert.Equal(rescued + 1, panel.CurrentCivilianCount);
+    }
+
+    [Fact]
+    public void AMorbotCaughtIsCountedAndLeavesItsAnchor()
+    {
+        GameplayBoot.LevelData(eGameType.CATCH_BADDIES, eLevel.GRIFFIN_ROCK, 0, eCharacters.HEATWAVE, eCharacters.CHASE);
+        GamePlayContextCatchBaddies context = (GamePlayContextCatchBaddies)GameplayBoot.OpenGameScene();
+        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY && context.MorbotGroupController.TrailOffBot != null);
+        Scenes.Set(context.CurrentState, "m_MissionDuration", 2f);
+
+        MorbotContext trailOffBot = context.MorbotGroupController.TrailOffBot;
+        List<MorbotAnchor> anchors = GameplayBoot.Field<List<MorbotAnchor>>(context.MorbotGroupController, "m_Anchors");
+        Assert.Contains(anchors, a => a.Morbot == trailOffBot.gameObject);
+
+        // At the end of the part the bot jumps on the trail-off morbot.
+        GameplayBoot.RunUntil(() => context.CaughtMorbots == 1, 300);
+        Assert.DoesNotContain(anchors, a => a.Morbot == trailOffBot.gameObject);
+        Assert.NotEqual(trailOffBot, context.MorbotGroupController.TrailOffBot);
+        Assert.Equal(1, context.CurrentCharacterIndex);
+    }
+
+    [Fact]
+    public void ALeaderShotHitsTheBotOnItsLaneButNotOnTheOtherLane()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        int lives = character.LivesLeft;
+
+        MorbotLeaderShootingIncident shot = LeaderShotAtTheBot();
+        GameplayBoot.RunUntil(() => character.LivesLeft < lives, 120);
+        Assert.True(shot.IsDestroyed);
+
+        GameplayBoot.RunUntil(() => !character.IsInvincible && IsRunning(character), 300);
+        lives = character.LivesLeft;
+        MorbotLeaderShootingIncident missed = LeaderShotAtTheBot();
+        if (context.CurrentLane.LaneType == eLane.BOTTOM)
+        {
+            character.OnSwipeUp();
+        }
+        else
+        {
+            character.OnSwipeDown();
+        }
+        GameplayBoot.RunUntil(() => missed.IsDestroyed, 300);
+        Assert.Equal(lives, character.LivesLeft);
+    }
+}
