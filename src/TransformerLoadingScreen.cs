@@ -114,7 +114,7 @@ public class TransformerLoadingScreen : AnimatedLoadingScreen
 	public override void Show(System.Action show, Dictionary<string, object> flowParameters)
 	{
 		// Stops the last open's upscale, whose end would switch the portal off under this close.
-		//DOTween.Kill(transform);
+		DOTween.Kill(transform);
 		// Restores the placement saved by the last SetupForMainMenu, StartHideSequence, OnShown or
 		// OnMainMenuReload call.
 		transform.parent = m_CurrentParent;

@@ -59,7 +59,9 @@ public class UIButton : Subject, ITouchable, IBUIButton
         {
             m_TouchComponent = new TouchableComponent(this, true);
         }
-        m_TouchComponent.RegisterTouchComponent(TouchHandler.Priority.Interface6);
+        // Before the game's touch controller (Interface6), which takes every touch: a touch that
+        // misses the buttons goes on to it.
+        m_TouchComponent.RegisterTouchComponent(TouchHandler.Priority.Interface5);
     }
 
     protected virtual void OnDisable()

@@ -139,6 +139,8 @@ public static partial class Scenes
         GameChild(states, "Outro").AddComponent<GamePlayOutroState>();
 
         GameObject cameraObject = GameChild(root, "GameCamera");
+        // The menu's camera is off while the game plays: this one is then the main camera, through which buttons are touched.
+        cameraObject.tag = "MainCamera";
         cameraObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
         Camera camera = cameraObject.AddComponent<Camera>();
         camera.orthographic = true;

@@ -11,7 +11,7 @@ public static partial class Scenes
         SceneManager.RegisterScene("INFO_MENU", BuildSettings);
         SceneManager.RegisterScene("AGE_GATE", BuildAgeGate);
         // The popup telling that the internet can't be reached (its message is art).
-        SceneManager.RegisterScene("NO_WIFI_POPUP", () => new GameObject("NoWifiPopup").AddComponent<View>());
+        SceneManager.RegisterScene("NO_WIFI_POPUP", () => new GameObject("NoWifiPopup").AddComponent<BackClosedView>());
     }
 
     // A button of the 3D UI: a sprite quad (AlriLix on a mesh renderer).
@@ -29,7 +29,7 @@ public static partial class Scenes
     private static void BuildSettings()
     {
         GameObject root = new GameObject("Settings");
-        root.AddComponent<View>();
+        root.AddComponent<BackClosedView>();
         AddUiButton<PrivacyPolicyButton>(root, "PrivacyPolicyButton", new Vector3(0f, 150f, 0f));
         AddUiButton<UserAgreementButton>(root, "UserAgreementButton", Vector3.zero);
         AddUiButton<RestorePurchaseFAQButton>(root, "RestorePurchaseFAQButton", new Vector3(0f, -150f, 0f));

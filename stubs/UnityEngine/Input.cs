@@ -45,6 +45,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         private static Touch[] s_Touches = new Touch[0];
+        private static Vector3 s_LastMousePosition;
+
         #endregion
 
         #region Properties

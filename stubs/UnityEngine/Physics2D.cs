@@ -32,27 +32,19 @@ namespace UnityEngine
         internal override Vector2 LocalSize() { return size; }
     }
 
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
-    }
-
     // Plain body: the stand-in moves nothing.
     public class Rigidbody2D : Component
     {
         public bool isKinematic { get; set; }
-
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
-    public static class Physics2D
+    // The engine's 2D physics step, reduced to trigger overlaps.
+    internal static class Physics2D
     {
         #region Members
 
@@ -63,8 +55,6 @@ namespace UnityEngine
         #region Internal Methods
 
         internal static void ResetState() { s_Contacts.Clear(); }
-
-        internal static bool Overlaps(Collider2D a, Collider2D b) { return Overlaps(a.bounds, b.bounds); }
 
         private static bool Overlaps(Bounds ba, Bounds bb)
         {

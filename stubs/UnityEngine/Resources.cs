@@ -10,16 +10,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset()
-            : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_Bytes = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -134,5 +124,4 @@ namespace UnityEngine
 
         #endregion
     }
-
 }

@@ -98,7 +98,6 @@ public class FlowTests
     {
         EngineLoop.Reset();
         Scenes.RegisterAll();
-        RegisterRecordingScene("NEW_GAME_PLUS_POPUP");
         SaveManager.Instance.Save("FTUX_Completed", true);
         FlowManager flowManager = Boot(Scenes.INTRO_VIEW_KEY);
         RunUntilIdle(flowManager);
@@ -148,6 +147,60 @@ public class FlowTests
         Assert.Equal("GAME_SCENE", flowManager.FromViewKey);
         Assert.False(SceneManager.GetSceneByName("GAME_SCENE").isLoaded);
         Assert.Equal(2, loadingScreensShown);
+    }
+
+    [Fact]
+    public void IntroVideo_PlaysAndGivesTheViewBelowFocusBack()
+    {
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+        RegisterRecordingScene("BASE");
+        FlowManager flowManager = Boot("BASE");
+        RecordingView below = (RecordingView)flowManager.CurrentView;
+
+        flowManager.TriggerAction("PLAY_CATASTROPHE_INTROS", new Dictionary<string, object> { { "VIDEO_RESOURCE", "GRIFFIN_ROCK_INTRO" } });
+        RunUntilIdle(flowManager);
+
+        Assert.Same(below, flowManager.CurrentView);
+        Assert.NotNull(below.Focused);
+        Assert.Equal("CATASTROPHE_INTROS", flowManager.FromViewKey);
+    }
+
+    [Fact]
+    public void BackKey_ClosesTheNoConnectionPopupThenTheSettingsBelowIt()
+    {
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+        RegisterRecordingScene("BASE");
+        FlowManager flowManager = Boot("BASE");
+        flowManager.TriggerAction("GO_TO_SETTINGS");
+        flowManager.TriggerAction("GO_TO_NO_WIFI_POPUP");
+        RunUntilIdle(flowManager);
+
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Run(10, FRAME_TIME);
+        Assert.Equal("INFO_MENU", flowManager.CurrentView.Key);
+
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Run(10, FRAME_TIME);
+        Assert.Equal("BASE", flowManager.CurrentView.Key);
+    }
+
+    [Fact]
+    public void TouchOnThePauseMenusResumeButtonOverTheRunningGame_Resumes()
+    {
+        GameplayBoot.StartRun();
+        GameUI.Instance.PausePanel.UIButton.OnButtonDown();
+        GameUI.Instance.PausePanel.UIButton.OnButtonFire();
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is PauseMenuView && FlowManager.Instance.IsIdle);
+        Transform resume = FlowManager.Instance.CurrentView.transform.Find("ResumeButton");
+
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(resume.position));
+        EngineLoop.Run(2, FRAME_TIME);
+        Input.ReleaseTouch(0);
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is GameSceneView && FlowManager.Instance.IsIdle, 30);
+
+        Assert.False(PauseManager.Instance.IsPaused);
     }
 
     [Fact]

@@ -28,22 +28,6 @@ public class MainMenuTests
         }
     }
 
-    /// <summary>
-    /// Stands in for the intro video view: closes once the video would be over.
-    /// </summary>
-    private class IntroVideoStandIn : View
-    {
-        private int m_Frames;
-
-        private void Update()
-        {
-            if (++m_Frames == 30)
-            {
-                FlowManager.Instance.TriggerAction("CLOSE");
-            }
-        }
-    }
-
     private class CountdownObserver : IObserver
     {
         public List<string> Keys = new List<string>();
@@ -64,7 +48,6 @@ public class MainMenuTests
         GameSceneStandIn.LoadedParameters = null;
         SceneManager.RegisterScene("GAME_SCENE", () => new GameObject("GameScene").AddComponent<GameSceneStandIn>());
         SceneManager.RegisterScene("FTUX_GAME_SCENE", () => new GameObject("FtuxGameScene").AddComponent<GameSceneStandIn>());
-        SceneManager.RegisterScene("CATASTROPHE_INTROS", () => new GameObject("IntroVideo").AddComponent<IntroVideoStandIn>());
 
         SaveManager.Instance.Save("FTUX_Completed", ftuxCompleted);
         SaveManager.Instance.Save("GriffinRockCurrentMissionIndex", griffinRockMissionIndex);

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Component and UnityEngine.Behaviour.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -66,7 +65,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public T GetComponentInParent<T>(bool includeInactive) { return m_GameObject.GetComponentInParent<T>(includeInactive); }
         public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
-
 
         #endregion
 

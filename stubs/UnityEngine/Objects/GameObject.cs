@@ -289,7 +289,6 @@ namespace UnityEngine
             return null;
         }
 
-
         // Active objects only; a path "a/b" is looked up from a root object.
         public static GameObject Find(string name)
         {
@@ -354,5 +353,4 @@ namespace UnityEngine
 
         #endregion
     }
-
 }

@@ -150,7 +150,6 @@ namespace UnityEngine
                 Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
                 m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
-            OnParentChanged();
             bool nowActive = m_GameObject.activeInHierarchy;
             if (wasActive != nowActive)
             {
@@ -189,8 +188,6 @@ namespace UnityEngine
             return m_Parent == null ? p : m_Parent.TransformPoint(p);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
@@ -198,14 +195,6 @@ namespace UnityEngine
             return new Vector3(Divide(p.x, m_LocalScale.x), Divide(p.y, m_LocalScale.y), Divide(p.z, m_LocalScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
-
-
-
-
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -221,24 +210,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Internal Methods
-
-        internal virtual void OnParentChanged()
-        {
-        }
-
-        private List<Transform> SiblingsOfRoot()
-        {
-            List<Transform> roots = new List<Transform>();
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.m_Transform.m_Parent == null && go.RootScene == m_GameObject.RootScene)
-                {
-                    roots.Add(go.m_Transform);
-                }
-            }
-            return roots;
-        }
+        #region Private Methods
 
         private static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 

@@ -1,10 +1,8 @@
-// Stand-in for the Unity engine: UnityEngine.AnimationCurve, Keyframe, Gradient and their keys.
+// Stand-in for the Unity engine: UnityEngine.Gradient and its keys.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     [Serializable]
     public struct GradientColorKey
     {
