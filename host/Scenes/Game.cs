@@ -558,6 +558,8 @@ public static partial class Scenes
         GameUI gameUI = root.AddComponent<GameUI>();
 
         MeterUIPanel meter = GameButtonPanel<MeterUIPanel>(root, "PowerMeter");
+        // The HUD's buttons sit at the screen's edges, clear of the swipes.
+        meter.transform.localPosition = new Vector3(-800f, -400f, 0f);
         GameObject meterContainer = GameChild(meter.gameObject, "Container");
         Set(meter, "m_MeterRenderer", GameRenderer(GameChild(meterContainer, "Meter")).GetComponent<Renderer>());
         Set(meter, "m_MeterMaterial", GameMaterial());
@@ -570,6 +572,7 @@ public static partial class Scenes
         Set(meter, "m_EnergonTrailDestination", GameChild(meterContainer, "TrailDestination").transform);
 
         PausePanel pause = GameButtonPanel<PausePanel>(root, "Pause");
+        pause.transform.localPosition = new Vector3(-800f, 400f, 0f);
 
         GameObject livesObject = GameChild(root, "Lives");
         LifeUIPanel lives = livesObject.AddComponent<LifeUIPanel>();
