@@ -4,13 +4,9 @@ using UnityEngine;
 /// Intro of a character's part: a special event or leader fight plays its intro first, then the
 /// character comes out of its portal and the play state begins.
 /// </summary>
-public class GamePlayIntroState : State
+public class GamePlayIntroState : GamePlayBaseState
 {
     #region Members
-
-    [SerializeField]
-    [TypeSafeEnum(typeof(eGamePlayStateID))]
-    protected string m_GamePlayStateId = eGamePlayStateID.INTRO;
 
     [SerializeField]
     [TypeSafeEnum(typeof(eGamePlayStateID))]
@@ -20,20 +16,10 @@ public class GamePlayIntroState : State
 
     #endregion
 
-    #region Properties / Accessors
+    #region Constructors
 
-    public GamePlayContext GamePlayContext
+    public GamePlayIntroState() : base(eGamePlayStateID.INTRO)
     {
-        get { return m_CurrentContext as GamePlayContext; }
-    }
-
-    #endregion
-
-    #region Unity Life Cycle
-
-    protected virtual void Awake()
-    {
-        StateId = m_GamePlayStateId;
     }
 
     #endregion

@@ -1,33 +1,13 @@
-using UnityEngine;
-
 /// <summary>
 /// End of the mission: the HUD closes, then the scene goes back to the menu where the payoff
 /// plays. Leader fights and the king override the sequence.
 /// </summary>
-public class GamePlayOutroState : State
+public class GamePlayOutroState : GamePlayBaseState
 {
-    #region Members
+    #region Constructors
 
-    [SerializeField]
-    [TypeSafeEnum(typeof(eGamePlayStateID))]
-    protected string m_GamePlayStateId = eGamePlayStateID.OUTRO;
-
-    #endregion
-
-    #region Properties / Accessors
-
-    public GamePlayContext GamePlayContext
+    public GamePlayOutroState() : base(eGamePlayStateID.OUTRO)
     {
-        get { return m_CurrentContext as GamePlayContext; }
-    }
-
-    #endregion
-
-    #region Unity Life Cycle
-
-    protected virtual void Awake()
-    {
-        StateId = m_GamePlayStateId;
     }
 
     #endregion

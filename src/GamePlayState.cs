@@ -6,13 +6,9 @@ using UnityEngine;
 /// A mission part ends when its time line is full; a special event or leader fight ends when the
 /// event does. Then the next character takes over, or the outro starts.
 /// </summary>
-public class GamePlayState : State
+public class GamePlayState : GamePlayBaseState
 {
     #region Members
-
-    [SerializeField]
-    [TypeSafeEnum(typeof(eGamePlayStateID))]
-    protected string m_GamePlayStateId = eGamePlayStateID.PLAY;
 
     [SerializeField]
     protected float m_MissionDuration = 60f;
@@ -27,25 +23,19 @@ public class GamePlayState : State
 
     #endregion
 
-    #region Properties / Accessors
+    #region Constructors
 
-    public GamePlayContext GamePlayContext
+    public GamePlayState() : base(eGamePlayStateID.PLAY)
     {
-        get { return m_CurrentContext as GamePlayContext; }
-    }
-
-    public float ProgressionRatio
-    {
-        get { return m_MissionDuration > 0f ? Mathf.Clamp01(m_ElapsedTime / m_MissionDuration) : 1f; }
     }
 
     #endregion
 
-    #region Unity Life Cycle
+    #region Properties / Accessors
 
-    protected virtual void Awake()
+    public float ProgressionRatio
     {
-        StateId = m_GamePlayStateId;
+        get { return m_MissionDuration > 0f ? Mathf.Clamp01(m_ElapsedTime / m_MissionDuration) : 1f; }
     }
 
     #endregion

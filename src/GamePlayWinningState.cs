@@ -1,28 +1,12 @@
-using UnityEngine;
-
 /// <summary>
 /// The current character has won its part against the boss (the Morbot King lost a part, or died):
 /// the next character of the team takes over, or the outro starts after the last one.
 /// </summary>
-public class GamePlayWinningState : State
+public class GamePlayWinningState : GamePlayBaseState
 {
-    #region Members
-    [SerializeField]
-    [TypeSafeEnum(typeof(eGamePlayStateID))]
-    protected string m_GamePlayStateId = eGamePlayStateID.WINNING;
-    #endregion
-
-    #region Properties / Accessors
-    public GamePlayContext GamePlayContext
+    #region Constructors
+    public GamePlayWinningState() : base(eGamePlayStateID.WINNING)
     {
-        get { return m_CurrentContext as GamePlayContext; }
-    }
-    #endregion
-
-    #region Unity Life Cycle
-    protected virtual void Awake()
-    {
-        StateId = m_GamePlayStateId;
     }
     #endregion
 

@@ -19,23 +19,53 @@ public static partial class Scenes
         return clip;
     }
 
-    public static AnimationDataController AddAnimationDataController(GameObject parent, string name, params string[] clipNames)
+    /// <summary>
+    /// A clip of the given length without the BudgeAnimator events; each named event is sent at its end,
+    /// as the real clips' end events.
+    /// </summary>
+    public static AnimationClip CreateClip(string name, float length, params string[] endEvents)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        for (int i = 0; i < endEvents.Length; i++)
+        {
+            AnimationEvent animationEvent = new AnimationEvent();
+            animationEvent.time = length;
+            animationEvent.functionName = endEvents[i];
+            clip.AddEvent(animationEvent);
+        }
+        return clip;
+    }
+
+    public static BudgeAnimator AddBudgeAnimator(GameObject gameObject, float clipLength, params string[] clipNames)
     {
         AnimationClip[] clips = new AnimationClip[clipNames.Length];
         for (int i = 0; i < clipNames.Length; i++)
         {
-            clips[i] = CreateAnimationClip(clipNames[i]);
+            clips[i] = CreateAnimationClip(clipNames[i], clipLength);
         }
+        gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(clips);
+        BudgeAnimator budgeAnimator = gameObject.AddComponent<BudgeAnimator>();
+        // A serialized array is empty, never null: no idle clips play by default.
+        Set(budgeAnimator, "m_DefaultAnimations", new AnimationClip[0]);
+        return budgeAnimator;
+    }
 
+    public static AnimationDataController AddAnimationData(GameObject gameObject, float clipLength, params string[] clipNames)
+    {
+        BudgeAnimator budgeAnimator = AddBudgeAnimator(gameObject, clipLength, clipNames);
+        AnimationDataController controller = gameObject.AddComponent<AnimationDataController>();
+        controller.Animator = budgeAnimator;
+        return controller;
+    }
+
+    public static AnimationDataController AddAnimationDataController(GameObject parent, string name, params string[] clipNames)
+    {
         // Built inactive so the animator starts with its controller, as when a prefab loads.
-        GameObject holder = new GameObject(name);
-        holder.SetActive(false);
+        GameObject holder = CreateInactiveRoot(name);
         holder.transform.SetParent(parent.transform, false);
-        holder.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(clips);
-        BudgeAnimator animator = holder.AddComponent<BudgeAnimator>();
-        Set(animator, "m_DefaultAnimations", new AnimationClip[0]);
-        AnimationDataController controller = holder.AddComponent<AnimationDataController>();
-        Set(controller, "m_Animation", animator);
+        AnimationDataController controller = AddAnimationData(holder, CLIP_LENGTH, clipNames);
         holder.SetActive(true);
         return controller;
     }
@@ -44,8 +74,7 @@ public static partial class Scenes
     // once his animators have started.
     public static CodyController AddCody(GameObject parent)
     {
-        GameObject cody = new GameObject("Cody");
-        cody.transform.SetParent(parent.transform, false);
+        GameObject cody = AddChild(parent, "Cody");
         AnimationDataController body = AddAnimationDataController(cody, "CodyBody",
             "in", "out", "YeahSir",
             "NeutralToHappyPose", "HappyPoseIdle", "HappyPoseToNeutral",
@@ -54,11 +83,9 @@ public static partial class Scenes
             "NeutralToCOMEON", "COMEONidle", "COMEONToNeutral");
         AnimationDataController mouth = AddAnimationDataController(cody, "CodyMouth",
             "Happy_Idle", "Normal_Idle", "Ohoh_Idle", "Talk_Cycle");
-        GameObject shoulder = new GameObject("Shoulder");
-        shoulder.transform.SetParent(cody.transform, false);
+        GameObject shoulder = AddChild(cody, "Shoulder");
 
-        GameObject holder = new GameObject("CodyController");
-        holder.SetActive(false);
+        GameObject holder = CreateInactiveRoot("CodyController");
         holder.transform.SetParent(cody.transform, false);
         CodyController controller = holder.AddComponent<CodyController>();
         Set(controller, "m_CodyBudgeAnimator", body);

@@ -25,12 +25,20 @@ public static partial class Scenes
     private static void BuildIntro()
     {
         new GameObject("IntroView").AddComponent<IntroView>();
+        BuildDisasterManager();
+    }
 
+    /// <summary>
+    /// The level data manager with its level data, initialised as on start.
+    /// </summary>
+    public static DisasterManager BuildDisasterManager()
+    {
         GameObject managerRoot = new GameObject("DisasterManager");
         CurrentLevelData levelData = managerRoot.AddComponent<CurrentLevelData>();
         DisasterManager disasterManager = managerRoot.AddComponent<DisasterManager>();
         Set(disasterManager, "m_CurrentLevelData", levelData);
         disasterManager.Init();
+        return disasterManager;
     }
 
     /// <summary>
@@ -38,13 +46,11 @@ public static partial class Scenes
     /// </summary>
     public static FlowManager BuildFlowManager(string startViewKey)
     {
-        GameObject root = new GameObject("FlowManager");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("FlowManager");
         FlowManager flowManager = root.AddComponent<FlowManager>();
         Set(flowManager, "m_StartViewKey", startViewKey);
 
-        GameObject loadingScreen = new GameObject("LoadingScreen");
-        loadingScreen.transform.SetParent(root.transform, false);
+        GameObject loadingScreen = AddChild(root, "LoadingScreen");
         loadingScreen.AddComponent<TransformerLoadingScreen>();
 
         root.SetActive(true);
@@ -53,8 +59,7 @@ public static partial class Scenes
 
     private static GameObject BuildLoadingPortal()
     {
-        GameObject root = new GameObject("LoadingPortal");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("LoadingPortal");
         root.AddComponent<Animator>();
         root.AddComponent<AnimationDataController>();
         TransformersLoadingAnimation portal = root.AddComponent<TransformersLoadingAnimation>();
@@ -62,11 +67,9 @@ public static partial class Scenes
         GameObject portalRing = BuildPortalAnimation("Portal", root.transform);
         GameObject glow = BuildPortalAnimation("Glow", root.transform);
 
-        GameObject middleGreen = new GameObject("MiddleGreen");
-        middleGreen.transform.SetParent(root.transform, false);
+        GameObject middleGreen = AddChild(root, "MiddleGreen");
 
-        GameObject backgroundFiller = new GameObject("BackgroundFiller");
-        backgroundFiller.transform.SetParent(root.transform, false);
+        GameObject backgroundFiller = AddChild(root, "BackgroundFiller");
         MeshRenderer fillerRenderer = backgroundFiller.AddComponent<MeshRenderer>();
         fillerRenderer.sharedMaterial = new Material((Shader)null) { name = "BackgroundFiller", color = Color.black };
 

@@ -106,13 +106,12 @@ public static partial class Scenes
     /// </summary>
     public static void BuildGameScene(string name, bool isFtux)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
 
         GameSceneView view = root.AddComponent<GameSceneView>();
         Set(view, "m_IsFTUX", isFtux);
 
-        DebugButtons debugButtons = GameChild(root, "DebugButtons").AddComponent<DebugButtons>();
+        DebugButtons debugButtons = AddChild(root, "DebugButtons").AddComponent<DebugButtons>();
         Set(view, "m_DebugButtonsHandler", debugButtons);
 
         root.SetActive(true);
@@ -129,16 +128,15 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGamePlayContext<T>(string name) where T : GamePlayContext
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         T context = root.AddComponent<T>();
 
-        GameObject states = GameChild(root, "States");
-        GameChild(states, "Intro").AddComponent<GamePlayIntroState>();
-        GameChild(states, "Play").AddComponent<GamePlayState>();
-        GameChild(states, "Outro").AddComponent<GamePlayOutroState>();
+        GameObject states = AddChild(root, "States");
+        AddChild(states, "Intro").AddComponent<GamePlayIntroState>();
+        AddChild(states, "Play").AddComponent<GamePlayState>();
+        AddChild(states, "Outro").AddComponent<GamePlayOutroState>();
 
-        GameObject cameraObject = GameChild(root, "GameCamera");
+        GameObject cameraObject = AddChild(root, "GameCamera");
         // The menu's camera is off while the game plays: this one is then the main camera, through which buttons are touched.
         cameraObject.tag = "MainCamera";
         cameraObject.transform.localPosition = new Vector3(0f, 0f, -1000f);
@@ -148,31 +146,31 @@ public static partial class Scenes
         MiniGameCameraHandler cameraHandler = cameraObject.AddComponent<MiniGameCameraHandler>();
         Set(cameraHandler, "m_GameCamera", camera);
 
-        GameObject lanes = GameChild(root, "Lanes");
+        GameObject lanes = AddChild(root, "Lanes");
         lanes.AddComponent<RepositionToResizeGameCamera>();
         Set(context, "m_TopLane", BuildGameLane(lanes, "TopLane", GameEnums.eLane.TOP, GAME_TOP_LANE_Y));
         Set(context, "m_BottomLane", BuildGameLane(lanes, "BottomLane", GameEnums.eLane.BOTTOM, GAME_BOTTOM_LANE_Y));
 
-        GameObject track = GameChild(root, "Track");
+        GameObject track = AddChild(root, "Track");
         SequenceController sequenceController = track.AddComponent<SequenceController>();
         Set(sequenceController, "m_BaseSpeed", GAME_TRACK_BASE_SPEED);
-        GameChild(track, "Pools").AddComponent<SequencePoolController>();
-        GameChild(root, "LaneColoring").AddComponent<LaneColoringController>();
-        GameChild(root, "Speed").AddComponent<SpeedController>();
-        GameChild(root, "SpecialEvents").AddComponent<SpecialEventController>();
+        AddChild(track, "Pools").AddComponent<SequencePoolController>();
+        AddChild(root, "LaneColoring").AddComponent<LaneColoringController>();
+        AddChild(root, "Speed").AddComponent<SpeedController>();
+        AddChild(root, "SpecialEvents").AddComponent<SpecialEventController>();
 
-        GameObject hints = GameChild(root, "Hints");
+        GameObject hints = AddChild(root, "Hints");
         GameHintProvider hintProvider = hints.AddComponent<GameHintProvider>();
-        GameObject swipeObject = GameChild(hints, "SwipeUpHint");
+        GameObject swipeObject = AddChild(hints, "SwipeUpHint");
         SwipeHint swipeHint = swipeObject.AddComponent<SwipeHint>();
-        Set(swipeHint, "m_Animator", GameAnimationData(GameRenderer(GameChild(swipeObject, "Hand")), "SwipeUp"));
+        Set(swipeHint, "m_Animator", GameAnimationData(AddBlankRenderer(AddChild(swipeObject, "Hand")).gameObject, "SwipeUp"));
         Set(swipeHint, "m_AnimationName", "SwipeUp");
         Set(swipeHint, "m_RepeatCount", 2);
         Set(hintProvider, "m_SwipeUpHint", swipeHint);
-        Set(hintProvider, "m_SpecialAbilityHint", GameRenderer(GameChild(hints, "SpecialAbilityHint")).AddComponent<PulseHint>());
+        Set(hintProvider, "m_SpecialAbilityHint", AddBlankRenderer(AddChild(hints, "SpecialAbilityHint")).gameObject.AddComponent<PulseHint>());
 
-        GameObject shadow = GameChild(root, "BotShadow");
-        GameRenderer(GameChild(shadow, "Shadow"));
+        GameObject shadow = AddChild(root, "BotShadow");
+        AddBlankRenderer(AddChild(shadow, "Shadow"));
         shadow.AddComponent<BotShadowController>();
 
         AddGamePlayContextParts(root);
@@ -187,16 +185,16 @@ public static partial class Scenes
 
     private static Lane BuildGameLane(GameObject parent, string name, GameEnums.eLane laneType, float y)
     {
-        GameObject laneObject = GameChild(parent, name);
+        GameObject laneObject = AddChild(parent, name);
         laneObject.transform.localPosition = new Vector3(0f, y, 0f);
         Lane lane = laneObject.AddComponent<Lane>();
         Set(lane, "m_LaneType", laneType);
 
-        GameObject anchor = GameChild(laneObject, "CharacterAnchor");
+        GameObject anchor = AddChild(laneObject, "CharacterAnchor");
         anchor.transform.localPosition = new Vector3(GAME_CHARACTER_X, 0f, 0f);
         Set(lane, "m_CharacterAnchor", anchor.transform);
-        Set(lane, "m_Shadow", GameRenderer(GameChild(laneObject, "Shadow")));
-        Set(lane, "m_CameraOffset", GameChild(laneObject, "CameraOffset").transform);
+        Set(lane, "m_Shadow", AddBlankRenderer(AddChild(laneObject, "Shadow")).gameObject);
+        Set(lane, "m_CameraOffset", AddChild(laneObject, "CameraOffset").transform);
         return lane;
     }
 
@@ -205,17 +203,16 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameLevelLayout(string city)
     {
-        GameObject root = new GameObject(city);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(city);
         LevelLayoutController layout = root.AddComponent<LevelLayoutController>();
-        Set(layout, "m_UpperLane", GameChild(root, "UpperLane"));
-        Set(layout, "m_LowerLane", GameChild(root, "LowerLane"));
+        Set(layout, "m_UpperLane", AddChild(root, "UpperLane"));
+        Set(layout, "m_LowerLane", AddChild(root, "LowerLane"));
 
-        GameObject clouds = GameChild(root, "Clouds");
+        GameObject clouds = AddChild(root, "Clouds");
         CloudsController cloudsController = clouds.AddComponent<CloudsController>();
         Set(cloudsController, "m_BackgroundMovingObjects", new List<BackgroundMovingObject> { GameBackgroundObject(clouds, "Cloud0", 300f), GameBackgroundObject(clouds, "Cloud1", 300f) });
 
-        GameObject farCity = GameChild(root, "FarCity");
+        GameObject farCity = AddChild(root, "FarCity");
         farCity.transform.localPosition = new Vector3(0f, 300f, 10f);
         FarCityController farCityController = farCity.AddComponent<FarCityController>();
         List<BackgroundMovingObject> skyline = new List<BackgroundMovingObject>();
@@ -232,7 +229,7 @@ public static partial class Scenes
 
     private static BackgroundMovingObject GameBackgroundObject(GameObject parent, string name, float width)
     {
-        GameObject movingObject = GameRenderer(GameChild(parent, name));
+        GameObject movingObject = AddBlankRenderer(AddChild(parent, name)).gameObject;
         BackgroundMovingObject background = movingObject.AddComponent<BackgroundMovingObject>();
         Set(background, "m_BeginAnchor", GameAnchor(movingObject, "BeginAnchor", -width / 2f, 0f));
         Set(background, "m_EndAnchor", GameAnchor(movingObject, "EndAnchor", width / 2f, 0f));
@@ -250,8 +247,7 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameUnit(string name)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         Unit unit = root.AddComponent<Unit>();
         Set(unit, "m_Width", GAME_UNIT_WIDTH);
 
@@ -270,7 +266,7 @@ public static partial class Scenes
         Set(unit, "m_BladesLaneStartRoadAnchor", GameAnchor(root, "BladesLaneStart", GAME_BOTTOM_LANE_Y));
         Set(unit, "m_BladesLaneRoadAnchor", GameAnchor(root, "BladesLane", GAME_BOTTOM_LANE_Y));
         Set(unit, "m_BladesLaneEndRoadAnchor", GameAnchor(root, "BladesLaneEnd", GAME_BOTTOM_LANE_Y));
-        GameRenderer(GameChild(root, "Road"));
+        AddBlankRenderer(AddChild(root, "Road"));
         return root;
     }
 
@@ -279,8 +275,7 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameObstacle(string name, GameEnums.eObstacleHeight height)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
         collider.size = new Vector2(100f, height == GameEnums.eObstacleHeight.HIGH ? 300f : 100f);
@@ -290,7 +285,7 @@ public static partial class Scenes
         Set(obstacle, "m_LaneCompatibility", new List<GameEnums.eLane> { GameEnums.eLane.TOP, GameEnums.eLane.BOTTOM });
         Set(obstacle, "m_Height", height);
         Set(obstacle, "m_Colliders", new List<Collider2D> { collider });
-        Set(obstacle, "m_Visual", GameRenderer(GameChild(root, "Visual")));
+        Set(obstacle, "m_Visual", AddBlankRenderer(AddChild(root, "Visual")).gameObject);
         return root;
     }
 
@@ -299,14 +294,13 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameEnergonPattern(string name, bool isArc)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         root.AddComponent<PoolableObject>();
 
         List<Energon> energons = new List<Energon>();
         for (int i = 0; i < 5; i++)
         {
-            GameObject energonObject = GameChild(root, "Energon" + i);
+            GameObject energonObject = AddChild(root, "Energon" + i);
             float x = (i - 2) * 150f;
             float y = isArc ? 300f - Mathf.Abs(i - 2) * 100f : 50f;
             energonObject.transform.localPosition = new Vector3(x, y, 0f);
@@ -317,8 +311,8 @@ public static partial class Scenes
 
             Energon energon = energonObject.AddComponent<Energon>();
             Set(energon, "m_Collider", collider);
-            Set(energon, "m_VisualContainer", GameRenderer(GameChild(energonObject, "Visual")));
-            Set(energon, "m_EffectContainer", GameChild(energonObject, "Effect"));
+            Set(energon, "m_VisualContainer", AddBlankRenderer(AddChild(energonObject, "Visual")).gameObject);
+            Set(energon, "m_EffectContainer", AddChild(energonObject, "Effect"));
             energons.Add(energon);
         }
 
@@ -329,8 +323,7 @@ public static partial class Scenes
 
     public static GameObject BuildGameHeart(string name, int heartCount)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         root.AddComponent<PoolableObject>();
         BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
@@ -339,7 +332,7 @@ public static partial class Scenes
         HeartCollection heart = root.AddComponent<HeartCollection>();
         Set(heart, "m_HeartCount", heartCount);
         Set(heart, "m_Collider", collider);
-        Set(heart, "m_Visual", GameRenderer(GameChild(root, "Visual")));
+        Set(heart, "m_Visual", AddBlankRenderer(AddChild(root, "Visual")).gameObject);
         return root;
     }
 
@@ -348,14 +341,13 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameBuilding(string name)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         GameBudgeAnimator(root, "Anim");
         Building building = root.AddComponent<Building>();
         Set(building, "m_Animator", root.GetComponent<Animator>());
 
-        GameObject container = GameChild(root, "PropsAndBuildings");
-        GameRenderer(GameChild(container, "Building01"));
+        GameObject container = AddChild(root, "PropsAndBuildings");
+        AddBlankRenderer(AddChild(container, "Building01"));
         Set(building, "m_PropsAndBuildingContainer", container.transform);
         // The building finds its civilian anchors by name and places them as their properties say.
         GameAnchor(container, "CivilianAnchorHigh", 0f);
@@ -374,8 +366,7 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameCivilian()
     {
-        GameObject root = new GameObject("Civilian");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("Civilian");
         BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
         collider.size = new Vector2(100f, 200f);
@@ -384,9 +375,9 @@ public static partial class Scenes
         CivilianContext civilian = root.AddComponent<CivilianContext>();
         Set(civilian, "m_Collider", collider);
         Set(civilian, "m_AnimationController", animation);
-        Set(civilian, "m_PuppetContainer", GameChild(root, "Puppet").transform);
-        Set(civilian, "m_HintController", GameAnimationData(GameChild(root, "Hint"), "IdleWaves"));
-        Set(civilian, "m_BalloonHint", GameRenderer(GameChild(root, "Balloon")).AddComponent<AlriLix>());
+        Set(civilian, "m_PuppetContainer", AddChild(root, "Puppet").transform);
+        Set(civilian, "m_HintController", GameAnimationData(AddChild(root, "Hint"), "IdleWaves"));
+        Set(civilian, "m_BalloonHint", AddBlankRenderer(AddChild(root, "Balloon")).gameObject.AddComponent<AlriLix>());
         Set(civilian, "m_FemaleSaved", new AudioClip[0]);
         Set(civilian, "m_MaleSaved", new AudioClip[0]);
 
@@ -402,18 +393,17 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameHumanBuilder()
     {
-        GameObject root = new GameObject("HumanBuilder");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("HumanBuilder");
         HumanBuilder builder = root.AddComponent<HumanBuilder>();
         Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help"));
-        Set(builder, "m_MaleBody", GameRenderer(GameChild(root, "Male")));
-        Set(builder, "m_FemaleBody", GameRenderer(GameChild(root, "Female")));
+        Set(builder, "m_MaleBody", AddBlankRenderer(AddChild(root, "Male")).gameObject);
+        Set(builder, "m_FemaleBody", AddBlankRenderer(AddChild(root, "Female")).gameObject);
         return root;
     }
 
     private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip) where T : CivilianState
     {
-        T state = GameChild(root, stateId).AddComponent<T>();
+        T state = AddChild(root, stateId).AddComponent<T>();
         state.m_CivilianStateId = stateId;
         Set(state, "m_OnEndState", onEndState);
         Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
@@ -426,17 +416,16 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGamePortal(string name)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         InGamePortal portal = root.AddComponent<InGamePortal>();
-        Set(portal, "m_PortalBottom", GameAnimationData(GameChild(root, "Bottom"), "start", "Cycle", "end"));
-        Set(portal, "m_PortalTop", GameAnimationData(GameChild(root, "Top"), "start", "Cycle", "end"));
+        Set(portal, "m_PortalBottom", GameAnimationData(AddChild(root, "Bottom"), "start", "Cycle", "end"));
+        Set(portal, "m_PortalTop", GameAnimationData(AddChild(root, "Top"), "start", "Cycle", "end"));
 
-        GameObject pathObject = GameChild(root, "Path");
+        GameObject pathObject = AddChild(root, "Path");
         BezierPath path = pathObject.AddComponent<BezierPath>();
         Set(path, "m_ControlPoints", new List<Transform>
         {
-            GameChild(pathObject, "Mouth").transform,
+            AddChild(pathObject, "Mouth").transform,
             GameAnchor(pathObject, "Lane", -250f, -300f)
         });
         Set(portal, "m_Path", path);
@@ -454,11 +443,10 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameCharacter(GameEnums.eCharacters characterId)
     {
-        GameObject root = new GameObject(characterId.ToString().EnumToAssetName());
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(characterId.ToString().EnumToAssetName());
 
         AnimationDataController animation = GameAnimationData(root, "TruckCycle", "BotJump", "BotJumpEnd");
-        GameObject body = GameRenderer(GameChild(root, "Body"));
+        GameObject body = AddBlankRenderer(AddChild(root, "Body")).gameObject;
         BoxCollider2D collider = body.AddComponent<BoxCollider2D>();
         collider.size = new Vector2(150f, 200f);
         collider.offset = new Vector2(0f, 100f);
@@ -492,55 +480,36 @@ public static partial class Scenes
 
     private static void BuildGameCharacterMode(GameObject root, string modeId, string otherModeId, Collider2D collider)
     {
-        GameObject modeObject = GameChild(root, modeId);
+        GameObject modeObject = AddChild(root, modeId);
         CharacterState mode = modeObject.AddComponent<CharacterState>();
         Set(mode, "m_CharacterStateID", modeId);
         Set(mode, "m_OnChangeState", otherModeId);
         Set(mode, "m_ModeStateColliders", new List<Collider2D> { collider });
 
         List<State> subStates = new List<State>();
-        subStates.Add(GameSubState<RunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE,
+        subStates.Add(AddCharacterSubState<RunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE,
             eCharacterSubStateId.JUMPING, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.HITTING_OBSTACLE));
-        subStates.Add(GameSubState<JumpingSubState>(modeObject, eCharacterSubStateId.JUMPING, eCharacterSubStateId.JUMP_LANDING,
+        subStates.Add(AddCharacterSubState<JumpingSubState>(modeObject, eCharacterSubStateId.JUMPING, eCharacterSubStateId.JUMP_LANDING,
             eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
-        subStates.Add(GameSubState<JumpLandingSubState>(modeObject, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.RUNNING,
+        subStates.Add(AddCharacterSubState<JumpLandingSubState>(modeObject, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.RUNNING,
             eCharacterSubStateId.JUMPING, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.HITTING_OBSTACLE));
-        subStates.Add(GameSubState<DoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING,
+        subStates.Add(AddCharacterSubState<DoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING,
             eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
-        subStates.Add(GameSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING,
+        subStates.Add(AddCharacterSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING,
             eCharacterSubStateId.JUMPING, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.HITTING_OBSTACLE));
-        TransformingSubState transforming = GameSubState<TransformingSubState>(modeObject, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.NONE,
+        TransformingSubState transforming = AddCharacterSubState<TransformingSubState>(modeObject, eCharacterSubStateId.TRANSFORMING, eCharacterSubStateId.NONE,
             eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE);
         Set(transforming, "m_OnChangeState", otherModeId);
         subStates.Add(transforming);
-        subStates.Add(GameSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING,
+        subStates.Add(AddCharacterSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING,
             eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
-        subStates.Add(GameSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING,
+        subStates.Add(AddCharacterSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING,
             eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
-        subStates.Add(GameSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING,
+        subStates.Add(AddCharacterSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING,
             eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
-        subStates.Add(GameSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE,
+        subStates.Add(AddCharacterSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE,
             eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
         Set(mode, "m_SubStates", subStates);
-    }
-
-    private static T GameSubState<T>(GameObject modeObject, string id, string onEnd, string onActionPress, string onChangeLane, string onHitObstacle) where T : CharacterSubState
-    {
-        T subState = GameChild(modeObject, id).AddComponent<T>();
-        Set(subState, "m_CharacterSubStateID", id);
-        Set(subState, "m_OnEndState", onEnd);
-        Set(subState, "m_OnActionPress", onActionPress);
-        Set(subState, "m_OnActionHold", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnActionRelease", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnChangeLane", onChangeLane);
-        Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnSpecialPress", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnSpecialDone", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnHitObstacle", onHitObstacle);
-        Set(subState, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
-        Set(subState, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData());
-        Set(subState, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
-        return subState;
     }
 
     #endregion
@@ -553,51 +522,50 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildGameUI()
     {
-        GameObject root = new GameObject("GameUI");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("GameUI");
         GameUI gameUI = root.AddComponent<GameUI>();
 
-        MeterUIPanel meter = GameButtonPanel<MeterUIPanel>(root, "PowerMeter");
+        MeterUIPanel meter = AddButtonPanel<MeterUIPanel>(root, "PowerMeter");
         // The HUD's buttons sit at the screen's edges, clear of the swipes.
         meter.transform.localPosition = new Vector3(-800f, -400f, 0f);
-        GameObject meterContainer = GameChild(meter.gameObject, "Container");
-        Set(meter, "m_MeterRenderer", GameRenderer(GameChild(meterContainer, "Meter")).GetComponent<Renderer>());
-        Set(meter, "m_MeterMaterial", GameMaterial());
-        Set(meter, "m_ButtonSprite", GameRenderer(GameChild(meter.gameObject, "ButtonSprite")).AddComponent<AlriLix>());
-        Set(meter, "m_BurningMeter", GameChild(meterContainer, "Burning").AddComponent<ParticleSystem>());
+        GameObject meterContainer = AddChild(meter.gameObject, "Container");
+        Set(meter, "m_MeterRenderer", AddBlankRenderer(AddChild(meterContainer, "Meter")));
+        Set(meter, "m_MeterMaterial", CreateBlankMaterial());
+        Set(meter, "m_ButtonSprite", AddBlankRenderer(AddChild(meter.gameObject, "ButtonSprite")).gameObject.AddComponent<AlriLix>());
+        Set(meter, "m_BurningMeter", AddChild(meterContainer, "Burning").AddComponent<ParticleSystem>());
         Set(meter, "m_MeterContainerTransform", meterContainer.transform);
-        GameObject trail = GameChild(meter.gameObject, "EnergonTrail");
+        GameObject trail = AddChild(meter.gameObject, "EnergonTrail");
         trail.AddComponent<PoolableObject>();
         Set(meter, "m_EnergonTrail", trail.AddComponent<EnergonToMeterTrail>());
-        Set(meter, "m_EnergonTrailDestination", GameChild(meterContainer, "TrailDestination").transform);
+        Set(meter, "m_EnergonTrailDestination", AddChild(meterContainer, "TrailDestination").transform);
 
-        PausePanel pause = GameButtonPanel<PausePanel>(root, "Pause");
+        PausePanel pause = AddButtonPanel<PausePanel>(root, "Pause");
         pause.transform.localPosition = new Vector3(-800f, 400f, 0f);
 
-        GameObject livesObject = GameChild(root, "Lives");
+        GameObject livesObject = AddChild(root, "Lives");
         LifeUIPanel lives = livesObject.AddComponent<LifeUIPanel>();
         lives.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
-        Set(lives, "m_AddHeartParticle", GameChild(livesObject, "AddHeart").AddComponent<ParticleSystem>());
+        Set(lives, "m_AddHeartParticle", AddChild(livesObject, "AddHeart").AddComponent<ParticleSystem>());
         List<BudgeAnimator> hearts = new List<BudgeAnimator>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject heart = GameRenderer(GameChild(livesObject, "Heart" + i));
+            GameObject heart = AddBlankRenderer(AddChild(livesObject, "Heart" + i)).gameObject;
             heart.transform.localPosition = new Vector3(i * 80f, 0f, 0f);
             hearts.Add(GameBudgeAnimator(heart, "FULL", "HALF"));
         }
         Set(lives, "m_AnimatedHearts", hearts);
 
         // The jump button; lane changes come from swipes on the touch controller.
-        GameObject controls = GameChild(root, "Controls");
+        GameObject controls = AddChild(root, "Controls");
         InGameUIController controller = controls.AddComponent<InGameUIController>();
         Set(controller, "m_ActionButton", AddUiButton<JumpButton>(controls, "JumpButton", new Vector3(800f, -400f, 0f)));
 
         Set(gameUI, "m_PowerMeterPanel", meter);
         Set(gameUI, "m_PausePanel", pause);
         Set(gameUI, "m_LifePanel", lives);
-        Set(gameUI, "m_MissionPanelAnchor", GameChild(root, "MissionPanelAnchor").transform);
-        Set(gameUI, "m_GameTouchController", GameChild(root, "Touch").AddComponent<GameTouchController>());
-        Set(gameUI, "m_HurtUnderlay", GameRenderer(GameChild(root, "HurtUnderlay")).GetComponent<Renderer>());
+        Set(gameUI, "m_MissionPanelAnchor", AddChild(root, "MissionPanelAnchor").transform);
+        Set(gameUI, "m_GameTouchController", AddChild(root, "Touch").AddComponent<GameTouchController>());
+        Set(gameUI, "m_HurtUnderlay", AddBlankRenderer(AddChild(root, "HurtUnderlay")));
         return root;
     }
 
@@ -615,7 +583,7 @@ public static partial class Scenes
         List<GameObject> icons = new List<GameObject>();
         for (int i = 0; i < 3; i++)
         {
-            icons.Add(GameRenderer(GameChild(civilians.gameObject, "Civilian" + i)));
+            icons.Add(AddBlankRenderer(AddChild(civilians.gameObject, "Civilian" + i)).gameObject);
         }
         Set(civilians, "m_CivilianIcons", icons);
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "CivilianMissionPanel", civilians.gameObject);
@@ -628,8 +596,7 @@ public static partial class Scenes
 
     private static T GameMissionPanel<T>(string name) where T : MissionUIPanel
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot(name);
         T panel = root.AddComponent<T>();
         panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
         return panel;
@@ -638,22 +605,22 @@ public static partial class Scenes
     private static T GameTimeLinePanel<T>(string name) where T : TimeLineMissionPanel
     {
         T panel = GameMissionPanel<T>(name);
-        GameObject meterBegin = GameChild(panel.gameObject, "MeterBegin");
-        GameObject meterEnd = GameChild(panel.gameObject, "MeterEnd");
+        GameObject meterBegin = AddChild(panel.gameObject, "MeterBegin");
+        GameObject meterEnd = AddChild(panel.gameObject, "MeterEnd");
         meterEnd.transform.localPosition = new Vector3(600f, 0f, 0f);
         Set(panel, "m_MeterBegin", meterBegin.transform);
         Set(panel, "m_MeterEnd", meterEnd.transform);
-        Set(panel, "m_TransformerIcon", GameRenderer(GameChild(panel.gameObject, "TransformerIcon")).AddComponent<AlriLix>());
-        Set(panel, "m_RescueIcon", GameRenderer(GameChild(panel.gameObject, "RescueIcon")).AddComponent<AlriLix>());
+        Set(panel, "m_TransformerIcon", AddBlankRenderer(AddChild(panel.gameObject, "TransformerIcon")).gameObject.AddComponent<AlriLix>());
+        Set(panel, "m_RescueIcon", AddBlankRenderer(AddChild(panel.gameObject, "RescueIcon")).gameObject.AddComponent<AlriLix>());
         return panel;
     }
 
     private static T GameFleeDisasterPanel<T>(string name) where T : FleeDisasterMissionPanel
     {
         T panel = GameTimeLinePanel<T>(name);
-        Set(panel, "m_Filler", GameRenderer(GameChild(panel.gameObject, "Filler")).GetComponent<Renderer>());
-        Set(panel, "m_StartFiller", GameRenderer(GameChild(panel.gameObject, "StartFiller")).GetComponent<Renderer>());
-        Set(panel, "m_DisasterIconAnchor", GameChild(panel.gameObject, "DisasterIconAnchor").transform);
+        Set(panel, "m_Filler", AddBlankRenderer(AddChild(panel.gameObject, "Filler")));
+        Set(panel, "m_StartFiller", AddBlankRenderer(AddChild(panel.gameObject, "StartFiller")));
+        Set(panel, "m_DisasterIconAnchor", AddChild(panel.gameObject, "DisasterIconAnchor").transform);
         return panel;
     }
 
@@ -661,33 +628,14 @@ public static partial class Scenes
     {
         MorbotMissionPanel panel = GameMissionPanel<MorbotMissionPanel>(name);
         Set(panel, "m_GameType", gameType);
-        Set(panel, "m_MorbotLifeRenderer", GameRenderer(GameChild(panel.gameObject, "Life")).GetComponent<Renderer>());
+        Set(panel, "m_MorbotLifeRenderer", AddBlankRenderer(AddChild(panel.gameObject, "Life")));
         Set(panel, "m_ColorGradient", new Gradient());
         return panel.gameObject;
-    }
-
-    private static T GameButtonPanel<T>(GameObject parent, string name) where T : UIButtonPanel
-    {
-        GameObject panelObject = GameChild(parent, name);
-        GameObject buttonObject = GameRenderer(GameChild(panelObject, "Button"));
-        buttonObject.AddComponent<Collider>();
-        CustomGameButton button = buttonObject.AddComponent<CustomGameButton>();
-        T panel = panelObject.AddComponent<T>();
-        Set(panel, "m_UIButton", button);
-        panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
-        return panel;
     }
 
     #endregion
 
     #region Helpers
-
-    private static GameObject GameChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
 
     private static Transform GameAnchor(GameObject parent, string name, float y)
     {
@@ -696,27 +644,12 @@ public static partial class Scenes
 
     private static Transform GameAnchor(GameObject parent, string name, float x, float y)
     {
-        GameObject anchor = GameChild(parent, name);
-        anchor.transform.localPosition = new Vector3(x, y, 0f);
-        return anchor.transform;
-    }
-
-    private static Material GameMaterial()
-    {
-        return new Material(Shader.Find("Unlit/Transparent"));
-    }
-
-    private static GameObject GameRenderer(GameObject gameObject)
-    {
-        gameObject.AddComponent<MeshRenderer>().sharedMaterial = GameMaterial();
-        return gameObject;
+        return AddAnchor(parent, name, new Vector3(x, y, 0f));
     }
 
     private static GameObject GameRendererObject(string name)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
-        return GameRenderer(root);
+        return AddBlankRenderer(CreateInactiveRoot(name)).gameObject;
     }
 
     private static BudgeAnimator GameBudgeAnimator(GameObject gameObject, params string[] clipNames)
@@ -724,9 +657,7 @@ public static partial class Scenes
         AnimationClip[] clips = new AnimationClip[clipNames.Length];
         for (int i = 0; i < clipNames.Length; i++)
         {
-            clips[i] = new AnimationClip();
-            clips[i].name = clipNames[i];
-            clips[i].length = GAME_CLIP_LENGTH;
+            clips[i] = CreateClip(clipNames[i], GAME_CLIP_LENGTH);
         }
         gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(clips);
         return gameObject.AddComponent<BudgeAnimator>();

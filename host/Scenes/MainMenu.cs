@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TelraTia.BudgeAnimations;
 using TelraTia.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -69,53 +68,52 @@ public static partial class Scenes
     {
         BuildMenuCameras();
 
-        GameObject root = new GameObject("MainMenu");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("MainMenu");
 
         MainMenuView view = root.AddComponent<MainMenuView>();
 
-        GameObject background = MenuChild(root, "Background");
-        GameObject room = MenuChild(background, "Room");
+        GameObject background = AddChild(root, "Background");
+        GameObject room = AddChild(background, "Room");
         room.AddComponent<DepthLevelComponent>();
         MenuDepthLevels(room.GetComponent<DepthLevelComponent>());
-        GameObject portal = MenuChild(background, "Portal");
+        GameObject portal = AddChild(background, "Portal");
         // The loading portal sits here; it stays active while the portal art is hidden.
-        GameObject portalAnchor = MenuChild(background, "PortalAnchor");
+        GameObject portalAnchor = AddChild(background, "PortalAnchor");
 
-        GameObject uiElement = MenuChild(root, "UI");
+        GameObject uiElement = AddChild(root, "UI");
 
-        MainMenuContext context = MenuChild(root, "MainMenuContext").AddComponent<MainMenuContext>();
+        MainMenuContext context = AddChild(root, "MainMenuContext").AddComponent<MainMenuContext>();
         Set(view, "m_MainMenuContext", context);
 
         // Shared screens.
-        GameObject screenFilter = MenuRenderer(MenuChild(root, "ScreenFilter"));
+        GameObject screenFilter = AddBlankRenderer(AddChild(root, "ScreenFilter")).gameObject;
         screenFilter.AddComponent<MaterialFadeComponent>();
 
-        GameObject projector = MenuRenderer(MenuChild(root, "ProjectorScreen"));
+        GameObject projector = AddBlankRenderer(AddChild(root, "ProjectorScreen")).gameObject;
         AnimatedClippingComponent projectorClipping = projector.AddComponent<AnimatedClippingComponent>();
 
-        GameObject alertInterface = MenuRenderer(MenuChild(root, "AlertInterface"));
+        GameObject alertInterface = AddBlankRenderer(AddChild(root, "AlertInterface")).gameObject;
         AnimatedClippingComponent alertClipping = alertInterface.AddComponent<AnimatedClippingComponent>();
 
-        GameObject hologram = MenuRenderer(MenuChild(root, "HolographicInterface"));
+        GameObject hologram = AddBlankRenderer(AddChild(root, "HolographicInterface")).gameObject;
         MenuAnimator(hologram,
-            MenuClip("TransitionIn", MENU_CLIP_LENGTH, "ANIM_TransitionInComplete"),
-            MenuClip("TransitionOut", MENU_CLIP_LENGTH, "ANIM_TransitionOutComplete"),
-            MenuClip("InterfaceIn", MENU_CLIP_LENGTH),
-            MenuClip("InterfaceOut", MENU_CLIP_LENGTH));
+            CreateClip("TransitionIn", MENU_CLIP_LENGTH, "ANIM_TransitionInComplete"),
+            CreateClip("TransitionOut", MENU_CLIP_LENGTH, "ANIM_TransitionOutComplete"),
+            CreateClip("InterfaceIn", MENU_CLIP_LENGTH),
+            CreateClip("InterfaceOut", MENU_CLIP_LENGTH));
         HolographicInterfaceController hologramController = hologram.AddComponent<HolographicInterfaceController>();
         Set(hologramController, "m_Fill", hologram.GetComponent<MeshRenderer>());
 
-        GameObject planetViewer = MenuChild(root, "PlanetViewer");
+        GameObject planetViewer = AddChild(root, "PlanetViewer");
         PlanetViewer planetViewerComponent = planetViewer.AddComponent<PlanetViewer>();
-        Set(planetViewerComponent, "m_ProjectionRenderer", MenuRenderer(MenuChild(planetViewer, "Projection")).GetComponent<Renderer>());
+        Set(planetViewerComponent, "m_ProjectionRenderer", AddBlankRenderer(AddChild(planetViewer, "Projection")));
 
-        SettingsButtonPanel settingsPanel = MenuButtonPanel<SettingsButtonPanel>(uiElement, "SettingsPanel");
+        SettingsButtonPanel settingsPanel = AddButtonPanel<SettingsButtonPanel>(uiElement, "SettingsPanel");
 
         CodyController cody = BuildMenuCody(root);
 
         // City buttons on the table, with their cards, and the bot light spots for 1 to 3 bots.
-        GameObject table = MenuChild(root, "Table");
+        GameObject table = AddChild(root, "Table");
         List<GameObject> disasterLevels = new List<GameObject>();
         for (int i = 0; i < MENU_CITIES.Length; i++)
         {
@@ -137,7 +135,7 @@ public static partial class Scenes
         Set(context, "m_ProjectorDisasterScreenObject", projector);
         Set(context, "m_SettingsPanel", settingsPanel);
         Set(context, "m_Cody", cody);
-        Set(context, "m_DisasterSceneRenderMaterial", MenuMaterial());
+        Set(context, "m_DisasterSceneRenderMaterial", CreateBlankMaterial());
         Set(context, "m_GriffinRockDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.GRIFFIN_ROCK.ToString().EnumToAssetName());
         Set(context, "m_SeaweedTownDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.SEAWEED_TOWN.ToString().EnumToAssetName());
         Set(context, "m_FrostBurgDisasterSceneLocation", MENU_DISASTER_SCENE_FOLDER + GameEnums.eLevel.FROSTBURG.ToString().EnumToAssetName());
@@ -149,7 +147,7 @@ public static partial class Scenes
         Set(context, "m_BotSpaceSetups", botSpaces);
 
         // The world map and its city markers, shared by the states that flash it.
-        GameObject worldMap = MenuRenderer(MenuChild(root, "WorldMap"));
+        GameObject worldMap = AddBlankRenderer(AddChild(root, "WorldMap")).gameObject;
         List<MapLocationPulse> pulses = new List<MapLocationPulse>();
         for (int i = 0; i < MENU_CITIES.Length; i++)
         {
@@ -171,7 +169,7 @@ public static partial class Scenes
         Camera camera = mainCamera.AddComponent<Camera>();
         camera.orthographic = true;
         camera.orthographicSize = 384f;
-        MenuChild(mainCamera, "CameraShake").AddComponent<GUICamera>();
+        AddChild(mainCamera, "CameraShake").AddComponent<GUICamera>();
 
         GameObject guiCamera = new GameObject("GUI Camera");
         guiCamera.AddComponent<Camera>().orthographic = true;
@@ -191,9 +189,9 @@ public static partial class Scenes
 
         NewDisasterState newDisaster = MenuState<NewDisasterState>(contextObject, eMainMenuStateId.NEW_DISASTER_STATE);
         Set(newDisaster, "m_WorldMap", worldMap);
-        Set(newDisaster, "m_AlertBackground", MenuRenderer(MenuChild(newDisaster.gameObject, "AlertBackground")));
-        Set(newDisaster, "m_AlertBar", MenuRenderer(MenuChild(newDisaster.gameObject, "AlertBar")));
-        Set(newDisaster, "m_AlertIcon", MenuRenderer(MenuChild(newDisaster.gameObject, "AlertIcon")));
+        Set(newDisaster, "m_AlertBackground", AddBlankRenderer(AddChild(newDisaster.gameObject, "AlertBackground")).gameObject);
+        Set(newDisaster, "m_AlertBar", AddBlankRenderer(AddChild(newDisaster.gameObject, "AlertBar")).gameObject);
+        Set(newDisaster, "m_AlertIcon", AddBlankRenderer(AddChild(newDisaster.gameObject, "AlertIcon")).gameObject);
         Set(newDisaster, "m_MapLocationPulses", pulses);
 
         BuildMenuCharacterSelection(MenuState<CharacterSelectionState>(contextObject, eMainMenuStateId.CHARACTER_SELECTION_STATE), uiElement);
@@ -201,36 +199,36 @@ public static partial class Scenes
         BuildMenuCharacterPayoff(MenuState<CharacterPayoffState>(contextObject, eMainMenuStateId.CHARACTER_PAYOFF_STATE));
 
         DisasterPayoffState disasterPayoff = MenuState<DisasterPayoffState>(contextObject, eMainMenuStateId.DISASTER_PAYOFF_STATE);
-        GameObject payoffPanel = MenuChild(disasterPayoff.gameObject, "PayoffUIPanel");
+        GameObject payoffPanel = AddChild(disasterPayoff.gameObject, "PayoffUIPanel");
         List<GameObject> payoffAnchors = new List<GameObject>();
         for (int i = 0; i <= 8; i++)
         {
-            GameObject anchor = MenuChild(payoffPanel, "PayoffAnchor" + i);
+            GameObject anchor = AddChild(payoffPanel, "PayoffAnchor" + i);
             anchor.transform.localPosition = new Vector3(i * 40f, 0f, 0f);
             payoffAnchors.Add(anchor);
         }
         Set(disasterPayoff, "m_WorldMap", worldMap);
         Set(disasterPayoff, "m_PayoffUIPanel", payoffPanel);
-        Set(disasterPayoff, "m_PayoffIndicator", MenuRenderer(MenuChild(payoffPanel, "PayoffIndicator")));
+        Set(disasterPayoff, "m_PayoffIndicator", AddBlankRenderer(AddChild(payoffPanel, "PayoffIndicator")).gameObject);
         Set(disasterPayoff, "m_PayoffAnchors", payoffAnchors);
 
         FTUXDisasterMenuState ftux = MenuState<FTUXDisasterMenuState>(contextObject, eMainMenuStateId.FTUX_DISASTER_MENU_STATE);
         MenuBaseDisasterMenuFields(ftux, table, worldMap, pulses);
         Set(ftux, "m_MainMenuUI", uiElement);
-        GameObject carousel = MenuChild(ftux.gameObject, "ScrollingCarousel");
+        GameObject carousel = AddChild(ftux.gameObject, "ScrollingCarousel");
         for (int i = 0; i < MENU_BOTS.Length; i++)
         {
-            MenuRenderer(MenuChild(carousel, "Picture" + i)).transform.localPosition = new Vector3(i * 150f, 0f, 0f);
+            AddBlankRenderer(AddChild(carousel, "Picture" + i)).transform.localPosition = new Vector3(i * 150f, 0f, 0f);
         }
         Set(ftux, "m_ScrollingCarousel", carousel.AddComponent<ScrollingCarouselComponent>());
 
         PostFTUXDisasterMenuState postFtux = MenuState<PostFTUXDisasterMenuState>(contextObject, eMainMenuStateId.POST_FTUX_DISASTER_MENU_STATE);
         MenuBaseDisasterMenuFields(postFtux, table, worldMap, pulses);
-        Set(postFtux, "m_RoomRenderers", new Renderer[] { MenuRenderer(room).GetComponent<Renderer>() });
-        Set(postFtux, "m_BlackScreen", MenuRenderer(MenuChild(postFtux.gameObject, "BlackScreen")).GetComponent<Renderer>());
-        Set(postFtux, "m_TextGameObject", MenuChild(postFtux.gameObject, "MeanwhileText"));
-        Set(postFtux, "m_AlertBar", MenuRenderer(MenuChild(postFtux.gameObject, "AlertBar")));
-        Set(postFtux, "m_AlertIcon", MenuRenderer(MenuChild(postFtux.gameObject, "AlertIcon")));
+        Set(postFtux, "m_RoomRenderers", new Renderer[] { AddBlankRenderer(room) });
+        Set(postFtux, "m_BlackScreen", AddBlankRenderer(AddChild(postFtux.gameObject, "BlackScreen")));
+        Set(postFtux, "m_TextGameObject", AddChild(postFtux.gameObject, "MeanwhileText"));
+        Set(postFtux, "m_AlertBar", AddBlankRenderer(AddChild(postFtux.gameObject, "AlertBar")).gameObject);
+        Set(postFtux, "m_AlertIcon", AddBlankRenderer(AddChild(postFtux.gameObject, "AlertIcon")).gameObject);
     }
 
     private static void MenuBaseDisasterMenuFields(BaseDisasterMenuState state, GameObject table, GameObject worldMap, List<MapLocationPulse> pulses)
@@ -245,7 +243,7 @@ public static partial class Scenes
     /// </summary>
     private static GameObject BuildMenuDisasterLevel(GameObject table, GameEnums.eLevel city)
     {
-        GameObject level = MenuRenderer(MenuChild(table, "DisasterLevel" + city.ToString().EnumToAssetName()));
+        GameObject level = AddBlankRenderer(AddChild(table, "DisasterLevel" + city.ToString().EnumToAssetName())).gameObject;
         level.transform.localScale = Vector3.zero;
         level.AddComponent<Collider>();
         level.AddComponent<AlriLix>();
@@ -253,7 +251,7 @@ public static partial class Scenes
         Set(button, "m_NormalScale", MainMenuContext.DISASTER_DISPLAY_FINAL_SCALE);
         level.AddComponent<PulseHint>();
 
-        GameObject card = MenuChild(level, "StaticDisasterScene");
+        GameObject card = AddChild(level, "StaticDisasterScene");
         StaticDisasterScene staticScene = card.AddComponent<StaticDisasterScene>();
         Set(staticScene, "m_CityType", city);
         Set(staticScene, "m_Frame", MenuSprite(card, "Frame"));
@@ -263,13 +261,13 @@ public static partial class Scenes
         List<Transform> anchors = new List<Transform>();
         for (int i = 0; i <= 8; i++)
         {
-            anchors.Add(MenuChild(card, "IndicatorAnchor" + i).transform);
+            anchors.Add(AddChild(card, "IndicatorAnchor" + i).transform);
         }
         Set(staticScene, "m_IndicatorAnchors", anchors);
         Set(staticScene, "m_RewardBannerController", BuildMenuRewardBanners(card));
-        Set(staticScene, "m_GlowAsset", MenuChild(card, "Glow"));
-        Set(staticScene, "m_DisabledAsset", MenuChild(card, "Disabled"));
-        Set(staticScene, "m_PeacefulAsset", MenuChild(card, "Peaceful"));
+        Set(staticScene, "m_GlowAsset", AddChild(card, "Glow"));
+        Set(staticScene, "m_DisabledAsset", AddChild(card, "Disabled"));
+        Set(staticScene, "m_PeacefulAsset", AddChild(card, "Peaceful"));
         Set(staticScene, "m_RedStateCityAssets", new List<AlriLix> { MenuSprite(card, "RedCity") });
         Set(staticScene, "m_YellowStateCityAssets", new List<AlriLix> { MenuSprite(card, "YellowCity") });
         Set(staticScene, "m_GreenStateCityAssets", new List<AlriLix> { MenuSprite(card, "GreenCity") });
@@ -283,12 +281,12 @@ public static partial class Scenes
 
     private static RewardBannersController BuildMenuRewardBanners(GameObject parent)
     {
-        GameObject banners = MenuChild(parent, "RewardBanners");
+        GameObject banners = AddChild(parent, "RewardBanners");
         RewardBannersController controller = banners.AddComponent<RewardBannersController>();
         Set(controller, "m_SilverBannerIcon", MenuSprite(banners, "SilverIcon"));
         Set(controller, "m_GoldBannerIcon", MenuSprite(banners, "GoldIcon"));
-        Set(controller, "m_SilverBannerAnimationController", MenuAnimationData(MenuChild(banners, "SilverBanner"), "Show", "Idle"));
-        Set(controller, "m_GoldBannerAnimationController", MenuAnimationData(MenuChild(banners, "GoldBanner"), "Show", "Idle"));
+        Set(controller, "m_SilverBannerAnimationController", AddAnimationData(AddChild(banners, "SilverBanner"), MENU_CLIP_LENGTH, "Show", "Idle"));
+        Set(controller, "m_GoldBannerAnimationController", AddAnimationData(AddChild(banners, "GoldBanner"), MENU_CLIP_LENGTH, "Show", "Idle"));
         Set(controller, "m_ShowAnimation", new AnimationDataController.PlayerAnimationData("Show"));
         Set(controller, "m_IdleAnimation", new AnimationDataController.PlayerAnimationData("Idle", true));
         return controller;
@@ -296,11 +294,11 @@ public static partial class Scenes
 
     private static MapLocationPulse BuildMenuMapLocation(GameObject worldMap, GameEnums.eLevel city)
     {
-        GameObject location = MenuChild(worldMap, "MapLocation" + city.ToString().EnumToAssetName());
+        GameObject location = AddChild(worldMap, "MapLocation" + city.ToString().EnumToAssetName());
         MapLocationPulse pulse = location.AddComponent<MapLocationPulse>();
-        Set(pulse, "m_Light", MenuRenderer(MenuChild(location, "Light")));
-        Set(pulse, "m_Dot", MenuRenderer(MenuChild(location, "Dot")));
-        Set(pulse, "m_Pulse", MenuRenderer(MenuChild(location, "Pulse")));
+        Set(pulse, "m_Light", AddBlankRenderer(AddChild(location, "Light")).gameObject);
+        Set(pulse, "m_Dot", AddBlankRenderer(AddChild(location, "Dot")).gameObject);
+        Set(pulse, "m_Pulse", AddBlankRenderer(AddChild(location, "Pulse")).gameObject);
         Set(pulse, "m_City", city);
         return pulse;
     }
@@ -311,18 +309,18 @@ public static partial class Scenes
     /// </summary>
     private static CharacterLightSpotCollection BuildMenuLightSpots(GameObject root, int count)
     {
-        GameObject setup = MenuChild(root, "LightSpots" + count);
+        GameObject setup = AddChild(root, "LightSpots" + count);
         CharacterLightSpotCollection collection = setup.AddComponent<CharacterLightSpotCollection>();
         List<CharacterLightSpotButton> buttons = new List<CharacterLightSpotButton>();
         for (int i = 0; i < count; i++)
         {
-            GameObject spot = MenuChild(setup, "LightSpot" + i);
+            GameObject spot = AddChild(setup, "LightSpot" + i);
             spot.transform.localPosition = new Vector3((i - (count - 1) * 0.5f) * 200f, -150f, 0f);
             spot.AddComponent<Collider>();
             spot.AddComponent<RepositionToResizeCam>();
             CharacterLightSpotButton button = spot.AddComponent<CharacterLightSpotButton>();
             Set(button, "m_Bot", MenuSelectionBot(spot, "Bot"));
-            Set(button, "m_LightSpotContainer", MenuRenderer(MenuChild(spot, "LightSpotContainer")));
+            Set(button, "m_LightSpotContainer", AddBlankRenderer(AddChild(spot, "LightSpotContainer")).gameObject);
             Set(button, "m_MissionBaseSprite", MenuSprite(spot, "MissionBase"));
             Set(button, "m_MissionIconSprite", MenuSprite(spot, "MissionIcon"));
             Set(button, "m_MissionIconSpriteOff", MenuSprite(spot, "MissionIconOff"));
@@ -340,10 +338,10 @@ public static partial class Scenes
         for (int i = 0; i < MENU_BOTS.Length; i++)
         {
             // The lock reads the pack from the object's name, the bot's asset name.
-            GameObject buttonObject = MenuChild(state.gameObject, MENU_BOTS[i].ToString().EnumToAssetName());
+            GameObject buttonObject = AddChild(state.gameObject, MENU_BOTS[i].ToString().EnumToAssetName());
             buttonObject.transform.localScale = new Vector3(0f, 0f, 1f);
             MenuSprite(buttonObject, "Portrait");
-            MenuChild(buttonObject, "Collider").AddComponent<Collider>();
+            AddChild(buttonObject, "Collider").AddComponent<Collider>();
             CharacterSelectionButton button = buttonObject.AddComponent<CharacterSelectionButton>();
             Set(button, "m_ButtonNamePrefix", MENU_BOTS[i].ToString().EnumToAssetName());
             Set(button, "m_CharacterType", MENU_BOTS[i]);
@@ -352,13 +350,13 @@ public static partial class Scenes
             buttons.Add(button);
         }
 
-        GameObject countdownPanel = MenuChild(state.gameObject, "CountdownPanel");
+        GameObject countdownPanel = AddChild(state.gameObject, "CountdownPanel");
         countdownPanel.transform.position = MainMenuContext.CHECK_MARK_PANEL_HIDE_POSITION;
         CountdownScreen countdown = countdownPanel.AddComponent<CountdownScreen>();
         GameObject[] numbers = new GameObject[3];
         for (int i = 0; i < numbers.Length; i++)
         {
-            numbers[i] = MenuRenderer(MenuChild(countdownPanel, "Number" + (i + 1)));
+            numbers[i] = AddBlankRenderer(AddChild(countdownPanel, "Number" + (i + 1))).gameObject;
             numbers[i].SetActive(false);
         }
         Set(countdown, "m_CountdownNumbersVisual", numbers);
@@ -366,18 +364,18 @@ public static partial class Scenes
         Set(state, "m_CharacterSelectionButtons", buttons);
         Set(state, "m_CountdownPanel", countdownPanel);
         Set(state, "m_CountdownScreen", countdown);
-        Set(state, "m_BackButtonPanel", MenuButtonPanel<UIButtonPanel>(uiElement, "BackButtonPanel"));
+        Set(state, "m_BackButtonPanel", AddButtonPanel<UIButtonPanel>(uiElement, "BackButtonPanel"));
     }
 
     private static void BuildMenuCharacterPayoff(CharacterPayoffState state)
     {
-        GameObject heroPose = MenuChild(state.gameObject, "HeroPose");
+        GameObject heroPose = AddChild(state.gameObject, "HeroPose");
         CharacterPayoffHeroPoseController poseController = heroPose.AddComponent<CharacterPayoffHeroPoseController>();
-        GameObject container = MenuChild(heroPose, "CharacterContainer");
+        GameObject container = AddChild(heroPose, "CharacterContainer");
         List<BotPayoffController> controllers = new List<BotPayoffController>();
         for (int count = 1; count <= 3; count++)
         {
-            GameObject team = MenuChild(container, "Team" + count);
+            GameObject team = AddChild(container, "Team" + count);
             BotPayoffController controller = team.AddComponent<BotPayoffController>();
             List<CharacterSelectionBot> bots = new List<CharacterSelectionBot>();
             for (int i = 0; i < count; i++)
@@ -394,7 +392,7 @@ public static partial class Scenes
         Set(poseController, "m_BotControllers", controllers);
 
         Set(state, "m_HeroPoseSequence", poseController);
-        Set(state, "m_ScreenFlash", MenuRenderer(MenuChild(state.gameObject, "ScreenFlash")).GetComponent<Renderer>());
+        Set(state, "m_ScreenFlash", AddBlankRenderer(AddChild(state.gameObject, "ScreenFlash")));
     }
 
     /// <summary>
@@ -402,20 +400,20 @@ public static partial class Scenes
     /// </summary>
     private static CodyController BuildMenuCody(GameObject root)
     {
-        GameObject codyObject = MenuChild(root, "Cody");
-        GameObject body = MenuChild(codyObject, "Body");
-        MenuAnimationData(body,
+        GameObject codyObject = AddChild(root, "Cody");
+        GameObject body = AddChild(codyObject, "Body");
+        AddAnimationData(body, MENU_CLIP_LENGTH,
             "in", "out", "YeahSir",
             "NeutralToHappyPose", "HappyPoseIdle", "HappyPoseToNeutral",
             "NeutralToStressed", "StressedIdle", "StressedToNeutral",
             "NeutralToPoint", "PointIdle", "PointToNeutral",
             "NeutralToCOMEON", "COMEONidle", "COMEONToNeutral");
-        GameObject mouth = MenuChild(body, "Mouth");
-        MenuAnimationData(mouth, "Happy_Idle", "Normal_Idle", "Ohoh_Idle", "Talk_Cycle");
+        GameObject mouth = AddChild(body, "Mouth");
+        AddAnimationData(mouth, MENU_CLIP_LENGTH, "Happy_Idle", "Normal_Idle", "Ohoh_Idle", "Talk_Cycle");
 
         CodyController cody = codyObject.AddComponent<CodyController>();
         Set(cody, "m_CodyBudgeAnimator", body.GetComponent<AnimationDataController>());
-        Set(cody, "m_CodyShoulder", MenuChild(body, "Shoulder").transform);
+        Set(cody, "m_CodyShoulder", AddChild(body, "Shoulder").transform);
         Set(cody, "m_MouthAnimator", mouth.GetComponent<AnimationDataController>());
         return cody;
     }
@@ -430,10 +428,9 @@ public static partial class Scenes
     /// </summary>
     private static GameObject BuildMenuDisasterScene(GameEnums.eLevel city)
     {
-        GameObject root = new GameObject("DisasterScene" + city.ToString().EnumToAssetName());
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("DisasterScene" + city.ToString().EnumToAssetName());
 
-        MenuChild(root, "RenderCamera").AddComponent<Camera>().enabled = false;
+        AddChild(root, "RenderCamera").AddComponent<Camera>().enabled = false;
 
         DisasterScene scene = root.AddComponent<DisasterScene>();
         Set(scene, "m_CityType", city);
@@ -450,41 +447,41 @@ public static partial class Scenes
         Set(scene, "m_DisasterMachineAssets", new List<GameObject> { MenuVisualElement(root, "DisasterMachineAssets") });
 
         // The animated scene the bot selection and the payoff play for each mission.
-        GameObject evacuate = MenuChild(root, "EvacuateCityElements");
+        GameObject evacuate = AddChild(root, "EvacuateCityElements");
         EvacuateCityVisualElements evacuateElements = evacuate.AddComponent<EvacuateCityVisualElements>();
         Set(evacuateElements, "m_LeftCivilianSprite", MenuSprite(evacuate, "LeftCivilian"));
         Set(evacuateElements, "m_RightCivilianSprite", MenuSprite(evacuate, "RightCivilian"));
         Set(evacuateElements, "m_CenterCivilianSprite", MenuSprite(evacuate, "CenterCivilian"));
 
-        GameObject rescue = MenuChild(root, "RescueStragglersElements");
-        GameObject stragglers = MenuChild(rescue, "Stragglers");
+        GameObject rescue = AddChild(root, "RescueStragglersElements");
+        GameObject stragglers = AddChild(rescue, "Stragglers");
         MenuSprite(stragglers, "Straggler");
         RescueStragglersVisualElements rescueElements = rescue.AddComponent<RescueStragglersVisualElements>();
-        Set(rescueElements, "m_AnimationDataController", MenuAnimationData(stragglers, "Loop"));
+        Set(rescueElements, "m_AnimationDataController", AddAnimationData(stragglers, MENU_CLIP_LENGTH, "Loop"));
         Set(rescueElements, "m_LoopingAnimation", new AnimationDataController.PlayerAnimationData("Loop", true));
 
-        GameObject catchBaddies = MenuChild(root, "CatchBaddiesElements");
+        GameObject catchBaddies = AddChild(root, "CatchBaddiesElements");
         CatchBaddiesVisualElements catchElements = catchBaddies.AddComponent<CatchBaddiesVisualElements>();
-        Set(catchElements, "m_MorbotAnimators", new List<AnimationDataController> { MenuAnimationData(MenuRenderer(MenuChild(catchBaddies, "Morbot")), "Loop") });
+        Set(catchElements, "m_MorbotAnimators", new List<AnimationDataController> { AddAnimationData(AddBlankRenderer(AddChild(catchBaddies, "Morbot")).gameObject, MENU_CLIP_LENGTH, "Loop") });
         Set(catchElements, "m_MorbotLoopingAnimationData", new AnimationDataController.PlayerAnimationData("Loop", true));
 
-        GameObject king = MenuChild(root, "MorbotKingElements");
+        GameObject king = AddChild(root, "MorbotKingElements");
         MorbotKingVisualElement kingElements = king.AddComponent<MorbotKingVisualElement>();
-        Set(kingElements, "m_MorbotKingAnimator", MenuAnimationData(MenuRenderer(MenuChild(king, "MorbotKing")), "Idle", "TauntLeft", "TauntRight"));
+        Set(kingElements, "m_MorbotKingAnimator", AddAnimationData(AddBlankRenderer(AddChild(king, "MorbotKing")).gameObject, MENU_CLIP_LENGTH, "Idle", "TauntLeft", "TauntRight"));
         Set(kingElements, "m_IdleAnimation", new AnimationDataController.PlayerAnimationData("Idle"));
         Set(kingElements, "m_TauntLeftAnimation", new AnimationDataController.PlayerAnimationData("TauntLeft"));
         Set(kingElements, "m_TauntRightAnimation", new AnimationDataController.PlayerAnimationData("TauntRight"));
 
-        GameObject machine = MenuChild(root, "DisasterMachineElements");
-        GameObject machineObject = MenuRenderer(MenuChild(machine, "DisasterMachine"));
-        AnimationDataController machineAnimation = MenuAnimationData(machineObject, "RetractIdle", "Activate", "ActiveIdle", "Destroyed");
+        GameObject machine = AddChild(root, "DisasterMachineElements");
+        GameObject machineObject = AddBlankRenderer(AddChild(machine, "DisasterMachine")).gameObject;
+        AnimationDataController machineAnimation = AddAnimationData(machineObject, MENU_CLIP_LENGTH, "RetractIdle", "Activate", "ActiveIdle", "Destroyed");
         DisasterMachineController machineController = machineObject.AddComponent<DisasterMachineController>();
         Set(machineController, "m_AnimationController", machineAnimation);
         Set(machineController, "m_LightOrb", machineObject.GetComponent<Renderer>());
         DisasterMachineVisualElements machineElements = machine.AddComponent<DisasterMachineVisualElements>();
         Set(machineElements, "m_DisasterMachineController", machineController);
         Set(machineElements, "m_MorbotLoopAnimation", new AnimationDataController.PlayerAnimationData("Loop", true));
-        Set(machineElements, "m_MorbotAnimators", new List<AnimationDataController> { MenuAnimationData(MenuRenderer(MenuChild(machine, "Morbot")), "Loop") });
+        Set(machineElements, "m_MorbotAnimators", new List<AnimationDataController> { AddAnimationData(AddBlankRenderer(AddChild(machine, "Morbot")).gameObject, MENU_CLIP_LENGTH, "Loop") });
 
         Set(scene, "m_AnimatedVisualElements", new List<AnimatedVisualElements> { evacuateElements, rescueElements, catchElements, kingElements, machineElements });
         return root;
@@ -495,10 +492,9 @@ public static partial class Scenes
     /// </summary>
     private static GameObject BuildMenuBot(GameEnums.eCharacters character)
     {
-        GameObject root = new GameObject(character.ToString().EnumToAssetName());
-        root.SetActive(false);
-        MenuRenderer(root);
-        MenuBudgeAnimator(root, "Start", "Idle", "Play");
+        GameObject root = CreateInactiveRoot(character.ToString().EnumToAssetName());
+        AddBlankRenderer(root);
+        AddBudgeAnimator(root, MENU_CLIP_LENGTH, "Start", "Idle", "Play");
         return root;
     }
 
@@ -508,31 +504,30 @@ public static partial class Scenes
     /// </summary>
     private static GameObject BuildMenuPlanet()
     {
-        GameObject root = new GameObject("Planet");
-        root.SetActive(false);
+        GameObject root = CreateInactiveRoot("Planet");
 
-        GameObject rig = MenuChild(root, "PlanetRig");
-        AnimationDataController rigAnimation = MenuAnimationData(rig, "Loop");
-        MenuChild(rig, "Earth_Anchor_child");
-        MenuChild(rig, "Earth_Atmosfere_Anchor_child");
-        MenuChild(rig, "Cloud_Anchor_child");
-        MenuChild(rig, "Cloud_Shadow_Anchor_child");
+        GameObject rig = AddChild(root, "PlanetRig");
+        AnimationDataController rigAnimation = AddAnimationData(rig, MENU_CLIP_LENGTH, "Loop");
+        AddChild(rig, "Earth_Anchor_child");
+        AddChild(rig, "Earth_Atmosfere_Anchor_child");
+        AddChild(rig, "Cloud_Anchor_child");
+        AddChild(rig, "Cloud_Shadow_Anchor_child");
 
         Planet planet = root.AddComponent<Planet>();
         Set(planet, "m_Animation", rigAnimation);
         Set(planet, "m_LoopAnimationData", new AnimationDataController.PlayerAnimationData("Loop", true));
-        Set(planet, "m_EarthGameObject", MenuRenderer(MenuChild(root, "Earth")));
-        Set(planet, "m_AtmosphereGameObject", MenuRenderer(MenuChild(root, "Atmosphere")));
-        Set(planet, "m_CloudsGameObject", MenuRenderer(MenuChild(root, "Clouds")));
-        Set(planet, "m_CloudsShadowGameObject", MenuRenderer(MenuChild(root, "CloudsShadow")));
+        Set(planet, "m_EarthGameObject", AddBlankRenderer(AddChild(root, "Earth")).gameObject);
+        Set(planet, "m_AtmosphereGameObject", AddBlankRenderer(AddChild(root, "Atmosphere")).gameObject);
+        Set(planet, "m_CloudsGameObject", AddBlankRenderer(AddChild(root, "Clouds")).gameObject);
+        Set(planet, "m_CloudsShadowGameObject", AddBlankRenderer(AddChild(root, "CloudsShadow")).gameObject);
 
         List<PlanetBeam> beams = new List<PlanetBeam>();
         for (int i = 0; i < MENU_CITIES.Length; i++)
         {
-            GameObject beamObject = MenuChild(root, "Beam" + MENU_CITIES[i].ToString().EnumToAssetName());
+            GameObject beamObject = AddChild(root, "Beam" + MENU_CITIES[i].ToString().EnumToAssetName());
             PlanetBeam beam = beamObject.AddComponent<PlanetBeam>();
             Set(beam, "m_Level", MENU_CITIES[i]);
-            Set(beam, "m_Animation", MenuAnimationData(MenuChild(beamObject, "BeamAnimation"), "Appear", "ShowLoop", "Disappear"));
+            Set(beam, "m_Animation", AddAnimationData(AddChild(beamObject, "BeamAnimation"), MENU_CLIP_LENGTH, "Appear", "ShowLoop", "Disappear"));
             Set(beam, "m_AppearanceAnimationData", new AnimationDataController.PlayerAnimationData("Appear"));
             Set(beam, "m_ShowLoopAnimationData", new AnimationDataController.PlayerAnimationData("ShowLoop", true));
             Set(beam, "m_DisappearanceAnimationData", new AnimationDataController.PlayerAnimationData("Disappear"));
@@ -540,7 +535,7 @@ public static partial class Scenes
         }
         Set(planet, "m_PlanetBeams", beams);
 
-        Camera renderCamera = MenuChild(root, "RenderCamera").AddComponent<Camera>();
+        Camera renderCamera = AddChild(root, "RenderCamera").AddComponent<Camera>();
         Set(planet, "m_RenderCamera", renderCamera);
         return root;
     }
@@ -552,38 +547,14 @@ public static partial class Scenes
     private static T MenuState<T>(GameObject contextObject, eMainMenuStateId id) where T : MainMenuState
     {
         string stateId = id.Value;
-        T state = MenuChild(contextObject, stateId).AddComponent<T>();
+        T state = AddChild(contextObject, stateId).AddComponent<T>();
         state.m_MainMenuStateId = stateId;
         return state;
     }
 
-    private static GameObject MenuChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    private static Material MenuMaterial()
-    {
-        return new Material(Shader.Find("Unlit/Transparent"));
-    }
-
-    /// <summary>
-    /// A blank renderer stands for the object's art.
-    /// </summary>
-    private static GameObject MenuRenderer(GameObject gameObject)
-    {
-        if (gameObject.GetComponent<MeshRenderer>() == null)
-        {
-            gameObject.AddComponent<MeshRenderer>().sharedMaterial = MenuMaterial();
-        }
-        return gameObject;
-    }
-
     private static AlriLix MenuSprite(GameObject parent, string name)
     {
-        return MenuRenderer(MenuChild(parent, name)).AddComponent<AlriLix>();
+        return AddBlankRenderer(AddChild(parent, name)).gameObject.AddComponent<AlriLix>();
     }
 
     /// <summary>
@@ -591,14 +562,14 @@ public static partial class Scenes
     /// </summary>
     private static GameObject MenuVisualElement(GameObject parent, string name)
     {
-        GameObject group = MenuChild(parent, name);
+        GameObject group = AddChild(parent, name);
         MenuSprite(group, name + "Sprite").gameObject.AddComponent<AlriLixVisualElements>();
         return group;
     }
 
     private static GlowHint MenuGlow(GameObject parent)
     {
-        GameObject glow = MenuRenderer(MenuChild(parent, "Glow"));
+        GameObject glow = AddBlankRenderer(AddChild(parent, "Glow")).gameObject;
         GlowHint hint = glow.AddComponent<GlowHint>();
         Set(hint, "m_Glow", glow.GetComponent<Renderer>());
         return hint;
@@ -606,22 +577,10 @@ public static partial class Scenes
 
     private static CharacterSelectionBot MenuSelectionBot(GameObject parent, string name)
     {
-        GameObject botObject = MenuChild(parent, name);
+        GameObject botObject = AddChild(parent, name);
         ResourceAssetLoader.Loader loader = botObject.AddComponent<ResourceAssetLoader.Loader>();
         Set(loader, "m_AssetFolder", MENU_BOT_FOLDER);
         return botObject.AddComponent<CharacterSelectionBot>();
-    }
-
-    private static T MenuButtonPanel<T>(GameObject parent, string name) where T : UIButtonPanel
-    {
-        GameObject panelObject = MenuChild(parent, name);
-        GameObject buttonObject = MenuRenderer(MenuChild(panelObject, "Button"));
-        buttonObject.AddComponent<Collider>();
-        CustomGameButton button = buttonObject.AddComponent<CustomGameButton>();
-        T panel = panelObject.AddComponent<T>();
-        Set(panel, "m_UIButton", button);
-        panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
-        return panel;
     }
 
     private static void MenuDepthLevels(DepthLevelComponent depth)
@@ -640,56 +599,11 @@ public static partial class Scenes
         return data;
     }
 
-    /// <summary>
-    /// A clip of the given length; each named event is sent at its end, as the real clips' end events.
-    /// </summary>
-    private static AnimationClip MenuClip(string name, float length, params string[] endEvents)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        for (int i = 0; i < endEvents.Length; i++)
-        {
-            AnimationEvent animationEvent = new AnimationEvent();
-            animationEvent.time = length;
-            animationEvent.functionName = endEvents[i];
-            clip.AddEvent(animationEvent);
-        }
-        return clip;
-    }
-
     private static Animator MenuAnimator(GameObject gameObject, params AnimationClip[] clips)
     {
         Animator animator = gameObject.AddComponent<Animator>();
         animator.runtimeAnimatorController = new RuntimeAnimatorController(clips);
         return animator;
-    }
-
-    private static BudgeAnimator MenuBudgeAnimator(GameObject gameObject, params string[] clipNames)
-    {
-        AnimationClip[] clips = new AnimationClip[clipNames.Length];
-        for (int i = 0; i < clipNames.Length; i++)
-        {
-            // The budge animator's clips report their start and end through these events.
-            clips[i] = MenuClip(clipNames[i], MENU_CLIP_LENGTH, BudgeAnimator.ON_ANIMATION_END_CALLBACK_NAME);
-            AnimationEvent startEvent = new AnimationEvent();
-            startEvent.time = 0f;
-            startEvent.functionName = BudgeAnimator.ON_ANIMATION_START_CALLBACK_NAME;
-            clips[i].AddEvent(startEvent);
-        }
-        MenuAnimator(gameObject, clips);
-        BudgeAnimator budgeAnimator = gameObject.AddComponent<BudgeAnimator>();
-        // A serialized array is empty, never null: no idle clips play by default.
-        Set(budgeAnimator, "m_DefaultAnimations", new AnimationClip[0]);
-        return budgeAnimator;
-    }
-
-    private static AnimationDataController MenuAnimationData(GameObject gameObject, params string[] clipNames)
-    {
-        BudgeAnimator budgeAnimator = MenuBudgeAnimator(gameObject, clipNames);
-        AnimationDataController controller = gameObject.AddComponent<AnimationDataController>();
-        controller.Animator = budgeAnimator;
-        return controller;
     }
 
     #endregion

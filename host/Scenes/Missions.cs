@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TelraTia.BudgeAnimations;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -51,37 +50,37 @@ public static partial class Scenes
     {
         GamePlayContextCatchBaddies context = root.GetComponent<GamePlayContextCatchBaddies>();
 
-        GameObject setupObject = MissionChild(root, "CatchMorbotSetup");
+        GameObject setupObject = AddChild(root, "CatchMorbotSetup");
         CatchMorbotSetup setup = setupObject.AddComponent<CatchMorbotSetup>();
-        Transform morbotAnchor = MissionAnchor(setupObject, "MorbotAnchor", new Vector3(-250f, 250f, 0f));
+        Transform morbotAnchor = AddAnchor(setupObject, "MorbotAnchor", new Vector3(-250f, 250f, 0f));
         Set(setup, "m_MorbotAnchor", morbotAnchor);
-        Set(setup, "m_PlayerAnchor", MissionAnchor(setupObject, "PlayerAnchor", new Vector3(-600f, 0f, 0f)).gameObject);
-        GameObject pathObject = MissionChild(setupObject, "Path");
+        Set(setup, "m_PlayerAnchor", AddAnchor(setupObject, "PlayerAnchor", new Vector3(-600f, 0f, 0f)).gameObject);
+        GameObject pathObject = AddChild(setupObject, "Path");
         BezierPath path = pathObject.AddComponent<BezierPath>();
         Set(path, "m_ControlPoints", new List<Transform>
         {
-            MissionAnchor(pathObject, "Start", new Vector3(-600f, 0f, 0f)),
-            MissionAnchor(pathObject, "Up", new Vector3(-500f, 400f, 0f)),
-            MissionAnchor(pathObject, "Down", new Vector3(-300f, 400f, 0f)),
-            MissionAnchor(pathObject, "OnMorbot", new Vector3(-250f, 300f, 0f))
+            AddAnchor(pathObject, "Start", new Vector3(-600f, 0f, 0f)),
+            AddAnchor(pathObject, "Up", new Vector3(-500f, 400f, 0f)),
+            AddAnchor(pathObject, "Down", new Vector3(-300f, 400f, 0f)),
+            AddAnchor(pathObject, "OnMorbot", new Vector3(-250f, 300f, 0f))
         });
         Set(setup, "m_Path", path);
         Set(context, "m_CatchMorbotSetup", setup);
 
-        GameObject groupObject = MissionChild(root, "MorbotGroup");
+        GameObject groupObject = AddChild(root, "MorbotGroup");
         MorbotGroupController group = groupObject.AddComponent<MorbotGroupController>();
         List<MorbotAnchor> anchors = new List<MorbotAnchor>();
         for (int i = 0; i < 4; i++)
         {
-            GameObject anchorObject = MissionChild(groupObject, "Anchor" + i);
+            GameObject anchorObject = AddChild(groupObject, "Anchor" + i);
             MorbotAnchor anchor = anchorObject.AddComponent<MorbotAnchor>();
             float y = 300f + i * 60f;
-            Set(anchor, "m_StartAnchor", MissionAnchor(anchorObject, "Start", new Vector3(600f + i * 150f, y, 0f)));
-            Set(anchor, "m_EndAnchor", MissionAnchor(anchorObject, "End", new Vector3(200f + i * 150f, y, 0f)));
-            Set(anchor, "m_CurrentTransform", MissionAnchor(anchorObject, "Current", new Vector3(600f + i * 150f, y, 0f)));
-            Set(anchor, "m_TrailOffAnchor", MissionAnchor(anchorObject, "TrailOff", new Vector3(-250f, 250f, 0f)));
-            Set(anchor, "m_IntroStartAnchor", MissionAnchor(anchorObject, "IntroStart", new Vector3(-200f + i * 100f, 100f, 0f)));
-            Set(anchor, "m_IntroEndAnchor", MissionAnchor(anchorObject, "IntroEnd", new Vector3(1500f, y, 0f)));
+            Set(anchor, "m_StartAnchor", AddAnchor(anchorObject, "Start", new Vector3(600f + i * 150f, y, 0f)));
+            Set(anchor, "m_EndAnchor", AddAnchor(anchorObject, "End", new Vector3(200f + i * 150f, y, 0f)));
+            Set(anchor, "m_CurrentTransform", AddAnchor(anchorObject, "Current", new Vector3(600f + i * 150f, y, 0f)));
+            Set(anchor, "m_TrailOffAnchor", AddAnchor(anchorObject, "TrailOff", new Vector3(-250f, 250f, 0f)));
+            Set(anchor, "m_IntroStartAnchor", AddAnchor(anchorObject, "IntroStart", new Vector3(-200f + i * 100f, 100f, 0f)));
+            Set(anchor, "m_IntroEndAnchor", AddAnchor(anchorObject, "IntroEnd", new Vector3(1500f, y, 0f)));
             anchors.Add(anchor);
         }
         Set(group, "m_Anchors", anchors);
@@ -107,11 +106,11 @@ public static partial class Scenes
         AddCatchBaddiesParts(root);
         ReplaceState<MorbotLeaderOutroState>(root, "Outro");
 
-        GameObject machineObject = MissionChild(root, "DisasterMachine");
+        GameObject machineObject = AddChild(root, "DisasterMachine");
         DisasterMachineController machine = machineObject.AddComponent<DisasterMachineController>();
-        Set(machine, "m_AnimationController", MissionAnimationData(MissionRenderer(MissionChild(machineObject, "Body")).gameObject, "RetractIdle", "Activate", "ActiveIdle", "Destroyed"));
-        Set(machine, "m_LightOrb", MissionRenderer(MissionChild(machineObject, "LightOrb")));
-        Set(machine, "m_DestroyedParticles", new List<ParticleSystem> { MissionChild(machineObject, "Explosion").AddComponent<ParticleSystem>() });
+        Set(machine, "m_AnimationController", AddAnimationData(AddBlankRenderer(AddChild(machineObject, "Body")).gameObject, MISSION_CLIP_LENGTH, "RetractIdle", "Activate", "ActiveIdle", "Destroyed"));
+        Set(machine, "m_LightOrb", AddBlankRenderer(AddChild(machineObject, "LightOrb")));
+        Set(machine, "m_DestroyedParticles", new List<ParticleSystem> { AddChild(machineObject, "Explosion").AddComponent<ParticleSystem>() });
         Set(root.GetComponent<DisasterMachineContext>(), "m_DisasterMachineController", machine);
         return root;
     }
@@ -126,38 +125,38 @@ public static partial class Scenes
         MorbotKingGamePlayContext context = root.GetComponent<MorbotKingGamePlayContext>();
         MorbotKing king = BuildMorbotKing(root);
         Set(context, "m_MorbotKing", king);
-        Set(context, "m_TopLaneAnchorOverride", MissionAnchor(root, "TopLaneAnchor", new Vector3(-400f, 0f, 0f)));
-        Set(context, "m_BottomLaneAnchorOVerride", MissionAnchor(root, "BottomLaneAnchor", new Vector3(-400f, -310f, 0f)));
+        Set(context, "m_TopLaneAnchorOverride", AddAnchor(root, "TopLaneAnchor", new Vector3(-400f, 0f, 0f)));
+        Set(context, "m_BottomLaneAnchorOVerride", AddAnchor(root, "BottomLaneAnchor", new Vector3(-400f, -310f, 0f)));
 
         GamePlayMorbotKingPlayState play = ReplaceState<GamePlayMorbotKingPlayState>(root, "Play");
         Set(play, "m_MorbotKing", king);
         // The fight ends with the King, not with a time line.
         Set(play, "m_MissionDuration", float.MaxValue);
-        MissionChild(root.transform.Find("States").gameObject, "Winning").AddComponent<GamePlayWinningState>();
+        AddChild(root.transform.Find("States").gameObject, "Winning").AddComponent<GamePlayWinningState>();
 
         GamePlayMorbotKingOutroState outro = ReplaceState<GamePlayMorbotKingOutroState>(root, "Outro");
         Set(outro, "m_MorbotKing", king);
-        GameObject jumpObject = MissionChild(root, "MoroccoJump");
+        GameObject jumpObject = AddChild(root, "MoroccoJump");
         BezierPath jump = jumpObject.AddComponent<BezierPath>();
         Set(jump, "m_ControlPoints", new List<Transform>
         {
-            MissionAnchor(jumpObject, "Land", new Vector3(0f, -300f, 0f)),
-            MissionAnchor(jumpObject, "Top", new Vector3(150f, 200f, 0f)),
-            MissionAnchor(jumpObject, "Start", new Vector3(300f, 0f, 0f))
+            AddAnchor(jumpObject, "Land", new Vector3(0f, -300f, 0f)),
+            AddAnchor(jumpObject, "Top", new Vector3(150f, 200f, 0f)),
+            AddAnchor(jumpObject, "Start", new Vector3(300f, 0f, 0f))
         });
         Set(outro, "m_JumpPath", jump);
-        Set(outro, "m_OutOfScreenPosition", MissionAnchor(root, "OutOfScreen", new Vector3(-2500f, -300f, 0f)));
-        GameObject morocco = MissionRenderer(MissionChild(root, "Morocco")).gameObject;
-        Set(outro, "m_MoroccoController", MissionAnimationData(morocco, "JumpStart", "Jump", "JumpEnd", "RunCycle"));
+        Set(outro, "m_OutOfScreenPosition", AddAnchor(root, "OutOfScreen", new Vector3(-2500f, -300f, 0f)));
+        GameObject morocco = AddBlankRenderer(AddChild(root, "Morocco")).gameObject;
+        Set(outro, "m_MoroccoController", AddAnimationData(morocco, MISSION_CLIP_LENGTH, "JumpStart", "Jump", "JumpEnd", "RunCycle"));
         morocco.SetActive(false);
-        Set(outro, "m_DarkeningQuad", MissionRenderer(MissionChild(root, "DarkeningQuad")));
+        Set(outro, "m_DarkeningQuad", AddBlankRenderer(AddChild(root, "DarkeningQuad")));
         Set(outro, "m_MoroccoEscape", AudioClip.Create("MoroccoEscape", 4410, 1, 44100, false));
         return root;
     }
 
     public static MorbotKing BuildMorbotKing(GameObject parent)
     {
-        GameObject kingObject = MissionChild(parent, "MorbotKing");
+        GameObject kingObject = AddChild(parent, "MorbotKing");
         kingObject.transform.localPosition = new Vector3(700f, -150f, 0f);
         MorbotKing king = kingObject.AddComponent<MorbotKing>();
         Set(king, "m_Actions", kingObject.AddComponent<MorbotKingActions>());
@@ -167,10 +166,10 @@ public static partial class Scenes
         string[] partNames = { "Body", "Legs", "RightArm", "LeftArm", "RightCannon", "LeftCannon" };
         for (int i = 0; i < partNames.Length; i++)
         {
-            GameObject partObject = MissionRenderer(MissionChild(kingObject, partNames[i])).gameObject;
+            GameObject partObject = AddBlankRenderer(AddChild(kingObject, partNames[i])).gameObject;
             MorbotKingPart part = partObject.AddComponent<MorbotKingPart>();
             Set(part, "m_AnchorID", "KingAnchor" + partNames[i]);
-            Set(part, "m_Animator", MissionAnimationData(partObject, System.Enum.GetNames(typeof(MorbotKingAction.eMorbotKingAction))));
+            Set(part, "m_Animator", AddAnimationData(partObject, MISSION_CLIP_LENGTH, System.Enum.GetNames(typeof(MorbotKingAction.eMorbotKingAction))));
             childParts.Add(part);
             if (i >= 2)
             {
@@ -183,20 +182,20 @@ public static partial class Scenes
         Set(king, "m_LeftArm", detachable[1]);
         Set(king, "m_RightCannon", detachable[2]);
         Set(king, "m_LeftCannon", detachable[3]);
-        Set(king, "m_PartFinalDestination", MissionAnchor(kingObject, "PartFloor", new Vector3(0f, -600f, 0f)));
+        Set(king, "m_PartFinalDestination", AddAnchor(kingObject, "PartFloor", new Vector3(0f, -600f, 0f)));
 
-        GameObject obstacles = MissionChild(kingObject, "Spears");
+        GameObject obstacles = AddChild(kingObject, "Spears");
         MorbotsObstacleController obstacleController = obstacles.AddComponent<MorbotsObstacleController>();
         Set(obstacleController, "m_SmallSpearPrefab", RegisterIncident(BuildIncidentBase<Incident>("SmallSpear")));
         Set(obstacleController, "m_MediumSpearPrefab", RegisterIncident(BuildIncidentBase<Incident>("MediumSpear")));
         Set(obstacleController, "m_LargeSpearPrefab", RegisterIncident(BuildIncidentBase<Incident>("LargeSpear")));
         Set(king, "m_ObstacleController", obstacleController);
 
-        Set(king, "m_DeathExplosion", MissionChild(kingObject, "DeathExplosion").AddComponent<ParticleSystem>());
-        Set(king, "m_PartLossExplosion", MissionChild(kingObject, "PartLossExplosion").AddComponent<ParticleSystem>());
-        Set(king, "m_LightningExplosion", MissionChild(kingObject, "LightningExplosion").AddComponent<ParticleSystem>());
-        Set(king, "m_IntroDust", new List<ParticleSystem> { MissionChild(kingObject, "Dust").AddComponent<ParticleSystem>() });
-        Set(king, "m_PlasmaAura", MissionRenderer(MissionChild(kingObject, "PlasmaAura")));
+        Set(king, "m_DeathExplosion", AddChild(kingObject, "DeathExplosion").AddComponent<ParticleSystem>());
+        Set(king, "m_PartLossExplosion", AddChild(kingObject, "PartLossExplosion").AddComponent<ParticleSystem>());
+        Set(king, "m_LightningExplosion", AddChild(kingObject, "LightningExplosion").AddComponent<ParticleSystem>());
+        Set(king, "m_IntroDust", new List<ParticleSystem> { AddChild(kingObject, "Dust").AddComponent<ParticleSystem>() });
+        Set(king, "m_PlasmaAura", AddBlankRenderer(AddChild(kingObject, "PlasmaAura")));
         foreach (string clip in new[] { "m_TauntSFX", "m_HurtSFX", "m_LosePartSFX", "m_FinalExplosionSFX" })
         {
             Set(king, clip, AudioClip.Create(clip, 4410, 1, 44100, false));
@@ -211,17 +210,17 @@ public static partial class Scenes
     {
         GameObject root = BuildGamePlayContext<GamePlayContextMoroccoEscape>("GamePlayContextMoroccoEscape");
         GamePlayContextMoroccoEscape context = root.GetComponent<GamePlayContextMoroccoEscape>();
-        Set(context, "m_TopLaneAnchorOverride", MissionAnchor(root, "TopLaneAnchor", new Vector3(-200f, 0f, 0f)));
-        Set(context, "m_BottomLaneAnchorOVerride", MissionAnchor(root, "BottomLaneAnchor", new Vector3(-200f, -310f, 0f)));
+        Set(context, "m_TopLaneAnchorOverride", AddAnchor(root, "TopLaneAnchor", new Vector3(-200f, 0f, 0f)));
+        Set(context, "m_BottomLaneAnchorOVerride", AddAnchor(root, "BottomLaneAnchor", new Vector3(-200f, -310f, 0f)));
 
         MoroccoEscapeIntroState intro = ReplaceState<MoroccoEscapeIntroState>(root, "Intro");
-        GameObject introObject = MissionChild(root, "MoroccoIntro");
-        Set(intro, "m_Morocco", MissionAnimationData(MissionRenderer(MissionChild(introObject, "Morocco")).gameObject, "RunCycle", "JumpStart", "Jump", "JumpEnd"));
-        GameObject pod = MissionRenderer(MissionChild(introObject, "Pod")).gameObject;
+        GameObject introObject = AddChild(root, "MoroccoIntro");
+        Set(intro, "m_Morocco", AddAnimationData(AddBlankRenderer(AddChild(introObject, "Morocco")).gameObject, MISSION_CLIP_LENGTH, "RunCycle", "JumpStart", "Jump", "JumpEnd"));
+        GameObject pod = AddBlankRenderer(AddChild(introObject, "Pod")).gameObject;
         pod.transform.localPosition = new Vector3(-200f, -310f, 0f);
-        Set(intro, "m_Pod", MissionAnimationData(pod, "StartToBotRunCycle", "BotRunCycle"));
-        Set(intro, "m_EnterPodAnchor", MissionAnchor(introObject, "EnterPod", new Vector3(-200f, -250f, 0f)));
-        GameObject botsObject = MissionChild(introObject, "Bots");
+        Set(intro, "m_Pod", AddAnimationData(pod, MISSION_CLIP_LENGTH, "StartToBotRunCycle", "BotRunCycle"));
+        Set(intro, "m_EnterPodAnchor", AddAnchor(introObject, "EnterPod", new Vector3(-200f, -250f, 0f)));
+        GameObject botsObject = AddChild(introObject, "Bots");
         botsObject.transform.localPosition = new Vector3(-1500f, -310f, 0f);
         BotCollection bots = botsObject.AddComponent<BotCollection>();
         BoxCollider2D botsCollider = botsObject.AddComponent<BoxCollider2D>();
@@ -264,8 +263,8 @@ public static partial class Scenes
     private static void RegisterMorbots()
     {
         Resources.RegisterPrefab(MORBOT_PUPPETS_FOLDER + "Morbot", BuildMorbotPuppet());
-        GameObject weaponExplosion = MissionPrefabRoot("WeaponExplosion");
-        MissionChild(weaponExplosion, "Explosion").AddComponent<ParticleSystem>();
+        GameObject weaponExplosion = CreateInactiveRoot("WeaponExplosion");
+        AddChild(weaponExplosion, "Explosion").AddComponent<ParticleSystem>();
         Resources.RegisterPrefab(MORBOT_PUPPETS_FOLDER + "WeaponExplosion", weaponExplosion);
         Resources.RegisterPrefab(MORBOTS_FOLDER + "Morbot", BuildMorbot());
     }
@@ -275,7 +274,7 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildMorbot()
     {
-        GameObject root = MissionPrefabRoot("Morbot");
+        GameObject root = CreateInactiveRoot("Morbot");
         ResourceAssetLoader.Loader loader = root.AddComponent<ResourceAssetLoader.Loader>();
         Set(loader, "m_AssetFolder", MORBOT_PUPPETS_FOLDER);
         root.AddComponent<CharacterCustomization.Customizer>();
@@ -283,14 +282,14 @@ public static partial class Scenes
         MorbotContext morbot = root.AddComponent<MorbotContext>();
         Set(morbot, "m_AnimationController", animation);
         Set(morbot, "m_Loader", loader);
-        Set(morbot, "m_PuppetAnchor", MissionChild(root, "PuppetAnchor").transform);
+        Set(morbot, "m_PuppetAnchor", AddChild(root, "PuppetAnchor").transform);
         Set(morbot, "m_StartStateID", (string)eMorebotStateId.FLYING);
         root.AddComponent<MorbotsBuilder>();
 
-        GameObject states = MissionChild(root, "States");
+        GameObject states = AddChild(root, "States");
         for (int i = 0; i < MORBOT_STATES.Length; i++)
         {
-            MorbotState state = MissionChild(states, MORBOT_STATES[i][0]).AddComponent<MorbotState>();
+            MorbotState state = AddChild(states, MORBOT_STATES[i][0]).AddComponent<MorbotState>();
             Set(state, "m_MorbotStateId", MORBOT_STATES[i][0]);
             Set(state, "m_OnEndState", MORBOT_STATES[i][2]);
             bool loops = MORBOT_STATES[i][1].Length > 0;
@@ -304,11 +303,11 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildMorbotPuppet()
     {
-        GameObject root = MissionPrefabRoot("Morbot");
-        MissionRenderer(MissionChild(root, "Body"));
+        GameObject root = CreateInactiveRoot("Morbot");
+        AddBlankRenderer(AddChild(root, "Body"));
         foreach (string bone in new[] { "Glow", "Glow 2", "LeftHand 2", "Machine05", "TBottomArm_child" })
         {
-            MissionChild(root, bone);
+            AddChild(root, bone);
         }
         List<string> clips = new List<string> { "Transition" };
         for (int i = 0; i < MORBOT_STATES.Length; i++)
@@ -318,7 +317,7 @@ public static partial class Scenes
                 clips.Add(MORBOT_STATES[i][1]);
             }
         }
-        MissionAnimationData(root, clips.ToArray());
+        AddAnimationData(root, MISSION_CLIP_LENGTH, clips.ToArray());
         Object.DestroyImmediate(root.GetComponent<AnimationDataController>());
         return root;
     }
@@ -339,20 +338,20 @@ public static partial class Scenes
             Resources.RegisterPrefab(SPECIAL_EVENTS_FOLDER + city, BuildSpecialEvent(city));
         }
 
-        GameObject viewer = MissionPrefabRoot("IntroViewer");
+        GameObject viewer = CreateInactiveRoot("IntroViewer");
         Set(viewer.AddComponent<IntroViewer>(), "m_Camera", viewer.AddComponent<Camera>());
         Resources.RegisterPrefab(INTRO_PANELS_FOLDER + "IntroViewer", viewer);
         foreach (string size in new[] { "IntroPanelSmall", "IntroPanelLarge" })
         {
-            GameObject panelObject = MissionPrefabRoot(size);
+            GameObject panelObject = CreateInactiveRoot(size);
             IntroUIPanel panel = panelObject.AddComponent<IntroUIPanel>();
-            Set(panel, "m_Renderer", MissionRenderer(panelObject));
+            Set(panel, "m_Renderer", AddBlankRenderer(panelObject));
             panel.m_HiddenPositionDiff = new Vector3(0f, -1500f, 0f);
             Resources.RegisterPrefab(INTRO_PANELS_FOLDER + size, panelObject);
         }
-        GameObject fade = MissionPrefabRoot("IntroFadeController");
+        GameObject fade = CreateInactiveRoot("IntroFadeController");
         IntroFadeController fadeController = fade.AddComponent<IntroFadeController>();
-        Set(fadeController, "m_Renderer", MissionRenderer(fade));
+        Set(fadeController, "m_Renderer", AddBlankRenderer(fade));
         Set(fadeController, "m_FullColor", new Color(0f, 0f, 0f, 0.6f));
         Resources.RegisterPrefab(INTRO_PANELS_FOLDER + "IntroFadeController", fade);
     }
@@ -363,10 +362,10 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildLeaderEvent(string city)
     {
-        GameObject root = MissionPrefabRoot("MorbotLeaderEvent" + city);
+        GameObject root = CreateInactiveRoot("MorbotLeaderEvent" + city);
         SpecialEventFrostburg leaderEvent = root.AddComponent<SpecialEventFrostburg>();
 
-        GameObject controllerObject = MissionChild(root, "MorbotLeader");
+        GameObject controllerObject = AddChild(root, "MorbotLeader");
         ResourceAssetLoader.Loader loader = controllerObject.AddComponent<ResourceAssetLoader.Loader>();
         Set(loader, "m_AssetFolder", MORBOTS_FOLDER);
         SpecialEventMorbotController controller = controllerObject.AddComponent<SpecialEventMorbotController>();
@@ -377,22 +376,22 @@ public static partial class Scenes
         Set(controller, "m_TechnopolisChargingEffectPrefab", charging);
         Set(controller, "m_IntroAnchors", new List<Transform>
         {
-            MissionAnchor(controllerObject, "Intro0", new Vector3(1200f, 400f, 0f)),
-            MissionAnchor(controllerObject, "Intro1", new Vector3(600f, 300f, 0f)),
-            MissionAnchor(controllerObject, "Intro2", new Vector3(300f, 250f, 0f))
+            AddAnchor(controllerObject, "Intro0", new Vector3(1200f, 400f, 0f)),
+            AddAnchor(controllerObject, "Intro1", new Vector3(600f, 300f, 0f)),
+            AddAnchor(controllerObject, "Intro2", new Vector3(300f, 250f, 0f))
         });
-        Set(controller, "m_HoverBotStateAnchorShootRoad", MissionAnchor(controllerObject, "HoverBotRoad", new Vector3(300f, 250f, 0f)));
-        Set(controller, "m_HoverVehicleStateAnchorShootRoad", MissionAnchor(controllerObject, "HoverVehicleRoad", new Vector3(350f, 250f, 0f)));
-        Set(controller, "m_HoverSpecialStateAnchorShootRoad", MissionAnchor(controllerObject, "HoverSpecialRoad", new Vector3(400f, 250f, 0f)));
-        Set(controller, "m_HoverBotStateAnchorShootBot", MissionAnchor(controllerObject, "HoverBotBot", new Vector3(-300f, 250f, 0f)));
-        Set(controller, "m_HoverVehicleStateAnchorShootBot", MissionAnchor(controllerObject, "HoverVehicleBot", new Vector3(-350f, 250f, 0f)));
-        Set(controller, "m_HoverSpecialStateAnchorShootBot", MissionAnchor(controllerObject, "HoverSpecialBot", new Vector3(-400f, 250f, 0f)));
+        Set(controller, "m_HoverBotStateAnchorShootRoad", AddAnchor(controllerObject, "HoverBotRoad", new Vector3(300f, 250f, 0f)));
+        Set(controller, "m_HoverVehicleStateAnchorShootRoad", AddAnchor(controllerObject, "HoverVehicleRoad", new Vector3(350f, 250f, 0f)));
+        Set(controller, "m_HoverSpecialStateAnchorShootRoad", AddAnchor(controllerObject, "HoverSpecialRoad", new Vector3(400f, 250f, 0f)));
+        Set(controller, "m_HoverBotStateAnchorShootBot", AddAnchor(controllerObject, "HoverBotBot", new Vector3(-300f, 250f, 0f)));
+        Set(controller, "m_HoverVehicleStateAnchorShootBot", AddAnchor(controllerObject, "HoverVehicleBot", new Vector3(-350f, 250f, 0f)));
+        Set(controller, "m_HoverSpecialStateAnchorShootBot", AddAnchor(controllerObject, "HoverSpecialBot", new Vector3(-400f, 250f, 0f)));
         Set(controller, "m_TransitionShootRoadToBotAnchors", new List<Transform>
         {
-            MissionAnchor(controllerObject, "Transition0", new Vector3(0f, 400f, 0f)),
-            MissionAnchor(controllerObject, "Transition1", new Vector3(-300f, 250f, 0f))
+            AddAnchor(controllerObject, "Transition0", new Vector3(0f, 400f, 0f)),
+            AddAnchor(controllerObject, "Transition1", new Vector3(-300f, 250f, 0f))
         });
-        Set(controller, "m_OutroParticles", new List<ParticleSystem> { MissionChild(controllerObject, "Outro").AddComponent<ParticleSystem>() });
+        Set(controller, "m_OutroParticles", new List<ParticleSystem> { AddChild(controllerObject, "Outro").AddComponent<ParticleSystem>() });
         Set(leaderEvent, "m_SpecialEventMorbotController", controller);
         Set(leaderEvent, "m_AttackPrefabs", new List<MorbotLeaderShootingIncident> { BuildShootingIncident(), BuildSprayIncident() });
         return root;
@@ -400,9 +399,9 @@ public static partial class Scenes
 
     private static MorbotLeaderChargingEffect BuildChargingEffect()
     {
-        GameObject root = MissionPrefabRoot("ChargingEffect");
+        GameObject root = CreateInactiveRoot("ChargingEffect");
         MorbotLeaderChargingEffect effect = root.AddComponent<MorbotLeaderChargingEffect>();
-        Set(effect, "m_Particles", new List<ParticleSystem> { MissionChild(root, "Glow").AddComponent<ParticleSystem>() });
+        Set(effect, "m_Particles", new List<ParticleSystem> { AddChild(root, "Glow").AddComponent<ParticleSystem>() });
         Resources.RegisterPrefab(INCIDENTS_FOLDER + "ChargingEffect", root);
         return effect;
     }
@@ -413,21 +412,21 @@ public static partial class Scenes
     /// </summary>
     public static GameObject BuildSpecialEvent(string city)
     {
-        GameObject root = MissionPrefabRoot("SpecialEvent" + city);
+        GameObject root = CreateInactiveRoot("SpecialEvent" + city);
         SpecialEventMultipleIncidents specialEvent;
         if (city == "SeaweedTown")
         {
             specialEvent = root.AddComponent<SpecialEventSeaweedTown>();
-            Set(specialEvent, "m_CloudParticles", MissionChild(root, "Clouds").AddComponent<ParticleSystem>());
+            Set(specialEvent, "m_CloudParticles", AddChild(root, "Clouds").AddComponent<ParticleSystem>());
 
             // The city's weather, which the storm darkens and floods with heavy rain.
-            GameObject weatherObject = MissionChild(root, "Weather");
+            GameObject weatherObject = AddChild(root, "Weather");
             WeaterController weather = weatherObject.AddComponent<WeaterController>();
-            Set(weather, "m_LightRain", MissionChild(weatherObject, "LightRain").AddComponent<ParticleSystem>());
-            GameObject heavyRainAnchor = MissionChild(weatherObject, "HeavyRainAnchor");
-            Set(weather, "m_HeavyRain", MissionChild(heavyRainAnchor, "HeavyRain").AddComponent<ParticleSystem>());
+            Set(weather, "m_LightRain", AddChild(weatherObject, "LightRain").AddComponent<ParticleSystem>());
+            GameObject heavyRainAnchor = AddChild(weatherObject, "HeavyRainAnchor");
+            Set(weather, "m_HeavyRain", AddChild(heavyRainAnchor, "HeavyRain").AddComponent<ParticleSystem>());
             Set(weather, "m_HeavyRainAnchor", heavyRainAnchor);
-            Set(weather, "m_Darken", MissionRenderer(MissionChild(weatherObject, "Darken")).gameObject);
+            Set(weather, "m_Darken", AddBlankRenderer(AddChild(weatherObject, "Darken")).gameObject);
         }
         else
         {
@@ -435,12 +434,12 @@ public static partial class Scenes
         }
         Set(specialEvent, "m_IncidentPrefabs", new List<Incident> { BuildLightningIncident() });
 
-        GameObject introObject = MissionChild(root, "Intro");
+        GameObject introObject = AddChild(root, "Intro");
         SpecialEventIntroController intro = introObject.AddComponent<SpecialEventIntroController>();
-        Set(intro, "m_EnvironmentParticleSystems", new[] { MissionChild(introObject, "Environment").AddComponent<ParticleSystem>() });
+        Set(intro, "m_EnvironmentParticleSystems", new[] { AddChild(introObject, "Environment").AddComponent<ParticleSystem>() });
         Set(intro, "m_IntroIncidents", new List<SpecialEventIntroIncident>());
-        Set(intro, "m_StartPositions", new List<Transform> { MissionAnchor(introObject, "Start", new Vector3(300f, 600f, 0f)) });
-        Set(intro, "m_EndPositions", new List<Transform> { MissionAnchor(introObject, "End", new Vector3(300f, 0f, 0f)) });
+        Set(intro, "m_StartPositions", new List<Transform> { AddAnchor(introObject, "Start", new Vector3(300f, 600f, 0f)) });
+        Set(intro, "m_EndPositions", new List<Transform> { AddAnchor(introObject, "End", new Vector3(300f, 0f, 0f)) });
         Set(specialEvent, "m_SpecialEventIntroController", intro);
         return root;
     }
@@ -458,27 +457,27 @@ public static partial class Scenes
 
     private static T BuildIncidentBase<T>(string name) where T : Incident
     {
-        GameObject root = MissionPrefabRoot(name);
+        GameObject root = CreateInactiveRoot(name);
         BoxCollider2D collider = root.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
         collider.size = new Vector2(150f, 200f);
         collider.offset = new Vector2(0f, 100f);
         T incident = root.AddComponent<T>();
         Set(incident, "m_Collider", collider);
-        GameObject impactObject = MissionChild(root, "Impact");
+        GameObject impactObject = AddChild(root, "Impact");
         Impact impact = impactObject.AddComponent<Impact>();
-        Set(impact, "m_Particles", new List<ParticleSystem> { MissionChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
+        Set(impact, "m_Particles", new List<ParticleSystem> { AddChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
         Set(incident, "m_Impact", impact);
         return incident;
     }
 
     private static TargetHint BuildTargetHint(GameObject parent)
     {
-        GameObject hintObject = MissionChild(parent, "TargetHint");
+        GameObject hintObject = AddChild(parent, "TargetHint");
         TargetHint hint = hintObject.AddComponent<TargetHint>();
-        Set(hint, "m_HintAnimationAnchor", MissionChild(hintObject, "Anchor").transform);
-        Set(hint, "m_HintSprite", MissionRenderer(MissionChild(hintObject, "Sprite")));
-        Set(hint, "m_OutLine", MissionRenderer(MissionChild(hintObject, "Outline")));
+        Set(hint, "m_HintAnimationAnchor", AddChild(hintObject, "Anchor").transform);
+        Set(hint, "m_HintSprite", AddBlankRenderer(AddChild(hintObject, "Sprite")));
+        Set(hint, "m_OutLine", AddBlankRenderer(AddChild(hintObject, "Outline")));
         return hint;
     }
 
@@ -490,7 +489,7 @@ public static partial class Scenes
     {
         MorbotLeaderShootingIncident incident = BuildIncidentBase<MorbotLeaderShootingIncident>("MorbotLeaderShootingIncident");
         Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
-        GameObject projectile = MissionRenderer(MissionChild(incident.gameObject, "Projectile")).gameObject;
+        GameObject projectile = AddBlankRenderer(AddChild(incident.gameObject, "Projectile")).gameObject;
         Set(incident, "m_IncidentProjectile", projectile.AddComponent<GenericMorbotProjectile>());
         return RegisterIncident(incident);
     }
@@ -502,21 +501,21 @@ public static partial class Scenes
     {
         MorbotLeaderSprayIncident incident = BuildIncidentBase<MorbotLeaderSprayIncident>("MorbotLeaderSprayIncident");
         Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
-        GameObject projectile = MissionRenderer(MissionChild(incident.gameObject, "Projectile")).gameObject;
+        GameObject projectile = AddBlankRenderer(AddChild(incident.gameObject, "Projectile")).gameObject;
         Set(incident, "m_IncidentProjectile", projectile.AddComponent<GenericMorbotProjectile>());
 
-        GameObject flames = MissionChild(incident.gameObject, "FlameThrower");
+        GameObject flames = AddChild(incident.gameObject, "FlameThrower");
         FlameThrower flameThrower = flames.AddComponent<FlameThrower>();
-        Set(flameThrower, "m_FlameThrowerAimTransform", MissionChild(flames, "Aim").transform);
-        GameObject fire = MissionChild(flames, "Fire");
+        Set(flameThrower, "m_FlameThrowerAimTransform", AddChild(flames, "Aim").transform);
+        GameObject fire = AddChild(flames, "Fire");
         Set(flameThrower, "m_FireParticles", fire.AddComponent<ParticleSystem>());
         Set(flameThrower, "m_FireRenderer", fire.AddComponent<ParticleSystemRenderer>());
-        GameObject fireBack = MissionChild(flames, "FireBack");
+        GameObject fireBack = AddChild(flames, "FireBack");
         Set(flameThrower, "m_FireBackShadow", fireBack.AddComponent<ParticleSystem>());
         Set(flameThrower, "m_FireBackRenderer", fireBack.AddComponent<ParticleSystemRenderer>());
-        Set(flameThrower, "m_FireImpact", MissionChild(flames, "Impact").AddComponent<ParticleSystem>());
-        Set(flameThrower, "m_FireImpactShadow", MissionChild(flames, "ImpactShadow").AddComponent<ParticleSystem>());
-        GameObject triggerObject = MissionChild(flames, "Trigger");
+        Set(flameThrower, "m_FireImpact", AddChild(flames, "Impact").AddComponent<ParticleSystem>());
+        Set(flameThrower, "m_FireImpactShadow", AddChild(flames, "ImpactShadow").AddComponent<ParticleSystem>());
+        GameObject triggerObject = AddChild(flames, "Trigger");
         BoxCollider2D triggerCollider = triggerObject.AddComponent<BoxCollider2D>();
         triggerCollider.isTrigger = true;
         triggerCollider.size = new Vector2(800f, 200f);
@@ -534,10 +533,10 @@ public static partial class Scenes
     {
         LightningBoltsIncident incident = BuildIncidentBase<LightningBoltsIncident>("LightningBoltsIncident");
         Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
-        GameObject boltObject = MissionChild(incident.gameObject, "Bolt");
+        GameObject boltObject = AddChild(incident.gameObject, "Bolt");
         LightningBolt bolt = boltObject.AddComponent<LightningBolt>();
         Set(bolt, "m_ImpactAnimation", new AnimationDataController.PlayerAnimationData("Strike"));
-        Set(bolt, "m_Animations", new List<AnimationDataController> { MissionAnimationData(MissionChild(boltObject, "Strike"), "Strike") });
+        Set(bolt, "m_Animations", new List<AnimationDataController> { AddAnimationData(AddChild(boltObject, "Strike"), MISSION_CLIP_LENGTH, "Strike") });
         Set(incident, "m_LightningBolt", bolt);
         return RegisterIncident(incident);
     }
@@ -550,71 +549,71 @@ public static partial class Scenes
     /// </summary>
     private static void RegisterSpecials()
     {
-        GameObject waterJet = MissionPrefabRoot("WaterJetSpecial");
+        GameObject waterJet = CreateInactiveRoot("WaterJetSpecial");
         WaterJetSpecial waterJetSpecial = waterJet.AddComponent<WaterJetSpecial>();
         Set(waterJetSpecial, "m_Collider", MissionSpecialCollider(waterJet));
-        Set(waterJetSpecial, "m_JetParticles", new List<ParticleSystem> { MissionChild(waterJet, "Jet").AddComponent<ParticleSystem>() });
+        Set(waterJetSpecial, "m_JetParticles", new List<ParticleSystem> { AddChild(waterJet, "Jet").AddComponent<ParticleSystem>() });
         MissionSpecialSFX(waterJetSpecial);
         Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "WaterJetSpecial", waterJet);
 
-        GameObject leap = MissionPrefabRoot("PrimalLeapLandingSpecial");
+        GameObject leap = CreateInactiveRoot("PrimalLeapLandingSpecial");
         PrimalLeapLandingSpecial leapSpecial = leap.AddComponent<PrimalLeapLandingSpecial>();
         Set(leapSpecial, "m_Collider", MissionSpecialCollider(leap));
-        Set(leapSpecial, "m_LandingParticles", MissionChild(leap, "Landing").AddComponent<ParticleSystem>());
+        Set(leapSpecial, "m_LandingParticles", AddChild(leap, "Landing").AddComponent<ParticleSystem>());
         MissionSpecialSFX(leapSpecial);
         Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "PrimalLeapLandingSpecial", leap);
 
-        GameObject rage = MissionPrefabRoot("PrimalRageSpecial");
+        GameObject rage = CreateInactiveRoot("PrimalRageSpecial");
         PrimalRageSpecial rageSpecial = rage.AddComponent<PrimalRageSpecial>();
         List<AnimationDataController> waves = new List<AnimationDataController>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject wave = MissionChild(rage, "Wave" + i);
+            GameObject wave = AddChild(rage, "Wave" + i);
             MissionSpecialCollider(wave);
-            waves.Add(MissionAnimationData(wave, "play"));
+            waves.Add(AddAnimationData(wave, MISSION_CLIP_LENGTH, "play"));
         }
         Set(rageSpecial, "m_AnimationControllers", waves);
         MissionSpecialSFX(rageSpecial);
         Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "PrimalRageSpecial", rage);
 
-        GameObject dash = MissionPrefabRoot("QuickShadowDashSpecial");
+        GameObject dash = CreateInactiveRoot("QuickShadowDashSpecial");
         QuickShadowDashSpecial dashSpecial = dash.AddComponent<QuickShadowDashSpecial>();
         Set(dashSpecial, "m_Collider", MissionSpecialCollider(dash));
-        Set(dashSpecial, "m_EndAnchor", MissionAnchor(dash, "End", new Vector3(600f, 0f, 0f)));
-        Set(dashSpecial, "m_ColliderExpandTarget", MissionAnchor(dash, "ExpandTarget", new Vector3(600f, 0f, 0f)));
+        Set(dashSpecial, "m_EndAnchor", AddAnchor(dash, "End", new Vector3(600f, 0f, 0f)));
+        Set(dashSpecial, "m_ColliderExpandTarget", AddAnchor(dash, "ExpandTarget", new Vector3(600f, 0f, 0f)));
         MissionSpecialSFX(dashSpecial);
         Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "QuickShadowDashSpecial", dash);
 
-        GameObject waterJump = MissionPrefabRoot("WaterJetJumpSpecial");
+        GameObject waterJump = CreateInactiveRoot("WaterJetJumpSpecial");
         WaterJetJumpSpecial waterJumpSpecial = waterJump.AddComponent<WaterJetJumpSpecial>();
-        Set(waterJumpSpecial, "m_JetAnchor", MissionAnchor(waterJump, "JetAnchor", Vector3.zero));
-        Set(waterJumpSpecial, "m_JetParticles", new List<ParticleSystem> { MissionChild(waterJump, "Jet").AddComponent<ParticleSystem>() });
+        Set(waterJumpSpecial, "m_JetAnchor", AddAnchor(waterJump, "JetAnchor", Vector3.zero));
+        Set(waterJumpSpecial, "m_JetParticles", new List<ParticleSystem> { AddChild(waterJump, "Jet").AddComponent<ParticleSystem>() });
         MissionSpecialSFX(waterJumpSpecial);
         Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "WaterJetJumpSpecial", waterJump);
 
-        GameObject blades = MissionPrefabRoot("BladeHelicopterJumpSpecial");
+        GameObject blades = CreateInactiveRoot("BladeHelicopterJumpSpecial");
         BladeHelicopterJumpSpecial bladesSpecial = blades.AddComponent<BladeHelicopterJumpSpecial>();
-        Set(bladesSpecial, "m_DustAnchor", MissionAnchor(blades, "DustAnchor", Vector3.zero));
-        Set(bladesSpecial, "m_DustParticles", new List<ParticleSystem> { MissionChild(blades, "Dust").AddComponent<ParticleSystem>() });
+        Set(bladesSpecial, "m_DustAnchor", AddAnchor(blades, "DustAnchor", Vector3.zero));
+        Set(bladesSpecial, "m_DustParticles", new List<ParticleSystem> { AddChild(blades, "Dust").AddComponent<ParticleSystem>() });
         MissionSpecialSFX(bladesSpecial);
         Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "BladeHelicopterJumpSpecial", blades);
 
-        GameObject wingBlade = MissionPrefabRoot("OptimusWingBladeSpecial");
+        GameObject wingBlade = CreateInactiveRoot("OptimusWingBladeSpecial");
         OptimusWingBladeJumpSpecial wingBladeSpecial = wingBlade.AddComponent<OptimusWingBladeJumpSpecial>();
-        Set(wingBladeSpecial, "m_ParticleSystem", MissionChild(wingBlade, "Blade").AddComponent<ParticleSystem>());
+        Set(wingBladeSpecial, "m_ParticleSystem", AddChild(wingBlade, "Blade").AddComponent<ParticleSystem>());
         MissionSpecialSFX(wingBladeSpecial);
         Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "OptimusWingBladeSpecial", wingBlade);
 
-        GameObject chaseLight = MissionPrefabRoot("ChaseLightJumpSpecial");
+        GameObject chaseLight = CreateInactiveRoot("ChaseLightJumpSpecial");
         ChaseLightJumpSpecial chaseLightSpecial = chaseLight.AddComponent<ChaseLightJumpSpecial>();
-        Set(chaseLightSpecial, "m_ParticleSystem", MissionChild(chaseLight, "Light").AddComponent<ParticleSystem>());
+        Set(chaseLightSpecial, "m_ParticleSystem", AddChild(chaseLight, "Light").AddComponent<ParticleSystem>());
         MissionSpecialSFX(chaseLightSpecial);
         Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "ChaseLightJumpSpecial", chaseLight);
 
-        GameObject boulder = MissionPrefabRoot("BoulderJumpSpecial");
+        GameObject boulder = CreateInactiveRoot("BoulderJumpSpecial");
         BoulderJumpSpecial boulderSpecial = boulder.AddComponent<BoulderJumpSpecial>();
-        Set(boulderSpecial, "m_FXAnchor", MissionAnchor(boulder, "FXAnchor", Vector3.zero));
-        Set(boulderSpecial, "m_DustParticles", new List<ParticleSystem> { MissionChild(boulder, "Dust").AddComponent<ParticleSystem>() });
+        Set(boulderSpecial, "m_FXAnchor", AddAnchor(boulder, "FXAnchor", Vector3.zero));
+        Set(boulderSpecial, "m_DustParticles", new List<ParticleSystem> { AddChild(boulder, "Dust").AddComponent<ParticleSystem>() });
         MissionSpecialSFX(boulderSpecial);
         Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "BoulderJumpSpecial", boulder);
     }
@@ -625,7 +624,7 @@ public static partial class Scenes
     /// </summary>
     static partial void AddGamePlayContextParts(GameObject contextRoot)
     {
-        MissionChild(contextRoot, "SpecialPool").AddComponent<SpecialPoolController>();
+        AddChild(contextRoot, "SpecialPool").AddComponent<SpecialPoolController>();
     }
 
     /// <summary>
@@ -641,20 +640,20 @@ public static partial class Scenes
         // The bot's animator also holds the clips of its power.
         Animator animator = characterRoot.GetComponent<Animator>();
         List<AnimationClip> clips = new List<AnimationClip>(animator.runtimeAnimatorController.animationClips);
-        clips.Add(MissionClip(POWER_START_CLIP, MISSION_CLIP_LENGTH));
-        clips.Add(MissionClip(POWER_LOOP_CLIP, POWER_LOOP_LENGTH));
-        clips.Add(MissionClip(POWER_END_CLIP, MISSION_CLIP_LENGTH));
+        clips.Add(CreateClip(POWER_START_CLIP, MISSION_CLIP_LENGTH));
+        clips.Add(CreateClip(POWER_LOOP_CLIP, POWER_LOOP_LENGTH));
+        clips.Add(CreateClip(POWER_END_CLIP, MISSION_CLIP_LENGTH));
         animator.runtimeAnimatorController = new RuntimeAnimatorController(clips.ToArray());
 
-        GameObject vfxObject = MissionChild(characterRoot, "PowerUpVFX");
+        GameObject vfxObject = AddChild(characterRoot, "PowerUpVFX");
         PowerUpVFX vfx = vfxObject.AddComponent<PowerUpVFX>();
-        Set(vfx, "m_VFXVisual", MissionRenderer(MissionChild(vfxObject, "Visual")).gameObject);
-        Set(vfx, "m_Rays", MissionRenderer(MissionChild(vfxObject, "Rays")).gameObject);
-        Set(vfx, "m_Aura", MissionRenderer(MissionChild(vfxObject, "Aura")).gameObject);
-        Set(vfx, "m_LandingParticleSystem", MissionChild(vfxObject, "Landing").AddComponent<ParticleSystem>());
+        Set(vfx, "m_VFXVisual", AddBlankRenderer(AddChild(vfxObject, "Visual")).gameObject);
+        Set(vfx, "m_Rays", AddBlankRenderer(AddChild(vfxObject, "Rays")).gameObject);
+        Set(vfx, "m_Aura", AddBlankRenderer(AddChild(vfxObject, "Aura")).gameObject);
+        Set(vfx, "m_LandingParticleSystem", AddChild(vfxObject, "Landing").AddComponent<ParticleSystem>());
         Set(character, "m_PowerUpVFX", vfx);
 
-        BoxCollider2D transformingCollider = MissionChild(characterRoot, "TransformingCollider").AddComponent<BoxCollider2D>();
+        BoxCollider2D transformingCollider = AddChild(characterRoot, "TransformingCollider").AddComponent<BoxCollider2D>();
         transformingCollider.size = new Vector2(300f, 300f);
         transformingCollider.enabled = false;
         Set(character, "m_TransformingToSpecialModeCollider", transformingCollider);
@@ -664,7 +663,7 @@ public static partial class Scenes
         {
             // The catch of a morbot, at the end of a catch-baddies part.
             List<State> normalSubStates = (List<State>)typeof(CharacterState).GetField("m_SubStates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mode);
-            normalSubStates.Add(MissionSubState<CatchMorbotSubState>(mode.gameObject, eCharacterSubStateId.CATCH_MORBOT, eCharacterSubStateId.NONE,
+            normalSubStates.Add(AddCharacterSubState<CatchMorbotSubState>(mode.gameObject, eCharacterSubStateId.CATCH_MORBOT, eCharacterSubStateId.NONE,
                 eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
 
             foreach (CharacterSubState subState in mode.GetComponentsInChildren<CharacterSubState>(true))
@@ -675,20 +674,20 @@ public static partial class Scenes
                     Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.TRANSFORMING_SPECIAL);
                 }
             }
-            TransformingSpecialSubState transformingSpecial = MissionSubState<TransformingSpecialSubState>(mode.gameObject, eCharacterSubStateId.TRANSFORMING_SPECIAL, eCharacterSubStateId.NONE,
+            TransformingSpecialSubState transformingSpecial = AddCharacterSubState<TransformingSpecialSubState>(mode.gameObject, eCharacterSubStateId.TRANSFORMING_SPECIAL, eCharacterSubStateId.NONE,
                 eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
             Set(transformingSpecial, "m_OnChangeState", (string)eCharacterStateId.SPECIAL_MODE);
             List<State> modeSubStates = (List<State>)typeof(CharacterState).GetField("m_SubStates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mode);
             modeSubStates.Add(transformingSpecial);
         }
 
-        GameObject modeObject = MissionChild(characterRoot, eCharacterStateId.SPECIAL_MODE);
+        GameObject modeObject = AddChild(characterRoot, eCharacterStateId.SPECIAL_MODE);
         CharacterState specialMode;
         if (characterId == GameEnums.eCharacters.QUICKSHADOW)
         {
             specialMode = modeObject.AddComponent<QuickShadowSpecialModeState>();
-            GameObject flames = MissionChild(modeObject, "Flames");
-            MissionChild(flames, "Flame").AddComponent<ParticleSystem>();
+            GameObject flames = AddChild(modeObject, "Flames");
+            AddChild(flames, "Flame").AddComponent<ParticleSystem>();
             Set(specialMode, "m_SpecialFlameFXContainer", flames.transform);
         }
         else
@@ -704,39 +703,39 @@ public static partial class Scenes
         CharacterSubState running;
         if (characterId == GameEnums.eCharacters.QUICKSHADOW)
         {
-            running = MissionSubState<QuickShadowRunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
+            running = AddCharacterSubState<QuickShadowRunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
         }
         else if (characterId == GameEnums.eCharacters.BOULDER)
         {
-            running = MissionSubState<BoulderSpecialRunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
+            running = AddCharacterSubState<BoulderSpecialRunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
         }
         else
         {
-            running = MissionSubState<RunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
+            running = AddCharacterSubState<RunningSubState>(modeObject, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE);
         }
         Set(running, "m_OnSpecialPress", (string)eCharacterSubStateId.USING_SPECIAL_POWER);
         Set(running, "m_OnSpecialDone", (string)eCharacterSubStateId.SPECIAL_DONE);
         subStates.Add(running);
 
-        subStates.Add(MissionSubState<JumpingSubState>(modeObject, eCharacterSubStateId.JUMPING, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
-        subStates.Add(MissionSubState<JumpLandingSubState>(modeObject, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(AddCharacterSubState<JumpingSubState>(modeObject, eCharacterSubStateId.JUMPING, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+        subStates.Add(AddCharacterSubState<JumpLandingSubState>(modeObject, eCharacterSubStateId.JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
         if (characterId == GameEnums.eCharacters.QUICKSHADOW)
         {
-            subStates.Add(MissionSubState<QuickShadowDoubleJumpState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+            subStates.Add(AddCharacterSubState<QuickShadowDoubleJumpState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
         }
         else
         {
-            subStates.Add(MissionSubState<BotDoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
+            subStates.Add(AddCharacterSubState<BotDoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
         }
-        subStates.Add(MissionSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
-        subStates.Add(MissionSubState<ChangingLaneSubState>(modeObject, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(AddCharacterSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
+        subStates.Add(AddCharacterSubState<ChangingLaneSubState>(modeObject, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE));
         subStates.Add(BuildPowerSubState(modeObject, characterId));
-        subStates.Add(MissionSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
-        subStates.Add(MissionSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
-        subStates.Add(MissionSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
-        subStates.Add(MissionSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(AddCharacterSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(AddCharacterSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(AddCharacterSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(AddCharacterSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
 
-        SpecialDoneSubState specialDone = MissionSubState<SpecialDoneSubState>(modeObject, eCharacterSubStateId.SPECIAL_DONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
+        SpecialDoneSubState specialDone = AddCharacterSubState<SpecialDoneSubState>(modeObject, eCharacterSubStateId.SPECIAL_DONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
         foreach (string field in new[] { "m_OnSpecialDoneOnTopLaneAnimationStart", "m_OnSpecialDoneOnTopLaneAnimationMiddle", "m_OnSpecialDoneOnTopLaneAnimationEnd",
             "m_OnSpecialDoneOnButtomLaneAnimationStart", "m_OnSpecialDoneOnButtomLaneAnimationMiddle", "m_OnSpecialDoneOnButtomLaneAnimationEnd" })
         {
@@ -771,48 +770,48 @@ public static partial class Scenes
         switch (characterId)
         {
             case GameEnums.eCharacters.HEATWAVE:
-                WaterJetAttackSubState waterJet = MissionSubState<WaterJetAttackSubState>(modeObject, id, running, none, none, none);
-                Set(waterJet, "m_StartPointAnchor", MissionAnchor(waterJet.gameObject, "JetStart", new Vector3(100f, 100f, 0f)));
-                Set(waterJet, "m_EndPointAnchor", MissionAnchor(waterJet.gameObject, "JetEnd", new Vector3(1300f, 100f, 0f)));
+                WaterJetAttackSubState waterJet = AddCharacterSubState<WaterJetAttackSubState>(modeObject, id, running, none, none, none);
+                Set(waterJet, "m_StartPointAnchor", AddAnchor(waterJet.gameObject, "JetStart", new Vector3(100f, 100f, 0f)));
+                Set(waterJet, "m_EndPointAnchor", AddAnchor(waterJet.gameObject, "JetEnd", new Vector3(1300f, 100f, 0f)));
                 Set(waterJet, "m_MinParticleInfo", MissionParticleInfo(0.2f, 0f));
                 Set(waterJet, "m_MaxParticleInfo", MissionParticleInfo(0.6f, 30f));
                 return waterJet;
             case GameEnums.eCharacters.BUMBLEBEE:
-                RaptorAttackSubState raptor = MissionSubState<RaptorAttackSubState>(modeObject, id, running, none, changingLane, none);
+                RaptorAttackSubState raptor = AddCharacterSubState<RaptorAttackSubState>(modeObject, id, running, none, changingLane, none);
                 Set(raptor, "m_TransitionToLoopAnimation", new AnimationDataController.PlayerAnimationData());
                 Set(raptor, "m_TransitionToEndAnimation", new AnimationDataController.PlayerAnimationData());
-                Set(raptor, "m_FlyingParticleSystem", MissionChild(raptor.gameObject, "Flying").AddComponent<ParticleSystem>());
-                Set(raptor, "m_StartPointAnchor", MissionAnchor(raptor.gameObject, "LandingStart", new Vector3(100f, 0f, 0f)));
-                Set(raptor, "m_EndPointAnchor", MissionAnchor(raptor.gameObject, "LandingEnd", new Vector3(900f, 0f, 0f)));
+                Set(raptor, "m_FlyingParticleSystem", AddChild(raptor.gameObject, "Flying").AddComponent<ParticleSystem>());
+                Set(raptor, "m_StartPointAnchor", AddAnchor(raptor.gameObject, "LandingStart", new Vector3(100f, 0f, 0f)));
+                Set(raptor, "m_EndPointAnchor", AddAnchor(raptor.gameObject, "LandingEnd", new Vector3(900f, 0f, 0f)));
                 return raptor;
             case GameEnums.eCharacters.OPTIMUS_PRIME:
-                return MissionSubState<PrimalRagePowerSubState>(modeObject, id, running, none, none, none);
+                return AddCharacterSubState<PrimalRagePowerSubState>(modeObject, id, running, none, none, none);
             case GameEnums.eCharacters.QUICKSHADOW:
-                QuickShadowDashSubState dash = MissionSubState<QuickShadowDashSubState>(modeObject, id, running, none, none, none);
-                Set(dash, "m_OnBeginParticleSystem", MissionChild(dash.gameObject, "BeginBurst").AddComponent<ParticleSystem>());
-                Set(dash, "m_OnEndParticleSystem", MissionChild(dash.gameObject, "EndBurst").AddComponent<ParticleSystem>());
+                QuickShadowDashSubState dash = AddCharacterSubState<QuickShadowDashSubState>(modeObject, id, running, none, none, none);
+                Set(dash, "m_OnBeginParticleSystem", AddChild(dash.gameObject, "BeginBurst").AddComponent<ParticleSystem>());
+                Set(dash, "m_OnEndParticleSystem", AddChild(dash.gameObject, "EndBurst").AddComponent<ParticleSystem>());
                 return dash;
             case GameEnums.eCharacters.BLADES:
-                WhirlwindPowerSubState whirlwind = MissionSubState<WhirlwindPowerSubState>(modeObject, id, running, none, none, none);
-                GameObject bladeFX = MissionChild(whirlwind.gameObject, "BladeFX");
-                Set(whirlwind, "m_BladeFX", MissionAnimationData(bladeFX, "start").Animator);
+                WhirlwindPowerSubState whirlwind = AddCharacterSubState<WhirlwindPowerSubState>(modeObject, id, running, none, none, none);
+                GameObject bladeFX = AddChild(whirlwind.gameObject, "BladeFX");
+                Set(whirlwind, "m_BladeFX", AddAnimationData(bladeFX, MISSION_CLIP_LENGTH, "start").Animator);
                 MissionSpecialCollider(bladeFX);
-                Set(whirlwind, "m_ParticleSystem", new[] { MissionChild(whirlwind.gameObject, "Wind").AddComponent<ParticleSystem>() });
+                Set(whirlwind, "m_ParticleSystem", new[] { AddChild(whirlwind.gameObject, "Wind").AddComponent<ParticleSystem>() });
                 return whirlwind;
             case GameEnums.eCharacters.CHASE:
-                LightningShieldPowerSubState shield = MissionSubState<LightningShieldPowerSubState>(modeObject, id, running, none, none, none);
-                GameObject shieldAnchor = MissionRenderer(MissionChild(shield.gameObject, "Shield")).gameObject;
+                LightningShieldPowerSubState shield = AddCharacterSubState<LightningShieldPowerSubState>(modeObject, id, running, none, none, none);
+                GameObject shieldAnchor = AddBlankRenderer(AddChild(shield.gameObject, "Shield")).gameObject;
                 MissionSpecialCollider(shieldAnchor);
                 Set(shield, "m_Anchor", shieldAnchor.transform);
-                Set(shield, "m_ShieldHitParticleSystem", MissionChild(shieldAnchor, "Hit").AddComponent<ParticleSystem>());
+                Set(shield, "m_ShieldHitParticleSystem", AddChild(shieldAnchor, "Hit").AddComponent<ParticleSystem>());
                 return shield;
             default:
-                ChargePowerSubState charge = MissionSubState<ChargePowerSubState>(modeObject, id, running, none, none, none);
-                GameObject chargeFX = MissionChild(charge.gameObject, "ChargeFX");
+                ChargePowerSubState charge = AddCharacterSubState<ChargePowerSubState>(modeObject, id, running, none, none, none);
+                GameObject chargeFX = AddChild(charge.gameObject, "ChargeFX");
                 MissionSpecialCollider(chargeFX);
-                chargeFX.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new[] { MissionClip("start", POWER_LOOP_LENGTH) });
+                chargeFX.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new[] { CreateClip("start", POWER_LOOP_LENGTH) });
                 Set(charge, "m_ChargeFX", chargeFX.AddComponent<TelraTia.LandanoAnimations.LandanoAnimator>());
-                Set(charge, "m_ParticleSystem", new[] { MissionChild(charge.gameObject, "Dust").AddComponent<ParticleSystem>() });
+                Set(charge, "m_ParticleSystem", new[] { AddChild(charge.gameObject, "Dust").AddComponent<ParticleSystem>() });
                 return charge;
         }
     }
@@ -827,25 +826,25 @@ public static partial class Scenes
         GameObject root = new GameObject("SimonMissionView");
         SimonMissionView view = root.AddComponent<SimonMissionView>();
 
-        GameObject gameObject = MissionChild(root, "SimonGame");
+        GameObject gameObject = AddChild(root, "SimonGame");
         SimonGameController controller = gameObject.AddComponent<SimonGameController>();
         Set(view, "m_GameController", controller);
 
-        GameObject positionning = MissionChild(gameObject, "Machine");
+        GameObject positionning = AddChild(gameObject, "Machine");
         Set(controller, "m_PositionningAnchor", positionning.transform);
-        Set(controller, "m_InAnchor", MissionAnchor(gameObject, "InAnchor", new Vector3(0f, -1200f, 0f)));
-        Set(controller, "m_GameAnchor", MissionAnchor(gameObject, "GameAnchor", Vector3.zero));
-        Set(controller, "m_OutAnchor", MissionAnchor(gameObject, "OutAnchor", new Vector3(0f, 1200f, 0f)));
+        Set(controller, "m_InAnchor", AddAnchor(gameObject, "InAnchor", new Vector3(0f, -1200f, 0f)));
+        Set(controller, "m_GameAnchor", AddAnchor(gameObject, "GameAnchor", Vector3.zero));
+        Set(controller, "m_OutAnchor", AddAnchor(gameObject, "OutAnchor", new Vector3(0f, 1200f, 0f)));
 
-        GameObject machine = MissionChild(positionning, "MachineAnchor");
+        GameObject machine = AddChild(positionning, "MachineAnchor");
         Set(controller, "m_MachineAnchor", machine.transform);
-        Set(controller, "m_DarkeningQuad", MissionRenderer(MissionChild(root, "DarkeningQuad")));
+        Set(controller, "m_DarkeningQuad", AddBlankRenderer(AddChild(root, "DarkeningQuad")));
         Set(controller, "m_DarkenedColor", new Color(0f, 0f, 0f, 0.6f));
-        Set(controller, "m_FinalExplosion", MissionChild(machine, "FinalExplosion").AddComponent<ParticleSystem>());
-        Set(controller, "m_ElectricGlow", MissionRenderer(MissionChild(machine, "ElectricGlow")));
-        Set(controller, "m_Sparks", new List<ParticleSystem> { MissionChild(machine, "Sparks").AddComponent<ParticleSystem>() });
-        Set(controller, "m_SequenceCompleteParticles", MissionChild(machine, "SequenceComplete").AddComponent<ParticleSystem>());
-        Set(controller, "m_LightOrbRenderer", MissionRenderer(MissionChild(machine, "LightOrb")));
+        Set(controller, "m_FinalExplosion", AddChild(machine, "FinalExplosion").AddComponent<ParticleSystem>());
+        Set(controller, "m_ElectricGlow", AddBlankRenderer(AddChild(machine, "ElectricGlow")));
+        Set(controller, "m_Sparks", new List<ParticleSystem> { AddChild(machine, "Sparks").AddComponent<ParticleSystem>() });
+        Set(controller, "m_SequenceCompleteParticles", AddChild(machine, "SequenceComplete").AddComponent<ParticleSystem>());
+        Set(controller, "m_LightOrbRenderer", AddBlankRenderer(AddChild(machine, "LightOrb")));
 
         List<SimonButton> buttons = new List<SimonButton>();
         for (int i = 0; i < (int)SimonButton.eSimonButtonID.END; i++)
@@ -855,54 +854,47 @@ public static partial class Scenes
         Set(controller, "m_Buttons", buttons);
         Set(controller, "m_SimonDoor", BuildSimonDoor(machine));
 
-        Set(controller, "m_DarkeningQuad2", MissionRenderer(MissionChild(root, "PanelDarkeningQuad")));
-        Set(controller, "m_PanelMorocco", MissionRenderer(MissionChild(root, "PanelMorocco")).gameObject.AddComponent<AlriLix>());
+        Set(controller, "m_DarkeningQuad2", AddBlankRenderer(AddChild(root, "PanelDarkeningQuad")));
+        Set(controller, "m_PanelMorocco", AddBlankRenderer(AddChild(root, "PanelMorocco")).gameObject.AddComponent<AlriLix>());
         return view;
     }
 
     private static SimonButton BuildSimonButton(GameObject parent, SimonButton.eSimonButtonID id, Vector3 position)
     {
-        GameObject buttonObject = MissionRenderer(MissionChild(parent, "Button" + id)).gameObject;
+        GameObject buttonObject = AddBlankRenderer(AddChild(parent, "Button" + id)).gameObject;
         buttonObject.transform.localPosition = position;
         buttonObject.AddComponent<AlriLix>();
         Collider collider = buttonObject.AddComponent<Collider>();
         SimonButton button = buttonObject.AddComponent<SimonButton>();
         Set(button, "m_ButtonID", id);
         Set(button, "m_Collider", collider);
-        Set(button, "m_ShutterAnimation", MissionAnimationData(MissionChild(buttonObject, "Shutter"), "Open", "Close", "Idle", "Press", "Unpress"));
-        Set(button, "m_CoilAnimation", MissionAnimationData(MissionChild(buttonObject, "Coil"), "Play", "Idle"));
+        Set(button, "m_ShutterAnimation", AddAnimationData(AddChild(buttonObject, "Shutter"), MISSION_CLIP_LENGTH, "Open", "Close", "Idle", "Press", "Unpress"));
+        Set(button, "m_CoilAnimation", AddAnimationData(AddChild(buttonObject, "Coil"), MISSION_CLIP_LENGTH, "Play", "Idle"));
         return button;
     }
 
     private static SimonDoor BuildSimonDoor(GameObject parent)
     {
-        GameObject doorRoot = MissionChild(parent, "Door");
+        GameObject doorRoot = AddChild(parent, "Door");
         SimonDoor door = doorRoot.AddComponent<SimonDoor>();
-        Set(door, "m_Door", MissionRenderer(MissionChild(doorRoot, "Panel")).transform);
-        Set(door, "m_OpenedPosition", MissionAnchor(doorRoot, "Opened", new Vector3(0f, 300f, 0f)));
-        Set(door, "m_ClosedPosition", MissionAnchor(doorRoot, "Closed", new Vector3(0f, 0f, 0f)));
-        Set(door, "m_ShutPosition", MissionAnchor(doorRoot, "Shut", new Vector3(0f, -30f, 0f)));
-        Set(door, "m_RedInterior", MissionRenderer(MissionChild(doorRoot, "RedInterior")));
-        Set(door, "m_SideLights", new List<Renderer> { MissionRenderer(MissionChild(doorRoot, "LeftLight")), MissionRenderer(MissionChild(doorRoot, "RightLight")) });
-        Set(door, "m_LensFlares", new List<LensFlare> { MissionChild(doorRoot, "Flare").AddComponent<LensFlare>() });
+        Set(door, "m_Door", AddBlankRenderer(AddChild(doorRoot, "Panel")).transform);
+        Set(door, "m_OpenedPosition", AddAnchor(doorRoot, "Opened", new Vector3(0f, 300f, 0f)));
+        Set(door, "m_ClosedPosition", AddAnchor(doorRoot, "Closed", new Vector3(0f, 0f, 0f)));
+        Set(door, "m_ShutPosition", AddAnchor(doorRoot, "Shut", new Vector3(0f, -30f, 0f)));
+        Set(door, "m_RedInterior", AddBlankRenderer(AddChild(doorRoot, "RedInterior")));
+        Set(door, "m_SideLights", new List<Renderer> { AddBlankRenderer(AddChild(doorRoot, "LeftLight")), AddBlankRenderer(AddChild(doorRoot, "RightLight")) });
+        Set(door, "m_LensFlares", new List<LensFlare> { AddChild(doorRoot, "Flare").AddComponent<LensFlare>() });
         return door;
     }
     #endregion
 
     #region Helpers
-    public static GameObject MissionPrefabRoot(string name)
-    {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
-        return root;
-    }
-
     /// <summary>
     /// The hit box of a special power: it clears what it overlaps (see LaneProjectile).
     /// </summary>
     public static BoxCollider2D MissionSpecialCollider(GameObject parent)
     {
-        GameObject colliderObject = MissionChild(parent, "Collider");
+        GameObject colliderObject = AddChild(parent, "Collider");
         BoxCollider2D collider = colliderObject.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
         collider.size = new Vector2(300f, 150f);
@@ -916,14 +908,6 @@ public static partial class Scenes
         Set(special, "m_OnEndSFX", AudioClip.Create(special.name + "EndSFX", 4410, 1, 44100, false));
     }
 
-    private static AnimationClip MissionClip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
-    }
-
     private static ParticleSystemInfo MissionParticleInfo(float lifetime, float rotation)
     {
         ParticleSystemInfo info = new ParticleSystemInfo();
@@ -932,87 +916,6 @@ public static partial class Scenes
         info.StartRotation.Min = rotation;
         info.StartRotation.Max = rotation;
         return info;
-    }
-
-    private static T MissionSubState<T>(GameObject modeObject, string id, string onEnd, string onActionPress, string onChangeLane, string onHitObstacle) where T : CharacterSubState
-    {
-        T subState = MissionChild(modeObject, id).AddComponent<T>();
-        Set(subState, "m_CharacterSubStateID", id);
-        Set(subState, "m_OnEndState", onEnd);
-        Set(subState, "m_OnActionPress", onActionPress);
-        Set(subState, "m_OnActionHold", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnActionRelease", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnChangeLane", onChangeLane);
-        Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnSpecialPress", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnSpecialDone", (string)eCharacterSubStateId.NONE);
-        Set(subState, "m_OnHitObstacle", onHitObstacle);
-        Set(subState, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
-        Set(subState, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData());
-        Set(subState, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
-        return subState;
-    }
-
-    public static GameObject MissionChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        if (parent != null)
-        {
-            child.transform.SetParent(parent.transform, false);
-        }
-        return child;
-    }
-
-    public static Transform MissionAnchor(GameObject parent, string name, Vector3 localPosition)
-    {
-        GameObject anchor = MissionChild(parent, name);
-        anchor.transform.localPosition = localPosition;
-        return anchor.transform;
-    }
-
-    /// <summary>
-    /// A blank renderer stands for the object's art.
-    /// </summary>
-    public static MeshRenderer MissionRenderer(GameObject gameObject)
-    {
-        MeshRenderer renderer = gameObject.GetComponent<MeshRenderer>();
-        if (renderer == null)
-        {
-            renderer = gameObject.AddComponent<MeshRenderer>();
-            renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-        }
-        return renderer;
-    }
-
-    /// <summary>
-    /// An animation controller whose clips (placeholders of MISSION_CLIP_LENGTH) report their start
-    /// and end as the real clips' events do.
-    /// </summary>
-    public static AnimationDataController MissionAnimationData(GameObject gameObject, params string[] clipNames)
-    {
-        AnimationClip[] clips = new AnimationClip[clipNames.Length];
-        for (int i = 0; i < clipNames.Length; i++)
-        {
-            AnimationClip clip = new AnimationClip();
-            clip.name = clipNames[i];
-            clip.length = MISSION_CLIP_LENGTH;
-            AnimationEvent startEvent = new AnimationEvent();
-            startEvent.time = 0f;
-            startEvent.functionName = BudgeAnimator.ON_ANIMATION_START_CALLBACK_NAME;
-            clip.AddEvent(startEvent);
-            AnimationEvent endEvent = new AnimationEvent();
-            endEvent.time = MISSION_CLIP_LENGTH;
-            endEvent.functionName = BudgeAnimator.ON_ANIMATION_END_CALLBACK_NAME;
-            clip.AddEvent(endEvent);
-            clips[i] = clip;
-        }
-        Animator animator = gameObject.AddComponent<Animator>();
-        animator.runtimeAnimatorController = new RuntimeAnimatorController(clips);
-        BudgeAnimator budgeAnimator = gameObject.AddComponent<BudgeAnimator>();
-        Set(budgeAnimator, "m_DefaultAnimations", new AnimationClip[0]);
-        AnimationDataController controller = gameObject.AddComponent<AnimationDataController>();
-        controller.Animator = budgeAnimator;
-        return controller;
     }
     #endregion
 }

@@ -17,8 +17,7 @@ public static partial class Scenes
     // A button of the 3D UI: a sprite quad (AlriLix on a mesh renderer).
     public static T AddUiButton<T>(GameObject parent, string name, Vector3 localPosition) where T : UIButton
     {
-        GameObject button = new GameObject(name);
-        button.transform.SetParent(parent.transform, false);
+        GameObject button = AddChild(parent, name);
         button.transform.localPosition = localPosition;
         button.transform.localScale = new Vector3(100f, 100f, 1f);
         button.AddComponent<MeshRenderer>();
@@ -46,8 +45,7 @@ public static partial class Scenes
         }
         Set(view, "m_DigitButtons", digits);
         Set(view, "m_CancelButton", AddUiButton<UIButton>(root, "CancelButton", new Vector3(450f, 300f, 0f)));
-        GameObject leavingNotice = new GameObject("LeavingNotice");
-        leavingNotice.transform.SetParent(root.transform, false);
+        GameObject leavingNotice = AddChild(root, "LeavingNotice");
         Set(view, "m_LeavingNotice", leavingNotice);
     }
 }

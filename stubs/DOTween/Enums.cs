@@ -5,7 +5,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset = 0,
         Linear = 1,
         InQuad = 5,
         OutQuad = 6,
@@ -48,14 +47,11 @@ namespace DG.Tweening
 
     public enum PathMode
     {
-        Ignore = 0,
         Full3D = 1,
     }
 }
 
 namespace DG.Tweening.Core
 {
-    public delegate T DOGetter<out T>();
-
     public delegate void DOSetter<in T>(T pNewValue);
 }

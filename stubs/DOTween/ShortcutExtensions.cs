@@ -49,11 +49,6 @@ namespace DG.Tweening
             return MoveVector(target, duration, () => target.localScale, v => target.localScale = v, endValue, false);
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
-        }
-
         /// <summary>Rotates to the euler angles endValue the shortest way round each axis.</summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the DOTween tweening library (DG.Tweening): Tween, Tweener and Sequence. A tween runs over the
 // engine loop's frames (DOTween's own hidden updater), after its delay, for its loops (Restart or Yoyo), and
-// calls OnStart, OnUpdate, OnComplete and OnKill as DOTween does. It is killed on completion, and at once if its
+// calls OnUpdate, OnComplete and OnKill as DOTween does. It is killed on completion, and at once if its
 // target object has been destroyed.
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,6 @@ namespace DG.Tweening
         internal UpdateType m_UpdateType = UpdateType.Normal;
         internal bool m_IsIndependentUpdate;
         internal bool m_IsSpeedBased;
-        internal TweenCallback m_OnStart;
         internal TweenCallback m_OnUpdate;
         internal TweenCallback m_OnComplete;
         internal TweenCallback m_OnKill;
@@ -37,11 +36,6 @@ namespace DG.Tweening
         #region Properties
 
         public object id;
-
-        public object target
-        {
-            get { return m_Target; }
-        }
 
         internal bool IsActive
         {
@@ -97,10 +91,6 @@ namespace DG.Tweening
             {
                 m_StartupDone = true;
                 Startup();
-                if (m_OnStart != null)
-                {
-                    m_OnStart();
-                }
             }
 
             m_Elapsed = elapsed;
@@ -287,11 +277,6 @@ namespace DG.Tweening
         internal float LastInsertTime
         {
             get { return m_LastInsertTime; }
-        }
-
-        internal void AddInterval(float interval)
-        {
-            m_Duration += interval;
         }
 
         internal override void Startup()

@@ -1,7 +1,5 @@
 // Stand-in for the DOTween tweening library (DG.Tweening): TweenExtensions (control of a tween) and
 // TweenSettingsExtensions (chained settings and sequence building).
-using System;
-
 namespace DG.Tweening
 {
     public static class TweenExtensions
@@ -57,12 +55,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.m_IsIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
         public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween
         {
             t.m_UpdateType = updateType;
@@ -80,12 +72,6 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object objectId) where T : Tween
         {
             t.id = objectId;
-            return t;
-        }
-
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.m_OnStart = action;
             return t;
         }
 
@@ -124,21 +110,6 @@ namespace DG.Tweening
         public static Sequence Insert(this Sequence s, float atPosition, Tween t)
         {
             s.Place(atPosition, t);
-            return s;
-        }
-
-        public static Sequence AppendInterval(this Sequence s, float interval)
-        {
-            s.AddInterval(interval);
-            return s;
-        }
-
-        /// <summary>Calls callback when the sequence reaches its current end.</summary>
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-        {
-            Tweener marker = new Tweener(null, 0f, null, t => { }, null);
-            marker.m_OnComplete = callback;
-            s.Place(s.m_Duration, marker);
             return s;
         }
     }

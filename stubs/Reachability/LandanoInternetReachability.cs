@@ -1,5 +1,5 @@
-// Stand-in for the network reachability service (Landano): reports what the host or a test sets
-// (stand-in only IsInternetReachable setter), telling registered callbacks on each change.
+// Stand-in for the network reachability service (Landano): reachability never changes here, so registered
+// callbacks are never called.
 public class LandanoInternetReachability
 {
     #region Members
@@ -7,9 +7,6 @@ public class LandanoInternetReachability
     public delegate void OnReacheabiltyChanged(bool isReachable);
 
     private static LandanoInternetReachability s_Instance;
-
-    private OnReacheabiltyChanged m_Callbacks;
-    private bool m_IsInternetReachable = true;
 
     #endregion
 
@@ -27,37 +24,16 @@ public class LandanoInternetReachability
         }
     }
 
-    /// <summary>
-    /// Setting it is stand-in only: the host or a test decides whether the internet is reachable.
-    /// </summary>
-    public bool IsInternetReachable
-    {
-        get { return m_IsInternetReachable; }
-        set
-        {
-            if (m_IsInternetReachable != value)
-            {
-                m_IsInternetReachable = value;
-                if (m_Callbacks != null)
-                {
-                    m_Callbacks(value);
-                }
-            }
-        }
-    }
-
     #endregion
 
     #region Public Methods
 
     public void RegisterCallback(OnReacheabiltyChanged callback)
     {
-        m_Callbacks += callback;
     }
 
     public void UnRegisterCallback(OnReacheabiltyChanged callback)
     {
-        m_Callbacks -= callback;
     }
 
     #endregion

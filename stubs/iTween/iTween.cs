@@ -1,7 +1,7 @@
 // Stand-in for the iTween tweening library: iTween.MoveTo, ScaleTo, RotateTo and ValueTo with Hashtable
-// arguments, Stop, StopByName and Hash. As in the library, each tween is an iTween component added to the target
-// GameObject that runs in its Update over the engine loop's frames, after its delay, with its ease and loop type,
-// and calls its onstart/onupdate/oncomplete methods by name on their target objects (SendMessage-like).
+// arguments, Stop and StopByName. As in the library, each tween is an iTween component added to the target
+// GameObject that runs in its Update over the engine loop's frames, after its delay, with its ease, and
+// calls its onstart/onupdate/oncomplete methods by name on their target objects (SendMessage-like).
 // Argument names are matched whatever their case.
 using System;
 using System.Collections;
@@ -22,26 +22,17 @@ public class iTween : MonoBehaviour
         easeOutExpo,
     }
 
-    public enum LoopType
-    {
-        none,
-        loop,
-        pingPong,
-    }
-
     #endregion
 
     #region Members
 
     private static readonly List<iTween> s_Tweens = new List<iTween>();
 
-    public string id;
     public string type;
     public string _name;
     public float time = 1f;
     public float delay;
     public EaseType easeType = EaseType.easeOutExpo;
-    public LoopType loopType = LoopType.none;
     public bool isRunning;
     public bool isPaused;
 
@@ -51,7 +42,6 @@ public class iTween : MonoBehaviour
     private bool m_Stopped;
     private float m_DelayElapsed;
     private float m_Elapsed;
-    private bool m_Reverse;
 
     // Start and end values, read when the tween starts.
     private Vector3 m_From;
@@ -65,17 +55,6 @@ public class iTween : MonoBehaviour
     #endregion
 
     #region Public Methods
-
-    /// <summary>A Hashtable of alternating names and values.</summary>
-    public static Hashtable Hash(params object[] args)
-    {
-        Hashtable table = new Hashtable(args.Length / 2);
-        for (int i = 0; i + 1 < args.Length; i += 2)
-        {
-            table[args[i]] = args[i + 1];
-        }
-        return table;
-    }
 
     /// <summary>Moves to "position", along "path", or to "x"/"y"/"z" (world space, or local with "islocal").</summary>
     public static void MoveTo(GameObject target, Hashtable args)
@@ -152,28 +131,16 @@ public class iTween : MonoBehaviour
         m_Elapsed += deltaTime;
         bool done = time <= 0f || m_Elapsed >= time;
         float percentage = done ? 1f : m_Elapsed / time;
-        Apply(m_Reverse ? 1f - percentage : percentage, done);
-        Callback("onupdate", CurrentValue(m_Reverse ? 1f - percentage : percentage, done));
+        Apply(percentage, done);
+        Callback("onupdate", CurrentValue(percentage, done));
 
         if (!done || m_Stopped)
         {
             return;
         }
 
-        switch (loopType)
-        {
-            case LoopType.loop:
-                m_Elapsed = 0f;
-                break;
-            case LoopType.pingPong:
-                m_Elapsed = 0f;
-                m_Reverse = !m_Reverse;
-                break;
-            default:
-                Dispose();
-                Callback("oncomplete", null);
-                break;
-        }
+        Dispose();
+        Callback("oncomplete", null);
     }
 
     private void Awake()
@@ -201,7 +168,6 @@ public class iTween : MonoBehaviour
         iTween tween = target.AddComponent<iTween>();
         tween.type = type;
         tween.m_Args = cleaned;
-        tween.id = Guid.NewGuid().ToString();
         tween._name = cleaned.ContainsKey("name") ? (string)cleaned["name"] : null;
         tween.time = cleaned.ContainsKey("time") ? Convert.ToSingle(cleaned["time"]) : 1f;
         tween.delay = cleaned.ContainsKey("delay") ? Convert.ToSingle(cleaned["delay"]) : 0f;
@@ -211,11 +177,6 @@ public class iTween : MonoBehaviour
         {
             object ease = cleaned["easetype"];
             tween.easeType = ease is EaseType ? (EaseType)ease : (EaseType)Enum.Parse(typeof(EaseType), ease.ToString(), true);
-        }
-        if (cleaned.ContainsKey("looptype"))
-        {
-            object loop = cleaned["looptype"];
-            tween.loopType = loop is LoopType ? (LoopType)loop : (LoopType)Enum.Parse(typeof(LoopType), loop.ToString(), true);
         }
         Register(tween);
     }

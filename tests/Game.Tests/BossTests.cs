@@ -25,11 +25,7 @@ public class BossTests
         ProgressionTracker.ResetLevelDifficultyProgression();
         Scenes.RegisterAll();
 
-        GameObject root = new GameObject("DisasterManager");
-        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
-        DisasterManager manager = root.AddComponent<DisasterManager>();
-        Scenes.Set(manager, "m_CurrentLevelData", levelData);
-        manager.Init();
+        DisasterManager manager = Scenes.BuildDisasterManager();
         manager.CurrentLevelData.CityType = city;
         manager.CurrentLevelData.CurrentMissionIndex = missionIndex;
         return manager;

@@ -17,11 +17,6 @@ public class CharacterTests
         EngineLoop.Frame(GameplayBoot.FRAME);
     }
 
-    private static bool IsRunning(Character character)
-    {
-        return character.CharacterState.CurrentSubState != null && character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
-    }
-
     [Fact]
     public void SwipeMovesOneLaneAndNoFurtherThanTheLastLane()
     {
@@ -31,7 +26,7 @@ public class CharacterTests
         Assert.Equal((string)eCharacterStateId.VEHICULE_MODE, character.CharacterState.StateId);
 
         Swipe(100f);
-        GameplayBoot.RunUntil(() => IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.BOT_MODE);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.BOT_MODE);
         Assert.Equal(eLane.TOP, context.CurrentLane.LaneType);
         Assert.Equal(context.CurrentLane.CharacterAnchor, character.transform.parent);
         Assert.Equal(Vector3.zero, character.transform.localPosition);
@@ -43,7 +38,7 @@ public class CharacterTests
         Assert.Equal((string)eCharacterStateId.BOT_MODE, character.CharacterState.StateId);
 
         Swipe(-100f);
-        GameplayBoot.RunUntil(() => IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.VEHICULE_MODE);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.VEHICULE_MODE);
         Assert.Equal(eLane.BOTTOM, context.CurrentLane.LaneType);
     }
 
@@ -61,7 +56,7 @@ public class CharacterTests
         GameplayBoot.Run(0.5f);
         Assert.True(character.transform.localPosition.y > 100f);
 
-        GameplayBoot.RunUntil(() => IsRunning(character), 90);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character), 90);
         Assert.Equal(0f, character.transform.localPosition.y, 1);
     }
 
@@ -98,7 +93,7 @@ public class CharacterTests
 
         while (character.LivesLeft > 0)
         {
-            GameplayBoot.RunUntil(() => !character.IsInvincible && IsRunning(character), 120);
+            GameplayBoot.RunUntil(() => !character.IsInvincible && GameplayBoot.IsRunning(character), 120);
             GameplayBoot.ObstacleOnCharacter();
             EngineLoop.Frame(GameplayBoot.FRAME);
         }

@@ -27,12 +27,8 @@ internal static class GameplayBoot
         guiCamera.AddComponent<GUICamera>();
         Scenes.Set(CameraManager.Instance, "m_GUICamera", guiCamera.AddComponent<Camera>());
 
-        GameObject root = new GameObject("DisasterManager");
-        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
-        DisasterManager manager = root.AddComponent<DisasterManager>();
-        Scenes.Set(manager, "m_CurrentLevelData", levelData);
-        manager.Init();
-
+        DisasterManager manager = Scenes.BuildDisasterManager();
+        CurrentLevelData levelData = manager.CurrentLevelData;
         levelData.CityType = city;
         levelData.GameType = gameType;
         levelData.CurrentMissionIndex = missionIndex;
@@ -64,9 +60,14 @@ internal static class GameplayBoot
     {
         LevelData(gameType, eLevel.GRIFFIN_ROCK, missionIndex, eCharacters.HEATWAVE, eCharacters.CHASE);
         OpenGameScene();
-        RunUntil(() => GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY &&
-            GamePlayContext.Instance.CurrentCharacter.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING);
+        RunUntil(() => GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY && IsRunning(GamePlayContext.Instance.CurrentCharacter));
         return GamePlayContext.Instance;
+    }
+
+    public static bool IsRunning(Character character)
+    {
+        return character.CharacterState != null && character.CharacterState.CurrentSubState != null &&
+            character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
     }
 
     public static void RunUntil(Func<bool> condition, int maxFrames = 600)

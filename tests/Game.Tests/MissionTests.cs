@@ -9,12 +9,6 @@ public class MissionTests
 {
     #region Helpers
 
-    private static bool IsRunning(Character character)
-    {
-        return character.CharacterState != null && character.CharacterState.CurrentSubState != null &&
-            character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
-    }
-
     private static MorbotLeaderShootingIncident LeaderShotAtTheBot()
     {
         MorbotLeaderShootingIncident shot = Object.Instantiate(Resources.Load<MorbotLeaderShootingIncident>(Scenes.INCIDENTS_FOLDER + "MorbotLeaderShootingIncident"));
@@ -78,7 +72,7 @@ public class MissionTests
         GameplayBoot.RunUntil(() => character.LivesLeft < lives, 120);
         Assert.True(shot.IsDestroyed);
 
-        GameplayBoot.RunUntil(() => !character.IsInvincible && IsRunning(character), 300);
+        GameplayBoot.RunUntil(() => !character.IsInvincible && GameplayBoot.IsRunning(character), 300);
         lives = character.LivesLeft;
         MorbotLeaderShootingIncident missed = LeaderShotAtTheBot();
         if (context.CurrentLane.LaneType == eLane.BOTTOM)

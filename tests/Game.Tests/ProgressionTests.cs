@@ -12,11 +12,7 @@ public class ProgressionTests
         EngineLoop.Reset();
         ProgressionTracker.ResetLevelDifficultyProgression();
 
-        GameObject root = new GameObject("DisasterManager");
-        CurrentLevelData levelData = root.AddComponent<CurrentLevelData>();
-        DisasterManager manager = root.AddComponent<DisasterManager>();
-        Scenes.Set(manager, "m_CurrentLevelData", levelData);
-        manager.Init();
+        DisasterManager manager = Scenes.BuildDisasterManager();
         EngineLoop.Frame(1f / 30f);
         return manager;
     }

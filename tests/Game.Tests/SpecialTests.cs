@@ -10,12 +10,6 @@ public class SpecialTests
 {
     #region Helpers
 
-    private static bool IsRunning(Character character)
-    {
-        return character.CharacterState != null && character.CharacterState.CurrentSubState != null &&
-            character.CharacterState.CurrentSubState.StateId == eCharacterSubStateId.RUNNING;
-    }
-
     /// <summary>
     /// A run whose meter is filled: the bot transforms and runs in special mode.
     /// </summary>
@@ -26,7 +20,7 @@ public class SpecialTests
         character.OnCharacterSubStateBeginDelegate += id => subStatesBegun.Add(id);
 
         CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
-        GameplayBoot.RunUntil(() => character.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && IsRunning(character), 600);
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(character), 600);
         return character;
     }
 
@@ -45,11 +39,11 @@ public class SpecialTests
         Assert.IsType<WaterJetAttackSubState>(character.CharacterState.CurrentSubState);
 
         // The jet sweeps for two seconds, then the bot runs on in special mode.
-        GameplayBoot.RunUntil(() => IsRunning(character), 120);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character), 120);
         Assert.Equal((string)eCharacterStateId.SPECIAL_MODE, character.CharacterState.StateId);
 
         // The meter runs out and the bot leaves its special mode.
-        GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && IsRunning(character), 600);
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(character), 600);
         Assert.Equal(0f, CollectableCounter.Instance.Counter);
         Assert.Contains((string)eCharacterSubStateId.SPECIAL_DONE, subStatesBegun);
         Assert.False(character.SpecialModeActivated);
@@ -69,7 +63,7 @@ public class SpecialTests
         GameplayBoot.Run(1f);
 
         Assert.Empty(subStatesBegun);
-        Assert.True(IsRunning(character));
+        Assert.True(GameplayBoot.IsRunning(character));
         Assert.Equal(mode, character.CharacterState.StateId);
     }
 
@@ -98,7 +92,7 @@ public class SpecialTests
         // A slow motion (a civilian's jump) still running when the special ends.
         Time.timeScale = 0.25f;
         character.OnSpecialDone();
-        GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && IsRunning(character), 300);
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(character), 300);
 
         Assert.Equal(1f, Time.timeScale);
     }

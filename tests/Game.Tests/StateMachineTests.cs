@@ -23,10 +23,7 @@ public class StateMachineTests
         // Griffin Rock's Morbot King is beaten and Seaweed Town is not unlocked yet, so marketing
         // names the new-city state.
         SaveManager.Instance.Save("GriffinRockCurrentMissionIndex", 5);
-        GameObject managerObject = new GameObject("DisasterManager");
-        DisasterManager manager = managerObject.AddComponent<DisasterManager>();
-        Scenes.Set(manager, "m_CurrentLevelData", managerObject.AddComponent<CurrentLevelData>());
-        manager.Init();
+        Scenes.BuildDisasterManager();
 
         GameObject menu = new GameObject("MainMenuContext");
         MainMenuContext context = menu.AddComponent<MainMenuContext>();

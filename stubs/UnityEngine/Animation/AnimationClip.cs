@@ -193,11 +193,6 @@ namespace UnityEngine
         {
         }
 
-        public AnimatorOverrideController(RuntimeAnimatorController controller)
-        {
-            m_Controller = controller;
-        }
-
         #endregion
 
         #region Properties
@@ -242,12 +237,6 @@ namespace UnityEngine
                     m_Overrides[name] = value;
                 }
             }
-        }
-
-        public AnimationClip this[AnimationClip clip]
-        {
-            get { return this[clip.name]; }
-            set { this[clip.name] = value; }
         }
 
         #endregion

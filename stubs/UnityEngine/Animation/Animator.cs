@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum AnimatorUpdateMode
     {
         Normal = 0,
-        AnimatePhysics = 1,
         UnscaledTime = 2,
     }
 
@@ -19,29 +18,13 @@ namespace UnityEngine
         #region Members
 
         private readonly string m_Name;
-        private readonly float m_NormalizedTime;
-        private readonly float m_Length;
-        private readonly bool m_Loop;
 
         #endregion
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float length, bool loop)
+        internal AnimatorStateInfo(string name)
         {
             m_Name = name;
-            m_NormalizedTime = normalizedTime;
-            m_Length = length;
-            m_Loop = loop;
         }
-
-        #region Properties
-
-        public float normalizedTime { get { return m_NormalizedTime; } }
-
-        public float length { get { return m_Length; } }
-
-        public bool loop { get { return m_Loop; } }
-
-        #endregion
 
         #region Public Methods
 
@@ -72,10 +55,6 @@ namespace UnityEngine
 
         [NonSerialized]
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        [NonSerialized]
-        private Dictionary<string, int> m_Ints = new Dictionary<string, int>();
-        [NonSerialized]
-        private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         [NonSerialized]
         private List<string> m_Triggers = new List<string>();
 
@@ -115,12 +94,6 @@ namespace UnityEngine
             set { m_UpdateMode = value; }
         }
 
-        public float speed
-        {
-            get { return m_Speed; }
-            set { m_Speed = value; }
-        }
-
         /// <summary>Ready once it has a controller and its GameObject is active.</summary>
         public bool isInitialized
         {
@@ -142,11 +115,6 @@ namespace UnityEngine
             Play(stateName, -1, float.NegativeInfinity);
         }
 
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
         /// <summary>Enters the state at normalizedTime; without a time, a state that is already current goes on.</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -158,12 +126,6 @@ namespace UnityEngine
             EnterState(stateName, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration)
-        {
-            // Blending draws nothing here: the new state starts at once.
-            EnterState(stateName, 0f);
-        }
-
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration)
         {
             EnterState(stateName, 0f);
@@ -171,9 +133,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            float length = m_StateClip != null ? m_StateClip.length : 0f;
-            float normalizedTime = length > 0f ? m_StateTime / length : 0f;
-            return new AnimatorStateInfo(m_StateName, normalizedTime, length, IsLooping(m_StateClip));
+            return new AnimatorStateInfo(m_StateName);
         }
 
         public void SetTrigger(string name)
@@ -196,22 +156,6 @@ namespace UnityEngine
         {
             float value;
             return m_Floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
-        public void SetBool(string name, bool value) { m_Bools[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_Bools.TryGetValue(name, out value) && value;
-        }
-
-        public void SetInteger(string name, int value) { m_Ints[name] = value; }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return m_Ints.TryGetValue(name, out value) ? value : 0;
         }
 
         /// <summary>Binds the controller again: the current state picks up its clip as the overrides now give it.</summary>

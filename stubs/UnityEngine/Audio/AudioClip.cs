@@ -9,9 +9,6 @@ namespace UnityEngine
         private int m_Samples;
 
         [SerializeField]
-        private int m_Channels = 1;
-
-        [SerializeField]
         private int m_Frequency = 44100;
 
         #endregion
@@ -26,8 +23,6 @@ namespace UnityEngine
 
         public int samples { get { return m_Samples; } }
 
-        public int channels { get { return m_Channels; } }
-
         public int frequency { get { return m_Frequency; } }
 
         #endregion
@@ -40,14 +35,9 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.m_Samples = lengthSamples;
-            clip.m_Channels = channels;
             clip.m_Frequency = frequency;
             return clip;
         }
-
-        public bool LoadAudioData() { return true; }
-
-        public bool UnloadAudioData() { return true; }
 
         #endregion
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.AudioSettings and UnityEngine.AudioListener. The audio clock runs
+// Stand-in for the Unity engine: UnityEngine.AudioSettings. The audio clock runs
 // with the engine loop's unscaled frame time, as the audio hardware runs in real time.
 namespace UnityEngine
 {
@@ -14,12 +14,5 @@ namespace UnityEngine
         {
             get { return 48000; }
         }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-
-        public static bool pause { get; set; }
     }
 }

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.AudioSource. It sounds nothing but keeps its settings and plays in
 // time: a playing clip stops being played when its length has gone by on the audio clock (AudioSettings.dspTime),
 // unless it loops; scheduled starts and ends follow the same clock.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -22,16 +20,7 @@ namespace UnityEngine
         private bool m_Loop;
 
         [SerializeField]
-        private bool m_Mute;
-
-        [SerializeField]
         private bool m_PlayOnAwake = true;
-
-        [SerializeField]
-        private float m_SpatialBlend;
-
-        [SerializeField]
-        private bool m_IgnoreListenerPause;
 
         // Playback on the audio clock: the clip position is (dspTime - start) * pitch while playing.
         [System.NonSerialized]
@@ -55,9 +44,6 @@ namespace UnityEngine
         [System.NonSerialized]
         private float m_StoppedPosition;
 
-        [System.NonSerialized]
-        private List<double> m_OneShotEnds;
-
         #endregion
 
         #region Properties
@@ -74,22 +60,10 @@ namespace UnityEngine
             set { m_Volume = Mathf.Clamp01(value); }
         }
 
-        public float pitch
-        {
-            get { return m_Pitch; }
-            set { m_Pitch = value; }
-        }
-
         public bool loop
         {
             get { return m_Loop; }
             set { m_Loop = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
         }
 
         public bool playOnAwake
@@ -98,28 +72,11 @@ namespace UnityEngine
             set { m_PlayOnAwake = value; }
         }
 
-        public float spatialBlend
-        {
-            get { return m_SpatialBlend; }
-            set { m_SpatialBlend = value; }
-        }
-
-        public bool ignoreListenerPause
-        {
-            get { return m_IgnoreListenerPause; }
-            set { m_IgnoreListenerPause = value; }
-        }
-
         /// <summary>True from Play until the clip has played out (never for a looping clip) or Stop/Pause.</summary>
         public bool isPlaying
         {
             get
             {
-                if (PlayingOneShot())
-                {
-                    return true;
-                }
-
                 if (!m_Playing || m_Paused || m_Clip == null)
                 {
                     return false;
@@ -179,11 +136,6 @@ namespace UnityEngine
             StartAt(AudioSettings.dspTime);
         }
 
-        public void PlayDelayed(float delay)
-        {
-            StartAt(AudioSettings.dspTime + delay);
-        }
-
         /// <summary>Starts the clip when the audio clock reaches time.</summary>
         public void PlayScheduled(double time)
         {
@@ -195,35 +147,12 @@ namespace UnityEngine
             m_End = time;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-
-            if (m_OneShotEnds == null)
-            {
-                m_OneShotEnds = new List<double>();
-            }
-            m_OneShotEnds.Add(AudioSettings.dspTime + clip.length / Speed());
-        }
-
         public void Stop()
         {
             m_Playing = false;
             m_Paused = false;
             m_End = -1.0;
             m_StoppedPosition = 0f;
-            if (m_OneShotEnds != null)
-            {
-                m_OneShotEnds.Clear();
-            }
         }
 
         public void Pause()
@@ -272,18 +201,6 @@ namespace UnityEngine
         private float Position(double now)
         {
             return now <= m_Start ? 0f : (float)((now - m_Start) * Speed());
-        }
-
-        private bool PlayingOneShot()
-        {
-            if (m_OneShotEnds == null)
-            {
-                return false;
-            }
-
-            double now = AudioSettings.dspTime;
-            m_OneShotEnds.RemoveAll(end => end <= now);
-            return m_OneShotEnds.Count > 0;
         }
 
         #endregion

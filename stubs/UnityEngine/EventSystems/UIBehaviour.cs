@@ -33,14 +33,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void OnTransformParentChanged()
-        {
-        }
-
-        protected virtual void OnCanvasGroupChanged()
-        {
-        }
-
         public bool IsDestroyed()
         {
             return this == null;

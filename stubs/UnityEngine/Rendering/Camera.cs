@@ -16,21 +16,6 @@ namespace UnityEngine
         private float m_FieldOfView = 60f;
 
         [SerializeField]
-        private float m_NearClipPlane = 0.3f;
-
-        [SerializeField]
-        private float m_FarClipPlane = 1000f;
-
-        [SerializeField]
-        private float m_Depth;
-
-        [SerializeField]
-        private int m_CullingMask = -1;
-
-        [SerializeField]
-        private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        [SerializeField]
         private RenderTexture m_TargetTexture;
 
         // Set when the aspect is given by code; otherwise it follows the pixel size.
@@ -71,42 +56,6 @@ namespace UnityEngine
             set { m_OrthographicSize = value; }
         }
 
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
-        public float nearClipPlane
-        {
-            get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
-        }
-
-        public float farClipPlane
-        {
-            get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
-        }
-
-        public float depth
-        {
-            get { return m_Depth; }
-            set { m_Depth = value; }
-        }
-
-        public int cullingMask
-        {
-            get { return m_CullingMask; }
-            set { m_CullingMask = value; }
-        }
-
-        public Color backgroundColor
-        {
-            get { return m_BackgroundColor; }
-            set { m_BackgroundColor = value; }
-        }
-
         public RenderTexture targetTexture
         {
             get { return m_TargetTexture; }
@@ -132,10 +81,6 @@ namespace UnityEngine
         #endregion
 
         #region Public Methods
-
-        public void ResetAspect() { m_Aspect = -1f; }
-
-        public void Render() { }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)
         {

@@ -74,12 +74,6 @@ namespace UnityEngine
 
         #region Properties
 
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
-        }
-
         public Color color
         {
             get { return GetColor(COLOR); }
@@ -98,19 +92,7 @@ namespace UnityEngine
             set { SetTextureOffset(MAIN_TEX, value); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale(MAIN_TEX); }
-            set { SetTextureScale(MAIN_TEX, value); }
-        }
-
         public int renderQueue { get; set; }
-
-        public string[] shaderKeywords
-        {
-            get { return m_Keywords.ToArray(); }
-            set { m_Keywords = new List<string>(value ?? new string[0]); }
-        }
 
         #endregion
 
@@ -144,23 +126,6 @@ namespace UnityEngine
             return m_Floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        public void SetInt(string name, int value) { m_Floats[name] = value; }
-
-        public int GetInt(string name) { return (int)GetFloat(name); }
-
-        public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
-
-        public Vector4 GetVector(string name)
-        {
-            Vector4 value;
-            if (m_Vectors.TryGetValue(name, out value))
-            {
-                return value;
-            }
-            Color color;
-            return m_Colors.TryGetValue(name, out color) ? new Vector4(color.r, color.g, color.b, color.a) : Vector4.zero;
-        }
-
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 
         public Texture GetTexture(string name)
@@ -177,14 +142,6 @@ namespace UnityEngine
             return m_TextureOffsets.TryGetValue(name, out value) ? value : Vector2.zero;
         }
 
-        public void SetTextureScale(string name, Vector2 value) { m_TextureScales[name] = value; }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            Vector2 value;
-            return m_TextureScales.TryGetValue(name, out value) ? value : new Vector2(1f, 1f);
-        }
-
         public void EnableKeyword(string keyword)
         {
             if (!m_Keywords.Contains(keyword))
@@ -194,8 +151,6 @@ namespace UnityEngine
         }
 
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
         public void CopyPropertiesFromMaterial(Material source)
         {

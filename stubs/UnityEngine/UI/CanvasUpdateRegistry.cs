@@ -10,8 +10,6 @@ namespace UnityEngine.UI
         Prelayout = 0,
         Layout = 1,
         PostLayout = 2,
-        PreRender = 3,
-        LatePreRender = 4,
     }
 
     public interface ICanvasElement
@@ -72,13 +70,9 @@ namespace UnityEngine.UI
             s_LayoutQueue.Remove(element);
         }
 
-        public static bool IsRebuildingLayout() { return s_Rebuilding; }
-
         #endregion
 
         #region Private Methods
-
-        private static bool s_Rebuilding;
 
         private static void PerformUpdate()
         {
@@ -93,23 +87,15 @@ namespace UnityEngine.UI
             // Parents before children, since children lay out inside their parents' sizes.
             queue.Sort((a, b) => Depth(a.transform).CompareTo(Depth(b.transform)));
 
-            s_Rebuilding = true;
-            try
+            for (int update = (int)CanvasUpdate.Prelayout; update <= (int)CanvasUpdate.PostLayout; update++)
             {
-                for (int update = (int)CanvasUpdate.Prelayout; update <= (int)CanvasUpdate.PostLayout; update++)
+                for (int i = 0; i < queue.Count; i++)
                 {
-                    for (int i = 0; i < queue.Count; i++)
+                    if (!queue[i].IsDestroyed())
                     {
-                        if (!queue[i].IsDestroyed())
-                        {
-                            queue[i].Rebuild((CanvasUpdate)update);
-                        }
+                        queue[i].Rebuild((CanvasUpdate)update);
                     }
                 }
-            }
-            finally
-            {
-                s_Rebuilding = false;
             }
 
             for (int i = 0; i < queue.Count; i++)

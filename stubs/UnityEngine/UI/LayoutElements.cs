@@ -75,14 +75,10 @@ namespace UnityEngine.UI
         {
             Unconstrained = 0,
             MinSize = 1,
-            PreferredSize = 2,
         }
 
         [SerializeField] protected FitMode m_HorizontalFit = FitMode.Unconstrained;
         [SerializeField] protected FitMode m_VerticalFit = FitMode.Unconstrained;
-
-        public FitMode horizontalFit { get { return m_HorizontalFit; } set { m_HorizontalFit = value; } }
-        public FitMode verticalFit { get { return m_VerticalFit; } set { m_VerticalFit = value; } }
 
         public virtual void SetLayoutHorizontal() { Fit(0, m_HorizontalFit); }
 
@@ -109,15 +105,10 @@ namespace UnityEngine.UI
             None = 0,
             WidthControlsHeight = 1,
             HeightControlsWidth = 2,
-            FitInParent = 3,
-            EnvelopeParent = 4,
         }
 
         [SerializeField] private AspectMode m_AspectMode = AspectMode.None;
         [SerializeField] private float m_AspectRatio = 1f;
-
-        public AspectMode aspectMode { get { return m_AspectMode; } set { m_AspectMode = value; } }
-        public float aspectRatio { get { return m_AspectRatio; } set { m_AspectRatio = value; } }
 
         /// <summary>Width / height = aspectRatio, one side following the other.</summary>
         public virtual void SetLayoutHorizontal()

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's UI package: UnityEngine.UI.LayoutGroup, HorizontalOrVerticalLayoutGroup,
-// HorizontalLayoutGroup and VerticalLayoutGroup: they size and place their active children for real.
+// Stand-in for the Unity engine's UI package: UnityEngine.UI.LayoutGroup, HorizontalOrVerticalLayoutGroup and
+// HorizontalLayoutGroup: they size and place their active children for real.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -195,11 +195,6 @@ namespace UnityEngine.UI
             SetDirty();
         }
 
-        protected virtual void OnTransformChildrenChanged()
-        {
-            SetDirty();
-        }
-
         #endregion
     }
 
@@ -232,46 +227,6 @@ namespace UnityEngine.UI
             set
             {
                 m_Spacing = value;
-                SetDirty();
-            }
-        }
-
-        public bool childForceExpandWidth
-        {
-            get { return m_ChildForceExpandWidth; }
-            set
-            {
-                m_ChildForceExpandWidth = value;
-                SetDirty();
-            }
-        }
-
-        public bool childForceExpandHeight
-        {
-            get { return m_ChildForceExpandHeight; }
-            set
-            {
-                m_ChildForceExpandHeight = value;
-                SetDirty();
-            }
-        }
-
-        public bool childControlWidth
-        {
-            get { return m_ChildControlWidth; }
-            set
-            {
-                m_ChildControlWidth = value;
-                SetDirty();
-            }
-        }
-
-        public bool childControlHeight
-        {
-            get { return m_ChildControlHeight; }
-            set
-            {
-                m_ChildControlHeight = value;
                 SetDirty();
             }
         }
@@ -444,30 +399,6 @@ namespace UnityEngine.UI
         public override void SetLayoutVertical()
         {
             SetChildrenAlongAxis(1, false);
-        }
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        public override void CalculateLayoutInputHorizontal()
-        {
-            base.CalculateLayoutInputHorizontal();
-            CalcAlongAxis(0, true);
-        }
-
-        public override void CalculateLayoutInputVertical()
-        {
-            CalcAlongAxis(1, true);
-        }
-
-        public override void SetLayoutHorizontal()
-        {
-            SetChildrenAlongAxis(0, true);
-        }
-
-        public override void SetLayoutVertical()
-        {
-            SetChildrenAlongAxis(1, true);
         }
     }
 }
