@@ -31,15 +31,15 @@ namespace DG.Tweening
                 () => Mathf.Abs(endValue - startValue));
         }
 
-        /// <summary>Kills the tweens of this target or id (going to their end first when complete is true); returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        /// <summary>Kills the tweens of this target or id; returns how many.</summary>
+        public static int Kill(object targetOrId)
         {
             int killed = 0;
             foreach (Tween tween in s_Tweens.ToArray())
             {
                 if (tween.m_Owner == null && tween.IsActive && (tween.m_Target == targetOrId || Equals(tween.id, targetOrId)))
                 {
-                    tween.Kill(complete);
+                    tween.Kill(false);
                     killed++;
                 }
             }

@@ -14,34 +14,34 @@ namespace DG.Tweening
             return MoveVector(target, duration, () => target.position, v => target.position = v, endValue, snapping);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return Axis(target, duration, () => target.position, v => target.position = v, 0, endValue, snapping);
+            return Axis(target, duration, () => target.position, v => target.position = v, 0, endValue);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return Axis(target, duration, () => target.position, v => target.position = v, 1, endValue, snapping);
+            return Axis(target, duration, () => target.position, v => target.position = v, 1, endValue);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return MoveVector(target, duration, () => target.localPosition, v => target.localPosition = v, endValue, snapping);
+            return MoveVector(target, duration, () => target.localPosition, v => target.localPosition = v, endValue, false);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue, snapping);
+            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue, snapping);
+            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
         }
 
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
         {
-            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 2, endValue, snapping);
+            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 2, endValue);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -192,7 +192,7 @@ namespace DG.Tweening
                 () => Vector3.Distance(start, endValue));
         }
 
-        private static Tweener Axis(UnityEngine.Object target, float duration, Func<Vector3> getter, Action<Vector3> setter, int axis, float endValue, bool snapping)
+        private static Tweener Axis(UnityEngine.Object target, float duration, Func<Vector3> getter, Action<Vector3> setter, int axis, float endValue)
         {
             float start = 0f;
             return new Tweener(target, duration,
@@ -201,7 +201,7 @@ namespace DG.Tweening
                 {
                     Vector3 value = getter();
                     value[axis] = start + (endValue - start) * t;
-                    setter(Snap(value, snapping));
+                    setter(value);
                 },
                 () => Mathf.Abs(endValue - start));
         }

@@ -1,7 +1,7 @@
 // Stand-in for the iTween tweening library: iTween.MoveTo, ScaleTo, RotateTo and ValueTo with Hashtable
 // arguments, Stop and StopByName. As in the library, each tween is an iTween component added to the target
-// GameObject that runs in its Update over the engine loop's frames, after its delay, with its ease, and
-// calls its onstart/onupdate/oncomplete methods by name on their target objects (SendMessage-like).
+// GameObject that runs in its Update over the engine loop's frames, with its ease, and calls its
+// onupdate/oncomplete methods by name on their target objects (SendMessage-like).
 // Argument names are matched whatever their case.
 using System;
 using System.Collections;
@@ -31,16 +31,12 @@ public class iTween : MonoBehaviour
     public string type;
     public string _name;
     public float time = 1f;
-    public float delay;
     public EaseType easeType = EaseType.easeOutExpo;
     public bool isRunning;
-    public bool isPaused;
 
     private Hashtable m_Args;
     private bool m_IsLocal;
-    private bool m_IgnoreTimeScale;
     private bool m_Stopped;
-    private float m_DelayElapsed;
     private float m_Elapsed;
 
     // Start and end values, read when the tween starts.
@@ -56,19 +52,19 @@ public class iTween : MonoBehaviour
 
     #region Public Methods
 
-    /// <summary>Moves to "position", along "path", or to "x"/"y"/"z" (world space, or local with "islocal").</summary>
+    /// <summary>Moves to "position", along "path", or to "y" (world space, or local with "islocal").</summary>
     public static void MoveTo(GameObject target, Hashtable args)
     {
         Launch(target, args, "move");
     }
 
-    /// <summary>Scales to "scale" or to "x"/"y"/"z".</summary>
+    /// <summary>Scales to "scale".</summary>
     public static void ScaleTo(GameObject target, Hashtable args)
     {
         Launch(target, args, "scale");
     }
 
-    /// <summary>Rotates to the euler angles "rotation" or "x"/"y"/"z", the shortest way round.</summary>
+    /// <summary>Rotates to the euler angles "rotation", the shortest way round.</summary>
     public static void RotateTo(GameObject target, Hashtable args)
     {
         Launch(target, args, "rotate");
@@ -107,28 +103,17 @@ public class iTween : MonoBehaviour
 
     private void Update()
     {
-        if (m_Stopped || isPaused || m_Args == null)
+        if (m_Stopped || m_Args == null)
         {
             return;
         }
 
-        float deltaTime = m_IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
         if (!isRunning)
         {
-            m_DelayElapsed += deltaTime;
-            if (m_DelayElapsed < delay)
-            {
-                return;
-            }
-            deltaTime = m_DelayElapsed - delay;
             Begin();
-            if (m_Stopped)
-            {
-                return;
-            }
         }
 
-        m_Elapsed += deltaTime;
+        m_Elapsed += Time.deltaTime;
         bool done = time <= 0f || m_Elapsed >= time;
         float percentage = done ? 1f : m_Elapsed / time;
         Apply(percentage, done);
@@ -170,9 +155,7 @@ public class iTween : MonoBehaviour
         tween.m_Args = cleaned;
         tween._name = cleaned.ContainsKey("name") ? (string)cleaned["name"] : null;
         tween.time = cleaned.ContainsKey("time") ? Convert.ToSingle(cleaned["time"]) : 1f;
-        tween.delay = cleaned.ContainsKey("delay") ? Convert.ToSingle(cleaned["delay"]) : 0f;
         tween.m_IsLocal = cleaned.ContainsKey("islocal") && (bool)cleaned["islocal"];
-        tween.m_IgnoreTimeScale = cleaned.ContainsKey("ignoretimescale") && (bool)cleaned["ignoretimescale"];
         if (cleaned.ContainsKey("easetype"))
         {
             object ease = cleaned["easetype"];
@@ -233,41 +216,20 @@ public class iTween : MonoBehaviour
                 m_ToValue = m_Args.ContainsKey("to") ? Convert.ToSingle(m_Args["to"]) : 0f;
                 break;
         }
-
-        Callback("onstart", null);
     }
 
-    /// <summary>The end value from a Vector3 or Transform argument, else the start with "x", "y" and "z" replaced.</summary>
+    /// <summary>The end value from a Vector3 argument, else the start with "y" replaced.</summary>
     private Vector3 Target(string key, Vector3 start)
     {
         Vector3 result = start;
         if (m_Args.ContainsKey(key))
         {
-            object value = m_Args[key];
-            Transform t = value as Transform;
-            if (t != null)
-            {
-                result = key == "position" ? (m_IsLocal ? t.localPosition : t.position)
-                    : key == "scale" ? t.localScale
-                    : (m_IsLocal ? t.localEulerAngles : t.eulerAngles);
-            }
-            else
-            {
-                result = (Vector3)value;
-            }
+            result = (Vector3)m_Args[key];
         }
 
-        if (m_Args.ContainsKey("x"))
-        {
-            result.x = Convert.ToSingle(m_Args["x"]);
-        }
         if (m_Args.ContainsKey("y"))
         {
             result.y = Convert.ToSingle(m_Args["y"]);
-        }
-        if (m_Args.ContainsKey("z"))
-        {
-            result.z = Convert.ToSingle(m_Args["z"]);
         }
         return result;
     }
@@ -275,17 +237,9 @@ public class iTween : MonoBehaviour
     private void BuildPath(object path)
     {
         List<Vector3> points = new List<Vector3> { m_From };
-        Transform[] transforms = path as Transform[];
-        if (transforms != null)
+        foreach (Transform t in (Transform[])path)
         {
-            foreach (Transform t in transforms)
-            {
-                points.Add(m_IsLocal ? t.localPosition : t.position);
-            }
-        }
-        else
-        {
-            points.AddRange((Vector3[])path);
+            points.Add(m_IsLocal ? t.localPosition : t.position);
         }
 
         m_Path = points.ToArray();

@@ -20,9 +20,6 @@ namespace UnityEngine
         public float time;
         public string functionName = string.Empty;
         public string stringParameter = string.Empty;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
     }
 
     public class AnimationClip : Object
@@ -58,7 +55,6 @@ namespace UnityEngine
         public float frameRate
         {
             get { return m_FrameRate; }
-            set { m_FrameRate = value; }
         }
 
         /// <summary>The clip's loop setting. The engine takes it from the import settings; the setter is stand-in only.</summary>
@@ -71,18 +67,12 @@ namespace UnityEngine
         public WrapMode wrapMode
         {
             get { return m_WrapMode; }
-            set { m_WrapMode = value; }
         }
 
         /// <summary>A copy of the events, in time order.</summary>
         public AnimationEvent[] events
         {
             get { return m_Events.ToArray(); }
-            set
-            {
-                m_Events = new List<AnimationEvent>(value ?? new AnimationEvent[0]);
-                SortEvents();
-            }
         }
 
         #endregion
@@ -117,9 +107,6 @@ namespace UnityEngine
         [SerializeField]
         private AnimationClip[] m_AnimationClips = new AnimationClip[0];
 
-        [SerializeField]
-        private string m_SpeedParameter;
-
         #endregion
 
         #region Constructors
@@ -142,13 +129,6 @@ namespace UnityEngine
         public virtual AnimationClip[] animationClips
         {
             get { return (AnimationClip[])m_AnimationClips.Clone(); }
-        }
-
-        /// <summary>Stand-in only: the float parameter that the controller uses as every state's speed multiplier, if any.</summary>
-        public virtual string speedParameter
-        {
-            get { return m_SpeedParameter; }
-            set { m_SpeedParameter = value; }
         }
 
         #endregion
@@ -206,12 +186,6 @@ namespace UnityEngine
         public override AnimationClip[] animationClips
         {
             get { return m_Controller != null ? m_Controller.animationClips : new AnimationClip[0]; }
-        }
-
-        public override string speedParameter
-        {
-            get { return m_Controller != null ? m_Controller.speedParameter : null; }
-            set { }
         }
 
         /// <summary>The clip that replaces the controller's clip of that name (the original one while none does); null clears the override.</summary>

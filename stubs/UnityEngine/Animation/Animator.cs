@@ -217,17 +217,6 @@ namespace UnityEngine
             return clip != null && clip.length > 0f && (clip.isLooping || clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong);
         }
 
-        private float StateSpeed()
-        {
-            string parameter = m_Controller != null ? m_Controller.speedParameter : null;
-            float multiplier = 1f;
-            if (!string.IsNullOrEmpty(parameter) && m_Floats.ContainsKey(parameter))
-            {
-                multiplier = m_Floats[parameter];
-            }
-            return m_Speed * multiplier;
-        }
-
         private void Advance(float deltaTime)
         {
             AnimationClip clip = m_StateClip;
@@ -236,7 +225,7 @@ namespace UnityEngine
                 return;
             }
 
-            m_StateTime += deltaTime * StateSpeed();
+            m_StateTime += deltaTime * m_Speed;
             float length = clip.length;
             int entry = m_Entries;
 
@@ -290,19 +279,11 @@ namespace UnityEngine
             {
                 return evt;
             }
-            if (type == typeof(float))
-            {
-                return evt.floatParameter;
-            }
-            if (type == typeof(int))
-            {
-                return evt.intParameter;
-            }
             if (type == typeof(string))
             {
                 return evt.stringParameter;
             }
-            return evt.objectReferenceParameter;
+            return null;
         }
 
         private static void StartTicking(Animator animator)

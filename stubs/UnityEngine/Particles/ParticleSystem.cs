@@ -28,7 +28,7 @@ namespace UnityEngine
 
             internal MainModule(ParticleSystem system) { m_System = system; }
 
-            public MinMaxCurve startLifetime { get { return m_System.m_StartLifetime; } set { m_System.m_StartLifetime = value; } }
+            public MinMaxCurve startLifetime { get { return m_System.m_StartLifetime; } }
         }
 
         public struct ShapeModule
@@ -94,7 +94,7 @@ namespace UnityEngine
 
         public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
 
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
+        public bool playOnAwake { get { return m_PlayOnAwake; } }
         public float startLifetime { get { return m_StartLifetime.constantMax; } set { m_StartLifetime = value; } }
         public float startSize { get { return m_StartSize.constantMax; } set { m_StartSize = value; } }
         public float startRotation { get { return m_StartRotation.constantMax; } set { m_StartRotation = value; } }

@@ -75,7 +75,6 @@ namespace UnityEngine
         public float aspect
         {
             get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
-            set { m_Aspect = value; }
         }
 
         #endregion

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Shader and UnityEngine.Material (they keep their properties and
-// keywords; nothing is drawn).
+// Stand-in for the Unity engine: UnityEngine.Shader and UnityEngine.Material (they keep their properties;
+// nothing is drawn).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -42,14 +42,10 @@ namespace UnityEngine
         private const string COLOR = "_Color";
         private const string MAIN_TEX = "_MainTex";
 
-        private Shader m_Shader;
         private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
         private Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         private Dictionary<string, Vector2> m_TextureOffsets = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> m_TextureScales = new Dictionary<string, Vector2>();
-        private List<string> m_Keywords = new List<string>();
 
         #endregion
 
@@ -57,7 +53,6 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            m_Shader = shader;
             name = shader != null ? shader.name : string.Empty;
             // The usual shader default: an opaque white tint.
             m_Colors[COLOR] = Color.white;
@@ -102,7 +97,7 @@ namespace UnityEngine
         public bool HasProperty(string name)
         {
             return name == COLOR || name == MAIN_TEX || m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name)
-                || m_Vectors.ContainsKey(name) || m_Textures.ContainsKey(name);
+                || m_Textures.ContainsKey(name);
         }
 
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
@@ -110,12 +105,7 @@ namespace UnityEngine
         public Color GetColor(string name)
         {
             Color value;
-            if (m_Colors.TryGetValue(name, out value))
-            {
-                return value;
-            }
-            Vector4 vector;
-            return m_Vectors.TryGetValue(name, out vector) ? new Color(vector.x, vector.y, vector.z, vector.w) : new Color(0f, 0f, 0f, 0f);
+            return m_Colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
         }
 
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
@@ -144,25 +134,19 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword)
         {
-            if (!m_Keywords.Contains(keyword))
-            {
-                m_Keywords.Add(keyword);
-            }
         }
 
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
+        public void DisableKeyword(string keyword)
+        {
+        }
 
         public void CopyPropertiesFromMaterial(Material source)
         {
-            m_Shader = source.m_Shader;
             renderQueue = source.renderQueue;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Floats = new Dictionary<string, float>(source.m_Floats);
-            m_Vectors = new Dictionary<string, Vector4>(source.m_Vectors);
             m_Textures = new Dictionary<string, Texture>(source.m_Textures);
             m_TextureOffsets = new Dictionary<string, Vector2>(source.m_TextureOffsets);
-            m_TextureScales = new Dictionary<string, Vector2>(source.m_TextureScales);
-            m_Keywords = new List<string>(source.m_Keywords);
         }
 
         #endregion

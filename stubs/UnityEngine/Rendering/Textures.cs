@@ -51,11 +51,9 @@ namespace UnityEngine
     {
         #region Properties
 
-        public Rect rect { get; private set; }
+        public Rect rect { get; }
 
         public Rect textureRect { get { return rect; } }
-
-        public float pixelsPerUnit { get; private set; }
 
         #endregion
     }

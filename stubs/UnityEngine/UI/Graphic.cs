@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UI package: UnityEngine.UI.Graphic, Image and ColorBlock
-// (they keep their content and colours; nothing is drawn). An Image reports its sprite's size to layouts.
+// (they keep their content and colours; nothing is drawn).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -29,33 +29,10 @@ namespace UnityEngine.UI
     {
     }
 
-    public class Image : Graphic, ILayoutElement
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-
-        public virtual float minWidth { get { return 0f; } }
-
-        /// <summary>The sprite's size at the UI's 100 reference pixels per unit.</summary>
-        public virtual float preferredWidth { get { return m_Sprite != null ? m_Sprite.rect.width * 100f / m_Sprite.pixelsPerUnit : 0f; } }
-
-        public virtual float flexibleWidth { get { return -1f; } }
-
-        public virtual float minHeight { get { return 0f; } }
-
-        public virtual float preferredHeight { get { return m_Sprite != null ? m_Sprite.rect.height * 100f / m_Sprite.pixelsPerUnit : 0f; } }
-
-        public virtual float flexibleHeight { get { return -1f; } }
-
-        public virtual int layoutPriority { get { return 0; } }
-
-        public virtual void CalculateLayoutInputHorizontal()
-        {
-        }
-
-        public virtual void CalculateLayoutInputVertical()
-        {
-        }
+        public Sprite sprite { get { return m_Sprite; } }
     }
 }

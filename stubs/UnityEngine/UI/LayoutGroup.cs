@@ -29,21 +29,11 @@ namespace UnityEngine.UI
         public RectOffset padding
         {
             get { return m_Padding; }
-            set
-            {
-                m_Padding = value;
-                SetDirty();
-            }
         }
 
         public TextAnchor childAlignment
         {
             get { return m_ChildAlignment; }
-            set
-            {
-                m_ChildAlignment = value;
-                SetDirty();
-            }
         }
 
         protected RectTransform rectTransform
@@ -224,11 +214,6 @@ namespace UnityEngine.UI
         public float spacing
         {
             get { return m_Spacing; }
-            set
-            {
-                m_Spacing = value;
-                SetDirty();
-            }
         }
 
         #endregion

@@ -159,20 +159,9 @@ namespace UnityEngine.UI
                 return;
             }
 
-            // Controllers that size their own rect go before those that place the children.
             foreach (ILayoutController controller in controllers)
             {
-                if (controller is ILayoutSelfController)
-                {
-                    action(controller);
-                }
-            }
-            foreach (ILayoutController controller in controllers)
-            {
-                if (!(controller is ILayoutSelfController))
-                {
-                    action(controller);
-                }
+                action(controller);
             }
 
             for (int i = 0; i < rect.childCount; i++)

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.TextAnchor and UnityEngine.RectOffset, and the UI package's layout
-// interfaces (UnityEngine.UI.ILayoutElement, ILayoutController, ILayoutGroup, ILayoutSelfController,
-// ILayoutIgnorer).
+// interfaces (UnityEngine.UI.ILayoutElement, ILayoutController, ILayoutGroup, ILayoutIgnorer).
 namespace UnityEngine
 {
     public enum TextAnchor
@@ -28,10 +27,10 @@ namespace UnityEngine
         {
         }
 
-        public int left { get { return m_Left; } set { m_Left = value; } }
-        public int right { get { return m_Right; } set { m_Right = value; } }
-        public int top { get { return m_Top; } set { m_Top = value; } }
-        public int bottom { get { return m_Bottom; } set { m_Bottom = value; } }
+        public int left { get { return m_Left; } }
+        public int right { get { return m_Right; } }
+        public int top { get { return m_Top; } }
+        public int bottom { get { return m_Bottom; } }
         public int horizontal { get { return m_Left + m_Right; } }
         public int vertical { get { return m_Top + m_Bottom; } }
     }
@@ -60,10 +59,6 @@ namespace UnityEngine.UI
     }
 
     public interface ILayoutGroup : ILayoutController
-    {
-    }
-
-    public interface ILayoutSelfController : ILayoutController
     {
     }
 
