@@ -50,17 +50,11 @@ public class AudioManager : SingletonComponent<AudioManager>
     public float MusicVolume
     {
         get { return m_MusicVolume; }
-        set
-        {
-            m_MusicVolume = value;
-            MusicSource.volume = value;
-        }
     }
 
     public float SFXVolume
     {
         get { return m_SFXVolume; }
-        set { m_SFXVolume = value; }
     }
 
     /// <summary>
@@ -75,13 +69,11 @@ public class AudioManager : SingletonComponent<AudioManager>
     public bool IsSFXMuted
     {
         get { return m_IsSFXMuted; }
-        set { m_IsSFXMuted = value; }
     }
 
     public bool IsVOEnabled
     {
         get { return m_IsVOEnabled; }
-        set { m_IsVOEnabled = value; }
     }
 
     protected AudioSource MusicSource

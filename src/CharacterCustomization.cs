@@ -21,8 +21,6 @@ public class CharacterCustomization
         [SerializeField]
         protected List<Accessory> m_Accessories = new List<Accessory>();
 
-        protected bool m_IsInitialized;
-
         #endregion
 
         #region Public Methods
@@ -39,7 +37,6 @@ public class CharacterCustomization
                     m_Accessories[i].m_Object.SetActive(false);
                 }
             }
-            m_IsInitialized = true;
         }
 
         public void EnableAllAccessoriesForTheme(string theme)

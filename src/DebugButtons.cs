@@ -20,16 +20,4 @@ public class DebugButtons : MonoBehaviour
     }
 
     #endregion
-
-    #region Public Methods
-
-    public void OnGotoPayoffPressed()
-    {
-        if (GotoPayoff != null)
-        {
-            GotoPayoff();
-        }
-    }
-
-    #endregion
 }

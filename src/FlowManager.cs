@@ -19,7 +19,6 @@ public class FlowManager : SingletonComponent<FlowManager>
     #region Members
 
     private const string FLOW_TABLE_PATH = "Data/Flow";
-    private const string OPEN_TYPE = "OPEN";
     private const string STACK_TYPE = "STACK";
     private const string CLOSE_TYPE = "CLOSE";
 

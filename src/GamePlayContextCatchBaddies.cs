@@ -20,7 +20,6 @@ public class GamePlayContextCatchBaddies : GamePlayContext
     protected int m_NumberOfMorbots = 4;
 
     protected int m_CaughtMorbots;
-    protected MorbotContext m_CaughtMorbot;
     #endregion
 
     #region Properties / Accessors
@@ -77,7 +76,6 @@ public class GamePlayContextCatchBaddies : GamePlayContext
         }
 
         m_CaughtMorbots++;
-        m_CaughtMorbot = caught;
         m_MorbotGroupController.RemoveTrailOffBot();
         m_MorbotGroupController.FindNextTrailOffBot();
 

@@ -3,7 +3,4 @@
 /// </summary>
 public interface ISubject
 {
-    void RegisterObserver(IObserver observer);
-    void UnregisterObserver(IObserver observer);
-    void NotifyObservers(sNotification notification);
 }

@@ -25,7 +25,6 @@ public class Incident : MonoBehaviour
     protected Lane m_Lane;
     protected bool m_Move;
     protected bool m_IsDestroyed;
-    protected float m_RightScreenEdge;
     protected float m_LeftScreenEdge;
     protected float m_SpeedMultiplier = 1f;
 
@@ -84,7 +83,6 @@ public class Incident : MonoBehaviour
     #region Public Methods
     public virtual void Init(float rightScreenEdge, float leftScreenEdge, float speedMultiplier, bool moveOnInit = true, GameEnums.eLane defaultLane = GameEnums.eLane.NONE)
     {
-        m_RightScreenEdge = rightScreenEdge;
         m_LeftScreenEdge = leftScreenEdge;
         m_SpeedMultiplier = speedMultiplier;
         m_IsDestroyed = false;

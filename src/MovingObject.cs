@@ -17,7 +17,6 @@ public class MovingObject : MonoBehaviour
     protected float m_BaseSpeed = 100f;
 
     protected float m_SpeedMultiplier = 1f;
-    protected float m_RightScreenEdge;
     protected float m_LeftScreenEdge;
     protected bool m_IsInitialized;
 
@@ -82,7 +81,6 @@ public class MovingObject : MonoBehaviour
 
     public virtual void Init(float rightScreenEdge, float leftScreenEdge, float speedMultiplier)
     {
-        m_RightScreenEdge = rightScreenEdge;
         m_LeftScreenEdge = leftScreenEdge;
         m_SpeedMultiplier = speedMultiplier;
         m_IsInitialized = true;

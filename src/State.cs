@@ -33,11 +33,6 @@ public class State : MonoBehaviour, IObserver, ISubject
         get { return m_IsDone; }
     }
 
-    public bool IsRunning
-    {
-        get { return m_IsRunning; }
-    }
-
     /// <summary>
     /// Ids are inspector strings; an empty one means no next state.
     /// </summary>

@@ -10,13 +10,7 @@ public class TouchHandler
 {
     public enum Priority
     {
-        Low,
         Medium,
-        High,
-        Interface1,
-        Interface2,
-        Interface3,
-        Interface4,
         Interface5,
         Interface6
     }
@@ -33,11 +27,6 @@ public class TouchHandler
     #endregion
 
     #region Properties
-
-    public ITouchable Touchable
-    {
-        get { return m_Touchable; }
-    }
 
     public Priority HandlerPriority
     {

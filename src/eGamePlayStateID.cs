@@ -12,11 +12,4 @@ public class eGamePlayStateID : TypeSafeEnum
     public static readonly eGamePlayStateID OUTRO = new eGamePlayStateID();
     public static readonly eGamePlayStateID WINNING = new eGamePlayStateID();
     #endregion
-
-    #region Operators
-    public static implicit operator eGamePlayStateID(string value)
-    {
-        return TypeSafeEnum.ImplicitOperator(value) as eGamePlayStateID;
-    }
-    #endregion
 }

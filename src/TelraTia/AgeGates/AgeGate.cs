@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace TelraTia.AgeGates
 {
@@ -23,7 +22,6 @@ namespace TelraTia.AgeGates
 
         private static readonly string[] DIGIT_NAMES = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
 
-        private readonly eChallengeType m_ChallengeType;
         private readonly bool m_ShowLeavingAgeGate;
         private readonly int[] m_Sequence;
 
@@ -34,11 +32,6 @@ namespace TelraTia.AgeGates
         #endregion
 
         #region Properties
-
-        public eChallengeType ChallengeType
-        {
-            get { return m_ChallengeType; }
-        }
 
         /// <summary>
         /// The gate warns that passing it leaves the app.
@@ -75,7 +68,6 @@ namespace TelraTia.AgeGates
 
         public AgeGate(eChallengeType challengeType, bool showLeavingAgeGate)
         {
-            m_ChallengeType = challengeType;
             m_ShowLeavingAgeGate = showLeavingAgeGate;
             m_Sequence = new int[SEQUENCE_LENGTH];
             for (int i = 0; i < m_Sequence.Length; i++)

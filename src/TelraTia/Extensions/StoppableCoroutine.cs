@@ -26,11 +26,6 @@ namespace TelraTia.Extensions
 
         #region Properties
 
-        public bool IsStopped
-        {
-            get { return m_IsStopped; }
-        }
-
         public object Current
         {
             get { return m_Routine.Current; }

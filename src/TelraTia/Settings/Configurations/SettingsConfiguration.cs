@@ -19,7 +19,6 @@ namespace TelraTia.Settings.Configurations
         public string AgeGateFlowAction
         {
             get { return m_AgeGateFlowAction; }
-            set { m_AgeGateFlowAction = value; }
         }
 
         #endregion

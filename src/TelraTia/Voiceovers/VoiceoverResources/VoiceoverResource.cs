@@ -47,7 +47,6 @@ namespace TelraTia.Voiceovers.VoiceoverResources
         public bool IsForced
         {
             get { return m_IsForced; }
-            set { m_IsForced = value; }
         }
 
         public bool IsQueueable
@@ -59,13 +58,11 @@ namespace TelraTia.Voiceovers.VoiceoverResources
         public float DelayDuration
         {
             get { return m_DelayDuration; }
-            set { m_DelayDuration = value; }
         }
 
         public float DisableDuration
         {
             get { return m_DisableDuration; }
-            set { m_DisableDuration = value; }
         }
 
         /// <summary>
@@ -79,7 +76,6 @@ namespace TelraTia.Voiceovers.VoiceoverResources
         public float PostPlaybackDelayDuration
         {
             get { return m_PostPlaybackDelayDuration; }
-            set { m_PostPlaybackDelayDuration = value; }
         }
 
         #endregion
