@@ -190,8 +190,7 @@ namespace UnityEngine
             }
             foreach (Component component in s_Components.ToArray())
             {
-                if (component.IsLiveObject && component.m_GameObject.activeInHierarchy && !component.m_GameObject.m_IsAsset
-                    && (!component.m_Awoken || (!component.m_EnableCalled && component.IsEnabledForLifeCycle)))
+                if (component.IsLiveObject && component.m_GameObject.activeInHierarchy && !component.m_GameObject.m_IsAsset)
                 {
                     Activate(component);
                 }

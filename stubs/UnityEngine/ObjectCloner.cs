@@ -40,7 +40,7 @@ namespace UnityEngine
             try
             {
                 cloneRoot = CloneTree(sourceRoot, map);
-                foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
+                foreach (KeyValuePair<object, object> pair in map)
                 {
                     if (pair.Key is Component sourceComponent)
                     {
@@ -115,13 +115,14 @@ namespace UnityEngine
 
         private static Object CloneAsset(Object original)
         {
-            Object clone = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
+            Object clone;
             try
             {
                 clone = (Object)Activator.CreateInstance(original.GetType(), true);
             }
             catch (MissingMethodException)
             {
+                clone = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
             }
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             map[original] = clone;

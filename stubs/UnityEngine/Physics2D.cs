@@ -49,6 +49,11 @@ namespace UnityEngine
         #region Members
 
         private static readonly Dictionary<long, KeyValuePair<Collider2D, Collider2D>> s_Contacts = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
+        // Working lists of each step, kept to spare allocations every frame.
+        private static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
+        private static readonly List<Bounds> s_Bounds = new List<Bounds>();
+        private static readonly List<bool> s_Sensitive = new List<bool>();
+        private static readonly Dictionary<long, KeyValuePair<Collider2D, Collider2D>> s_Current = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
 
         #endregion
 
@@ -64,9 +69,12 @@ namespace UnityEngine
         // Enter for new overlaps, Stay for lasting ones, Exit for ended ones (also when a collider is turned off).
         internal static void Simulate()
         {
-            List<Collider2D> colliders = new List<Collider2D>();
-            List<Bounds> bounds = new List<Bounds>();
-            List<bool> sensitive = new List<bool>();
+            List<Collider2D> colliders = s_Colliders;
+            List<Bounds> bounds = s_Bounds;
+            List<bool> sensitive = s_Sensitive;
+            colliders.Clear();
+            bounds.Clear();
+            sensitive.Clear();
             foreach (Component component in EngineLoop.LiveComponents())
             {
                 if (component is Collider2D collider && collider.enabled && collider.gameObject.activeInHierarchy)
@@ -77,7 +85,8 @@ namespace UnityEngine
                 }
             }
 
-            Dictionary<long, KeyValuePair<Collider2D, Collider2D>> current = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
+            Dictionary<long, KeyValuePair<Collider2D, Collider2D>> current = s_Current;
+            current.Clear();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)

@@ -42,7 +42,6 @@ namespace UnityEngine
         #region Members
 
         private static readonly List<Animator> s_Playing = new List<Animator>();
-        private static bool s_Hooked;
 
         [SerializeField]
         private RuntimeAnimatorController m_Controller;
@@ -293,11 +292,7 @@ namespace UnityEngine
                 s_Playing.Add(animator);
             }
 
-            if (!s_Hooked)
-            {
-                s_Hooked = true;
-                StandInUpdater.AddUpdate(TickAll);
-            }
+            StandInUpdater.AddUpdate(TickAll);
             StandInUpdater.EnsureRunning();
         }
 

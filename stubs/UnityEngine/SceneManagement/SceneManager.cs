@@ -119,17 +119,7 @@ namespace UnityEngine.SceneManagement
 
         #region Public Methods
 
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (SceneData scene in s_Loaded)
-            {
-                if (scene.Name == name)
-                {
-                    return new Scene(scene);
-                }
-            }
-            return new Scene(null);
-        }
+        public static Scene GetSceneByName(string name) { return new Scene(FindLoaded(name)); }
 
         // The engine loads on the next frame.
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }

@@ -1,12 +1,19 @@
 // Stand-in only (no Unity counterpart): calls a method by name on every MonoBehaviour of a GameObject, the way
 // the engine delivers SendMessage calls and animation events, and the way iTween calls its callbacks.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
 {
     internal static class StandInMessages
     {
+        #region Members
+
+        private static readonly Dictionary<(Type, string, Type), MethodInfo> s_Found = new Dictionary<(Type, string, Type), MethodInfo>();
+
+        #endregion
+
         /// <summary>
         /// Calls methodName (public or not, no parameter or one) on each MonoBehaviour of target. A one-parameter
         /// method gets value (converted for numbers), or the parameter type's default when there is none.
@@ -54,20 +61,25 @@ namespace UnityEngine
                     Type type = parameters[0].ParameterType;
                     args = new object[] { Convert(argumentFor != null ? argumentFor(type) : value, type) };
                 }
-                try
-                {
-                    method.Invoke(behaviour, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    // The engine logs an exception thrown by a message receiver and goes on.
-                    Debug.LogError(e.InnerException ?? e);
-                }
+                LifeCycle.InvokeLogged(method, behaviour, args);
             }
             return found;
         }
 
+        // Cached: iTween's onupdate sends a message every frame. The choice depends only on the value's type.
         private static MethodInfo Find(Type type, string methodName, object value)
+        {
+            (Type, string, Type) key = (type, methodName, value == null ? null : value.GetType());
+            MethodInfo method;
+            if (!s_Found.TryGetValue(key, out method))
+            {
+                method = Search(type, methodName, value);
+                s_Found[key] = method;
+            }
+            return method;
+        }
+
+        private static MethodInfo Search(Type type, string methodName, object value)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             MethodInfo fallback = null;

@@ -106,7 +106,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>The components of rect that are T, less disabled behaviours.</summary>
-        private static List<T> Enabled<T>(RectTransform rect) where T : class
+        internal static List<T> Enabled<T>(RectTransform rect) where T : class
         {
             List<T> result = new List<T>();
             foreach (Component component in rect.GetComponents<Component>())
@@ -234,15 +234,8 @@ namespace UnityEngine.UI
 
             float result = defaultValue;
             int maxPriority = int.MinValue;
-            foreach (Component component in rect.GetComponents<Component>())
+            foreach (ILayoutElement element in LayoutRebuilder.Enabled<ILayoutElement>(rect))
             {
-                ILayoutElement element = component as ILayoutElement;
-                Behaviour behaviour = component as Behaviour;
-                if (element == null || (behaviour != null && !(behaviour.enabled && behaviour.gameObject.activeInHierarchy)))
-                {
-                    continue;
-                }
-
                 int priority = element.layoutPriority;
                 if (priority < maxPriority)
                 {
