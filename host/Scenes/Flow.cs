@@ -64,8 +64,8 @@ public static partial class Scenes
         root.AddComponent<AnimationDataController>();
         TransformersLoadingAnimation portal = root.AddComponent<TransformersLoadingAnimation>();
 
-        GameObject portalRing = BuildPortalAnimation("Portal", root.transform);
-        GameObject glow = BuildPortalAnimation("Glow", root.transform);
+        GameObject portalRing = BuildPortalAnimation("Portal", root);
+        GameObject glow = BuildPortalAnimation("Glow", root);
 
         GameObject middleGreen = AddChild(root, "MiddleGreen");
 
@@ -83,10 +83,9 @@ public static partial class Scenes
         return root;
     }
 
-    private static GameObject BuildPortalAnimation(string name, Transform parent)
+    private static GameObject BuildPortalAnimation(string name, GameObject parent)
     {
-        GameObject animated = new GameObject(name);
-        animated.transform.SetParent(parent, false);
+        GameObject animated = AddChild(parent, name);
         Animator animator = animated.AddComponent<Animator>();
         animator.runtimeAnimatorController = new RuntimeAnimatorController(
             PortalClip("Open", false), PortalClip("Close", false), PortalClip("OpenCycle", true), PortalClip("Close_Idle", true));

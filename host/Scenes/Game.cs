@@ -190,9 +190,7 @@ public static partial class Scenes
         Lane lane = laneObject.AddComponent<Lane>();
         Set(lane, "m_LaneType", laneType);
 
-        GameObject anchor = AddChild(laneObject, "CharacterAnchor");
-        anchor.transform.localPosition = new Vector3(GAME_CHARACTER_X, 0f, 0f);
-        Set(lane, "m_CharacterAnchor", anchor.transform);
+        Set(lane, "m_CharacterAnchor", GameAnchor(laneObject, "CharacterAnchor", GAME_CHARACTER_X, 0f));
         Set(lane, "m_Shadow", AddBlankRenderer(AddChild(laneObject, "Shadow")).gameObject);
         Set(lane, "m_CameraOffset", AddChild(laneObject, "CameraOffset").transform);
         return lane;

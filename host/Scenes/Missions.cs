@@ -38,7 +38,6 @@ public static partial class Scenes
         Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "DisasterMachine", BuildDisasterMachineContext());
         Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "MorbotKing", BuildMorbotKingContext());
         Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "MoroccoEscape", BuildMoroccoEscapeContext());
-        Resources.RegisterPrefab(GAMEPLAY_CONTEXT_FOLDER + "Ftux", BuildGamePlayContext<GamePlayContextFtux>("GamePlayContextFtux"));
         Resources.RegisterPrefab("Prefabs/Game/Characters/MoroccoPod", BuildGameCharacter(GameEnums.eCharacters.MOROCCO_POD));
     }
 
@@ -330,10 +329,9 @@ public static partial class Scenes
 
     private static void RegisterEvents()
     {
-        GameEnums.eLevel[] cities = { GameEnums.eLevel.GRIFFIN_ROCK, GameEnums.eLevel.SEAWEED_TOWN, GameEnums.eLevel.FROSTBURG, GameEnums.eLevel.TECHNOPOLIS };
-        for (int i = 0; i < cities.Length; i++)
+        for (int i = 0; i < GAME_CITIES.Length; i++)
         {
-            string city = TelraTia.Extensions.EnumExtensions.EnumToAssetName(cities[i].ToString());
+            string city = TelraTia.Extensions.EnumExtensions.EnumToAssetName(GAME_CITIES[i].ToString());
             Resources.RegisterPrefab(LEADER_EVENTS_FOLDER + city, BuildLeaderEvent(city));
             Resources.RegisterPrefab(SPECIAL_EVENTS_FOLDER + city, BuildSpecialEvent(city));
         }
@@ -677,8 +675,7 @@ public static partial class Scenes
             TransformingSpecialSubState transformingSpecial = AddCharacterSubState<TransformingSpecialSubState>(mode.gameObject, eCharacterSubStateId.TRANSFORMING_SPECIAL, eCharacterSubStateId.NONE,
                 eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
             Set(transformingSpecial, "m_OnChangeState", (string)eCharacterStateId.SPECIAL_MODE);
-            List<State> modeSubStates = (List<State>)typeof(CharacterState).GetField("m_SubStates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mode);
-            modeSubStates.Add(transformingSpecial);
+            normalSubStates.Add(transformingSpecial);
         }
 
         GameObject modeObject = AddChild(characterRoot, eCharacterStateId.SPECIAL_MODE);

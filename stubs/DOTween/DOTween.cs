@@ -12,6 +12,8 @@ namespace DG.Tweening
         #region Members
 
         private static readonly List<Tween> s_Tweens = new List<Tween>();
+        // The pass's copy of s_Tweens, kept to spare an allocation every frame.
+        private static readonly List<Tween> s_Running = new List<Tween>();
         private static bool s_Hooked;
 
         #endregion
@@ -85,10 +87,11 @@ namespace DG.Tweening
         private static void Run(UpdateType updateType)
         {
             // Tweens made during this pass start on the next frame.
-            Tween[] tweens = s_Tweens.ToArray();
-            for (int i = 0; i < tweens.Length; i++)
+            s_Running.Clear();
+            s_Running.AddRange(s_Tweens);
+            for (int i = 0; i < s_Running.Count; i++)
             {
-                Tween tween = tweens[i];
+                Tween tween = s_Running[i];
                 if (tween.m_UpdateType == updateType && tween.m_Owner == null && tween.IsActive)
                 {
                     tween.Update(tween.m_IsIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);

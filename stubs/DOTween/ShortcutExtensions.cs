@@ -158,11 +158,7 @@ namespace DG.Tweening
             Color start = Color.white;
             return new Tweener(target, duration,
                 () => start = target.color,
-                t => target.color = new Color(
-                    start.r + (endValue.r - start.r) * t,
-                    start.g + (endValue.g - start.g) * t,
-                    start.b + (endValue.b - start.b) * t,
-                    start.a + (endValue.a - start.a) * t),
+                t => target.color = Color.LerpUnclamped(start, endValue, t),
                 null);
         }
 
@@ -211,7 +207,8 @@ namespace DG.Tweening
             return snapping ? new Vector3(Mathf.Round(value.x), Mathf.Round(value.y), Mathf.Round(value.z)) : value;
         }
 
-        private static Vector3 PointOnPath(Vector3[] points, float[] lengths, float total, float t)
+        /// <summary>The point at fraction t of the total length along the segments (iTween's paths too).</summary>
+        internal static Vector3 PointOnPath(Vector3[] points, float[] lengths, float total, float t)
         {
             float distance = total * t;
             for (int i = 0; i < lengths.Length; i++)

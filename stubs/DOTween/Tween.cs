@@ -94,7 +94,7 @@ namespace DG.Tweening
             }
 
             m_Elapsed = elapsed;
-            bool complete = m_Loops >= 0 && (m_Duration <= 0f || elapsed >= m_Duration * Math.Max(1, m_Loops));
+            bool complete = m_Loops >= 0 && (m_Duration <= 0f || elapsed >= FullDuration);
             int loop;
             float local;
             if (m_Duration <= 0f)
@@ -175,7 +175,7 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Puts the tween back before its first frame (used when a sequence goes back over it).</summary>
+        /// <summary>Whether the tween has had its first frame (read its start values).</summary>
         internal bool HasStarted
         {
             get { return m_StartupDone; }

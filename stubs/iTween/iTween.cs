@@ -116,8 +116,9 @@ public class iTween : MonoBehaviour
         m_Elapsed += Time.deltaTime;
         bool done = time <= 0f || m_Elapsed >= time;
         float percentage = done ? 1f : m_Elapsed / time;
-        Apply(percentage, done);
-        Callback("onupdate", CurrentValue(percentage, done));
+        float t = done ? percentage : Ease(easeType, percentage);
+        Apply(t);
+        Callback("onupdate", CurrentValue(t));
 
         if (!done || m_Stopped)
         {
@@ -250,16 +251,15 @@ public class iTween : MonoBehaviour
             m_PathLengths[i] = Vector3.Distance(m_Path[i], m_Path[i + 1]);
             m_PathLength += m_PathLengths[i];
         }
-        m_To = m_Path[m_Path.Length - 1];
     }
 
-    private void Apply(float percentage, bool done)
+    /// <summary>Sets the transform for the eased progress t.</summary>
+    private void Apply(float t)
     {
-        float t = done ? percentage : Ease(easeType, percentage);
         switch (type)
         {
             case "move":
-                Vector3 position = m_Path != null ? PointOnPath(t) : Vector3.LerpUnclamped(m_From, m_To, t);
+                Vector3 position = m_Path != null ? DG.Tweening.ShortcutExtensions.PointOnPath(m_Path, m_PathLengths, m_PathLength, t) : Vector3.LerpUnclamped(m_From, m_To, t);
                 if (m_IsLocal)
                 {
                     transform.localPosition = position;
@@ -286,34 +286,13 @@ public class iTween : MonoBehaviour
         }
     }
 
-    private object CurrentValue(float percentage, bool done)
+    private object CurrentValue(float t)
     {
         if (type != "value")
         {
             return null;
         }
-        float t = done ? percentage : Ease(easeType, percentage);
         return m_FromValue + (m_ToValue - m_FromValue) * t;
-    }
-
-    private Vector3 PointOnPath(float t)
-    {
-        if (m_PathLengths.Length == 0)
-        {
-            return m_Path[0];
-        }
-
-        float distance = m_PathLength * t;
-        for (int i = 0; i < m_PathLengths.Length; i++)
-        {
-            if (distance <= m_PathLengths[i] || i == m_PathLengths.Length - 1)
-            {
-                float fraction = m_PathLengths[i] > 0f ? distance / m_PathLengths[i] : 1f;
-                return Vector3.LerpUnclamped(m_Path[i], m_Path[i + 1], fraction);
-            }
-            distance -= m_PathLengths[i];
-        }
-        return m_To;
     }
 
     /// <summary>Calls the method named by the argument on its target ("...target", else this object), with "...params" or the tween value.</summary>
