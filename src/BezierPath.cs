@@ -27,7 +27,7 @@ public class BezierPath : MonoBehaviour
     public void PreCalculatePoints()
     {
         m_PathWorldPoints = new List<Vector3>();
-        int count = Mathf.Max(1, m_PointsPerSegment * Mathf.Max(1, SegmentCount()));
+        int count = Mathf.Max(1, m_PointsPerSegment * Mathf.Max(1, SegmentCount(ControlPoints())));
         for (int i = 0; i <= count; i++)
         {
             m_PathWorldPoints.Add(GetPointOnPath(i / (float)count));
@@ -58,7 +58,7 @@ public class BezierPath : MonoBehaviour
         else
         {
             ratio = Mathf.Clamp01(ratio);
-            int segments = SegmentCount();
+            int segments = SegmentCount(points);
             if (segments > 0)
             {
                 float scaled = ratio * segments;
@@ -100,9 +100,9 @@ public class BezierPath : MonoBehaviour
         return children;
     }
 
-    private int SegmentCount()
+    private static int SegmentCount(List<Transform> points)
     {
-        int count = ControlPoints().Count;
+        int count = points.Count;
         return (count >= 4 && (count - 1) % 3 == 0) ? (count - 1) / 3 : 0;
     }
 

@@ -383,15 +383,15 @@ public class Character : Context
         }
     }
 
-    #endregion
-
-    #region Protected Methods
-
-    protected bool IsRunning()
+    public bool IsRunning()
     {
         return CharacterState != null && CharacterState.CurrentSubState != null &&
             CharacterState.CurrentSubState.StateId == (string)eCharacterSubStateId.RUNNING;
     }
+
+    #endregion
+
+    #region Protected Methods
 
     protected void OnVerticalSwipe(GameEnums.eSwipe swipe, GameEnums.eLane targetLane)
     {

@@ -110,8 +110,7 @@ public class CollectableCounter : SingletonComponent<CollectableCounter>
 
         character.SpecialModeFinishing = true;
 
-        CharacterState mode = character.CharacterState;
-        if (mode != null && mode.CurrentSubState != null && mode.CurrentSubState.StateId == (string)eCharacterSubStateId.RUNNING)
+        if (character.IsRunning())
         {
             character.QueuedSwipe = GameEnums.eSwipe.NONE;
             character.OnSpecialDone();

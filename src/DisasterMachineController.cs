@@ -92,9 +92,9 @@ public class DisasterMachineController : MonoBehaviour
         {
             m_AnimationController.PlayAnimation(new AnimationDataController.PlayerAnimationData(animationName, loop), onDone, true);
         }
-        else if (onDone != null)
+        else
         {
-            onDone();
+            onDone.SafeInvoke();
         }
     }
     #endregion

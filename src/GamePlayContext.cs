@@ -401,7 +401,7 @@ public class GamePlayContext : Context
         {
             LevelLayoutController layout = Instantiate(layoutPrefab);
             layout.transform.parent = transform;
-            layout.transform.localPosition = Vector3.zero;
+            layout.transform.ResetLocalPosition();
             layout.Init();
         }
     }
@@ -415,7 +415,7 @@ public class GamePlayContext : Context
             string prefabName = TelraTia.Extensions.EnumExtensions.EnumToAssetName(characterIds[i].ToString());
             Character character = Instantiate(Resources.Load<Character>(CHARACTER_PREFAB_PATH + prefabName));
             character.transform.parent = transform;
-            character.transform.localPosition = Vector3.zero;
+            character.transform.ResetLocalPosition();
             character.gameObject.SetActive(false);
             m_Characters.Add(character);
         }
@@ -435,7 +435,7 @@ public class GamePlayContext : Context
         }
 
         character.transform.parent = m_CurrentLane.CharacterAnchor;
-        character.transform.localPosition = Vector3.zero;
+        character.transform.ResetLocalPosition();
         character.gameObject.SetActive(true);
         character.Init();
     }

@@ -20,11 +20,6 @@ public class GamePlayOutroState : GamePlayBaseState
         StartOutroSequence();
     }
 
-    public override void UpdateState()
-    {
-        base.UpdateState();
-    }
-
     #endregion
 
     #region Protected Methods

@@ -62,7 +62,7 @@ public class MorbotLeaderChargingEffect : MonoBehaviour
         }
         else
         {
-            transform.localScale = Vector3.one;
+            transform.ResetLocalScale();
         }
     }
 

@@ -64,9 +64,9 @@ public class MovingObject : MonoBehaviour
 
         UpdatePosition();
 
-        if (m_EndAnchor.position.x < m_LeftScreenEdge && m_OnOutOfScreen != null)
+        if (m_EndAnchor.position.x < m_LeftScreenEdge)
         {
-            m_OnOutOfScreen(this);
+            m_OnOutOfScreen.SafeInvoke(this);
         }
     }
 

@@ -174,10 +174,7 @@ public class Unit : MonoBehaviour
         if (!m_HasAppeared && LeftEdge < MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.RIGHT))
         {
             m_HasAppeared = true;
-            if (m_OnAppearance != null)
-            {
-                m_OnAppearance(this);
-            }
+            m_OnAppearance.SafeInvoke(this);
         }
 
         if (RightEdge < MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.LEFT))
@@ -185,10 +182,7 @@ public class Unit : MonoBehaviour
             // Taken before the content goes back, which also clears the listeners for the next use.
             Action<Unit> onDissapearance = m_OnDissapearance;
             ReturnContentToPool();
-            if (onDissapearance != null)
-            {
-                onDissapearance(this);
-            }
+            onDissapearance.SafeInvoke(this);
         }
     }
 
@@ -276,7 +270,7 @@ public class Unit : MonoBehaviour
     protected static void Attach(Transform content, Transform anchor)
     {
         content.parent = anchor;
-        content.localPosition = Vector3.zero;
+        content.ResetLocalPosition();
     }
 
     protected Transform LaneEnergonAnchor(GameEnums.eLane laneType)

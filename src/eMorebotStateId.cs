@@ -9,7 +9,6 @@ public class eMorebotStateId : TypeSafeEnum
         return ImplicitOperator(value) as eMorebotStateId;
     }
 
-    public eMorebotStateId() {}
 
     public static readonly eMorebotStateId NONE = new eMorebotStateId();
     public static readonly eMorebotStateId FLYING = new eMorebotStateId();
