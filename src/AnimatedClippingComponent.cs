@@ -41,10 +41,7 @@ public class AnimatedClippingComponent : MonoBehaviour
                 m_IsAnimating = false;
                 Action onDone = m_OnDone;
                 m_OnDone = null;
-                if (onDone != null)
-                {
-                    onDone();
-                }
+                onDone.SafeInvoke();
             }
         }
     }

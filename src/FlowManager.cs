@@ -141,9 +141,9 @@ public class FlowManager : SingletonComponent<FlowManager>
     protected virtual void Update()
     {
         // The Android back button arrives as Escape.
-        if (Input.GetKeyDown(KeyCode.Escape) && OnBackButtonPressed != null)
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
-            OnBackButtonPressed();
+            OnBackButtonPressed.SafeInvoke();
         }
     }
 
@@ -475,10 +475,7 @@ public class FlowManager : SingletonComponent<FlowManager>
             yield return null;
         }
 
-        if (OnLoadingScreenShown != null)
-        {
-            OnLoadingScreenShown();
-        }
+        OnLoadingScreenShown.SafeInvoke();
     }
 
     private IEnumerator HideLoadingScreen()

@@ -44,10 +44,7 @@ public class LoadingScreen : MonoBehaviour
     {
         Action onShown = m_OnShownCallback;
         m_OnShownCallback = null;
-        if (onShown != null)
-        {
-            onShown();
-        }
+        onShown.SafeInvoke();
     }
 
     protected virtual void StartHideSequence()
@@ -64,10 +61,7 @@ public class LoadingScreen : MonoBehaviour
     {
         Action onHidden = m_OnHiddenCallback;
         m_OnHiddenCallback = null;
-        if (onHidden != null)
-        {
-            onHidden();
-        }
+        onHidden.SafeInvoke();
     }
 
     #endregion

@@ -46,15 +46,15 @@ public class ResourceAssetLoader
             {
                 if (resetPosition)
                 {
-                    instance.transform.localPosition = Vector3.zero;
+                    instance.transform.ResetLocalPosition();
                 }
                 if (resetRotation)
                 {
-                    instance.transform.localRotation = Quaternion.identity;
+                    instance.transform.ResetLocalRotation();
                 }
                 if (resetScale)
                 {
-                    instance.transform.localScale = Vector3.one;
+                    instance.transform.ResetLocalScale();
                 }
             }
             return instance;

@@ -111,10 +111,7 @@ public class Timer
 
         m_ElapsedTime += Time.deltaTime;
 
-        if (m_OnUpdate != null)
-        {
-            m_OnUpdate();
-        }
+        m_OnUpdate.SafeInvoke();
 
         if (m_ElapsedTime >= m_StartTime)
         {

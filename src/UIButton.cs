@@ -120,10 +120,7 @@ public class UIButton : Subject, ITouchable, IBUIButton
     public virtual void OnButtonFire()
     {
         SetState(ButtonComponent.ButtonState.ButtonFire, ButtonFiredResponse);
-        if (Released != null)
-        {
-            Released(this);
-        }
+        Released.SafeInvoke(this);
     }
 
     public virtual void OnButtonCancel()
@@ -202,10 +199,7 @@ public class UIButton : Subject, ITouchable, IBUIButton
     protected void SetState(ButtonComponent.ButtonState state, Action response)
     {
         m_State = state;
-        if (response != null)
-        {
-            response();
-        }
+        response.SafeInvoke();
         NotifyObservers(new sNotification(state.ToString()));
     }
 

@@ -102,10 +102,7 @@ public class View : Observer
 
         Action onClosed = m_OnClosed;
         m_OnClosed = null;
-        if (onClosed != null)
-        {
-            onClosed();
-        }
+        onClosed.SafeInvoke();
     }
 
     protected virtual void OnViewClosed()

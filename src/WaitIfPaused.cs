@@ -9,7 +9,6 @@ public class WaitIfPaused : CustomYieldInstruction
 {
     #region Members
 
-    private readonly bool m_WaitForEndOfFrame;
     private bool m_HasWaitedFrame;
 
     #endregion
@@ -18,7 +17,6 @@ public class WaitIfPaused : CustomYieldInstruction
 
     public WaitIfPaused(bool waitForEndOfFrame)
     {
-        m_WaitForEndOfFrame = waitForEndOfFrame;
     }
 
     #endregion

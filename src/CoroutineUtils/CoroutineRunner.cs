@@ -1,4 +1,5 @@
 using System.Collections;
+using TelraTia.Extensions;
 using UnityEngine;
 
 namespace CoroutineUtils
@@ -21,23 +22,35 @@ namespace CoroutineUtils
 
         public static IEnumerator DelayedInvokation(DelayedFunction function, float delay)
         {
-            DelayedInvocation invocation = new DelayedInvocation(function, delay);
+            StoppableCoroutine invocation = new StoppableCoroutine(DelayedCall(function, delay));
             GetRunner().StartCoroutine(invocation);
             return invocation;
         }
 
         public static void CancelInvocation(IEnumerator invocation)
         {
-            DelayedInvocation delayed = invocation as DelayedInvocation;
+            StoppableCoroutine delayed = invocation as StoppableCoroutine;
             if (delayed != null)
             {
-                delayed.Cancel();
+                delayed.Stop();
             }
         }
 
         #endregion
 
         #region Private Methods
+
+        /// <summary>
+        /// Waits the delay, then calls the function; a stopped invocation never gets here.
+        /// </summary>
+        private static IEnumerator DelayedCall(DelayedFunction function, float delay)
+        {
+            yield return new WaitForSeconds(delay);
+            if (function != null)
+            {
+                function();
+            }
+        }
 
         private static RunnerBehaviour GetRunner()
         {
@@ -56,60 +69,6 @@ namespace CoroutineUtils
 
         private class RunnerBehaviour : MonoBehaviour
         {
-        }
-
-        /// <summary>
-        /// Waits the delay, then calls the function unless cancelled meanwhile.
-        /// </summary>
-        private class DelayedInvocation : IEnumerator
-        {
-            private readonly DelayedFunction m_Function;
-            private readonly float m_Delay;
-            private bool m_IsWaiting;
-            private bool m_IsCancelled;
-            private object m_Current;
-
-            public DelayedInvocation(DelayedFunction function, float delay)
-            {
-                m_Function = function;
-                m_Delay = delay;
-            }
-
-            public object Current
-            {
-                get { return m_Current; }
-            }
-
-            public void Cancel()
-            {
-                m_IsCancelled = true;
-            }
-
-            public bool MoveNext()
-            {
-                if (m_IsCancelled)
-                {
-                    return false;
-                }
-
-                if (!m_IsWaiting)
-                {
-                    m_IsWaiting = true;
-                    m_Current = new WaitForSeconds(m_Delay);
-                    return true;
-                }
-
-                m_Current = null;
-                if (m_Function != null)
-                {
-                    m_Function();
-                }
-                return false;
-            }
-
-            public void Reset()
-            {
-            }
         }
 
         #endregion

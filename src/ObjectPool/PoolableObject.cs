@@ -41,18 +41,12 @@ namespace ObjectPool
         void IPoolable.OnAllocate()
         {
             gameObject.SetActive(true);
-            if (OnAllocate != null)
-            {
-                OnAllocate();
-            }
+            OnAllocate.SafeInvoke();
         }
 
         void IPoolable.OnDeallocate()
         {
-            if (OnDeallocate != null)
-            {
-                OnDeallocate();
-            }
+            OnDeallocate.SafeInvoke();
             gameObject.SetActive(false);
         }
 

@@ -9,9 +9,7 @@ namespace TelraTia.Extensions
         /// </summary>
         public static void ResetLocalValues(this Transform transform)
         {
-            transform.localPosition = Vector3.zero;
-            transform.localRotation = Quaternion.identity;
-            transform.localScale = Vector3.one;
+            transform.Reset();
         }
     }
 }

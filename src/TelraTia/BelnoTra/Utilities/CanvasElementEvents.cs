@@ -50,10 +50,7 @@ namespace TelraTia.BelnoTra.Utilities
 
         public void LayoutComplete()
         {
-            if (LayoutCompleted != null)
-            {
-                LayoutCompleted();
-            }
+            LayoutCompleted.SafeInvoke();
         }
 
         public void GraphicUpdateComplete()

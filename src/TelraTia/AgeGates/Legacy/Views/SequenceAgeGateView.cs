@@ -105,10 +105,7 @@ namespace TelraTia.AgeGates.Legacy.Views
             m_CancelButton.UnregisterObserver(this);
             Action outcome = m_Outcome;
             m_Outcome = null;
-            if (outcome != null)
-            {
-                outcome();
-            }
+            outcome.SafeInvoke();
         }
 
         #endregion
