@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,8 +7,6 @@ using Xunit;
 // end, run through the game's own code with the start's scene builders.
 public class BossTests
 {
-    private const float FRAME = 1f / 30f;
-
     #region Helpers
 
     /// <summary>
@@ -19,38 +16,13 @@ public class BossTests
     {
     }
 
-    private static DisasterManager BootLevel(GameEnums.eLevel city, int missionIndex)
-    {
-        EngineLoop.Reset();
-        ProgressionTracker.ResetLevelDifficultyProgression();
-        Scenes.RegisterAll();
-
-        DisasterManager manager = Scenes.BuildDisasterManager();
-        manager.CurrentLevelData.CityType = city;
-        manager.CurrentLevelData.CurrentMissionIndex = missionIndex;
-        return manager;
-    }
-
-    private static bool RunUntil(Func<bool> condition, float maxSeconds)
-    {
-        for (float time = 0f; time < maxSeconds; time += FRAME)
-        {
-            if (condition())
-            {
-                return true;
-            }
-            EngineLoop.Frame(FRAME);
-        }
-        return condition();
-    }
-
     /// <summary>
     /// The buttons of the pattern shown (open and pressable), or null once the view is closed.
     /// </summary>
     private static List<SimonButton> WaitForPattern(SimonMissionView view)
     {
         List<SimonButton> lit = new List<SimonButton>();
-        RunUntil(() =>
+        GameplayBoot.RunUntil(() =>
         {
             lit.Clear();
             if (FlowManager.Instance.CurrentView != view)
@@ -65,7 +37,7 @@ public class BossTests
                 }
             }
             return lit.Count > 0;
-        }, 30f);
+        }, 900);
         return lit.Count > 0 ? lit : null;
     }
 
@@ -75,11 +47,11 @@ public class BossTests
     public void SimonTakesItsRoundsFromTheDifficultyStartsOverAfterAFailedRoundAndClosesAfterTheLast()
     {
         // Griffin Rock's fifth mission is AVERAGE: 7 rounds, the first shown at once, so 6 patterns.
-        BootLevel(GameEnums.eLevel.GRIFFIN_ROCK, 4);
+        GameplayBoot.LevelData(GameEnums.eGameType.NONE, GameEnums.eLevel.GRIFFIN_ROCK, 4);
         SceneManager.RegisterScene("FTUX_GAME_SCENE", () => new GameObject("GameScene").AddComponent<GameSceneStandIn>());
         FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE_FTUX");
         FlowManager.Instance.TriggerAction("SIMON_MINI_GAME");
-        Assert.True(RunUntil(() => FlowManager.Instance.CurrentView is SimonMissionView, 5f));
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is SimonMissionView, 150);
         SimonMissionView view = (SimonMissionView)FlowManager.Instance.CurrentView;
 
         // One pattern done, then one of several buttons left unfinished until the door's time runs out.
@@ -94,7 +66,7 @@ public class BossTests
             pattern = WaitForPattern(view);
         }
         pattern[0].OnButtonDown();
-        EngineLoop.Run((int)(13f / FRAME), FRAME);
+        GameplayBoot.Run(13f);
 
         int rounds = 0;
         for (pattern = WaitForPattern(view); pattern != null; pattern = WaitForPattern(view))
@@ -104,7 +76,7 @@ public class BossTests
         }
 
         Assert.Equal(6, rounds);
-        Assert.True(RunUntil(() => FlowManager.Instance.CurrentView is GameSceneStandIn, 5f));
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is GameSceneStandIn, 150);
     }
 
     [Fact]

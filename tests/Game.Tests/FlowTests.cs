@@ -55,10 +55,7 @@ public class FlowTests
         Scenes.RegisterAll();
         FlowManager flowManager = Scenes.BuildFlowManager(Scenes.INTRO_VIEW_KEY);
 
-        for (int i = 0; i < 300 && !(flowManager.CurrentView is MainMenuView && flowManager.IsIdle); i++)
-        {
-            EngineLoop.Frame(FRAME_TIME);
-        }
+        GameplayBoot.RunUntil(() => flowManager.CurrentView is MainMenuView && flowManager.IsIdle, 300);
 
         Assert.IsType<MainMenuView>(flowManager.CurrentView);
         Assert.Equal("GO_TO_MAIN_MENU", flowManager.PreviousActionKey);
@@ -190,10 +187,7 @@ public class FlowTests
     public void TouchOnThePauseMenusResumeButtonOverTheRunningGame_Resumes()
     {
         GameplayBoot.StartRun();
-        GameUI.Instance.PausePanel.UIButton.OnButtonDown();
-        GameUI.Instance.PausePanel.UIButton.OnButtonFire();
-        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is PauseMenuView && FlowManager.Instance.IsIdle);
-        Transform resume = FlowManager.Instance.CurrentView.transform.Find("ResumeButton");
+        Transform resume = GameplayBoot.OpenPauseMenu().transform.Find("ResumeButton");
 
         Input.PressTouch(0, Camera.main.WorldToScreenPoint(resume.position));
         EngineLoop.Run(2, FRAME_TIME);

@@ -84,6 +84,17 @@ internal static class GameplayBoot
         EngineLoop.Run(Mathf.CeilToInt(seconds / FRAME), FRAME);
     }
 
+    /// <summary>
+    /// Pauses the run through the in-game pause button and waits for the pause menu to settle.
+    /// </summary>
+    public static PauseMenuView OpenPauseMenu()
+    {
+        GameUI.Instance.PausePanel.UIButton.OnButtonDown();
+        GameUI.Instance.PausePanel.UIButton.OnButtonFire();
+        RunUntil(() => FlowManager.Instance.CurrentView is PauseMenuView && FlowManager.Instance.IsIdle);
+        return (PauseMenuView)FlowManager.Instance.CurrentView;
+    }
+
     public static List<Unit> SpawnedUnits()
     {
         return UnityEngine.Object.FindObjectsOfType<Unit>().Where(u => !u.IsAvailable).OrderBy(u => u.transform.position.x).ToList();
@@ -170,13 +181,11 @@ public class GameplayTests
         GamePlayContext context = GameplayBoot.StartRun();
         context.CurrentCharacter.RemoveLife(2);
 
-        GameUI.Instance.PausePanel.UIButton.OnButtonDown();
-        GameUI.Instance.PausePanel.UIButton.OnButtonFire();
-        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is PauseMenuView);
+        PauseMenuView pauseMenu = GameplayBoot.OpenPauseMenu();
         GameplayBoot.Run(0.2f);
         Assert.True(PauseManager.Instance.IsPaused);
 
-        UIButton startOver = GameplayBoot.Field<UIButton>(FlowManager.Instance.CurrentView, "m_ResetLevelButton");
+        UIButton startOver = GameplayBoot.Field<UIButton>(pauseMenu, "m_ResetLevelButton");
         startOver.OnButtonDown();
         startOver.OnButtonFire();
         GameplayBoot.RunUntil(() => GamePlayContext.Instance != context && GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null);
