@@ -52,6 +52,14 @@ public static partial class Scenes
         return renderer;
     }
 
+    /// <summary>
+    /// A blank sprite (a blank renderer with its sprite component) named name under parent.
+    /// </summary>
+    public static AlriLix AddBlankSprite(GameObject parent, string name)
+    {
+        return AddBlankRenderer(AddChild(parent, name)).gameObject.AddComponent<AlriLix>();
+    }
+
     #endregion
 
     #region UI and States

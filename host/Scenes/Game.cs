@@ -375,7 +375,7 @@ public static partial class Scenes
         Set(civilian, "m_AnimationController", animation);
         Set(civilian, "m_PuppetContainer", AddChild(root, "Puppet").transform);
         Set(civilian, "m_HintController", GameAnimationData(AddChild(root, "Hint"), "IdleWaves"));
-        Set(civilian, "m_BalloonHint", AddBlankRenderer(AddChild(root, "Balloon")).gameObject.AddComponent<AlriLix>());
+        Set(civilian, "m_BalloonHint", AddBlankSprite(root, "Balloon"));
         Set(civilian, "m_FemaleSaved", new AudioClip[0]);
         Set(civilian, "m_MaleSaved", new AudioClip[0]);
 
@@ -529,7 +529,7 @@ public static partial class Scenes
         GameObject meterContainer = AddChild(meter.gameObject, "Container");
         Set(meter, "m_MeterRenderer", AddBlankRenderer(AddChild(meterContainer, "Meter")));
         Set(meter, "m_MeterMaterial", CreateBlankMaterial());
-        Set(meter, "m_ButtonSprite", AddBlankRenderer(AddChild(meter.gameObject, "ButtonSprite")).gameObject.AddComponent<AlriLix>());
+        Set(meter, "m_ButtonSprite", AddBlankSprite(meter.gameObject, "ButtonSprite"));
         Set(meter, "m_BurningMeter", AddChild(meterContainer, "Burning").AddComponent<ParticleSystem>());
         Set(meter, "m_MeterContainerTransform", meterContainer.transform);
         GameObject trail = AddChild(meter.gameObject, "EnergonTrail");
@@ -608,8 +608,8 @@ public static partial class Scenes
         meterEnd.transform.localPosition = new Vector3(600f, 0f, 0f);
         Set(panel, "m_MeterBegin", meterBegin.transform);
         Set(panel, "m_MeterEnd", meterEnd.transform);
-        Set(panel, "m_TransformerIcon", AddBlankRenderer(AddChild(panel.gameObject, "TransformerIcon")).gameObject.AddComponent<AlriLix>());
-        Set(panel, "m_RescueIcon", AddBlankRenderer(AddChild(panel.gameObject, "RescueIcon")).gameObject.AddComponent<AlriLix>());
+        Set(panel, "m_TransformerIcon", AddBlankSprite(panel.gameObject, "TransformerIcon"));
+        Set(panel, "m_RescueIcon", AddBlankSprite(panel.gameObject, "RescueIcon"));
         return panel;
     }
 

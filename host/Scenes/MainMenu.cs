@@ -16,25 +16,6 @@ public static partial class Scenes
 
     private const float MENU_CLIP_LENGTH = 0.5f;
 
-    private static readonly GameEnums.eLevel[] MENU_CITIES =
-    {
-        GameEnums.eLevel.GRIFFIN_ROCK,
-        GameEnums.eLevel.SEAWEED_TOWN,
-        GameEnums.eLevel.FROSTBURG,
-        GameEnums.eLevel.TECHNOPOLIS
-    };
-
-    private static readonly GameEnums.eCharacters[] MENU_BOTS =
-    {
-        GameEnums.eCharacters.HEATWAVE,
-        GameEnums.eCharacters.CHASE,
-        GameEnums.eCharacters.BOULDER,
-        GameEnums.eCharacters.BLADES,
-        GameEnums.eCharacters.OPTIMUS_PRIME,
-        GameEnums.eCharacters.BUMBLEBEE,
-        GameEnums.eCharacters.QUICKSHADOW
-    };
-
     #endregion
 
     #region Registration
@@ -43,14 +24,14 @@ public static partial class Scenes
     {
         SceneManager.RegisterScene(MENU_SCENE_NAME, BuildMainMenu);
 
-        for (int i = 0; i < MENU_CITIES.Length; i++)
+        for (int i = 0; i < GAME_CITIES.Length; i++)
         {
-            Resources.RegisterPrefab(MENU_DISASTER_SCENE_FOLDER + MENU_CITIES[i].ToString().EnumToAssetName(), BuildMenuDisasterScene(MENU_CITIES[i]));
+            Resources.RegisterPrefab(MENU_DISASTER_SCENE_FOLDER + GAME_CITIES[i].ToString().EnumToAssetName(), BuildMenuDisasterScene(GAME_CITIES[i]));
         }
 
-        for (int i = 0; i < MENU_BOTS.Length; i++)
+        for (int i = 0; i < GAME_CHARACTERS.Length; i++)
         {
-            Resources.RegisterPrefab(MENU_BOT_FOLDER + MENU_BOTS[i].ToString().EnumToAssetName(), BuildMenuBot(MENU_BOTS[i]));
+            Resources.RegisterPrefab(MENU_BOT_FOLDER + GAME_CHARACTERS[i].ToString().EnumToAssetName(), BuildMenuBot(GAME_CHARACTERS[i]));
         }
 
         Resources.RegisterPrefab("Prefabs/Planet/Planet", BuildMenuPlanet());
@@ -115,9 +96,9 @@ public static partial class Scenes
         // City buttons on the table, with their cards, and the bot light spots for 1 to 3 bots.
         GameObject table = AddChild(root, "Table");
         List<GameObject> disasterLevels = new List<GameObject>();
-        for (int i = 0; i < MENU_CITIES.Length; i++)
+        for (int i = 0; i < GAME_CITIES.Length; i++)
         {
-            disasterLevels.Add(BuildMenuDisasterLevel(table, MENU_CITIES[i]));
+            disasterLevels.Add(BuildMenuDisasterLevel(table, GAME_CITIES[i]));
         }
 
         List<CharacterLightSpotCollection> botSpaces = new List<CharacterLightSpotCollection>();
@@ -149,9 +130,9 @@ public static partial class Scenes
         // The world map and its city markers, shared by the states that flash it.
         GameObject worldMap = AddBlankRenderer(AddChild(root, "WorldMap")).gameObject;
         List<MapLocationPulse> pulses = new List<MapLocationPulse>();
-        for (int i = 0; i < MENU_CITIES.Length; i++)
+        for (int i = 0; i < GAME_CITIES.Length; i++)
         {
-            pulses.Add(BuildMenuMapLocation(worldMap, MENU_CITIES[i]));
+            pulses.Add(BuildMenuMapLocation(worldMap, GAME_CITIES[i]));
         }
 
         BuildMenuStates(context.gameObject, table, worldMap, pulses, uiElement, room);
@@ -216,7 +197,7 @@ public static partial class Scenes
         MenuBaseDisasterMenuFields(ftux, table, worldMap, pulses);
         Set(ftux, "m_MainMenuUI", uiElement);
         GameObject carousel = AddChild(ftux.gameObject, "ScrollingCarousel");
-        for (int i = 0; i < MENU_BOTS.Length; i++)
+        for (int i = 0; i < GAME_CHARACTERS.Length; i++)
         {
             AddBlankRenderer(AddChild(carousel, "Picture" + i)).transform.localPosition = new Vector3(i * 150f, 0f, 0f);
         }
@@ -254,10 +235,10 @@ public static partial class Scenes
         GameObject card = AddChild(level, "StaticDisasterScene");
         StaticDisasterScene staticScene = card.AddComponent<StaticDisasterScene>();
         Set(staticScene, "m_CityType", city);
-        Set(staticScene, "m_Frame", MenuSprite(card, "Frame"));
-        Set(staticScene, "m_FrameNoProgressionBar", MenuSprite(card, "FrameNoProgressionBar"));
-        Set(staticScene, "m_ProgressionBar", MenuSprite(card, "ProgressionBar"));
-        Set(staticScene, "m_ProgressionIndicator", MenuSprite(card, "ProgressionIndicator"));
+        Set(staticScene, "m_Frame", AddBlankSprite(card, "Frame"));
+        Set(staticScene, "m_FrameNoProgressionBar", AddBlankSprite(card, "FrameNoProgressionBar"));
+        Set(staticScene, "m_ProgressionBar", AddBlankSprite(card, "ProgressionBar"));
+        Set(staticScene, "m_ProgressionIndicator", AddBlankSprite(card, "ProgressionIndicator"));
         List<Transform> anchors = new List<Transform>();
         for (int i = 0; i <= 8; i++)
         {
@@ -268,14 +249,14 @@ public static partial class Scenes
         Set(staticScene, "m_GlowAsset", AddChild(card, "Glow"));
         Set(staticScene, "m_DisabledAsset", AddChild(card, "Disabled"));
         Set(staticScene, "m_PeacefulAsset", AddChild(card, "Peaceful"));
-        Set(staticScene, "m_RedStateCityAssets", new List<AlriLix> { MenuSprite(card, "RedCity") });
-        Set(staticScene, "m_YellowStateCityAssets", new List<AlriLix> { MenuSprite(card, "YellowCity") });
-        Set(staticScene, "m_GreenStateCityAssets", new List<AlriLix> { MenuSprite(card, "GreenCity") });
-        Set(staticScene, "m_BlueStateCityAssets", new List<AlriLix> { MenuSprite(card, "BlueCity") });
-        Set(staticScene, "m_EvacuateCityAssets", new List<AlriLix> { MenuSprite(card, "EvacuateCity") });
-        Set(staticScene, "m_RescueStragglersAssets", new List<AlriLix> { MenuSprite(card, "RescueStragglers") });
-        Set(staticScene, "m_MorbotKingAssets", new List<AlriLix> { MenuSprite(card, "MorbotKing") });
-        Set(staticScene, "m_DisasterMachineAssets", new List<AlriLix> { MenuSprite(card, "DisasterMachine") });
+        Set(staticScene, "m_RedStateCityAssets", new List<AlriLix> { AddBlankSprite(card, "RedCity") });
+        Set(staticScene, "m_YellowStateCityAssets", new List<AlriLix> { AddBlankSprite(card, "YellowCity") });
+        Set(staticScene, "m_GreenStateCityAssets", new List<AlriLix> { AddBlankSprite(card, "GreenCity") });
+        Set(staticScene, "m_BlueStateCityAssets", new List<AlriLix> { AddBlankSprite(card, "BlueCity") });
+        Set(staticScene, "m_EvacuateCityAssets", new List<AlriLix> { AddBlankSprite(card, "EvacuateCity") });
+        Set(staticScene, "m_RescueStragglersAssets", new List<AlriLix> { AddBlankSprite(card, "RescueStragglers") });
+        Set(staticScene, "m_MorbotKingAssets", new List<AlriLix> { AddBlankSprite(card, "MorbotKing") });
+        Set(staticScene, "m_DisasterMachineAssets", new List<AlriLix> { AddBlankSprite(card, "DisasterMachine") });
         return level;
     }
 
@@ -283,8 +264,8 @@ public static partial class Scenes
     {
         GameObject banners = AddChild(parent, "RewardBanners");
         RewardBannersController controller = banners.AddComponent<RewardBannersController>();
-        Set(controller, "m_SilverBannerIcon", MenuSprite(banners, "SilverIcon"));
-        Set(controller, "m_GoldBannerIcon", MenuSprite(banners, "GoldIcon"));
+        Set(controller, "m_SilverBannerIcon", AddBlankSprite(banners, "SilverIcon"));
+        Set(controller, "m_GoldBannerIcon", AddBlankSprite(banners, "GoldIcon"));
         Set(controller, "m_SilverBannerAnimationController", AddAnimationData(AddChild(banners, "SilverBanner"), MENU_CLIP_LENGTH, "Show", "Idle"));
         Set(controller, "m_GoldBannerAnimationController", AddAnimationData(AddChild(banners, "GoldBanner"), MENU_CLIP_LENGTH, "Show", "Idle"));
         Set(controller, "m_ShowAnimation", new AnimationDataController.PlayerAnimationData("Show"));
@@ -321,9 +302,9 @@ public static partial class Scenes
             CharacterLightSpotButton button = spot.AddComponent<CharacterLightSpotButton>();
             Set(button, "m_Bot", MenuSelectionBot(spot, "Bot"));
             Set(button, "m_LightSpotContainer", AddBlankRenderer(AddChild(spot, "LightSpotContainer")).gameObject);
-            Set(button, "m_MissionBaseSprite", MenuSprite(spot, "MissionBase"));
-            Set(button, "m_MissionIconSprite", MenuSprite(spot, "MissionIcon"));
-            Set(button, "m_MissionIconSpriteOff", MenuSprite(spot, "MissionIconOff"));
+            Set(button, "m_MissionBaseSprite", AddBlankSprite(spot, "MissionBase"));
+            Set(button, "m_MissionIconSprite", AddBlankSprite(spot, "MissionIcon"));
+            Set(button, "m_MissionIconSpriteOff", AddBlankSprite(spot, "MissionIconOff"));
             Set(button, "m_Hint", MenuGlow(spot));
             buttons.Add(button);
         }
@@ -335,16 +316,16 @@ public static partial class Scenes
     private static void BuildMenuCharacterSelection(CharacterSelectionState state, GameObject uiElement)
     {
         List<CharacterSelectionButton> buttons = new List<CharacterSelectionButton>();
-        for (int i = 0; i < MENU_BOTS.Length; i++)
+        for (int i = 0; i < GAME_CHARACTERS.Length; i++)
         {
             // The lock reads the pack from the object's name, the bot's asset name.
-            GameObject buttonObject = AddChild(state.gameObject, MENU_BOTS[i].ToString().EnumToAssetName());
+            GameObject buttonObject = AddChild(state.gameObject, GAME_CHARACTERS[i].ToString().EnumToAssetName());
             buttonObject.transform.localScale = new Vector3(0f, 0f, 1f);
-            MenuSprite(buttonObject, "Portrait");
+            AddBlankSprite(buttonObject, "Portrait");
             AddChild(buttonObject, "Collider").AddComponent<Collider>();
             CharacterSelectionButton button = buttonObject.AddComponent<CharacterSelectionButton>();
-            Set(button, "m_ButtonNamePrefix", MENU_BOTS[i].ToString().EnumToAssetName());
-            Set(button, "m_CharacterType", MENU_BOTS[i]);
+            Set(button, "m_ButtonNamePrefix", GAME_CHARACTERS[i].ToString().EnumToAssetName());
+            Set(button, "m_CharacterType", GAME_CHARACTERS[i]);
             Set(button, "m_GlowHint", MenuGlow(buttonObject));
             buttonObject.AddComponent<CustomLockableItem>();
             buttons.Add(button);
@@ -449,13 +430,13 @@ public static partial class Scenes
         // The animated scene the bot selection and the payoff play for each mission.
         GameObject evacuate = AddChild(root, "EvacuateCityElements");
         EvacuateCityVisualElements evacuateElements = evacuate.AddComponent<EvacuateCityVisualElements>();
-        Set(evacuateElements, "m_LeftCivilianSprite", MenuSprite(evacuate, "LeftCivilian"));
-        Set(evacuateElements, "m_RightCivilianSprite", MenuSprite(evacuate, "RightCivilian"));
-        Set(evacuateElements, "m_CenterCivilianSprite", MenuSprite(evacuate, "CenterCivilian"));
+        Set(evacuateElements, "m_LeftCivilianSprite", AddBlankSprite(evacuate, "LeftCivilian"));
+        Set(evacuateElements, "m_RightCivilianSprite", AddBlankSprite(evacuate, "RightCivilian"));
+        Set(evacuateElements, "m_CenterCivilianSprite", AddBlankSprite(evacuate, "CenterCivilian"));
 
         GameObject rescue = AddChild(root, "RescueStragglersElements");
         GameObject stragglers = AddChild(rescue, "Stragglers");
-        MenuSprite(stragglers, "Straggler");
+        AddBlankSprite(stragglers, "Straggler");
         RescueStragglersVisualElements rescueElements = rescue.AddComponent<RescueStragglersVisualElements>();
         Set(rescueElements, "m_AnimationDataController", AddAnimationData(stragglers, MENU_CLIP_LENGTH, "Loop"));
         Set(rescueElements, "m_LoopingAnimation", new AnimationDataController.PlayerAnimationData("Loop", true));
@@ -522,11 +503,11 @@ public static partial class Scenes
         Set(planet, "m_CloudsShadowGameObject", AddBlankRenderer(AddChild(root, "CloudsShadow")).gameObject);
 
         List<PlanetBeam> beams = new List<PlanetBeam>();
-        for (int i = 0; i < MENU_CITIES.Length; i++)
+        for (int i = 0; i < GAME_CITIES.Length; i++)
         {
-            GameObject beamObject = AddChild(root, "Beam" + MENU_CITIES[i].ToString().EnumToAssetName());
+            GameObject beamObject = AddChild(root, "Beam" + GAME_CITIES[i].ToString().EnumToAssetName());
             PlanetBeam beam = beamObject.AddComponent<PlanetBeam>();
-            Set(beam, "m_Level", MENU_CITIES[i]);
+            Set(beam, "m_Level", GAME_CITIES[i]);
             Set(beam, "m_Animation", AddAnimationData(AddChild(beamObject, "BeamAnimation"), MENU_CLIP_LENGTH, "Appear", "ShowLoop", "Disappear"));
             Set(beam, "m_AppearanceAnimationData", new AnimationDataController.PlayerAnimationData("Appear"));
             Set(beam, "m_ShowLoopAnimationData", new AnimationDataController.PlayerAnimationData("ShowLoop", true));
@@ -552,18 +533,13 @@ public static partial class Scenes
         return state;
     }
 
-    private static AlriLix MenuSprite(GameObject parent, string name)
-    {
-        return AddBlankRenderer(AddChild(parent, name)).gameObject.AddComponent<AlriLix>();
-    }
-
     /// <summary>
     /// A blank sprite the disaster scene fades in and out with its group.
     /// </summary>
     private static GameObject MenuVisualElement(GameObject parent, string name)
     {
         GameObject group = AddChild(parent, name);
-        MenuSprite(group, name + "Sprite").gameObject.AddComponent<AlriLixVisualElements>();
+        AddBlankSprite(group, name + "Sprite").gameObject.AddComponent<AlriLixVisualElements>();
         return group;
     }
 
