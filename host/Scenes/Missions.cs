@@ -329,11 +329,16 @@ public static partial class Scenes
 
     private static void RegisterEvents()
     {
+        // The charging effect and the incidents are prefabs of their own, shared by every city's events.
+        MorbotLeaderChargingEffect charging = BuildChargingEffect();
+        MorbotLeaderShootingIncident shooting = BuildShootingIncident();
+        MorbotLeaderSprayIncident spray = BuildSprayIncident();
+        LightningBoltsIncident lightning = BuildLightningIncident();
         for (int i = 0; i < GAME_CITIES.Length; i++)
         {
             string city = TelraTia.Extensions.EnumExtensions.EnumToAssetName(GAME_CITIES[i].ToString());
-            Resources.RegisterPrefab(LEADER_EVENTS_FOLDER + city, BuildLeaderEvent(city));
-            Resources.RegisterPrefab(SPECIAL_EVENTS_FOLDER + city, BuildSpecialEvent(city));
+            Resources.RegisterPrefab(LEADER_EVENTS_FOLDER + city, BuildLeaderEvent(city, charging, shooting, spray));
+            Resources.RegisterPrefab(SPECIAL_EVENTS_FOLDER + city, BuildSpecialEvent(city, lightning));
         }
 
         GameObject viewer = CreateInactiveRoot("IntroViewer");
@@ -358,7 +363,7 @@ public static partial class Scenes
     /// The leader fight of a city: the leader's controller with its flight anchors and charging
     /// effects, and the attacks it fires (shots, and sprays).
     /// </summary>
-    public static GameObject BuildLeaderEvent(string city)
+    public static GameObject BuildLeaderEvent(string city, MorbotLeaderChargingEffect charging, MorbotLeaderShootingIncident shooting, MorbotLeaderSprayIncident spray)
     {
         GameObject root = CreateInactiveRoot("MorbotLeaderEvent" + city);
         SpecialEventFrostburg leaderEvent = root.AddComponent<SpecialEventFrostburg>();
@@ -367,7 +372,6 @@ public static partial class Scenes
         ResourceAssetLoader.Loader loader = controllerObject.AddComponent<ResourceAssetLoader.Loader>();
         Set(loader, "m_AssetFolder", MORBOTS_FOLDER);
         SpecialEventMorbotController controller = controllerObject.AddComponent<SpecialEventMorbotController>();
-        MorbotLeaderChargingEffect charging = BuildChargingEffect();
         Set(controller, "m_GriffinRockChargingEffectPrefab", charging);
         Set(controller, "m_FrostBurgChargingEffectPrefab", charging);
         Set(controller, "m_SeaweedTownChargingEffectPrefab", charging);
@@ -391,7 +395,7 @@ public static partial class Scenes
         });
         Set(controller, "m_OutroParticles", new List<ParticleSystem> { AddChild(controllerObject, "Outro").AddComponent<ParticleSystem>() });
         Set(leaderEvent, "m_SpecialEventMorbotController", controller);
-        Set(leaderEvent, "m_AttackPrefabs", new List<MorbotLeaderShootingIncident> { BuildShootingIncident(), BuildSprayIncident() });
+        Set(leaderEvent, "m_AttackPrefabs", new List<MorbotLeaderShootingIncident> { shooting, spray });
         return root;
     }
 
@@ -408,7 +412,7 @@ public static partial class Scenes
     /// A city's special event: lightning strikes on the lanes (Seaweed Town's comes with its heavy
     /// rain), after an intro of panels showing the city's stranded people.
     /// </summary>
-    public static GameObject BuildSpecialEvent(string city)
+    public static GameObject BuildSpecialEvent(string city, LightningBoltsIncident lightning)
     {
         GameObject root = CreateInactiveRoot("SpecialEvent" + city);
         SpecialEventMultipleIncidents specialEvent;
@@ -430,7 +434,7 @@ public static partial class Scenes
         {
             specialEvent = root.AddComponent<SpecialEventMultipleIncidents>();
         }
-        Set(specialEvent, "m_IncidentPrefabs", new List<Incident> { BuildLightningIncident() });
+        Set(specialEvent, "m_IncidentPrefabs", new List<Incident> { lightning });
 
         GameObject introObject = AddChild(root, "Intro");
         SpecialEventIntroController intro = introObject.AddComponent<SpecialEventIntroController>();
@@ -660,13 +664,13 @@ public static partial class Scenes
         foreach (CharacterState mode in characterRoot.GetComponentsInChildren<CharacterState>(true))
         {
             // The catch of a morbot, at the end of a catch-baddies part.
-            List<State> normalSubStates = (List<State>)typeof(CharacterState).GetField("m_SubStates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mode);
+            List<State> normalSubStates = Get<List<State>>(mode, "m_SubStates");
             normalSubStates.Add(AddCharacterSubState<CatchMorbotSubState>(mode.gameObject, eCharacterSubStateId.CATCH_MORBOT, eCharacterSubStateId.NONE,
                 eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
 
             foreach (CharacterSubState subState in mode.GetComponentsInChildren<CharacterSubState>(true))
             {
-                string id = (string)typeof(CharacterSubState).GetField("m_CharacterSubStateID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(subState);
+                string id = Get<string>(subState, "m_CharacterSubStateID");
                 if (id == (string)eCharacterSubStateId.RUNNING || id == (string)eCharacterSubStateId.JUMP_LANDING || id == (string)eCharacterSubStateId.DOUBLE_JUMP_LANDING)
                 {
                     Set(subState, "m_OnSpecialActivated", (string)eCharacterSubStateId.TRANSFORMING_SPECIAL);
@@ -852,7 +856,7 @@ public static partial class Scenes
         Set(controller, "m_SimonDoor", BuildSimonDoor(machine));
 
         Set(controller, "m_DarkeningQuad2", AddBlankRenderer(AddChild(root, "PanelDarkeningQuad")));
-        Set(controller, "m_PanelMorocco", AddBlankRenderer(AddChild(root, "PanelMorocco")).gameObject.AddComponent<AlriLix>());
+        Set(controller, "m_PanelMorocco", AddBlankSprite(root, "PanelMorocco"));
         return view;
     }
 

@@ -85,8 +85,8 @@ public class BossTests
         GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.HEATWAVE, GameEnums.eCharacters.CHASE);
         MorbotKingGamePlayContext context = (MorbotKingGamePlayContext)GameplayBoot.OpenGameScene();
         GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
-        MorbotKing king = GameplayBoot.Field<MorbotKing>(context, "m_MorbotKing");
-        MorbotKingPart rightArm = GameplayBoot.Field<MorbotKingPart>(king, "m_RightArm");
+        MorbotKing king = Scenes.Get<MorbotKing>(context, "m_MorbotKing");
+        MorbotKingPart rightArm = Scenes.Get<MorbotKingPart>(king, "m_RightArm");
 
         // Two bots share the King's life: a hurt short of the first one's share costs no part.
         king.HurtMorbotKing(20);

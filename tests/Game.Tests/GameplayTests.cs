@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameEnums;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -114,18 +113,6 @@ internal static class GameplayBoot
         return obstacle;
     }
 
-    public static T Field<T>(object target, string name)
-    {
-        for (Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return (T)field.GetValue(target);
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
 }
 
 public class GameplayTests
@@ -185,7 +172,7 @@ public class GameplayTests
         GameplayBoot.Run(0.2f);
         Assert.True(PauseManager.Instance.IsPaused);
 
-        UIButton startOver = GameplayBoot.Field<UIButton>(pauseMenu, "m_ResetLevelButton");
+        UIButton startOver = Scenes.Get<UIButton>(pauseMenu, "m_ResetLevelButton");
         startOver.OnButtonDown();
         startOver.OnButtonFire();
         GameplayBoot.RunUntil(() => GamePlayContext.Instance != context && GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null);

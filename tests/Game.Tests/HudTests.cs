@@ -70,7 +70,7 @@ public class HudTests
         {
             GameplayBoot.StartRun();
             GameUI gameUI = GameUI.Instance;
-            Object.Destroy(GameplayBoot.Field<MissionUIPanel>(gameUI, "m_MissionPanel").gameObject);
+            Object.Destroy(Scenes.Get<MissionUIPanel>(gameUI, "m_MissionPanel").gameObject);
             Scenes.Set(gameUI, "m_MissionPanel", null);
             gameUI.Initialize(entry.Key, eCharacters.HEATWAVE, eLevel.GRIFFIN_ROCK);
             Assert.IsType(entry.Value, gameUI.MissionUIPanel);
@@ -79,9 +79,9 @@ public class HudTests
         // The rescue time line: the bot's icon moves from the start of the line toward its end.
         GamePlayContext context = GameplayBoot.StartRun();
         RescueMissionPanel rescue = Assert.IsType<RescueMissionPanel>(GameUI.Instance.MissionUIPanel);
-        AlriLix icon = GameplayBoot.Field<AlriLix>(rescue, "m_TransformerIcon");
-        Transform begin = GameplayBoot.Field<Transform>(rescue, "m_MeterBegin");
-        Transform end = GameplayBoot.Field<Transform>(rescue, "m_MeterEnd");
+        AlriLix icon = Scenes.Get<AlriLix>(rescue, "m_TransformerIcon");
+        Transform begin = Scenes.Get<Transform>(rescue, "m_MeterBegin");
+        Transform end = Scenes.Get<Transform>(rescue, "m_MeterEnd");
 
         GameplayBoot.Run(3f);
         float progress = rescue.CurrentProgressionRatio;

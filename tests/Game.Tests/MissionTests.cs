@@ -51,7 +51,7 @@ public class MissionTests
         Scenes.Set(context.CurrentState, "m_MissionDuration", 2f);
 
         MorbotContext trailOffBot = context.MorbotGroupController.TrailOffBot;
-        List<MorbotAnchor> anchors = GameplayBoot.Field<List<MorbotAnchor>>(context.MorbotGroupController, "m_Anchors");
+        List<MorbotAnchor> anchors = Scenes.Get<List<MorbotAnchor>>(context.MorbotGroupController, "m_Anchors");
         Assert.Contains(anchors, a => a.Morbot == trailOffBot.gameObject);
 
         // At the end of the part the bot jumps on the trail-off morbot.

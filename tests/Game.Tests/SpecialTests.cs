@@ -80,8 +80,8 @@ public class SpecialTests
         outOfReach.EnableColliders(true);
 
         character.OnSwipeRight();
-        GameplayBoot.RunUntil(() => GameplayBoot.Field<bool>(inReach, "m_IsDestroyed"), 75);
-        Assert.False(GameplayBoot.Field<bool>(outOfReach, "m_IsDestroyed"));
+        GameplayBoot.RunUntil(() => Scenes.Get<bool>(inReach, "m_IsDestroyed"), 75);
+        Assert.False(Scenes.Get<bool>(outOfReach, "m_IsDestroyed"));
     }
 
     [Fact]
