@@ -11,6 +11,9 @@ public class BudgeAnimationCurveSprite : MonoBehaviour
     [SerializeField]
     protected Color m_Color = Color.white;
 
+    // Looked up once: curves set the colour every frame of an animation.
+    protected Renderer m_Renderer;
+
     #endregion
 
     #region Properties
@@ -41,10 +44,13 @@ public class BudgeAnimationCurveSprite : MonoBehaviour
 
     protected void Apply()
     {
-        Renderer spriteRenderer = GetComponent<Renderer>();
-        if (spriteRenderer != null)
+        if (m_Renderer == null)
         {
-            spriteRenderer.material.color = m_Color;
+            m_Renderer = GetComponent<Renderer>();
+        }
+        if (m_Renderer != null)
+        {
+            m_Renderer.material.color = m_Color;
         }
     }
 
