@@ -27,6 +27,8 @@ public class GamePlayContextFtux : GamePlayContext
     protected bool m_IsWaitingForPlayerInput;
     protected bool m_IsTutorialOver;
     protected Timer m_StepTimer = new Timer(0f);
+    // The tutorial panel's objectives, one for each step.
+    protected FtuxObjective[] m_Objectives;
     #endregion
 
     #region Properties / Accessors
@@ -78,6 +80,11 @@ public class GamePlayContextFtux : GamePlayContext
         m_CurrentStepIndex = -1;
         m_IsWaitingForPlayerInput = false;
         m_IsTutorialOver = false;
+        m_Objectives = GameUI.Instance.MissionUIPanel.GetComponentsInChildren<FtuxObjective>(true);
+        for (int i = 0; i < m_Objectives.Length; i++)
+        {
+            m_Objectives[i].Reset();
+        }
 
         // The tutorial bot shows hits but never runs out of lives.
         CurrentCharacter.FtuxInvincible = true;
@@ -119,6 +126,10 @@ public class GamePlayContextFtux : GamePlayContext
         }
 
         PlayStepVoiceOver(VoiceOverDataUtils.GetFTUXCompletedStepHintVO(CurrentStep));
+        if (m_CurrentStepIndex < m_Objectives.Length)
+        {
+            m_Objectives[m_CurrentStepIndex].Collect();
+        }
 
         m_StepTimer.m_OnDone = NextStep;
         m_StepTimer.Start(m_DelayBetweenSteps);

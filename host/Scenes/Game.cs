@@ -221,7 +221,13 @@ public static partial class Scenes
         Set(farCityController, "m_BackgroundMovingObjects", skyline);
 
         Set(layout, "m_MovingObjectControllers", new List<MovingObjectController> { cloudsController, farCityController });
-        Set(layout, "m_LevelAmbianceParticles", new List<ToggableParticles>());
+        // Ambient particles of each device tier; the layout stills their drift while the track stops.
+        GameObject ambiance = AddChild(root, "AmbianceParticles");
+        ToggableParticles ambianceParticles = ambiance.AddComponent<ToggableParticles>();
+        Set(ambianceParticles, "m_ParticlesHighEnd", new List<ParticleSystem> { AddChild(ambiance, "HighEnd").AddComponent<ParticleSystem>() });
+        Set(ambianceParticles, "m_ParticlesMidEnd", new List<ParticleSystem> { AddChild(ambiance, "MidEnd").AddComponent<ParticleSystem>() });
+        Set(ambianceParticles, "m_ParticlesLowEnd", new List<ParticleSystem> { AddChild(ambiance, "LowEnd").AddComponent<ParticleSystem>() });
+        Set(layout, "m_LevelAmbianceParticles", new List<ToggableParticles> { ambianceParticles });
         return root;
     }
 
@@ -330,7 +336,9 @@ public static partial class Scenes
         HeartCollection heart = root.AddComponent<HeartCollection>();
         Set(heart, "m_HeartCount", heartCount);
         Set(heart, "m_Collider", collider);
-        Set(heart, "m_Visual", AddBlankRenderer(AddChild(root, "Visual")).gameObject);
+        GameObject visual = AddBlankRenderer(AddChild(root, "Visual")).gameObject;
+        visual.AddComponent<FloatItemComponent>();
+        Set(heart, "m_Visual", visual);
         return root;
     }
 
@@ -572,7 +580,7 @@ public static partial class Scenes
     /// </summary>
     private static void AddGameMissionPanels()
     {
-        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "FtuxMissionUIPanel", GameMissionPanel<MissionUIPanel>("FtuxMissionUIPanel").gameObject);
+        Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "FtuxMissionUIPanel", GameFtuxPanel());
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "RescueMissionPanel", GameFleeDisasterPanel<RescueMissionPanel>("RescueMissionPanel").gameObject);
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "SpecialEventMissionPanel", GameFleeDisasterPanel<SpecialEventMissionPanel>("SpecialEventMissionPanel").gameObject);
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "MoroccoEscapePanel", GameTimeLinePanel<MoroccoEscapeMissionPanel>("MoroccoEscapePanel").gameObject);
@@ -590,6 +598,30 @@ public static partial class Scenes
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "CatchBaddiesMissionPanel", GameMorbotPanel("CatchBaddiesMissionPanel", GameEnums.eGameType.CATCH_BADDIES));
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "MorbotLeaderMissionPanel", GameMorbotPanel("MorbotLeaderMissionPanel", GameEnums.eGameType.MORBOT_LEADER));
         Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "DisasterMachineMissionPanel", GameMorbotPanel("DisasterMachineMissionPanel", GameEnums.eGameType.DISASTER_MACHINE));
+    }
+
+    /// <summary>
+    /// The tutorial's panel: an objective for each of its five steps, greyed until the step is done
+    /// (as the editor leaves the sprites), and the skip button, which shows itself on a replay.
+    /// </summary>
+    private static GameObject GameFtuxPanel()
+    {
+        MissionUIPanel panel = GameMissionPanel<MissionUIPanel>("FtuxMissionUIPanel");
+        Color disabledColor = new Color(0.3f, 0.3f, 0.3f, 1f);
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject objectiveObject = AddChild(panel.gameObject, "Objective" + i);
+            objectiveObject.transform.localPosition = new Vector3(-200f + i * 100f, 0f, 0f);
+            AlriLix icon = AddBlankSprite(objectiveObject, "Icon");
+            icon.color = disabledColor;
+            FtuxObjective objective = objectiveObject.AddComponent<FtuxObjective>();
+            Set(objective, "m_DisabledColor", disabledColor);
+            Set(objective, "m_SpriteCollection", new List<AlriLix> { icon });
+        }
+
+        CustomGameButton skipButton = AddUiButton<CustomGameButton>(panel.gameObject, "SkipButton", new Vector3(800f, -100f, 0f));
+        Set(skipButton.gameObject.AddComponent<FtuxSkipButton>(), "m_Button", skipButton);
+        return panel.gameObject;
     }
 
     private static T GameMissionPanel<T>(string name) where T : MissionUIPanel

@@ -92,6 +92,7 @@ public static partial class Scenes
         SettingsButtonPanel settingsPanel = AddButtonPanel<SettingsButtonPanel>(uiElement, "SettingsPanel");
 
         CodyController cody = BuildMenuCody(root);
+        BuildMenuCodyTestPanel(root, cody);
 
         // City buttons on the table, with their cards, and the bot light spots for 1 to 3 bots.
         GameObject table = AddChild(root, "Table");
@@ -399,6 +400,29 @@ public static partial class Scenes
         return cody;
     }
 
+    /// <summary>
+    /// The QA panel that drives the menu's Cody by hand, one button for each move; shown only when the
+    /// debug buttons are.
+    /// </summary>
+    private static void BuildMenuCodyTestPanel(GameObject root, CodyController cody)
+    {
+        GameObject panel = AddChild(root, "CodyTestPanel");
+        panel.AddComponent<DebugButtons>();
+        CodyTestController test = panel.AddComponent<CodyTestController>();
+        Set(test, "m_Cody", cody);
+        Set(test, "m_PointTarget", AddChild(panel, "PointTarget").transform);
+
+        System.Action[] moves =
+        {
+            test.PointAtRandom, test.PlayIn, test.PlayOut, test.PlayIdle, test.PlayTalk, test.PlayTalkFor2Seconds, test.PlayVictoryPose,
+            test.StateChange_Happy, test.StateChange_Stressed, test.StateChange_Point, test.StateChange_ComeOn
+        };
+        for (int i = 0; i < moves.Length; i++)
+        {
+            AddUiButton<CustomGameButton>(panel, moves[i].Method.Name, new Vector3(-850f, 450f - i * 90f, 0f)).ButtonFiredResponse += moves[i];
+        }
+    }
+
     #endregion
 
     #region Prefabs
@@ -413,16 +437,22 @@ public static partial class Scenes
 
         AddChild(root, "RenderCamera").AddComponent<Camera>().enabled = false;
 
+        // The sky, calm or darkened by the disaster.
+        ColourChanger sky = AddBlankRenderer(AddChild(root, "Sky")).gameObject.AddComponent<ColourChanger>();
+        Set(sky, "m_BaseColour", new Color(0.5f, 0.75f, 1f, 1f));
+        Set(sky, "m_SecondaryColour", GameConstants.LEVEL_DISASTER_COLOR_ICON[city]);
+        Set(sky, "m_Renderer", sky.GetComponent<Renderer>());
+
         DisasterScene scene = root.AddComponent<DisasterScene>();
         Set(scene, "m_CityType", city);
 
         // The city in each danger colour and the assets of each mission.
-        Set(scene, "m_RedStateAssets", new List<GameObject> { MenuVisualElement(root, "RedState") });
+        Set(scene, "m_RedStateAssets", new List<GameObject> { MenuDisasterElements(MenuVisualElement(root, "RedState"), city) });
         Set(scene, "m_YellowSateAssets", new List<GameObject> { MenuVisualElement(root, "YellowState") });
         Set(scene, "m_GreenStateAssets", new List<GameObject> { MenuVisualElement(root, "GreenState") });
         Set(scene, "m_BlueStateAssets", new List<GameObject> { MenuVisualElement(root, "BlueState") });
         Set(scene, "m_EvacuateCityAssets", new List<GameObject> { MenuVisualElement(root, "EvacuateCityAssets") });
-        Set(scene, "m_RescueStragglersAssets", new List<GameObject> { MenuVisualElement(root, "RescueStragglersAssets") });
+        Set(scene, "m_RescueStragglersAssets", new List<GameObject> { MenuStragglers(MenuVisualElement(root, "RescueStragglersAssets")) });
         Set(scene, "m_CatchBaddiesAssets", new List<GameObject> { MenuVisualElement(root, "CatchBaddiesAssets") });
         Set(scene, "m_MorbotKingAssets", new List<GameObject> { MenuVisualElement(root, "MorbotKingAssets") });
         Set(scene, "m_DisasterMachineAssets", new List<GameObject> { MenuVisualElement(root, "DisasterMachineAssets") });
@@ -540,6 +570,71 @@ public static partial class Scenes
     {
         GameObject group = AddChild(parent, name);
         AddBlankSprite(group, name + "Sprite").gameObject.AddComponent<AlriLixVisualElements>();
+        return group;
+    }
+
+    /// <summary>
+    /// The disaster striking a city in danger: its particles (per device tier) and its animation, shown and hidden
+    /// with the red state, and the city's own effect: Griffin Rock's lava fires, Seaweed Town's tidal wave,
+    /// Technopolis' spinning tornado.
+    /// </summary>
+    private static GameObject MenuDisasterElements(GameObject group, GameEnums.eLevel city)
+    {
+        GameObject particlesObject = AddChild(group, "DisasterParticles");
+        ToggableParticles toggable = particlesObject.AddComponent<ToggableParticles>();
+        Set(toggable, "m_ParticlesHighEnd", new List<ParticleSystem> { AddChild(particlesObject, "HighEnd").AddComponent<ParticleSystem>() });
+        ParticleVisualElement particles = particlesObject.AddComponent<ParticleVisualElement>();
+        Set(particles, "m_Particles", new List<ParticleSystem> { AddChild(particlesObject, "Smoke").AddComponent<ParticleSystem>() });
+        Set(particles, "m_ToggableParticles", toggable);
+
+        GameObject animated = AddChild(group, "DisasterAnimation");
+        BudgeAnimatorDisasterElement animation = animated.AddComponent<BudgeAnimatorDisasterElement>();
+        Set(animation, "m_AnimationDataController", AddAnimationData(AddBlankRenderer(AddChild(animated, "Disaster")).gameObject, MENU_CLIP_LENGTH, "Loop"));
+        Set(animation, "m_AnimationData", new AnimationDataController.PlayerAnimationData("Loop", true));
+
+        if (city == GameEnums.eLevel.GRIFFIN_ROCK)
+        {
+            GameObject fires = AddChild(group, "Fires");
+            DynamicFireController fireController = fires.AddComponent<DynamicFireController>();
+            List<DynamicFire> fireList = new List<DynamicFire>();
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject fire = AddChild(fires, "Fire" + i);
+                fireList.Add(fire.AddComponent<DynamicFire>());
+                Set(fire.AddComponent<ScalableParticleSystem>(), "m_ParticleSystem", fire.AddComponent<ParticleSystem>());
+            }
+            Set(fireController, "m_Fires", fireList);
+            Set(fireController, "m_FireLoop", AudioClip.Create("FireLoop", 4410, 1, 44100, false));
+        }
+        else if (city == GameEnums.eLevel.SEAWEED_TOWN)
+        {
+            GameObject wave = AddChild(group, "TidalWave");
+            TidalWaveFX waveFX = wave.AddComponent<TidalWaveFX>();
+            Set(waveFX, "m_TopParticleAnchor", AddAnchor(wave, "TopAnchor", new Vector3(0f, 200f, 0f)));
+            Set(waveFX, "m_FoamParticles", AddChild(wave, "Foam").AddComponent<ParticleSystem>());
+            Set(waveFX, "m_TopParticles", AddChild(wave, "Top").AddComponent<ParticleSystem>());
+        }
+        else if (city == GameEnums.eLevel.TECHNOPOLIS)
+        {
+            AxisRotator tornado = AddBlankRenderer(AddChild(group, "Tornado")).gameObject.AddComponent<AxisRotator>();
+            Set(tornado, "m_RotationRate", new Vector3(0f, 6f, 0f));
+        }
+        return group;
+    }
+
+    /// <summary>
+    /// Stragglers waiting on the roofs, one of them waving at a time.
+    /// </summary>
+    private static GameObject MenuStragglers(GameObject group)
+    {
+        MultipleInstanceBudgeAnimatorVisualElement stragglers = group.AddComponent<MultipleInstanceBudgeAnimatorVisualElement>();
+        List<AnimationDataController> animators = new List<AnimationDataController>();
+        for (int i = 0; i < 3; i++)
+        {
+            animators.Add(AddAnimationData(AddBlankRenderer(AddChild(group, "Straggler" + i)).gameObject, MENU_CLIP_LENGTH, "Wave"));
+        }
+        Set(stragglers, "m_AnimationDataControllers", animators);
+        Set(stragglers, "m_AnimationData", new AnimationDataController.PlayerAnimationData("Wave"));
         return group;
     }
 

@@ -563,6 +563,12 @@ public static partial class Scenes
         Set(leapSpecial, "m_Collider", MissionSpecialCollider(leap));
         Set(leapSpecial, "m_LandingParticles", AddChild(leap, "Landing").AddComponent<ParticleSystem>());
         MissionSpecialSFX(leapSpecial);
+        // The cracks the landings leave on the road, hidden until placed.
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject crack = AddChild(leap, "GroundCrack" + i);
+            Set(crack.AddComponent<PrimalLeapGroundCrack>(), "m_Sprite", AddBlankSprite(crack, "Crack"));
+        }
         Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "PrimalLeapLandingSpecial", leap);
 
         GameObject rage = CreateInactiveRoot("PrimalRageSpecial");

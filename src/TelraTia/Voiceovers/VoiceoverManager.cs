@@ -54,6 +54,8 @@ namespace TelraTia.Voiceovers
             DontDestroyOnLoad(gameObject);
             m_AudioSource = gameObject.AddComponent<AudioSource>();
             m_AudioSource.playOnAwake = false;
+            // The lines are recorded in mono; the filter widens them.
+            gameObject.AddComponent<SimulatedStereoAudio>();
             m_PausableComponent = new PausableComponent(this);
         }
 
