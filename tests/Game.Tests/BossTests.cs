@@ -113,6 +113,8 @@ public class BossTests
         GameplayBoot.RunUntil(() => GamePlayContext.Instance is GamePlayContextFtux && GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY, 3000);
         GamePlayContextFtux context = (GamePlayContextFtux)GamePlayContext.Instance;
         Character character = context.CurrentCharacter;
+        FtuxObjective[] objectives = GameUI.Instance.MissionUIPanel.GetComponentsInChildren<FtuxObjective>();
+        Assert.NotEqual(Color.white, ObjectiveColor(objectives[objectives.Length - 1]));
 
         // The player jumps when the tutorial waits for it, until its last step is done.
         GameplayBoot.RunUntil(() =>
@@ -125,7 +127,30 @@ public class BossTests
         }, 3000);
 
         Assert.True(SaveManager.Instance.Load("FTUX_Completed", false));
+        // Each step done collected its objective on the tutorial panel.
+        Assert.All(objectives, objective => Assert.Equal(Color.white, ObjectiveColor(objective)));
         GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == "MainMenu", 300);
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void OnAReplayTheTutorialsSkipButtonEndsIt()
+    {
+        GameplayBoot.LevelData(GameEnums.eGameType.FTUX, GameEnums.eLevel.FTUX, 0, GameEnums.eCharacters.HEATWAVE);
+        SaveManager.Instance.Save("FTUX_Completed", false);
+        SaveManager.Instance.Save("FTUX_Replay", true);
+        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance is GamePlayContextFtux && GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY, 3000);
+
+        FtuxSkipButton skip = GameUI.Instance.MissionUIPanel.GetComponentInChildren<FtuxSkipButton>();
+        skip.GetComponent<UIButton>().OnButtonFire();
+
+        Assert.True(SaveManager.Instance.Load("FTUX_Completed", false));
+        Assert.False(skip.gameObject.activeSelf);
+    }
+
+    private static Color ObjectiveColor(FtuxObjective objective)
+    {
+        return Scenes.Get<List<AlriLix>>(objective, "m_SpriteCollection")[0].color;
     }
 }
