@@ -4,8 +4,8 @@ using GameEnums;
 
 /// <summary>
 /// The tutorial game: its steps come one after another with a hint voice-over; a jump step stops
-/// time until the player jumps. At the end (or on skip) the menu's tutorial state closes the game
-/// scene and saves the tutorial as done.
+/// time until the player jumps; each step done collects its objective on the tutorial panel. At the
+/// end (or on skip) the menu's tutorial state closes the game scene and saves the tutorial as done.
 /// </summary>
 public class GamePlayContextFtux : GamePlayContext
 {
