@@ -27,6 +27,7 @@ public class SpecialPoolController : MonoBehaviour
         {GameEnums.eCharacters.BUMBLEBEE, BASE_PATH + SPECIAL_POWER_PATH + "PrimalLeapLandingSpecial"},
         {GameEnums.eCharacters.OPTIMUS_PRIME, BASE_PATH + SPECIAL_POWER_PATH + "PrimalRageSpecial"},
         {GameEnums.eCharacters.QUICKSHADOW, BASE_PATH + SPECIAL_POWER_PATH + "QuickShadowDashSpecial"},
+        {GameEnums.eCharacters.BLADES, BASE_PATH + SPECIAL_POWER_PATH + "BladeTornadoSpecial"},
     };
 
     protected const string DOUBLE_JUMP_PATH = "DoubleJumps/";

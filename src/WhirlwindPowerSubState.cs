@@ -3,7 +3,7 @@ using TelraTia.BudgeAnimations;
 
 /// <summary>
 /// Spinning blades: shows the blade animation and plays every listed particle system for the length
-/// of the power.
+/// of the power, while the tornado they raise runs down the lane.
 /// </summary>
 public class WhirlwindPowerSubState : UsingSpecialPowerSubState
 {
@@ -12,6 +12,8 @@ public class WhirlwindPowerSubState : UsingSpecialPowerSubState
 
     [SerializeField]
     private ParticleSystem[] m_ParticleSystem;
+
+    private BladeTornadoSpecial m_Tornado;
 
     #region State Implementation
     public override void OnBegin()
@@ -23,6 +25,15 @@ public class WhirlwindPowerSubState : UsingSpecialPowerSubState
 
         // A null element in the array throws here.
         m_ParticleSystem.ForEach(PS => PS.Play());
+
+        // The spinning blades send the tornado from the pool down the bot's lane.
+        m_Tornado = SpecialPoolController.Instance.GetSpecialForCharacter(GameEnums.eCharacters.BLADES) as BladeTornadoSpecial;
+        if (m_Tornado != null)
+        {
+            m_Tornado.SetCurrentLane(GamePlayContext.Instance.CurrentLane.LaneType);
+            m_Tornado.ActivateCollider();
+            m_Tornado.StartSpecial(Character.CharacterAnchors.SpecialPowerAnchor);
+        }
     }
 
     public override void OnEnd()
@@ -33,6 +44,11 @@ public class WhirlwindPowerSubState : UsingSpecialPowerSubState
         m_BladeFX.gameObject.SetActive(false);
 
         m_ParticleSystem.ForEach(PS => PS.Stop());
+
+        if (m_Tornado != null)
+        {
+            m_Tornado.StopSpecial();
+        }
     }
     #endregion
 }

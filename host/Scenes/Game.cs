@@ -73,6 +73,13 @@ public static partial class Scenes
             Resources.RegisterPrefab("Prefabs/Game/Obstacles/" + city + "/ObstacleHigh", BuildGameObstacle("ObstacleHigh", GameEnums.eObstacleHeight.HIGH));
             Resources.RegisterPrefab("Prefabs/Game/Buildings/" + GameConstants.LEVEL_BUILDINGS[GAME_CITIES[i]], BuildGameBuilding(GameConstants.LEVEL_BUILDINGS[GAME_CITIES[i]]));
             Resources.RegisterPrefab("Prefabs/Game/LevelLayouts/" + city, BuildGameLevelLayout(city));
+            // The grass strips and Blades' road, which the pool puts on each unit and lane-colours.
+            Resources.RegisterPrefab("Prefabs/Game/TopGrass/TopGrass" + city, GameRendererObject("TopGrass" + city));
+            Resources.RegisterPrefab("Prefabs/Game/TopGrassUnderWalkLane/TopGrassUnderWalkLane" + city, GameRendererObject("TopGrassUnderWalkLane" + city));
+            foreach (string piece in new[] { "Start", "Tile", "End" })
+            {
+                Resources.RegisterPrefab("Prefabs/Game/Obstacles/" + city + "/BladesLane" + piece, GameRendererObject("BladesLane" + piece));
+            }
             Resources.RegisterPrefab(MISSION_PANEL_FOLDER + "DisasterIcons/" + GameConstants.LEVEL_DISASTER_ICON[GAME_CITIES[i]], GameRendererObject(GameConstants.LEVEL_DISASTER_ICON[GAME_CITIES[i]]));
         }
 
@@ -155,7 +162,7 @@ public static partial class Scenes
         SequenceController sequenceController = track.AddComponent<SequenceController>();
         Set(sequenceController, "m_BaseSpeed", GAME_TRACK_BASE_SPEED);
         AddChild(track, "Pools").AddComponent<SequencePoolController>();
-        AddChild(root, "LaneColoring").AddComponent<LaneColoringController>();
+        Set(AddChild(root, "LaneColoring").AddComponent<LaneColoringController>(), "m_IsActive", true);
         AddChild(root, "Speed").AddComponent<SpeedController>();
         AddChild(root, "SpecialEvents").AddComponent<SpecialEventController>();
 
@@ -197,7 +204,7 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The city's scenery: clouds and a far skyline that scroll behind the track.
+    /// The city's scenery: clouds and a far skyline that scroll behind the track, and the city behind them.
     /// </summary>
     public static GameObject BuildGameLevelLayout(string city)
     {
@@ -219,6 +226,7 @@ public static partial class Scenes
             skyline.Add(GameBackgroundObject(farCity, "Skyline" + i, 1500f));
         }
         Set(farCityController, "m_BackgroundMovingObjects", skyline);
+        AddBlankRenderer(AddChild(root, "BackgroundCity")).gameObject.AddComponent<BackgroundCityController>();
 
         Set(layout, "m_MovingObjectControllers", new List<MovingObjectController> { cloudsController, farCityController });
         Set(layout, "m_LevelAmbianceParticles", new List<ToggableParticles>());
@@ -516,7 +524,7 @@ public static partial class Scenes
 
     /// <summary>
     /// The HUD: power meter with the special button, pause button, hearts, the anchor of the
-    /// mission panel, the touch input and the hurt flash.
+    /// mission panel, the touch input, the hurt flash and the progression bar.
     /// </summary>
     public static GameObject BuildGameUI()
     {
@@ -564,7 +572,29 @@ public static partial class Scenes
         Set(gameUI, "m_MissionPanelAnchor", AddChild(root, "MissionPanelAnchor").transform);
         Set(gameUI, "m_GameTouchController", AddChild(root, "Touch").AddComponent<GameTouchController>());
         Set(gameUI, "m_HurtUnderlay", AddBlankRenderer(AddChild(root, "HurtUnderlay")));
+        AddGameProgressionBar(root);
         return root;
+    }
+
+    /// <summary>
+    /// The bar filled segment by segment, a bot icon riding its curve per quarter.
+    /// </summary>
+    private static void AddGameProgressionBar(GameObject parent)
+    {
+        GameObject barObject = AddChild(parent, "ProgressionBar");
+        barObject.transform.localPosition = new Vector3(0f, 450f, 0f);
+        GameObject curveObject = AddChild(barObject, "Curve");
+        BezierPath curve = curveObject.AddComponent<BezierPath>();
+        Set(curve, "m_ControlPoints", new List<Transform> { GameAnchor(curveObject, "Begin", -300f, 0f), GameAnchor(curveObject, "End", 300f, 0f) });
+        List<AlriLix> icons = new List<AlriLix>();
+        for (int i = 0; i < 4; i++)
+        {
+            icons.Add(AddBlankSprite(barObject, "BotIcon" + i));
+        }
+        ProgressionBar bar = barObject.AddComponent<ProgressionBar>();
+        Set(bar, "m_Filler", AddBlankRenderer(AddChild(barObject, "Filler")));
+        Set(bar, "m_BotIcons", icons);
+        Set(bar, "m_Bezier", curve);
     }
 
     /// <summary>

@@ -374,6 +374,14 @@ public static partial class Scenes
 
         Set(state, "m_HeroPoseSequence", poseController);
         Set(state, "m_ScreenFlash", AddBlankRenderer(AddChild(state.gameObject, "ScreenFlash")));
+
+        // The bots' jump out of the portal into their row.
+        GameObject entrance = AddChild(state.gameObject, "Entrance");
+        CharacterPayoffEntranceController entranceController = entrance.AddComponent<CharacterPayoffEntranceController>();
+        Set(entranceController, "m_PortalAnchor", AddAnchor(entrance, "Portal", new Vector3(-300f, 0f, 0f)));
+        Set(entranceController, "m_CharacterContainer", AddChild(entrance, "CharacterContainer").transform);
+        Set(entranceController, "m_PrimaryDestination", AddAnchor(entrance, "PrimaryDestination", new Vector3(-100f, 0f, 0f)));
+        Set(entranceController, "m_DestinationOffset", new Vector3(200f, 0f, 0f));
     }
 
     /// <summary>

@@ -181,6 +181,16 @@ public static partial class Scenes
         Set(king, "m_LeftArm", detachable[1]);
         Set(king, "m_RightCannon", detachable[2]);
         Set(king, "m_LeftCannon", detachable[3]);
+        // The legs sound a step in the middle of each walk clip.
+        GameObject legs = childParts[1].gameObject;
+        foreach (AnimationClip clip in legs.GetComponent<Animator>().runtimeAnimatorController.animationClips)
+        {
+            if (clip.name == "WALK" || clip.name == "WALKING_BACKWARDS")
+            {
+                clip.AddEvent(new AnimationEvent { time = MISSION_CLIP_LENGTH / 2f, functionName = "OnStep" });
+            }
+        }
+        Set(legs.AddComponent<MorbotKingStepListener>(), "m_StepSFX", new List<AudioClip> { AudioClip.Create("KingStep", 4410, 1, 44100, false) });
         Set(king, "m_PartFinalDestination", AddAnchor(kingObject, "PartFloor", new Vector3(0f, -600f, 0f)));
 
         GameObject obstacles = AddChild(kingObject, "Spears");
@@ -410,7 +420,8 @@ public static partial class Scenes
 
     /// <summary>
     /// A city's special event: lightning strikes on the lanes (Seaweed Town's comes with its heavy
-    /// rain), after an intro of panels showing the city's stranded people.
+    /// rain), after an intro of panels showing the city's stranded people under lightning (and
+    /// Seaweed Town's clouds), and its warning hint.
     /// </summary>
     public static GameObject BuildSpecialEvent(string city, LightningBoltsIncident lightning)
     {
@@ -437,13 +448,49 @@ public static partial class Scenes
         Set(specialEvent, "m_IncidentPrefabs", new List<Incident> { lightning });
 
         GameObject introObject = AddChild(root, "Intro");
-        SpecialEventIntroController intro = introObject.AddComponent<SpecialEventIntroController>();
+        SpecialEventIntroController intro;
+        if (city == "SeaweedTown")
+        {
+            intro = introObject.AddComponent<SpecialEventIntroControllerSeaweedTown>();
+            Set(intro, "m_CloudParticles", AddChild(introObject, "Clouds").AddComponent<ParticleSystem>());
+        }
+        else
+        {
+            intro = introObject.AddComponent<SpecialEventIntroController>();
+        }
         Set(intro, "m_EnvironmentParticleSystems", new[] { AddChild(introObject, "Environment").AddComponent<ParticleSystem>() });
-        Set(intro, "m_IntroIncidents", new List<SpecialEventIntroIncident>());
+        Set(intro, "m_IntroIncidents", new List<SpecialEventIntroIncident> { BuildIntroLightning(introObject) });
         Set(intro, "m_StartPositions", new List<Transform> { AddAnchor(introObject, "Start", new Vector3(300f, 600f, 0f)) });
         Set(intro, "m_EndPositions", new List<Transform> { AddAnchor(introObject, "End", new Vector3(300f, 0f, 0f)) });
         Set(specialEvent, "m_SpecialEventIntroController", intro);
+
+        GameObject warningObject = AddChild(root, "WarningHint");
+        Set(warningObject.AddComponent<WarningHint>(), "m_WarningSprite", AddBlankSprite(warningObject, "Sprite"));
         return root;
+    }
+
+    /// <summary>
+    /// The lightning the intro panels show striking the city.
+    /// </summary>
+    private static SpecialEventIntroIncident BuildIntroLightning(GameObject parent)
+    {
+        GameObject incidentObject = AddChild(parent, "IntroLightning");
+        SpecialEventIntroIncidentLightning incident = incidentObject.AddComponent<SpecialEventIntroIncidentLightning>();
+        Set(incident, "m_LightningBolt", BuildLightningBolt(incidentObject));
+        GameObject impactObject = AddChild(incidentObject, "Impact");
+        Impact impact = impactObject.AddComponent<Impact>();
+        Set(impact, "m_Particles", new List<ParticleSystem> { AddChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
+        Set(incident, "m_Impact", impact);
+        return incident;
+    }
+
+    private static LightningBolt BuildLightningBolt(GameObject parent)
+    {
+        GameObject boltObject = AddChild(parent, "Bolt");
+        LightningBolt bolt = boltObject.AddComponent<LightningBolt>();
+        Set(bolt, "m_ImpactAnimation", new AnimationDataController.PlayerAnimationData("Strike"));
+        Set(bolt, "m_Animations", new List<AnimationDataController> { AddAnimationData(AddChild(boltObject, "Strike"), MISSION_CLIP_LENGTH, "Strike") });
+        return bolt;
     }
 
     public const string INCIDENTS_FOLDER = "Prefabs/Game/Incidents/";
@@ -535,11 +582,7 @@ public static partial class Scenes
     {
         LightningBoltsIncident incident = BuildIncidentBase<LightningBoltsIncident>("LightningBoltsIncident");
         Set(incident, "m_TargetHint", BuildTargetHint(incident.gameObject));
-        GameObject boltObject = AddChild(incident.gameObject, "Bolt");
-        LightningBolt bolt = boltObject.AddComponent<LightningBolt>();
-        Set(bolt, "m_ImpactAnimation", new AnimationDataController.PlayerAnimationData("Strike"));
-        Set(bolt, "m_Animations", new List<AnimationDataController> { AddAnimationData(AddChild(boltObject, "Strike"), MISSION_CLIP_LENGTH, "Strike") });
-        Set(incident, "m_LightningBolt", bolt);
+        Set(incident, "m_LightningBolt", BuildLightningBolt(incident.gameObject));
         return RegisterIncident(incident);
     }
     #endregion
@@ -586,6 +629,8 @@ public static partial class Scenes
         MissionSpecialSFX(dashSpecial);
         Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "QuickShadowDashSpecial", dash);
 
+        Resources.RegisterPrefab(SPECIAL_POWERS_FOLDER + "BladeTornadoSpecial", BuildBladeTornado());
+
         GameObject waterJump = CreateInactiveRoot("WaterJetJumpSpecial");
         WaterJetJumpSpecial waterJumpSpecial = waterJump.AddComponent<WaterJetJumpSpecial>();
         Set(waterJumpSpecial, "m_JetAnchor", AddAnchor(waterJump, "JetAnchor", Vector3.zero));
@@ -618,6 +663,29 @@ public static partial class Scenes
         Set(boulderSpecial, "m_DustParticles", new List<ParticleSystem> { AddChild(boulder, "Dust").AddComponent<ParticleSystem>() });
         MissionSpecialSFX(boulderSpecial);
         Resources.RegisterPrefab(DOUBLE_JUMPS_FOLDER + "BoulderJumpSpecial", boulder);
+    }
+
+    /// <summary>
+    /// Blades' tornado: it grows ahead of the bot, then drifts down its lane, clearing it.
+    /// </summary>
+    public static GameObject BuildBladeTornado()
+    {
+        GameObject root = CreateInactiveRoot("BladeTornadoSpecial");
+        BladeTornadoSpecial tornado = root.AddComponent<BladeTornadoSpecial>();
+        GameObject anchor = AddChild(root, "Tornado");
+        AddBlankRenderer(AddChild(anchor, "Funnel")).gameObject.AddComponent<BudgeAnimationCurveSprite>();
+        BoxCollider2D collider = MissionSpecialCollider(anchor);
+        // Only the fired power clears the lane.
+        collider.enabled = false;
+        Set(tornado, "m_Collider", collider);
+        Set(tornado, "m_TornadoAnchor", anchor.transform);
+        Set(tornado, "m_Animator", AddAnimationData(anchor, MISSION_CLIP_LENGTH, "TornadoStart", "TornadoLoop", "TornadoEnd"));
+        Set(tornado, "m_StartAnimation", new AnimationDataController.PlayerAnimationData("TornadoStart"));
+        Set(tornado, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData("TornadoLoop", true));
+        Set(tornado, "m_EndAnimation", new AnimationDataController.PlayerAnimationData("TornadoEnd"));
+        Set(tornado, "m_DustParticles", new List<ParticleSystem> { AddChild(anchor, "Flap").AddComponent<ParticleSystem>(), AddChild(anchor, "Dust").AddComponent<ParticleSystem>() });
+        MissionSpecialSFX(tornado);
+        return root;
     }
 
     /// <summary>
