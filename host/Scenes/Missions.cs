@@ -477,11 +477,16 @@ public static partial class Scenes
         GameObject incidentObject = AddChild(parent, "IntroLightning");
         SpecialEventIntroIncidentLightning incident = incidentObject.AddComponent<SpecialEventIntroIncidentLightning>();
         Set(incident, "m_LightningBolt", BuildLightningBolt(incidentObject));
-        GameObject impactObject = AddChild(incidentObject, "Impact");
+        Set(incident, "m_Impact", BuildImpact(incidentObject));
+        return incident;
+    }
+
+    private static Impact BuildImpact(GameObject parent)
+    {
+        GameObject impactObject = AddChild(parent, "Impact");
         Impact impact = impactObject.AddComponent<Impact>();
         Set(impact, "m_Particles", new List<ParticleSystem> { AddChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
-        Set(incident, "m_Impact", impact);
-        return incident;
+        return impact;
     }
 
     private static LightningBolt BuildLightningBolt(GameObject parent)
@@ -513,10 +518,7 @@ public static partial class Scenes
         collider.offset = new Vector2(0f, 100f);
         T incident = root.AddComponent<T>();
         Set(incident, "m_Collider", collider);
-        GameObject impactObject = AddChild(root, "Impact");
-        Impact impact = impactObject.AddComponent<Impact>();
-        Set(impact, "m_Particles", new List<ParticleSystem> { AddChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
-        Set(incident, "m_Impact", impact);
+        Set(incident, "m_Impact", BuildImpact(root));
         return incident;
     }
 

@@ -85,6 +85,29 @@ public class SpecialTests
     }
 
     [Fact]
+    public void BladesWhirlwindSendsItsTornadoDownTheLaneAndItsColliderEndsWithThePower()
+    {
+        GameplayBoot.LevelData(eGameType.RESCUE_STRAGGLERS, eLevel.GRIFFIN_ROCK, 0, eCharacters.BLADES);
+        GameplayBoot.OpenGameScene();
+        Character character = GamePlayContext.Instance.CurrentCharacter;
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY && GameplayBoot.IsRunning(character));
+        CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
+        GameplayBoot.RunUntil(() => character.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(character), 600);
+
+        // Beyond the reach of the blades around the bot.
+        PoolableObstacleCollection ahead = SequencePoolController.Instance.GetNextAvailableObstacles(GamePlayContext.Instance.CurrentLane.LaneType, eObstacleHeight.LOW);
+        ahead.transform.position = character.transform.position + new Vector3(700f, 50f, 0f);
+        ahead.EnableColliders(true);
+
+        character.OnSwipeRight();
+        GameplayBoot.RunUntil(() => Scenes.Get<bool>(ahead, "m_IsDestroyed"), 60);
+
+        BladeTornadoSpecial tornado = (BladeTornadoSpecial)SpecialPoolController.Instance.GetSpecialForCharacter(eCharacters.BLADES);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character), 120);
+        Assert.False(Scenes.Get<BoxCollider2D>(tornado, "m_Collider").enabled);
+    }
+
+    [Fact]
     public void TheSpecialDoneStateRestoresTheTimeScale()
     {
         Character character = RunInSpecialMode(new List<string>());
