@@ -452,7 +452,10 @@ public static partial class Scenes
         if (city == "SeaweedTown")
         {
             intro = introObject.AddComponent<SpecialEventIntroControllerSeaweedTown>();
-            Set(intro, "m_CloudParticles", AddChild(introObject, "Clouds").AddComponent<ParticleSystem>());
+            // The clouds come with the intro.
+            ParticleSystem clouds = AddChild(introObject, "Clouds").AddComponent<ParticleSystem>();
+            Set(clouds, "m_PlayOnAwake", false);
+            Set(intro, "m_CloudParticles", clouds);
         }
         else
         {

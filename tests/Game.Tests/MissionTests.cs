@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The missions: civilians rescued by the bot, morbots caught at the end of a part, and the morbot
-// leader's attacks on the lanes, in runs opened as the menu opens them.
+// leader's attacks on the lanes and the special events' intro, in runs opened as the menu opens them.
 public class MissionTests
 {
     #region Helpers
@@ -85,5 +85,27 @@ public class MissionTests
         }
         GameplayBoot.RunUntil(() => missed.IsDestroyed, 300);
         Assert.Equal(lives, character.LivesLeft);
+    }
+
+    [Fact]
+    public void ASpecialEventIntroBringsSeaweedTownsCloudsAndLightningThatStrikesThenFrees()
+    {
+        GameplayBoot.LevelData(eGameType.EVACUATE_CITY, eLevel.SEAWEED_TOWN, 3, eCharacters.HEATWAVE).CurrentLevelData.PlayStateTypes[0] = ePlayStateType.SPECIAL_EVENT;
+        GameplayBoot.OpenGameScene();
+        SpecialEventIntroControllerSeaweedTown intro = Object.FindObjectOfType<SpecialEventIntroControllerSeaweedTown>();
+        SpecialEventIntroIncidentLightning lightning = Object.FindObjectOfType<SpecialEventIntroIncidentLightning>();
+        ParticleSystem clouds = Scenes.Get<ParticleSystem>(intro, "m_CloudParticles");
+        Impact impact = Scenes.Get<Impact>(lightning, "m_Impact");
+
+        GameplayBoot.RunUntil(() => !lightning.IsAvailable, 300);
+        Assert.True(clouds.isPlaying);
+        Assert.True(impact.gameObject.activeSelf);
+
+        GameplayBoot.RunUntil(() => lightning.IsAvailable || !clouds.isPlaying, 120);
+        Assert.False(impact.gameObject.activeSelf);
+
+        // The clouds go with the intro, when the event's part starts.
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY, 900);
+        Assert.False(clouds.isPlaying);
     }
 }
