@@ -163,6 +163,25 @@ public class GameplayTests
     }
 
     [Fact]
+    public void TheGrassOfTheLaneTheBotLeavesFadesToTheOffLaneColour()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        Renderer grass = GameplayBoot.SpawnedUnits()[0].TopGrassAnchor.GetComponentInChildren<Renderer>();
+        Assert.EndsWith("_UPPER", grass.sharedMaterial.name);
+
+        if (context.CurrentLane.LaneType == eLane.BOTTOM)
+        {
+            character.OnSwipeUp();
+            GameplayBoot.RunUntil(() => context.CurrentLane.LaneType == eLane.TOP && GameplayBoot.IsRunning(character));
+        }
+        character.OnSwipeDown();
+        GameplayBoot.RunUntil(() => context.CurrentLane.LaneType == eLane.BOTTOM);
+        GameplayBoot.Run(1f);
+        Assert.Equal(Color.black, grass.sharedMaterial.color);
+    }
+
+    [Fact]
     public void RestartFromThePauseMenuResetsTheLevel()
     {
         GamePlayContext context = GameplayBoot.StartRun();
