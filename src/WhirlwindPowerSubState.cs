@@ -27,13 +27,10 @@ public class WhirlwindPowerSubState : UsingSpecialPowerSubState
         m_ParticleSystem.ForEach(PS => PS.Play());
 
         // The spinning blades send the tornado from the pool down the bot's lane.
-        m_Tornado = SpecialPoolController.Instance.GetSpecialForCharacter(GameEnums.eCharacters.BLADES) as BladeTornadoSpecial;
-        if (m_Tornado != null)
-        {
-            m_Tornado.SetCurrentLane(GamePlayContext.Instance.CurrentLane.LaneType);
-            m_Tornado.ActivateCollider();
-            m_Tornado.StartSpecial(Character.CharacterAnchors.SpecialPowerAnchor);
-        }
+        m_Tornado = (BladeTornadoSpecial)SpecialPoolController.Instance.GetSpecialForCharacter(GameEnums.eCharacters.BLADES);
+        m_Tornado.SetCurrentLane(GamePlayContext.Instance.CurrentLane.LaneType);
+        m_Tornado.ActivateCollider();
+        m_Tornado.StartSpecial(Character.CharacterAnchors.SpecialPowerAnchor);
     }
 
     public override void OnEnd()
@@ -45,10 +42,7 @@ public class WhirlwindPowerSubState : UsingSpecialPowerSubState
 
         m_ParticleSystem.ForEach(PS => PS.Stop());
 
-        if (m_Tornado != null)
-        {
-            m_Tornado.StopSpecial();
-        }
+        m_Tornado.StopSpecial();
     }
     #endregion
 }
