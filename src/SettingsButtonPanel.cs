@@ -31,7 +31,11 @@ public class SettingsButtonPanel : UIButtonPanel
                 SingletonComponent<TimeScaleController>.Instance.SetTimeScale(0f,0f);
                 VOController.PauseVOs();
             }
-            FlowManager.Instance.TriggerAction(GO_TO_SETTINGS_ACTION, null, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            // A button with an age gate in front of the settings opens them once the gate is passed.
+            if (m_UIButton.GetComponent<TelraTia.Settings.ButtonEffects.AgeGateButtonEffect>() == null)
+            {
+                FlowManager.Instance.TriggerAction(GO_TO_SETTINGS_ACTION, null, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            }
             MoreAppsManager.Instance.HideMoreAppsButtonImmediately();
         }
     }

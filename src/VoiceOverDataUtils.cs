@@ -141,6 +141,7 @@ public class VoiceOverDataUtils
 		{ "ME_CITY_3", "MISSION_DONE_RESCUE_FROST" },
 		{ "ME_CITY_4", "MISSION_DONE_RESCUE_TECHNO" },
 		{ "ME_3", "MISSION_DONE_CATCH" },
+		{ "ME_4", "MISSION_DONE_KING" },
 		{ "ME_7", "MISSION_DONE_DEFUSE" },
 		{ "ME_6", "MISSION_DONE_ESCAPE" },
 	};

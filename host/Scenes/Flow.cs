@@ -20,12 +20,14 @@ public static partial class Scenes
     /// <summary>
     /// The first scene: the intro view, and the game's level data manager, which stays loaded under
     /// the menu with the intro. The code that initialises that manager on start is not in the first
-    /// commit, so the builder does it as the scene loads.
+    /// commit, so the builder does it as the scene loads, and marks the app opened for the city
+    /// selection's welcome-back line (DisasterMenuState reads and clears "AppOpened").
     /// </summary>
     private static void BuildIntro()
     {
         new GameObject("IntroView").AddComponent<IntroView>();
         BuildDisasterManager();
+        SaveManager.Instance.Save("AppOpened", true);
     }
 
     /// <summary>

@@ -9,10 +9,21 @@ public static partial class Scenes
     public static void RegisterFlowViews()
     {
         SceneManager.RegisterScene("CATASTROPHE_INTROS", () => new GameObject("IntroVideo").AddComponent<IntroVideoView>());
-        // Hard mode (ACTION "YES") or not is the player's answer; the back key answers no.
-        SceneManager.RegisterScene("NEW_GAME_PLUS_POPUP", () => new GameObject("NewGamePlusPopup").AddComponent<BackClosedView>()
-            .m_BackParameters = new Dictionary<string, object> { { "ACTION", "NO" } });
+        SceneManager.RegisterScene("NEW_GAME_PLUS_POPUP", BuildNewGamePlusPopup);
         SceneManager.RegisterScene("RATE_THIS_APP", () => new GameObject("RateThisApp").AddComponent<ClosingView>());
+    }
+
+    /// <summary>
+    /// Hard mode or not is the player's answer (the ACTION the menu reads): the yes and no buttons,
+    /// or the back key for no.
+    /// </summary>
+    private static void BuildNewGamePlusPopup()
+    {
+        GameObject root = new GameObject("NewGamePlusPopup");
+        BackClosedView view = root.AddComponent<BackClosedView>();
+        view.m_BackParameters = new Dictionary<string, object> { { "ACTION", "NO" } };
+        view.AddClosingButton(AddUiButton<UIButton>(root, "YesButton", new Vector3(-300f, -50f, 0f)), new Dictionary<string, object> { { "ACTION", "YES" } });
+        view.AddClosingButton(AddUiButton<UIButton>(root, "NoButton", new Vector3(300f, -50f, 0f)), view.m_BackParameters);
     }
 }
 
@@ -43,36 +54,77 @@ public class IntroVideoView : ClosingView
 }
 
 /// <summary>
-/// Stands in for a popup or menu whose own buttons are art: it stays open until closed; while it
-/// has focus the device back key closes it, handing back m_BackParameters.
+/// Stands in for a popup or menu: it stays open until closed by one of its closing buttons or, while
+/// it has focus, by the device back key, handing back m_BackParameters. The back key closes it alone:
+/// what the view covered (such as a menu state's own back handler) gets the key back afterwards.
 /// </summary>
 public class BackClosedView : View
 {
     public Dictionary<string, object> m_BackParameters;
 
+    private System.Action m_CoveredBackHandler;
+    private bool m_HasBackKey;
+    private bool m_IsClosing;
+
+    /// <summary>
+    /// The button closes the view handing back parameters.
+    /// </summary>
+    public void AddClosingButton(UIButton button, Dictionary<string, object> parameters)
+    {
+        button.ButtonFiredResponse += () => CloseWith(parameters);
+    }
+
     protected override void OnViewOpened()
     {
-        FlowManager.Instance.OnBackButtonPressed += OnBack;
+        TakeBackKey();
     }
 
     protected override void OnFocusGain()
     {
-        FlowManager.Instance.OnBackButtonPressed += OnBack;
+        TakeBackKey();
     }
 
     protected override void OnFocusLost()
     {
-        FlowManager.Instance.OnBackButtonPressed -= OnBack;
+        GiveBackBackKey();
     }
 
     protected override void OnViewClosed()
     {
-        FlowManager.Instance.OnBackButtonPressed -= OnBack;
+        GiveBackBackKey();
+    }
+
+    protected void CloseWith(Dictionary<string, object> parameters)
+    {
+        // A second answer while closing would close the view under this one.
+        if (m_IsClosing)
+        {
+            return;
+        }
+        m_IsClosing = true;
+        GiveBackBackKey();
+        FlowManager.Instance.TriggerAction("CLOSE", parameters);
+    }
+
+    private void TakeBackKey()
+    {
+        m_CoveredBackHandler = FlowManager.Instance.OnBackButtonPressed;
+        FlowManager.Instance.OnBackButtonPressed = OnBack;
+        m_HasBackKey = true;
+    }
+
+    private void GiveBackBackKey()
+    {
+        if (m_HasBackKey)
+        {
+            m_HasBackKey = false;
+            FlowManager.Instance.OnBackButtonPressed = m_CoveredBackHandler;
+            m_CoveredBackHandler = null;
+        }
     }
 
     private void OnBack()
     {
-        FlowManager.Instance.OnBackButtonPressed -= OnBack;
-        FlowManager.Instance.TriggerAction("CLOSE", m_BackParameters);
+        CloseWith(m_BackParameters);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TelraTia.Extensions;
+using TelraTia.Settings.ButtonEffects;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -89,7 +90,12 @@ public static partial class Scenes
         PlanetViewer planetViewerComponent = planetViewer.AddComponent<PlanetViewer>();
         Set(planetViewerComponent, "m_ProjectionRenderer", AddBlankRenderer(AddChild(planetViewer, "Projection")));
 
+        // Each button shown at once has its own place: settings at the top right, back at the top
+        // left (below), the cities in a row on the table, the bots above the light spots.
         SettingsButtonPanel settingsPanel = AddButtonPanel<SettingsButtonPanel>(uiElement, "SettingsPanel");
+        settingsPanel.transform.localPosition = new Vector3(600f, 320f, 0f);
+        // The settings are behind the age gate.
+        settingsPanel.UIButton.gameObject.AddComponent<AgeGateButtonEffect>();
 
         CodyController cody = BuildMenuCody(root);
 
@@ -98,7 +104,9 @@ public static partial class Scenes
         List<GameObject> disasterLevels = new List<GameObject>();
         for (int i = 0; i < GAME_CITIES.Length; i++)
         {
-            disasterLevels.Add(BuildMenuDisasterLevel(table, GAME_CITIES[i]));
+            GameObject level = BuildMenuDisasterLevel(table, GAME_CITIES[i]);
+            level.transform.localPosition = new Vector3((i - (GAME_CITIES.Length - 1) * 0.5f) * 300f, -200f, 0f);
+            disasterLevels.Add(level);
         }
 
         List<CharacterLightSpotCollection> botSpaces = new List<CharacterLightSpotCollection>();
@@ -345,7 +353,9 @@ public static partial class Scenes
         Set(state, "m_CharacterSelectionButtons", buttons);
         Set(state, "m_CountdownPanel", countdownPanel);
         Set(state, "m_CountdownScreen", countdown);
-        Set(state, "m_BackButtonPanel", AddButtonPanel<UIButtonPanel>(uiElement, "BackButtonPanel"));
+        UIButtonPanel backPanel = AddButtonPanel<UIButtonPanel>(uiElement, "BackButtonPanel");
+        backPanel.transform.localPosition = new Vector3(-600f, 320f, 0f);
+        Set(state, "m_BackButtonPanel", backPanel);
     }
 
     private static void BuildMenuCharacterPayoff(CharacterPayoffState state)

@@ -20,7 +20,7 @@ public static partial class Scenes
         GameObject button = AddChild(parent, name);
         button.transform.localPosition = localPosition;
         button.transform.localScale = new Vector3(100f, 100f, 1f);
-        button.AddComponent<MeshRenderer>();
+        AddBlankRenderer(button);
         button.AddComponent<AlriLix>();
         return button.AddComponent<T>();
     }

@@ -149,10 +149,7 @@ public class AudioTests
     public void LoopingEffectPlaysItsStartThenLoopsUntilStoppedThenItsEnd()
     {
         EngineLoop.Reset();
-        foreach (string name in new[] { "TRR_Amb_MM_START", "TRR_Amb_MM_LOOP", "TRR_Amb_MM_END" })
-        {
-            Resources.Register(AudioManager.SFX_RESOURCE_PATH + name, AudioClip.Create(name, 44100, 1, 44100, false));
-        }
+        Scenes.RegisterAll();
         AudioSource source = null;
 
         AudioManager.Instance.PlayLoopingSFX("AMB_MM", "TRR_Amb_MM_START", "TRR_Amb_MM_LOOP", "TRR_Amb_MM_END");

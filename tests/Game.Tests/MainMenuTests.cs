@@ -94,11 +94,15 @@ public class MainMenuTests
         RunUntil(() => false, seconds);
     }
 
+    /// <summary>
+    /// A touch on the button's place on screen, as a player gives it.
+    /// </summary>
     private static void Tap(UIButton button)
     {
-        button.OnButtonDown();
-        button.OnButtonFire();
-        button.OnButtonUp();
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position));
+        EngineLoop.Frame(FRAME);
+        Input.ReleaseTouch(0);
+        EngineLoop.Frame(FRAME);
     }
 
     /// <summary>

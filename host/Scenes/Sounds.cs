@@ -1,0 +1,61 @@
+using UnityEngine;
+
+// The sound effect clips the game loads by name from Resources/Audio/SFX (AudioManager.PlaySFX,
+// PlayLoopingSFX, FindSFX): each a silent placeholder clip of one second (the sounds are art).
+public static partial class Scenes
+{
+    public const float SFX_LENGTH = 1f;
+
+    // Names the scripts pass as literals or through AudioLibrary.
+    private static readonly string[] SFX_NAMES =
+    {
+        "TRR_Amb_MM_START", "TRR_Amb_MM_LOOP", "TRR_Amb_MM_END", "TRR_FB_MorebotsShoot", "TRR_IG_BigGem",
+        "TRR_IG_BotPortalOUT", "TRR_IG_GemCluster", "TRR_IG_PannelsIN", "TRR_IG_PannelsOUT",
+        "TRR_IG_PortalOpen", "TRR_IG_SinglePannelIN", "TRR_IG_SinglePannelOUT", "TRR_IG_SpecialRoar",
+        "TRR_Loading_DoorCLOSE", "TRR_Loading_DoorOPEN", "TRR_Loading_GlowOFF", "TRR_Loading_GlowON",
+        "TRR_MB_Flamethrower_START", "TRR_MB_Flamethrower_LOOP", "TRR_MB_Flamethrower_END",
+        "TRR_MB_GreyFlying_START", "TRR_MB_GreyFlying_LOOP", "TRR_MB_GreyFlying_END", "TRR_MB_GunJam",
+        "TRR_MB_JumpOnMorebot", "TRR_MB_KingExplodesFinal", "TRR_MB_OrangeFlying_START",
+        "TRR_MB_OrangeFlying_LOOP", "TRR_MB_OrangeFlying_END", "TRR_MB_RunOutWMachine", "TRR_MB_Shoots",
+        "TRR_MB_WMZoom", "TRR_MM_AlarmIN", "TRR_MM_MBKExplosion", "TRR_MM_MBKingTaunt_1", "TRR_MM_MBKingTaunt_2",
+        "TRR_MM_MachineLaser", "TRR_MM_ScreenOUT", "TRR_MM_WMActivate", "TRR_MM_WMExplosion", "TRR_MM_ZoomIN",
+        "TRR_PayOff_AlertFadeIN", "TRR_PayOff_AlertFadeOut", "TRR_PayOff_ArrowMove", "TRR_PayOff_GoldBadge",
+        "TRR_PayOff_HazardPicDown", "TRR_PayOff_SilverBadge", "TRR_SEL_Timer", "TRR_SWT_Lightning",
+        "TRR_UI_GenericButton", "TRR_WMG_Alarm_LOOP", "TRR_WMG_ButtonUP", "TRR_WMG_Explosion",
+        "TRR_WMG_HatchClose", "TRR_WMG_HatchOpen", "TRR_WMG_HatchLOOP_START", "TRR_WMG_HatchLOOP",
+        "TRR_WMG_HatchLOOP_END",
+    };
+
+    // Names built from parts: the city ambiences (DisasterScene), the small gems' ten variants
+    // (EnergonPattern) and the Simon buttons' four sparks (SimonButton).
+    private static readonly string[] SFX_CITY_AMBIENCES = { "GR", "SWT", "FB", "TEC" };
+    private const int SFX_GEM_VARIANTS = 10;
+    private const int SFX_ELECTRICITY_VARIANTS = 4;
+
+    public static void RegisterSounds()
+    {
+        foreach (string name in SFX_NAMES)
+        {
+            RegisterSound(name);
+        }
+        foreach (string city in SFX_CITY_AMBIENCES)
+        {
+            RegisterSound("TRR_Amb_" + city + "_START");
+            RegisterSound("TRR_Amb_" + city + "_LOOP");
+            RegisterSound("TRR_Amb_" + city + "_END");
+        }
+        for (int i = 1; i <= SFX_GEM_VARIANTS; i++)
+        {
+            RegisterSound("TRR_IG_Gem_" + i);
+        }
+        for (int i = 1; i <= SFX_ELECTRICITY_VARIANTS; i++)
+        {
+            RegisterSound("TRR_WMG_Electricity_" + i);
+        }
+    }
+
+    private static void RegisterSound(string name)
+    {
+        Resources.Register(AudioManager.SFX_RESOURCE_PATH + name, AudioClip.Create(name, (int)(SFX_LENGTH * 44100), 1, 44100, false));
+    }
+}
