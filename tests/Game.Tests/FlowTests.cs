@@ -99,10 +99,15 @@ public class FlowTests
         FlowManager flowManager = Boot(Scenes.INTRO_VIEW_KEY);
         RunUntilIdle(flowManager);
         MainMenuView firstMenu = Assert.IsType<MainMenuView>(flowManager.CurrentView);
+        // The city selection takes no touch until its intro has played.
+        EngineLoop.Run(90, FRAME_TIME);
 
         flowManager.TriggerAction("GO_TO_NEW_GAME_PLUS_POPUP");
         RunUntilIdle(flowManager);
-        flowManager.TriggerAction("CLOSE", new Dictionary<string, object> { { "ACTION", "YES" } });
+        Transform yes = flowManager.CurrentView.transform.Find("YesButton");
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(yes.position));
+        EngineLoop.Run(2, FRAME_TIME);
+        Input.ReleaseTouch(0);
         RunUntilIdle(flowManager);
 
         // The menu read the popup's answer, unlocked the mode and had the flow load it again.
