@@ -178,6 +178,16 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void LaunchAfterFtux_CitySelectionWelcomesBackOnce()
+    {
+        BootCitySelection();
+        AudioSource voiceSource = TelraTia.Voiceovers.VoiceoverManager.Instance.GetComponent<AudioSource>();
+
+        Assert.Equal(VoiceOverDataUtils.GetWelcomeBackVO(), voiceSource.clip.name);
+        Assert.False(SaveManager.Instance.Load("AppOpened", true));
+    }
+
+    [Fact]
     public void CityDueToUnlock_AlertsNewCityThenGoesToBotSelection()
     {
         // Griffin Rock past its fifth mission makes Seaweed Town due.
@@ -269,6 +279,14 @@ public class MainMenuTests
         Assert.Equal("GO_TO_BUY_BOT_POPUP", FlowManager.Instance.PreviousActionKey);
         Assert.False(locked.IsSelected);
         Assert.True(MainMenuContext.Instance.ActiveLightSpotConfiguration.HasFreeButtons);
+
+        // The store answers unpaid; the back key closes the popup alone, back to the bot selection.
+        Tap(FlowManager.Instance.CurrentView.transform.Find("BuyButton").GetComponent<UIButton>());
+        Assert.True(locked.IsLocked);
+        Input.PressKey(KeyCode.Escape);
+        Run(1f);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentView.Key);
+        Assert.Equal(eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, CurrentState);
     }
 
     #endregion

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TelraTia.AgeGates.Legacy.Views;
-using TelraTia.Settings.ButtonEffects;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -180,41 +179,58 @@ public class UiTests
         Assert.Equal(new[] { "FAIL_POPUP", "FAIL_POPUP" }, under.FromKeys);
     }
 
+    /// <summary>
+    /// The menu's settings button (behind the age gate) once the city selection takes touches.
+    /// </summary>
+    private static UIButton BootMenuSettingsButton()
+    {
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+        SaveManager.Instance.Save("FTUX_Completed", true);
+        Scenes.BuildFlowManager(Scenes.INTRO_VIEW_KEY);
+        EngineLoop.Run(180);
+        return MainMenuContext.Instance.SettingPanel.UIButton;
+    }
+
+    private static void Touch(UIButton button)
+    {
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position));
+        EngineLoop.Run(2);
+        Input.ReleaseTouch(0);
+        EngineLoop.Run(10);
+    }
+
     [Fact]
     public void AgeGateLetsThroughOnTheRightAnswerOnlyAndTheSettingsOpenAfterIt()
     {
-        UnderView under = Boot();
-        UIButton settingsButton = Scenes.AddUiButton<UIButton>(under.gameObject, "SettingsButton", Vector3.zero);
-        settingsButton.gameObject.AddComponent<AgeGateButtonEffect>();
+        UIButton settingsButton = BootMenuSettingsButton();
 
-        Press(under, "SettingsButton");
+        Touch(settingsButton);
         SequenceAgeGateView gate = Assert.IsAssignableFrom<SequenceAgeGateView>(FlowManager.Instance.CurrentView);
         Assert.True(PauseManager.Instance.IsPaused);
         List<int> wrong = Answer(gate);
         wrong[1] = (wrong[1] + 1) % 10;
         Enter(gate, wrong);
 
-        Assert.Same(under, FlowManager.Instance.CurrentView);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentView.Key);
         Assert.False(PauseManager.Instance.IsPaused);
 
-        Press(under, "SettingsButton");
+        // The settings button shows again once the menu has its focus back.
+        EngineLoop.Run(60);
+        Touch(settingsButton);
         gate = Assert.IsAssignableFrom<SequenceAgeGateView>(FlowManager.Instance.CurrentView);
         Enter(gate, Answer(gate));
 
         Assert.Equal("INFO_MENU", FlowManager.Instance.CurrentView.Key);
-        Assert.Equal(new[] { "AGE_GATE", "AGE_GATE" }, under.FromKeys);
     }
 
     [Fact]
     public void CancelledAgeGateClosesWithoutOpeningTheSettings()
     {
-        UnderView under = Boot();
-        Scenes.AddUiButton<UIButton>(under.gameObject, "SettingsButton", Vector3.zero).gameObject.AddComponent<AgeGateButtonEffect>();
-
-        Press(under, "SettingsButton");
+        Touch(BootMenuSettingsButton());
         Press(FlowManager.Instance.CurrentView, "CancelButton");
 
-        Assert.Same(under, FlowManager.Instance.CurrentView);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentView.Key);
         Assert.False(PauseManager.Instance.IsPaused);
     }
 
