@@ -179,7 +179,7 @@ public class UIButton : Subject, ITouchable, IBUIButton
 
     /// <summary>
     /// The button is a unit quad scaled by its transform, touchable while its collider (if any) is
-    /// enabled.
+    /// enabled; scaled to nothing (hidden) it has no place to touch.
     /// </summary>
     protected bool IsTouched(TouchEvent evt)
     {
@@ -192,8 +192,8 @@ public class UIButton : Subject, ITouchable, IBUIButton
         Vector3 screenPosition = buttonCamera.WorldToScreenPoint(transform.position);
         Vector3 touched = buttonCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, screenPosition.z));
         Vector3 halfSize = transform.lossyScale * 0.5f;
-        return Mathf.Abs(touched.x - transform.position.x) <= Mathf.Abs(halfSize.x)
-            && Mathf.Abs(touched.y - transform.position.y) <= Mathf.Abs(halfSize.y);
+        return Mathf.Abs(touched.x - transform.position.x) < Mathf.Abs(halfSize.x)
+            && Mathf.Abs(touched.y - transform.position.y) < Mathf.Abs(halfSize.y);
     }
 
     protected void SetState(ButtonComponent.ButtonState state, Action response)
