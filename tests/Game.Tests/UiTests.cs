@@ -99,12 +99,18 @@ public class UiTests
         EngineLoop.Run(2);
         Assert.Equal(new[] { ButtonComponent.ButtonState.ButtonDown, ButtonComponent.ButtonState.ButtonCancel }, log.States);
 
-        // A locked button takes no touch.
+        // A locked button takes no touch, nor does one scaled to nothing (hidden) on the touch's point.
         log.States.Clear();
         button.SetEnabled(false);
         Input.PressTouch(2, onButton);
         EngineLoop.Run(2);
         Input.ReleaseTouch(2);
+        EngineLoop.Run(2);
+        button.SetEnabled(true);
+        button.transform.localScale = Vector3.zero;
+        Input.PressTouch(3, onButton);
+        EngineLoop.Run(2);
+        Input.ReleaseTouch(3);
         EngineLoop.Run(2);
         Assert.Empty(log.States);
     }
