@@ -94,11 +94,15 @@ public class MainMenuTests
         RunUntil(() => false, seconds);
     }
 
+    /// <summary>
+    /// A touch on the button's place on screen, as a player gives it.
+    /// </summary>
     private static void Tap(UIButton button)
     {
-        button.OnButtonDown();
-        button.OnButtonFire();
-        button.OnButtonUp();
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position));
+        EngineLoop.Frame(FRAME);
+        Input.ReleaseTouch(0);
+        EngineLoop.Frame(FRAME);
     }
 
     /// <summary>
@@ -171,6 +175,16 @@ public class MainMenuTests
         Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 2f));
 
         Assert.Equal(new List<string> { eMainMenuStateId.MARKETING_STATE.Value, eMainMenuStateId.DISASTER_MENU_STATE.Value }, m_States);
+    }
+
+    [Fact]
+    public void LaunchAfterFtux_CitySelectionWelcomesBackOnce()
+    {
+        BootCitySelection();
+        AudioSource voiceSource = TelraTia.Voiceovers.VoiceoverManager.Instance.GetComponent<AudioSource>();
+
+        Assert.Equal(VoiceOverDataUtils.GetWelcomeBackVO(), voiceSource.clip.name);
+        Assert.False(SaveManager.Instance.Load("AppOpened", true));
     }
 
     [Fact]
@@ -265,6 +279,14 @@ public class MainMenuTests
         Assert.Equal("GO_TO_BUY_BOT_POPUP", FlowManager.Instance.PreviousActionKey);
         Assert.False(locked.IsSelected);
         Assert.True(MainMenuContext.Instance.ActiveLightSpotConfiguration.HasFreeButtons);
+
+        // The store answers unpaid; the back key closes the popup alone, back to the bot selection.
+        Tap(FlowManager.Instance.CurrentView.transform.Find("BuyButton").GetComponent<UIButton>());
+        Assert.True(locked.IsLocked);
+        Input.PressKey(KeyCode.Escape);
+        Run(1f);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentView.Key);
+        Assert.Equal(eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, CurrentState);
     }
 
     #endregion
