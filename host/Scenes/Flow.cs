@@ -18,14 +18,37 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The first scene: the intro view, and the game's level data manager, which stays loaded under
-    /// the menu with the intro. The code that initialises that manager on start is not in the first
-    /// commit, so the builder does it as the scene loads.
+    /// The first scene: the intro view, and the game's level data manager and cameras, which stay
+    /// loaded under the menu and the game scene with the intro. The code that initialises that
+    /// manager on start is not in the first commit, so the builder does it as the scene loads.
     /// </summary>
     private static void BuildIntro()
     {
         new GameObject("IntroView").AddComponent<IntroView>();
         BuildDisasterManager();
+        BuildCameras();
+    }
+
+    /// <summary>
+    /// The world camera (with the child that shakes it) and the GUI camera. They outlive the menu:
+    /// the game scene turns the world camera off while it plays and draws its HUD with the GUI one.
+    /// </summary>
+    public static void BuildCameras()
+    {
+        GameObject mainCamera = new GameObject("Main Camera");
+        mainCamera.tag = "MainCamera";
+        Camera camera = mainCamera.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 384f;
+        AddChild(mainCamera, "CameraShake").AddComponent<GUICamera>();
+
+        GameObject guiCamera = new GameObject("GUI Camera");
+        guiCamera.AddComponent<Camera>().orthographic = true;
+        guiCamera.GetComponent<Camera>().orthographicSize = 384f;
+        guiCamera.AddComponent<GUICamera>();
+
+        Set(CameraManager.Instance, "m_MainCamera", camera);
+        Set(CameraManager.Instance, "m_GUICamera", guiCamera.GetComponent<Camera>());
     }
 
     /// <summary>

@@ -42,13 +42,11 @@ public static partial class Scenes
     #region Main Menu Scene
 
     /// <summary>
-    /// The menu scene: its cameras and the view root holding the context, its eight states and what
-    /// they drive. Everything is built under inactive roots so that Awake runs once the fields are set.
+    /// The menu scene: the view root holding the context, its eight states and what they drive.
+    /// Everything is built under inactive roots so that Awake runs once the fields are set.
     /// </summary>
     public static void BuildMainMenu()
     {
-        BuildMenuCameras();
-
         GameObject root = CreateInactiveRoot("MainMenu");
 
         MainMenuView view = root.AddComponent<MainMenuView>();
@@ -138,27 +136,6 @@ public static partial class Scenes
         BuildMenuStates(context.gameObject, table, worldMap, pulses, uiElement, room);
 
         root.SetActive(true);
-    }
-
-    /// <summary>
-    /// The world camera (with the child that shakes it) and the GUI camera, as the menu scene holds them.
-    /// </summary>
-    private static void BuildMenuCameras()
-    {
-        GameObject mainCamera = new GameObject("Main Camera");
-        mainCamera.tag = "MainCamera";
-        Camera camera = mainCamera.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        AddChild(mainCamera, "CameraShake").AddComponent<GUICamera>();
-
-        GameObject guiCamera = new GameObject("GUI Camera");
-        guiCamera.AddComponent<Camera>().orthographic = true;
-        guiCamera.GetComponent<Camera>().orthographicSize = 384f;
-        guiCamera.AddComponent<GUICamera>();
-
-        Set(CameraManager.Instance, "m_MainCamera", camera);
-        Set(CameraManager.Instance, "m_GUICamera", guiCamera.GetComponent<Camera>());
     }
 
     private static void BuildMenuStates(GameObject contextObject, GameObject table, GameObject worldMap, List<MapLocationPulse> pulses, GameObject uiElement, GameObject room)

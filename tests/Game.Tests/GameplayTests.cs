@@ -19,12 +19,8 @@ internal static class GameplayBoot
         ProgressionTracker.ResetLevelDifficultyProgression();
         Scenes.RegisterAll();
 
-        // The menu's cameras: the main one, which the game scene turns off while it plays, and the
-        // one the UI draws with.
-        Scenes.Set(CameraManager.Instance, "m_MainCamera", new GameObject("MainCamera").AddComponent<Camera>());
-        GameObject guiCamera = new GameObject("GUICamera");
-        guiCamera.AddComponent<GUICamera>();
-        Scenes.Set(CameraManager.Instance, "m_GUICamera", guiCamera.AddComponent<Camera>());
+        // What the first scene holds under the menu and the game: the cameras and the level data.
+        Scenes.BuildCameras();
 
         DisasterManager manager = Scenes.BuildDisasterManager();
         CurrentLevelData levelData = manager.CurrentLevelData;
