@@ -43,4 +43,19 @@ public abstract class GamePlayBaseState : State
     }
 
     #endregion
+
+    #region Protected Methods
+
+    /// <summary>
+    /// Intros and outros play on an empty track: the units not seen yet are dropped, empty ones
+    /// follow, and what is left on screen is cleared, so that nothing reaches the character.
+    /// </summary>
+    protected void EmptyTrack()
+    {
+        SequenceController.Instance.RemoveUnseenUnits();
+        SequenceController.Instance.ForceEmptySequences();
+        SequenceController.Instance.ClearStage();
+    }
+
+    #endregion
 }

@@ -30,6 +30,7 @@ public class GamePlayIntroState : GamePlayBaseState
     {
         base.OnBegin();
         NextStateID = m_OnIntroDoneStateId;
+        EmptyTrack();
         StartIntroSequence();
     }
 

@@ -17,6 +17,7 @@ public class GamePlayOutroState : GamePlayBaseState
     public override void OnBegin()
     {
         base.OnBegin();
+        EmptyTrack();
         StartOutroSequence();
     }
 

@@ -50,6 +50,13 @@ public class GamePlayState : GamePlayBaseState
         m_ObjectiveAccomplished = false;
         m_PlayStateType = GamePlayContext.CurrentPlayStateType;
 
+        // A mission part brings the mission's sequences back; special events and leader fights
+        // throw their own hazards on the empty track the intro left.
+        if (!IsSpecialEventPlayState)
+        {
+            SequenceController.Instance.PlayGamePlaySequences();
+        }
+
         ActivateTouches();
         SpeedController.Instance.SetSpeedMultiplier(GamePlayContext.CurrentCharacter.GetSpeed(GamePlayContext.CurrentCharacter.CharacterState.StateId), 1f, DG.Tweening.Ease.InOutQuad, false);
 

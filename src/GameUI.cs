@@ -350,6 +350,7 @@ public class GameUI : MonoBehaviour
 
     public void SwitchCharacter(Character nextCharacter)
     {
+        m_CurrentCharacter = nextCharacter.CharacterId;
         InitializeInput(nextCharacter);
         SetOnMeterFullDelegate(nextCharacter.OnSpecialModeActivated);
         m_LifePanel.UpdateLifeCount(GamePlayContext.Instance.CurrentCharacter.LivesLeft);

@@ -530,6 +530,8 @@ public static partial class Scenes
         Set(meter, "m_MeterRenderer", AddBlankRenderer(AddChild(meterContainer, "Meter")));
         Set(meter, "m_MeterMaterial", CreateBlankMaterial());
         Set(meter, "m_ButtonSprite", AddBlankSprite(meter.gameObject, "ButtonSprite"));
+        // The special button's icon, named after the bot that runs.
+        Set(meter.UIButton, "m_TopIcon", AddBlankSprite(meter.UIButton.gameObject, "TopIcon"));
         Set(meter, "m_BurningMeter", AddChild(meterContainer, "Burning").AddComponent<ParticleSystem>());
         Set(meter, "m_MeterContainerTransform", meterContainer.transform);
         GameObject trail = AddChild(meter.gameObject, "EnergonTrail");

@@ -102,7 +102,11 @@ internal static class GameplayBoot
     {
         Character character = GamePlayContext.Instance.CurrentCharacter;
         // Obstacles come with the mission's sequences, past the blank units the track starts with.
-        RunUntil(() => SpawnedUnits().Exists(u => u.PositionIsInUnit(character.transform.position) && u.UnitData.SequenceData != null));
+        RunUntil(() =>
+        {
+            List<Unit> under = SpawnedUnits().FindAll(u => u.PositionIsInUnit(character.transform.position));
+            return under.Count > 0 && under.TrueForAll(u => u.UnitData.SequenceData != null);
+        });
         PoolableObstacleCollection obstacle = SequencePoolController.Instance.GetNextAvailableObstacles(GamePlayContext.Instance.CurrentLane.LaneType, eObstacleHeight.LOW);
         obstacle.transform.position = character.transform.position;
         obstacle.EnableColliders(true);
@@ -113,6 +117,11 @@ internal static class GameplayBoot
 
 public class GameplayTests
 {
+    private static List<PoolableObstacleCollection> ObstaclesLeft()
+    {
+        return SequenceController.Instance.GetObstaclesOnCurrentUnits().FindAll(o => !Scenes.Get<bool>(o, "m_IsDestroyed"));
+    }
+
     [Fact]
     public void GameSceneCreatesTheContextOfItsGameTypeAndLaysTheFirstUnits()
     {
@@ -126,9 +135,11 @@ public class GameplayTests
         Assert.Equal((string)eGamePlayStateID.INTRO, context.CurrentState.StateId);
         Assert.IsType<CivilianMissionPanel>(GameUI.Instance.MissionUIPanel);
 
-        // Four blank units from the left edge of the camera, the next one queued off screen.
+        // Blank units from the left edge of the camera across the screen; the intro drops the one
+        // queued off screen, as empty ones follow.
         List<Unit> units = GameplayBoot.SpawnedUnits();
-        Assert.True(units.Count >= 4);
+        Assert.True(units[units.Count - 1].transform.position.x + units[units.Count - 1].Width / 2f > MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.RIGHT));
+        Assert.All(units, u => Assert.True(u.IsOnScreen()));
         Assert.Equal(MiniGameCameraHandler.Instance.GetCameraLimit(MiniGameCameraHandler.eCameraLimit.LEFT).x, units[0].transform.position.x, 1);
         for (int i = 1; i < units.Count; i++)
         {
@@ -207,17 +218,26 @@ public class GameplayTests
     [Fact]
     public void MissionEndGoesBackToTheMenuThroughTheFlow()
     {
-        GamePlayContext context = GameplayBoot.StartRun();
-        Scenes.Set(context.GetState(eGamePlayStateID.PLAY), "m_MissionDuration", 1f);
+        // The second mission has obstacles from its first sequence.
+        GamePlayContext context = GameplayBoot.StartRun(eGameType.RESCUE_STRAGGLERS, 1);
+        Scenes.Set(context.GetState(eGamePlayStateID.PLAY), "m_MissionDuration", 3f);
         context.SetCurrentState(eGamePlayStateID.PLAY);
 
-        // The first character's part ends: the next one takes over through the portals.
+        // The first character's part ends: the next one takes over through the portals on a track
+        // with no obstacle left, and the power meter's icon names it.
         GameplayBoot.RunUntil(() => context.CurrentCharacterIndex == 1);
         Assert.Equal(eCharacters.CHASE, context.CurrentCharacter.CharacterId);
-        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
+        GameplayBoot.RunUntil(() =>
+        {
+            Assert.Empty(ObstaclesLeft());
+            return context.CurrentState.StateId == eGamePlayStateID.PLAY;
+        });
+        CustomGameButton specialButton = (CustomGameButton)GameUI.Instance.EnergonMeterUI.UIButton;
+        Assert.Contains(GenericFunctions.GetTransformerNameFromEnum(eCharacters.CHASE), specialButton.TopIcon.CurrentSprite);
 
         // After the last part the outro closes the game scene toward the menu, where the payoff is.
         GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.OUTRO);
+        Assert.Empty(ObstaclesLeft());
         GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == GameplayBoot.MENU_VIEW);
         Assert.Equal(Scenes.GAME_SCENE_NAME, FlowManager.Instance.FromViewKey);
     }
