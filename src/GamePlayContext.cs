@@ -277,10 +277,15 @@ public class GamePlayContext : Context
 
     /// <summary>
     /// The current character finished its part: the next one comes out of a portal, or the run
-    /// ends with the outro.
+    /// ends with the outro. A lost run waits for the fail popup's answer.
     /// </summary>
     public virtual void OnCharacterObjectiveAccomplished()
     {
+        if (m_IsRunOver)
+        {
+            return;
+        }
+
         if (IsLastCharacter)
         {
             SetCurrentState(eGamePlayStateID.OUTRO);

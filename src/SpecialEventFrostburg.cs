@@ -58,6 +58,8 @@ public class SpecialEventFrostburg : SpecialEvent
     {
         base.Begin();
         m_AttacksDone = 0;
+        // The pause menu and the fail popup stop the attacks with the run.
+        m_AttackTimer.IsHandlingPauseManager = true;
         m_AttackTimer.m_OnDone = OnAttackTimerDone;
         m_AttackTimer.Start(m_DelayBetweenAttacks);
     }

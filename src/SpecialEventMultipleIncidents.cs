@@ -38,6 +38,8 @@ public class SpecialEventMultipleIncidents : SpecialEvent
         base.Begin();
 
         m_SpawnedIncidents = 0;
+        // The pause menu and the fail popup stop the incidents with the run.
+        m_IncidentTimer.IsHandlingPauseManager = true;
         m_IncidentTimer.m_OnDone = OnIncidentTimerDone;
         m_IncidentTimer.Start(m_FirstIncidentDelay);
     }

@@ -216,6 +216,26 @@ public class GameplayTests
     }
 
     [Fact]
+    public void RunLostInASpecialEventWaitsBehindTheFailPopup()
+    {
+        DisasterManager manager = GameplayBoot.LevelData(eGameType.RESCUE_STRAGGLERS, eLevel.GRIFFIN_ROCK, 5, eCharacters.HEATWAVE, eCharacters.CHASE);
+        manager.CurrentLevelData.PlayStateTypes[0] = ePlayStateType.SPECIAL_EVENT;
+        GamePlayContext context = GameplayBoot.OpenGameScene();
+        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY, 900);
+        SpecialEvent specialEvent = SpecialEventController.Instance.CurrentSpecialEvent;
+
+        context.CurrentCharacter.RemoveLife((int)GameConstants.CHARACTER_MAX_LIVES);
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView is FailPopupView);
+
+        // Behind the popup the event throws no more incidents, and the next bot does not come.
+        int incidents = Scenes.Get<int>(specialEvent, "m_SpawnedIncidents");
+        GameplayBoot.Run(20f);
+        Assert.Equal(incidents, Scenes.Get<int>(specialEvent, "m_SpawnedIncidents"));
+        Assert.Equal(0, context.CurrentCharacterIndex);
+        Assert.Equal((string)eGamePlayStateID.PLAY, context.CurrentState.StateId);
+    }
+
+    [Fact]
     public void MissionEndGoesBackToTheMenuThroughTheFlow()
     {
         // The second mission has obstacles from its first sequence.
