@@ -15,6 +15,7 @@ public static partial class Scenes
     public const string POWER_LOOP_CLIP = "PowerLoop";
     public const string POWER_END_CLIP = "PowerEnd";
     public const float POWER_LOOP_LENGTH = 1.5f;
+    public const string SPECIAL_CHANGE_LANE_CLIP = "SpecialChangeLane";
 
     public const string SPECIAL_POWERS_FOLDER = "Prefabs/Game/CharacterSpecialEffects/SpecialPowers/";
     public const string DOUBLE_JUMPS_FOLDER = "Prefabs/Game/CharacterSpecialEffects/DoubleJumps/";
@@ -645,6 +646,7 @@ public static partial class Scenes
         clips.Add(CreateClip(POWER_START_CLIP, MISSION_CLIP_LENGTH));
         clips.Add(CreateClip(POWER_LOOP_CLIP, POWER_LOOP_LENGTH));
         clips.Add(CreateClip(POWER_END_CLIP, MISSION_CLIP_LENGTH));
+        clips.Add(CreateClip(SPECIAL_CHANGE_LANE_CLIP, MISSION_CLIP_LENGTH));
         animator.runtimeAnimatorController = new RuntimeAnimatorController(clips.ToArray());
 
         GameObject vfxObject = AddChild(characterRoot, "PowerUpVFX");
@@ -729,7 +731,10 @@ public static partial class Scenes
             subStates.Add(AddCharacterSubState<BotDoubleJumpingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMPING, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE_JUMP));
         }
         subStates.Add(AddCharacterSubState<DoubleJumpLandingSubState>(modeObject, eCharacterSubStateId.DOUBLE_JUMP_LANDING, eCharacterSubStateId.RUNNING, eCharacterSubStateId.JUMPING, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.HITTING_OBSTACLE));
-        subStates.Add(AddCharacterSubState<ChangingLaneSubState>(modeObject, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE));
+        ChangingLaneSubState changingLane = AddCharacterSubState<ChangingLaneSubState>(modeObject, eCharacterSubStateId.CHANGING_LANE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.HITTING_OBSTACLE);
+        // Its clip loops until the move to the other lane is done, which ends the sub-state.
+        Set(changingLane, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData(SPECIAL_CHANGE_LANE_CLIP, true));
+        subStates.Add(changingLane);
         subStates.Add(BuildPowerSubState(modeObject, characterId));
         subStates.Add(AddCharacterSubState<HittingObstacleSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
         subStates.Add(AddCharacterSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));

@@ -85,6 +85,23 @@ public class SpecialTests
     }
 
     [Fact]
+    public void AJumpDuringALaneChangeInSpecialModeKeepsTheRecordedLaneUnderTheBot()
+    {
+        Character character = RunInSpecialMode(new List<string>());
+        GamePlayContext context = GamePlayContext.Instance;
+        eLane startLane = context.CurrentLane.LaneType;
+
+        // The jump is pressed while the bot still moves to the other lane.
+        character.OnChangeLane();
+        GameplayBoot.Run(0.07f);
+        character.OnActionPress();
+        GameplayBoot.Run(2f);
+
+        Assert.NotEqual(startLane, context.CurrentLane.LaneType);
+        Assert.Same(context.CurrentLane.CharacterAnchor, character.transform.parent);
+    }
+
+    [Fact]
     public void TheSpecialDoneStateRestoresTheTimeScale()
     {
         Character character = RunInSpecialMode(new List<string>());
