@@ -20,7 +20,7 @@ public class TransformationMotion : MonoBehaviour, ITouchable
         RegisterTouchComponent();
     }
     
-    protected virtual void Destroy()
+    protected virtual void OnDestroy()
     {
         UnregisterTouchComponent();
         OnSwip = null;

@@ -555,10 +555,11 @@ public static partial class Scenes
         }
         Set(lives, "m_AnimatedHearts", hearts);
 
-        // The jump button; lane changes come from swipes on the touch controller.
+        // The jump button and the lane swipe area; swipes also reach the touch controller.
         GameObject controls = AddChild(root, "Controls");
         InGameUIController controller = controls.AddComponent<InGameUIController>();
         Set(controller, "m_ActionButton", AddUiButton<JumpButton>(controls, "JumpButton", new Vector3(800f, -400f, 0f)));
+        Set(controller, "m_TransformationMotion", AddChild(controls, "LaneSwipe").AddComponent<TransformationMotion>());
 
         Set(gameUI, "m_PowerMeterPanel", meter);
         Set(gameUI, "m_PausePanel", pause);

@@ -18,7 +18,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void SwipeMovesOneLaneAndNoFurtherThanTheLastLane()
+    public void SwipeMovesOneLaneAndTheLaneSwipeAreaTakesAnyVerticalSwipeToTheOtherLane()
     {
         GamePlayContext context = GameplayBoot.StartRun();
         Character character = context.CurrentCharacter;
@@ -31,15 +31,16 @@ public class CharacterTests
         Assert.Equal(context.CurrentLane.CharacterAnchor, character.transform.parent);
         Assert.Equal(Vector3.zero, character.transform.localPosition);
 
-        // Nothing is above the top lane.
-        Swipe(100f);
-        GameplayBoot.Run(0.5f);
-        Assert.Equal(eLane.TOP, context.CurrentLane.LaneType);
-        Assert.Equal((string)eCharacterStateId.BOT_MODE, character.CharacterState.StateId);
-
         Swipe(-100f);
         GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.VEHICULE_MODE);
         Assert.Equal(eLane.BOTTOM, context.CurrentLane.LaneType);
+
+        // Nothing is below the bottom lane for the touch controller, but the HUD's lane swipe area
+        // takes any vertical swipe to the other lane.
+        Swipe(-100f);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character) && character.CharacterState.StateId == eCharacterStateId.BOT_MODE);
+        Assert.Equal(eLane.TOP, context.CurrentLane.LaneType);
+        Assert.Equal(context.CurrentLane.CharacterAnchor, character.transform.parent);
     }
 
     [Fact]
