@@ -546,6 +546,8 @@ public static partial class Scenes
         Set(meter, "m_MeterRenderer", AddBlankRenderer(AddChild(meterContainer, "Meter")));
         Set(meter, "m_MeterMaterial", CreateBlankMaterial());
         Set(meter, "m_ButtonSprite", AddBlankSprite(meter.gameObject, "ButtonSprite"));
+        // The special button's icon, named after the bot that runs.
+        Set(meter.UIButton, "m_TopIcon", AddBlankSprite(meter.UIButton.gameObject, "TopIcon"));
         Set(meter, "m_BurningMeter", AddChild(meterContainer, "Burning").AddComponent<ParticleSystem>());
         Set(meter, "m_MeterContainerTransform", meterContainer.transform);
         GameObject trail = AddChild(meter.gameObject, "EnergonTrail");
@@ -569,10 +571,11 @@ public static partial class Scenes
         }
         Set(lives, "m_AnimatedHearts", hearts);
 
-        // The jump button; lane changes come from swipes on the touch controller.
+        // The jump button and the lane swipe area; swipes also reach the touch controller.
         GameObject controls = AddChild(root, "Controls");
         InGameUIController controller = controls.AddComponent<InGameUIController>();
         Set(controller, "m_ActionButton", AddUiButton<JumpButton>(controls, "JumpButton", new Vector3(800f, -400f, 0f)));
+        Set(controller, "m_TransformationMotion", AddChild(controls, "LaneSwipe").AddComponent<TransformationMotion>());
 
         Set(gameUI, "m_PowerMeterPanel", meter);
         Set(gameUI, "m_PausePanel", pause);
