@@ -136,6 +136,10 @@ public class AnimationDataController : MonoBehaviour, IPausable
 			if(m_AnimationDone != null)
 			{
 				m_AnimationTimer.m_OnDone = OnTimerDone;
+				// An animator switched to unscaled time (the loading portal closing over a paused
+				// game) ends its clip in real time, so the wait does too.
+				Animator animator = m_Animation.GetComponentInChildren<Animator>(true);
+				m_AnimationTimer.IsUsingUnscaledTime = animator != null && animator.updateMode == AnimatorUpdateMode.UnscaledTime;
 				// Duration is clip length divided by effective speed, e.g. a 2 s clip at speed 0.5
 				// and multiplier 1 gives 4 s. Abs guards a negative speed used to play in reverse.
 				// A missing clip gives 0 s.

@@ -140,10 +140,19 @@ public class FlowManager : SingletonComponent<FlowManager>
 
     protected virtual void Update()
     {
-        // The Android back button arrives as Escape.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // The Android back button arrives as Escape. A handler that clears or changes the handlers
+        // has taken the press, so the ones after it do not get it.
+        if (Input.GetKeyDown(KeyCode.Escape) && OnBackButtonPressed != null)
         {
-            OnBackButtonPressed.SafeInvoke();
+            Action pressed = OnBackButtonPressed;
+            foreach (Action handler in pressed.GetInvocationList())
+            {
+                if (OnBackButtonPressed != pressed)
+                {
+                    break;
+                }
+                handler();
+            }
         }
     }
 
@@ -249,25 +258,46 @@ public class FlowManager : SingletonComponent<FlowManager>
     {
         while (m_Requests.Count > 0)
         {
-            Request request = m_Requests.Dequeue();
-            if (request.ActionKey != null)
+            IEnumerator run = RunRequest(m_Requests.Dequeue());
+            while (true)
             {
-                m_PreviousActionKey = request.ActionKey;
-                Debug.Log(string.Format("FlowManager: action {0}", request.ActionKey));
-            }
-
-            IEnumerator run = request.Action.Type == CLOSE_TYPE ? RunClose(request) : RunOpen(request);
-            while (run.MoveNext())
-            {
+                // An exception ends only the request that threw it; the flow goes on with the next.
+                try
+                {
+                    if (!run.MoveNext())
+                    {
+                        break;
+                    }
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                    break;
+                }
                 yield return run.Current;
-            }
-
-            if (request.OnViewDisplayed != null)
-            {
-                request.OnViewDisplayed();
             }
         }
         m_IsBusy = false;
+    }
+
+    private IEnumerator RunRequest(Request request)
+    {
+        if (request.ActionKey != null)
+        {
+            m_PreviousActionKey = request.ActionKey;
+            Debug.Log(string.Format("FlowManager: action {0}", request.ActionKey));
+        }
+
+        IEnumerator run = request.Action.Type == CLOSE_TYPE ? RunClose(request) : RunOpen(request);
+        while (run.MoveNext())
+        {
+            yield return run.Current;
+        }
+
+        if (request.OnViewDisplayed != null)
+        {
+            request.OnViewDisplayed();
+        }
     }
 
     private IEnumerator RunOpen(Request request)

@@ -176,6 +176,9 @@ public class GamePlayContext : Context
     public virtual void ResetGameLevel()
     {
         PauseManager.Instance.Resume();
+        // The pause menu stopped time; the level starts again at normal speed with an empty meter.
+        SingletonComponent<TimeScaleController>.Instance.SetTimeScale(1.0f, 0.0f);
+        CollectableCounter.Instance.Set(0);
 
         // An abandoned run counts as a failed attempt; a lost one was counted when it ended.
         if (!m_IsRunOver)

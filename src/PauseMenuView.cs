@@ -158,6 +158,9 @@ public class PauseMenuView : View
 
     protected virtual void ResetLevelTapped()
     {
+        // This view is closing: its back handlers must not outlive it.
+        FlowManager.Instance.OnBackButtonPressed = null;
+
         // Buttons are disabled first so a second tap cannot start another close while the
         // transition runs.
         DisableButtons();
@@ -181,6 +184,7 @@ public class PauseMenuView : View
 
     protected virtual void HomeButtonTapped()
     {
+        FlowManager.Instance.OnBackButtonPressed = null;
         DisableButtons();
 
         Telemetry.PauseButton_Tapped("Home");

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Counts game time toward a duration while its owner calls Update every frame; m_OnUpdate runs on
 /// each counted frame and m_OnDone once when the duration is reached. A timer handling the pause
-/// manager does not count while the game is paused.
+/// manager does not count while the game is paused. A timer on unscaled time counts real time,
+/// so it also ends while the time scale is 0.
 /// </summary>
 public class Timer
 {
@@ -18,6 +19,7 @@ public class Timer
     private float m_ElapsedTime;
     private bool m_IsStarted;
     private bool m_IsHandlingPauseManager;
+    private bool m_IsUsingUnscaledTime;
 
     #endregion
 
@@ -41,6 +43,12 @@ public class Timer
     {
         get { return m_IsHandlingPauseManager; }
         set { m_IsHandlingPauseManager = value; }
+    }
+
+    public bool IsUsingUnscaledTime
+    {
+        get { return m_IsUsingUnscaledTime; }
+        set { m_IsUsingUnscaledTime = value; }
     }
 
     /// <summary>
@@ -109,7 +117,7 @@ public class Timer
             return;
         }
 
-        m_ElapsedTime += Time.deltaTime;
+        m_ElapsedTime += m_IsUsingUnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
 
         m_OnUpdate.SafeInvoke();
 
