@@ -198,6 +198,25 @@ public class FlowTests
     }
 
     [Fact]
+    public void ActionThatThrows_IsDropped_AndTheFlowGoesOnWithTheNext()
+    {
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+        RegisterRecordingScene("BASE");
+        RegisterRecordingScene("GAME_SCENE");
+        FlowManager flowManager = Boot("BASE");
+        flowManager.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
+        RunUntilIdle(flowManager);
+
+        // The portal throws on a close that names no objective.
+        flowManager.TriggerAction("CLOSE");
+        flowManager.TriggerAction("GO_TO_SETTINGS");
+        RunUntilIdle(flowManager);
+
+        Assert.Equal("INFO_MENU", flowManager.CurrentView.Key);
+    }
+
+    [Fact]
     public void UnknownAction_IsRefused()
     {
         EngineLoop.Reset();

@@ -184,6 +184,8 @@ public class GameplayTests
         Assert.Equal(eCharacters.HEATWAVE, restarted.CurrentCharacter.CharacterId);
         GameplayBoot.Run(0.2f);
         Assert.True(context == null);
+        // The pause menu stopped time: the new run goes on at normal speed.
+        GameplayBoot.RunUntil(() => restarted.CurrentState.StateId == eGamePlayStateID.PLAY);
     }
 
     [Fact]

@@ -5,13 +5,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// UI (J21, J22, J26): buttons pressed by touch, the pause menu and fail popup over the game scene,
-// the settings entry behind the age gate, the legal buttons that need the internet.
+// UI (J21, J22, J26): buttons pressed by touch, the pause menu and fail popup over the game scene
+// from the program's start, the settings entry behind the age gate, the legal buttons that need the
+// internet.
 public class UiTests
 {
     private static readonly string[] DIGIT_NAMES = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
 
-    // Stands where the game scene is: records what the flow hands it when a view over it closes.
+    // Stands for the view under the settings: records what the flow hands it when a view over it closes.
     private class UnderView : View
     {
         public readonly List<Dictionary<string, object>> Returns = new List<Dictionary<string, object>>();
@@ -110,74 +111,89 @@ public class UiTests
         Assert.Empty(log.States);
     }
 
-    // The in-game pause button: a PausePanel around a game button.
-    private static CustomGameButton AddPauseButton(View under)
+    /// <summary>
+    /// From the program's start to a run in the game scene, as the bot selection launches it.
+    /// </summary>
+    private static GamePlayContext StartRunFromTheMenu()
     {
-        GameObject panel = new GameObject("PausePanel");
-        panel.SetActive(false);
-        panel.transform.SetParent(under.transform, false);
-        PausePanel pausePanel = panel.AddComponent<PausePanel>();
-        CustomGameButton button = Scenes.AddUiButton<CustomGameButton>(panel, "PauseButton", Vector3.zero);
-        Scenes.Set(pausePanel, "m_UIButton", button);
-        panel.SetActive(true);
-        EngineLoop.Run(2);
-        return button;
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+        SaveManager.Instance.Save("FTUX_Completed", true);
+        Scenes.BuildFlowManager(Scenes.INTRO_VIEW_KEY);
+        GameplayBoot.RunUntil(() => IsInMenuState(eMainMenuStateId.DISASTER_MENU_STATE), 900);
+
+        CurrentLevelData levelData = DisasterManager.Instance.CurrentLevelData;
+        levelData.CityType = GameEnums.eLevel.GRIFFIN_ROCK;
+        levelData.GameType = GameEnums.eGameType.RESCUE_STRAGGLERS;
+        levelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
+        levelData.PlayStateTypes = new List<GameEnums.ePlayStateType> { GameEnums.ePlayStateType.MISSION };
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
+        return RunUntilPlaying(null);
     }
 
-    private static View Pause(CustomGameButton pauseButton)
+    private static GamePlayContext RunUntilPlaying(GamePlayContext previous)
     {
-        pauseButton.OnButtonDown();
-        pauseButton.OnButtonFire();
-        EngineLoop.Run(10);
-        Assert.True(PauseManager.Instance.IsPaused);
-        Assert.Equal(0f, Time.timeScale);
-        return FlowManager.Instance.CurrentView;
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance != null && GamePlayContext.Instance != previous && GamePlayContext.Instance.CurrentState != null &&
+            GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY && GameplayBoot.IsRunning(GamePlayContext.Instance.CurrentCharacter) && FlowManager.Instance.IsIdle, 900);
+        return GamePlayContext.Instance;
+    }
+
+    private static bool IsInMenuState(eMainMenuStateId state)
+    {
+        return MainMenuContext.Instance != null && MainMenuContext.Instance.CurrentState != null && MainMenuContext.Instance.CurrentState.StateId == state.Value;
+    }
+
+    private static void RunUntilView<T>() where T : View
+    {
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.GetType() == typeof(T) && FlowManager.Instance.IsIdle);
     }
 
     [Fact]
-    public void PauseThenResumeStartOverAndHomeHandTheGameSceneTheParametersItReads()
+    public void PauseMenuOverTheGameSceneResumesAndGoesHomeWhileTimeIsStopped()
     {
-        UnderView under = Boot();
-        CustomGameButton pauseButton = AddPauseButton(under);
+        StartRunFromTheMenu();
         AudioManager.Instance.PlayMusic(AudioClip.Create("Music", 441000, 1, 44100, false));
 
-        View pauseMenu = Pause(pauseButton);
-        Assert.Equal("PAUSE_MENU", pauseMenu.Key);
+        View pauseMenu = GameplayBoot.OpenPauseMenu();
+        Assert.Equal(0f, Time.timeScale);
         Assert.False(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
         Press(pauseMenu, "ResumeButton");
-        Assert.Same(under, FlowManager.Instance.CurrentView);
+        RunUntilView<GameSceneView>();
         Assert.False(PauseManager.Instance.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
         Assert.True(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
-        Assert.False(under.Returns[0].ContainsKey(PauseMenuView.PARAMETER_KEY));
 
-        Press(Pause(pauseButton), "StartOverButton");
-        Assert.Equal(PauseMenuView.RESET_LEVEL_KEY, under.Returns[1][PauseMenuView.PARAMETER_KEY]);
-        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.RESET_GAMESCENE, under.Returns[1]["PortalObjective"]);
-
-        Press(Pause(pauseButton), "HomeButton");
-        Assert.Equal(PauseMenuView.GOTO_MAIN_MENU_KEY, under.Returns[2][PauseMenuView.PARAMETER_KEY]);
-        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.SNAP_TOWARD_MAINMENU, under.Returns[2]["PortalObjective"]);
-        Assert.Equal(new[] { "PAUSE_MENU", "PAUSE_MENU", "PAUSE_MENU" }, under.FromKeys);
+        // The portal closes over the stopped game, then the menu comes back.
+        Press(GameplayBoot.OpenPauseMenu(), "HomeButton");
+        GameplayBoot.RunUntil(() => IsInMenuState(eMainMenuStateId.DISASTER_MENU_STATE), 300);
         Assert.False(PauseManager.Instance.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
-    public void FailPopupOffersStartOverAndGoesHomeOnTheBackButton()
+    public void FailPopupOffersStartOverAndHomeAndGoesHomeOnTheBackButton()
     {
-        UnderView under = Boot();
+        GamePlayContext context = StartRunFromTheMenu();
+        CollectableCounter.Instance.Add(10f);
+        context.CurrentCharacter.RemoveLife((int)GameConstants.CHARACTER_MAX_LIVES);
+        RunUntilView<FailPopupView>();
+        View failPopup = FlowManager.Instance.CurrentView;
+        Assert.Null(failPopup.transform.Find("ResumeButton"));
 
-        FlowManager.Instance.TriggerAction("GO_TO_FAIL_POPUP");
-        EngineLoop.Run(10);
-        Press(FlowManager.Instance.CurrentView, "StartOverButton");
-        Assert.Equal(PauseMenuView.RESET_LEVEL_KEY, under.Returns[0][PauseMenuView.PARAMETER_KEY]);
-
-        FlowManager.Instance.TriggerAction("GO_TO_FAIL_POPUP");
-        EngineLoop.Run(10);
+        // A start over runs with an empty meter, and the back key pauses it as in a fresh run.
+        Press(failPopup, "StartOverButton");
+        context = RunUntilPlaying(context);
+        Assert.Equal(0f, CollectableCounter.Instance.Counter);
         Input.PressKey(KeyCode.Escape);
-        EngineLoop.Run(10);
-        Assert.Equal(PauseMenuView.GOTO_MAIN_MENU_KEY, under.Returns[1][PauseMenuView.PARAMETER_KEY]);
-        Assert.Equal(TransformerLoadingScreen.eLoadingPortalObjective.SNAP_TOWARD_MAINMENU, under.Returns[1]["PortalObjective"]);
-        Assert.Equal(new[] { "FAIL_POPUP", "FAIL_POPUP" }, under.FromKeys);
+        RunUntilView<PauseMenuView>();
+        Input.PressKey(KeyCode.Escape);
+        RunUntilView<GameSceneView>();
+
+        context.CurrentCharacter.RemoveLife((int)GameConstants.CHARACTER_MAX_LIVES);
+        RunUntilView<FailPopupView>();
+        Input.PressKey(KeyCode.Escape);
+        GameplayBoot.RunUntil(() => IsInMenuState(eMainMenuStateId.DISASTER_MENU_STATE), 300);
+        Assert.False(PauseManager.Instance.IsPaused);
     }
 
     [Fact]
