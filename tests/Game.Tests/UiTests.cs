@@ -124,6 +124,7 @@ public class UiTests
 
         CurrentLevelData levelData = DisasterManager.Instance.CurrentLevelData;
         levelData.CityType = GameEnums.eLevel.GRIFFIN_ROCK;
+        levelData.CurrentMissionIndex = 1;
         levelData.GameType = GameEnums.eGameType.RESCUE_STRAGGLERS;
         levelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
         levelData.PlayStateTypes = new List<GameEnums.ePlayStateType> { GameEnums.ePlayStateType.MISSION };
