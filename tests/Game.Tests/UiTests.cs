@@ -162,12 +162,12 @@ public class UiTests
 
         View pauseMenu = GameplayBoot.OpenPauseMenu();
         Assert.Equal(0f, Time.timeScale);
-        Assert.False(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
+        Assert.False(Scenes.Get<AudioSource>(AudioManager.Instance, "m_MusicSource").isPlaying);
         Press(pauseMenu, "ResumeButton");
         RunUntilView<GameSceneView>();
         Assert.False(PauseManager.Instance.IsPaused);
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
+        Assert.True(Scenes.Get<AudioSource>(AudioManager.Instance, "m_MusicSource").isPlaying);
 
         // The portal closes over the stopped game, then the menu comes back.
         Press(GameplayBoot.OpenPauseMenu(), "HomeButton");
