@@ -157,7 +157,12 @@ public class CivilianJumpState : CivilianState
 		}
 
 		GamePlayContext.Instance.OnCivilianSaved( m_CurrentContext as CivilianContext );
-		( GameUI.Instance.MissionUIPanel as CivilianMissionPanel ).Bounce( 0.0001f );
+		// Only the evacuation's panel counts civilians; the other game types' panels don't bounce.
+		CivilianMissionPanel civilianPanel = GameUI.Instance.MissionUIPanel as CivilianMissionPanel;
+		if( civilianPanel != null )
+		{
+			civilianPanel.Bounce( 0.0001f );
+		}
 
 		if( SingletonComponent<DisasterManager>.Instance.CurrentLevelData.GameType == GameEnums.eGameType.RESCUE_STRAGGLERS )
 		{

@@ -20,15 +20,12 @@ public class DisasterMachineContext : GamePlayContextCatchBaddies
 
     #region Public Methods
     /// <summary>
-    /// Back from the Simon mini-game: the leader outro destroys the machine and closes the scene.
+    /// Back from the Simon mini-game: the game scene is already closing toward the menu, so the
+    /// machine only shows destroyed meanwhile (a second close would shut the menu).
     /// </summary>
     public void OnSimonMinigameSuccess()
     {
-        MorbotLeaderOutroState outro = m_CurrentState as MorbotLeaderOutroState;
-        if (outro != null)
-        {
-            outro.OnSimonMinigameSuccess();
-        }
+        m_DisasterMachineController.SetToDestroyedState();
     }
     #endregion
 

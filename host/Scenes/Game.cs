@@ -350,8 +350,10 @@ public static partial class Scenes
         // The building finds its civilian anchors by name and places them as their properties say.
         GameAnchor(container, "CivilianAnchorHigh", 0f);
         GameAnchor(container, "CivilianAnchorMedium", 0f);
-        Set(building, "m_CivilianHighAnchorProperties", GameAnchor(root, "CivilianHighProperties", 400f));
-        Set(building, "m_CivilianMediumAnchorProperties", GameAnchor(root, "CivilianMediumProperties", 200f));
+        // The building stands 200 above the top lane; a jump tops out at 150 and the civilian's trigger
+        // reaches 100 below it: any jump reaches a medium civilian, a high one is reached near the top.
+        Set(building, "m_CivilianHighAnchorProperties", GameAnchor(root, "CivilianHighProperties", 220f));
+        Set(building, "m_CivilianMediumAnchorProperties", GameAnchor(root, "CivilianMediumProperties", 150f));
         Set(building, "m_CivilianHighOverlayName", "CivilianHighOverlay");
         Set(building, "m_CivilianMediumOverlayName", "CivilianMediumOverlay");
         Set(building, "m_ConflictualBuildingsDatas", new List<Building.ConflictualBuildingsData>());

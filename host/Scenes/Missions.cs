@@ -663,10 +663,8 @@ public static partial class Scenes
         // The normal modes transform into the special mode when the meter is full.
         foreach (CharacterState mode in characterRoot.GetComponentsInChildren<CharacterState>(true))
         {
-            // The catch of a morbot, at the end of a catch-baddies part.
             List<State> normalSubStates = Get<List<State>>(mode, "m_SubStates");
-            normalSubStates.Add(AddCharacterSubState<CatchMorbotSubState>(mode.gameObject, eCharacterSubStateId.CATCH_MORBOT, eCharacterSubStateId.NONE,
-                eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+            normalSubStates.Add(MissionCatchMorbotSubState(mode.gameObject));
 
             foreach (CharacterSubState subState in mode.GetComponentsInChildren<CharacterSubState>(true))
             {
@@ -735,6 +733,7 @@ public static partial class Scenes
         subStates.Add(AddCharacterSubState<HittingObstacleOnJumpSubState>(modeObject, eCharacterSubStateId.HITTING_OBSTACLE_JUMP, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
         subStates.Add(AddCharacterSubState<JumpOutBridge>(modeObject, eCharacterSubStateId.JUMPING_OUT_BRIDGE, eCharacterSubStateId.RUNNING, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
         subStates.Add(AddCharacterSubState<JumpInBridge>(modeObject, eCharacterSubStateId.JUMPING_IN_BRIDGE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE));
+        subStates.Add(MissionCatchMorbotSubState(modeObject));
 
         SpecialDoneSubState specialDone = AddCharacterSubState<SpecialDoneSubState>(modeObject, eCharacterSubStateId.SPECIAL_DONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
         foreach (string field in new[] { "m_OnSpecialDoneOnTopLaneAnimationStart", "m_OnSpecialDoneOnTopLaneAnimationMiddle", "m_OnSpecialDoneOnTopLaneAnimationEnd",
@@ -744,6 +743,15 @@ public static partial class Scenes
         }
         subStates.Add(specialDone);
         Set(specialMode, "m_SubStates", subStates);
+    }
+
+    /// <summary>
+    /// The catch of a morbot, at the end of a catch-baddies part, in whichever mode the part ends.
+    /// </summary>
+    private static CatchMorbotSubState MissionCatchMorbotSubState(GameObject modeObject)
+    {
+        return AddCharacterSubState<CatchMorbotSubState>(modeObject, eCharacterSubStateId.CATCH_MORBOT, eCharacterSubStateId.NONE,
+            eCharacterSubStateId.NONE, eCharacterSubStateId.NONE, eCharacterSubStateId.NONE);
     }
 
     /// <summary>
@@ -795,6 +803,8 @@ public static partial class Scenes
             case GameEnums.eCharacters.BLADES:
                 WhirlwindPowerSubState whirlwind = AddCharacterSubState<WhirlwindPowerSubState>(modeObject, id, running, none, none, none);
                 GameObject bladeFX = AddChild(whirlwind.gameObject, "BladeFX");
+                // The blades (and their hit box) show only while the power is fired.
+                bladeFX.SetActive(false);
                 Set(whirlwind, "m_BladeFX", AddAnimationData(bladeFX, MISSION_CLIP_LENGTH, "start").Animator);
                 MissionSpecialCollider(bladeFX);
                 Set(whirlwind, "m_ParticleSystem", new[] { AddChild(whirlwind.gameObject, "Wind").AddComponent<ParticleSystem>() });
