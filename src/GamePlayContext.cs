@@ -37,6 +37,8 @@ public class GamePlayContext : Context
     protected GameEnums.eGameType m_GameType = GameEnums.eGameType.NONE;
     protected IntroPanelController m_IntroPanelController = new IntroPanelController();
     protected bool m_IsRunOver;
+    // The saved civilians ride in the cockpit and react to the bot's hits and special mode.
+    protected List<CivilianContext> m_SavedCivilians = new List<CivilianContext>();
 
     #endregion
 
@@ -268,6 +270,11 @@ public class GamePlayContext : Context
 
     public virtual void OnCivilianSaved(CivilianContext civilian)
     {
+        // A pooled civilian comes back saved again when the track reuses it.
+        if (!m_SavedCivilians.Contains(civilian))
+        {
+            m_SavedCivilians.Add(civilian);
+        }
         GamePlayState playState = m_CurrentState as GamePlayState;
         if (playState != null)
         {
@@ -438,6 +445,22 @@ public class GamePlayContext : Context
         character.transform.ResetLocalPosition();
         character.gameObject.SetActive(true);
         character.Init();
+        character.OnCharacterHitObstacle -= OnCharacterHitObstacle;
+        character.OnCharacterHitObstacle += OnCharacterHitObstacle;
+        character.OnSpecialModeActivated -= OnCharacterSpecialModeActivation;
+        character.OnSpecialModeActivated += OnCharacterSpecialModeActivation;
+    }
+
+    protected void OnCharacterHitObstacle(float hittingTime)
+    {
+        m_SavedCivilians.RemoveAll(civilian => civilian == null || !civilian.IsSaved);
+        m_SavedCivilians.ForEach(civilian => civilian.OnCharacterHitObstacle());
+    }
+
+    protected void OnCharacterSpecialModeActivation()
+    {
+        m_SavedCivilians.RemoveAll(civilian => civilian == null || !civilian.IsSaved);
+        m_SavedCivilians.ForEach(civilian => civilian.OnCharacterSpecialModeActivation());
     }
 
     protected void TrackAttempt()

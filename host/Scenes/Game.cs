@@ -381,10 +381,17 @@ public static partial class Scenes
         Set(civilian, "m_FemaleSaved", new AudioClip[0]);
         Set(civilian, "m_MaleSaved", new AudioClip[0]);
 
-        // Each state loops its clip until the civilian is reached or has landed.
-        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.JUMP, "Help");
-        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.RUNNING, "Jump");
-        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING, "Run");
+        // Each state loops its clip until the civilian is reached or has landed; a saved civilian lands
+        // in the bot's cockpit (in a rescue, at the payoff) and rides there, shaken by hits and
+        // cheering the special mode. One-shot states play their clip and go back.
+        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.JUMP, "Help", null);
+        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.COCKPIT_LANDING, "Jump", null);
+        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING, "Run", null);
+        GameCivilianState<CivilianCockpitLandingState>(root, eCivilianStateId.COCKPIT_LANDING, eCivilianStateId.COCKPIT_IDLE, null, "Land");
+        GameCivilianState<CivilianCockpitIdleState>(root, eCivilianStateId.COCKPIT_IDLE, eCivilianStateId.COCKPIT_IDLE, "CockpitIdle", null);
+        GameCivilianState<CivilianCockpitCollisionState>(root, eCivilianStateId.COCKPIT_COLLISION, eCivilianStateId.COCKPIT_IDLE, null, "CockpitHit");
+        GameCivilianState<CivilianCockpitCheeringState>(root, eCivilianStateId.COCKPIT_CHEERING, eCivilianStateId.COCKPIT_IDLE, null, "Cheer");
+        GameCivilianState<CivilianPayoffLandingState>(root, eCivilianStateId.PAYOFF_LANDING, eCivilianStateId.RUNNING, null, "Land");
         return root;
     }
 
@@ -395,18 +402,18 @@ public static partial class Scenes
     {
         GameObject root = CreateInactiveRoot("HumanBuilder");
         HumanBuilder builder = root.AddComponent<HumanBuilder>();
-        Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help"));
+        Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help", "Land", "CockpitIdle", "CockpitHit", "Cheer"));
         Set(builder, "m_MaleBody", AddBlankRenderer(AddChild(root, "Male")).gameObject);
         Set(builder, "m_FemaleBody", AddBlankRenderer(AddChild(root, "Female")).gameObject);
         return root;
     }
 
-    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip) where T : CivilianState
+    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip, string startClip) where T : CivilianState
     {
         T state = AddChild(root, stateId).AddComponent<T>();
         state.m_CivilianStateId = stateId;
         Set(state, "m_OnEndState", onEndState);
-        Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData(startClip, false));
         Set(state, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData(loopClip, true));
         Set(state, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
     }
