@@ -80,28 +80,26 @@ public class BossTests
     }
 
     [Fact]
-    public void TheMorbotKingLosesAPartWhenHurtAndItsOutroStartsWhenItsLifeIsGone()
+    public void OnlyAPowerFiredAtASpearHurtsTheMorbotKing()
     {
-        GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.HEATWAVE, GameEnums.eCharacters.CHASE);
+        GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.BLADES, GameEnums.eCharacters.CHASE);
         MorbotKingGamePlayContext context = (MorbotKingGamePlayContext)GameplayBoot.OpenGameScene();
         GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
         MorbotKing king = Scenes.Get<MorbotKing>(context, "m_MorbotKing");
-        MorbotKingPart rightArm = Scenes.Get<MorbotKingPart>(king, "m_RightArm");
+        Character blades = context.CurrentCharacter;
 
-        // Two bots share the King's life: a hurt short of the first one's share costs no part.
-        king.HurtMorbotKing(20);
-        Assert.False(rightArm.IsDestroyed);
-        king.HurtMorbotKing(30);
-        Assert.True(rightArm.IsDestroyed);
+        // Spears that reach the bot hurt the bot, not the King.
+        GameplayBoot.Run(6f);
+        Assert.Equal(100, Scenes.Get<int>(king, "m_CurrentLife"));
 
-        // The arm falls off, and the second bot takes over the fight.
-        GameplayBoot.RunUntil(() => context.CurrentCharacterIndex == 1 && context.CurrentState.StateId == eGamePlayStateID.PLAY, 900);
-
-        king.HurtMorbotKing(50);
-        GameplayBoot.RunUntil(() => context.CurrentState is GamePlayMorbotKingOutroState, 60);
-
-        // The King dies, Morocco jumps away and the game scene closes back to the menu.
-        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == GameplayBoot.MENU_VIEW, 900);
+        // The meter full, Blades fires its whirlwind at the next spear on its lane: the spear's
+        // damage goes back to the King.
+        CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
+        GameplayBoot.RunUntil(() => blades.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(blades), 600);
+        GameplayBoot.RunUntil(() => System.Array.Exists(UnityEngine.Object.FindObjectsOfType<Incident>(), spear => !spear.IsDestroyed &&
+            Scenes.Get<Lane>(spear, "m_Lane") == context.CurrentLane && Mathf.Abs(spear.transform.position.x - blades.transform.position.x - 200f) < 200f), 600);
+        blades.OnSwipeRight();
+        GameplayBoot.RunUntil(() => Scenes.Get<int>(king, "m_CurrentLife") < 100, 60);
     }
 
     [Fact]

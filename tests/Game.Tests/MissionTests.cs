@@ -42,6 +42,55 @@ public class MissionTests
         Assert.Equal(rescued + 1, panel.CurrentCivilianCount);
     }
 
+    // Griffin Rock's first mission (as the tutorial's end forces it, medium civilians) and its
+    // third (high civilians).
+    [Theory]
+    [InlineData(0)]
+    [InlineData(2)]
+    public void JumpingToTheCiviliansOfAnEvacuationSavesThreeIntoTheCockpitAndEndsThePart(int missionIndex)
+    {
+        GamePlayContext context = GameplayBoot.StartRun(eGameType.EVACUATE_CITY, missionIndex);
+        Character character = context.CurrentCharacter;
+        if (context.CurrentLane.LaneType == eLane.BOTTOM)
+        {
+            character.OnSwipeUp();
+        }
+
+        // The player jumps as each waiting civilian comes near.
+        bool landedInCockpit = false;
+        GameplayBoot.RunUntil(() =>
+        {
+            foreach (CivilianContext civilian in Object.FindObjectsOfType<CivilianContext>())
+            {
+                float ahead = civilian.transform.position.x - character.transform.position.x;
+                if (!civilian.IsAvailable && !civilian.IsSaved && ahead > 300f && ahead < 420f && GameplayBoot.IsRunning(character))
+                {
+                    character.OnActionPress();
+                }
+                landedInCockpit |= civilian.IsSaved && civilian.CurrentState.StateId == eCivilianStateId.COCKPIT_IDLE;
+            }
+            return context.CurrentCharacterIndex == 1;
+        }, 3000);
+        Assert.True(landedInCockpit);
+    }
+
+    [Fact]
+    public void ACivilianSavedInARescueLandsAtThePayoffAndRunsOn()
+    {
+        GamePlayContext context = GameplayBoot.StartRun(eGameType.RESCUE_STRAGGLERS);
+        CivilianContext civilian = SequencePoolController.Instance.GetNextAvailableCivilian();
+        civilian.Init(true, eCivilianStateId.HELP, null);
+        civilian.transform.position = context.CurrentCharacter.transform.position;
+
+        List<string> states = new List<string>();
+        GameplayBoot.RunUntil(() =>
+        {
+            states.Add(civilian.CurrentState.StateId);
+            return civilian.CurrentState.StateId == eCivilianStateId.RUNNING;
+        }, 300);
+        Assert.Contains((string)eCivilianStateId.PAYOFF_LANDING, states);
+    }
+
     [Fact]
     public void AMorbotCaughtIsCountedAndLeavesItsAnchor()
     {
