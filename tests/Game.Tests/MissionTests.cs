@@ -92,12 +92,16 @@ public class MissionTests
     }
 
     [Fact]
-    public void AMorbotCaughtIsCountedAndLeavesItsAnchor()
+    public void AMorbotCaughtAtTheEndOfAPartInSpecialModeIsCountedAndLeavesItsAnchor()
     {
         GameplayBoot.LevelData(eGameType.CATCH_BADDIES, eLevel.GRIFFIN_ROCK, 0, eCharacters.HEATWAVE, eCharacters.CHASE);
         GamePlayContextCatchBaddies context = (GamePlayContextCatchBaddies)GameplayBoot.OpenGameScene();
         GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY && context.MorbotGroupController.TrailOffBot != null);
-        Scenes.Set(context.CurrentState, "m_MissionDuration", 2f);
+
+        // The part ends with the bot in its special mode.
+        CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
+        GameplayBoot.RunUntil(() => context.CurrentCharacter.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(context.CurrentCharacter), 600);
+        Scenes.Set(context.CurrentState, "m_MissionDuration", 0f);
 
         MorbotContext trailOffBot = context.MorbotGroupController.TrailOffBot;
         List<MorbotAnchor> anchors = Scenes.Get<List<MorbotAnchor>>(context.MorbotGroupController, "m_Anchors");
