@@ -22,6 +22,8 @@ public class HumanBuilder : MonoBehaviour
     protected GameObject m_MaleBody = null;
     [SerializeField]
     protected GameObject m_FemaleBody = null;
+    [SerializeField]
+    protected HumanCustomizations m_Customizations = null;
 
     protected eThemeKeys m_Theme = eThemeKeys.Male;
     #endregion
@@ -29,6 +31,19 @@ public class HumanBuilder : MonoBehaviour
     #region Properties
     public BudgeAnimator Animator { get { return m_Animator; } }
     public eThemeKeys Theme { get { return m_Theme; } }
+    #endregion
+
+    #region Unity Life Cycle
+    /// <summary>
+    /// The anchors of the puppet's parts are indexed once per puppet.
+    /// </summary>
+    protected void Awake()
+    {
+        if (m_Customizations != null)
+        {
+            m_Customizations.Init();
+        }
+    }
     #endregion
 
     #region Public Methods

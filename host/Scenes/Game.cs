@@ -396,16 +396,46 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The civilian's puppet: a male and a female body sharing one animator.
+    /// The civilian's puppet: a male and a female body sharing one animator, with the anchors of
+    /// their parts as the customizations list them.
     /// </summary>
     public static GameObject BuildGameHumanBuilder()
     {
         GameObject root = CreateInactiveRoot("HumanBuilder");
         HumanBuilder builder = root.AddComponent<HumanBuilder>();
         Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help", "Land", "CockpitIdle", "CockpitHit", "Cheer"));
-        Set(builder, "m_MaleBody", AddBlankRenderer(AddChild(root, "Male")).gameObject);
-        Set(builder, "m_FemaleBody", AddBlankRenderer(AddChild(root, "Female")).gameObject);
+        GameObject male = AddBlankRenderer(AddChild(root, "Male")).gameObject;
+        GameObject female = AddBlankRenderer(AddChild(root, "Female")).gameObject;
+        Set(builder, "m_MaleBody", male);
+        Set(builder, "m_FemaleBody", female);
+
+        HumanCustomizations customizations = root.AddComponent<HumanCustomizations>();
+        Set(customizations, "m_Data", new List<HumanCustomizations.AnchorData>
+        {
+            GamePuppetAnchors(male, HumanBuilder.eThemeKeys.Male, "Male_Head_child", "Male_Torso_Gray_child", "Male_RightArm02", "Male_LeftArm02", "Male_RightLowArm_child", "Male_LeftLowArm_child"),
+            GamePuppetAnchors(female, HumanBuilder.eThemeKeys.Female, "Fem_Head_child", "Fem_Torso01_Gray_child", "Fem_RightArm01_Gray", "Fem_LeftArm01_Gray", "Fem_RightLowArm01_child", "Fem_LeftLowArm01_child")
+        });
+        Set(builder, "m_Customizations", customizations);
         return root;
+    }
+
+    /// <summary>
+    /// A body's parts: head, torso and arms named as given, hips and legs named alike for both.
+    /// </summary>
+    private static HumanCustomizations.AnchorData GamePuppetAnchors(GameObject body, HumanBuilder.eThemeKeys key, string head, string torso, string rightArm, string leftArm, string rightLowArm, string leftLowArm)
+    {
+        HumanCustomizations.AnchorData data = new HumanCustomizations.AnchorData();
+        data.Key = key;
+        string[] names = { head, rightArm, leftArm, rightLowArm, leftLowArm, "RightLeg_child", "LeftLeg_child", "RightLowLeg_child", "LeftLowLeg_child", "RightFoot_child", "LeftFoot_child", torso, "Hips_child" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            HumanCustomizations.AnchorObject anchor = new HumanCustomizations.AnchorObject();
+            // The names follow the order of HumanCustomizations.ePuppetAnchor.
+            anchor.AnchorID = (HumanCustomizations.ePuppetAnchor)i;
+            anchor.AnchorTransform = AddChild(body, names[i]).transform;
+            data.AddToAnchorList(anchor);
+        }
+        return data;
     }
 
     private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip, string startClip) where T : CivilianState
