@@ -80,6 +80,59 @@ public class BossTests
     }
 
     [Fact]
+    public void WinningSimonAfterTheLeaderFightEndsAtTheMenusPayoffWithTheNextMissionSaved()
+    {
+        // A lone bot's part is the leader fight; its outro brings the machine's Simon game.
+        GameplayBoot.LevelData(GameEnums.eGameType.DISASTER_MACHINE, GameEnums.eLevel.GRIFFIN_ROCK, 0, GameEnums.eCharacters.HEATWAVE);
+        SaveManager.Instance.Save("FTUX_Completed", true);
+        // The menu opens over the start view, as over the program's intro.
+        SceneManager.RegisterScene(GameplayBoot.MENU_VIEW, () => new GameObject(GameplayBoot.MENU_VIEW).AddComponent<View>());
+        Scenes.Set(FlowManager.Instance, "m_StartViewKey", GameplayBoot.MENU_VIEW);
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null);
+        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == "MainMenu", 300);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add("PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE);
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", parameters);
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null, 300);
+        GamePlayContext context = GamePlayContext.Instance;
+
+        // The player changes lane away from what the leader throws on the bot's lane.
+        GameplayBoot.RunUntil(() =>
+        {
+            Character character = context.CurrentCharacter;
+            foreach (Incident incident in UnityEngine.Object.FindObjectsOfType<Incident>())
+            {
+                float ahead = incident.transform.position.x - character.transform.position.x;
+                if (!incident.IsDestroyed && GameplayBoot.IsRunning(character) && Scenes.Get<Lane>(incident, "m_Lane") == context.CurrentLane && ahead > 0f && ahead < 300f)
+                {
+                    if (context.CurrentLane.LaneType == GameEnums.eLane.TOP)
+                    {
+                        character.OnSwipeDown();
+                    }
+                    else
+                    {
+                        character.OnSwipeUp();
+                    }
+                }
+            }
+            return FlowManager.Instance.CurrentView is SimonMissionView;
+        }, 3000);
+        SimonMissionView view = (SimonMissionView)FlowManager.Instance.CurrentView;
+        for (List<SimonButton> pattern = WaitForPattern(view); pattern != null; pattern = WaitForPattern(view))
+        {
+            pattern.ForEach(b => b.OnButtonDown());
+        }
+
+        // The game scene closes once: the menu's payoff saves the next mission.
+        GameplayBoot.RunUntil(() => MainMenuContext.Instance != null && MainMenuContext.Instance.CurrentState != null &&
+            MainMenuContext.Instance.CurrentState.StateId == eMainMenuStateId.DISASTER_PAYOFF_STATE, 900);
+        GameplayBoot.Run(5f);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentView.Key);
+        Assert.Equal(1, SaveManager.Instance.Load("GriffinRockCurrentMissionIndex", 0));
+    }
+
+    [Fact]
     public void OnlyAPowerFiredAtASpearHurtsTheMorbotKing()
     {
         GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.BLADES, GameEnums.eCharacters.CHASE);
