@@ -453,14 +453,21 @@ public class GamePlayContext : Context
 
     protected void OnCharacterHitObstacle(float hittingTime)
     {
-        m_SavedCivilians.RemoveAll(civilian => civilian == null || !civilian.IsSaved);
-        m_SavedCivilians.ForEach(civilian => civilian.OnCharacterHitObstacle());
+        CiviliansInCockpit().ForEach(civilian => civilian.OnCharacterHitObstacle());
     }
 
     protected void OnCharacterSpecialModeActivation()
     {
+        CiviliansInCockpit().ForEach(civilian => civilian.OnCharacterSpecialModeActivation());
+    }
+
+    /// <summary>
+    /// The saved civilians still riding: one the track has taken back into its pool is no longer saved.
+    /// </summary>
+    protected List<CivilianContext> CiviliansInCockpit()
+    {
         m_SavedCivilians.RemoveAll(civilian => civilian == null || !civilian.IsSaved);
-        m_SavedCivilians.ForEach(civilian => civilian.OnCharacterSpecialModeActivation());
+        return m_SavedCivilians;
     }
 
     protected void TrackAttempt()

@@ -39,10 +39,7 @@ public class HumanBuilder : MonoBehaviour
     /// </summary>
     protected void Awake()
     {
-        if (m_Customizations != null)
-        {
-            m_Customizations.Init();
-        }
+        m_Customizations.Init();
     }
     #endregion
 
