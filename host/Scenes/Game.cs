@@ -366,8 +366,10 @@ public static partial class Scenes
         // The building finds its civilian anchors by name and places them as their properties say.
         GameAnchor(container, "CivilianAnchorHigh", 0f);
         GameAnchor(container, "CivilianAnchorMedium", 0f);
-        Set(building, "m_CivilianHighAnchorProperties", GameAnchor(root, "CivilianHighProperties", 400f));
-        Set(building, "m_CivilianMediumAnchorProperties", GameAnchor(root, "CivilianMediumProperties", 200f));
+        // The building stands 200 above the top lane; a jump tops out at 150 and the civilian's trigger
+        // reaches 100 below it: any jump reaches a medium civilian, a high one is reached near the top.
+        Set(building, "m_CivilianHighAnchorProperties", GameAnchor(root, "CivilianHighProperties", 220f));
+        Set(building, "m_CivilianMediumAnchorProperties", GameAnchor(root, "CivilianMediumProperties", 150f));
         Set(building, "m_CivilianHighOverlayName", "CivilianHighOverlay");
         Set(building, "m_CivilianMediumOverlayName", "CivilianMediumOverlay");
         Set(building, "m_ConflictualBuildingsDatas", new List<Building.ConflictualBuildingsData>());
@@ -395,32 +397,69 @@ public static partial class Scenes
         Set(civilian, "m_FemaleSaved", new AudioClip[0]);
         Set(civilian, "m_MaleSaved", new AudioClip[0]);
 
-        // Each state loops its clip until the civilian is reached or has landed.
-        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.JUMP, "Help");
-        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.RUNNING, "Jump");
-        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING, "Run");
+        // Each state loops its clip until the civilian is reached or has landed; a saved civilian lands
+        // in the bot's cockpit (in a rescue, at the payoff) and rides there, shaken by hits and
+        // cheering the special mode. One-shot states play their clip and go back.
+        GameCivilianState<CivilianHelpState>(root, eCivilianStateId.HELP, eCivilianStateId.JUMP, "Help", null);
+        GameCivilianState<CivilianJumpState>(root, eCivilianStateId.JUMP, eCivilianStateId.COCKPIT_LANDING, "Jump", null);
+        GameCivilianState<CivilianRunningState>(root, eCivilianStateId.RUNNING, eCivilianStateId.RUNNING, "Run", null);
+        GameCivilianState<CivilianCockpitLandingState>(root, eCivilianStateId.COCKPIT_LANDING, eCivilianStateId.COCKPIT_IDLE, null, "Land");
+        GameCivilianState<CivilianCockpitIdleState>(root, eCivilianStateId.COCKPIT_IDLE, eCivilianStateId.COCKPIT_IDLE, "CockpitIdle", null);
+        GameCivilianState<CivilianCockpitCollisionState>(root, eCivilianStateId.COCKPIT_COLLISION, eCivilianStateId.COCKPIT_IDLE, null, "CockpitHit");
+        GameCivilianState<CivilianCockpitCheeringState>(root, eCivilianStateId.COCKPIT_CHEERING, eCivilianStateId.COCKPIT_IDLE, null, "Cheer");
+        GameCivilianState<CivilianPayoffLandingState>(root, eCivilianStateId.PAYOFF_LANDING, eCivilianStateId.RUNNING, null, "Land");
         return root;
     }
 
     /// <summary>
-    /// The civilian's puppet: a male and a female body sharing one animator.
+    /// The civilian's puppet: a male and a female body sharing one animator, with the anchors of
+    /// their parts as the customizations list them.
     /// </summary>
     public static GameObject BuildGameHumanBuilder()
     {
         GameObject root = CreateInactiveRoot("HumanBuilder");
         HumanBuilder builder = root.AddComponent<HumanBuilder>();
-        Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help"));
-        Set(builder, "m_MaleBody", AddBlankRenderer(AddChild(root, "Male")).gameObject);
-        Set(builder, "m_FemaleBody", AddBlankRenderer(AddChild(root, "Female")).gameObject);
+        Set(builder, "m_Animator", GameBudgeAnimator(root, "IdleWaves", "Jump", "Run", "Help", "Land", "CockpitIdle", "CockpitHit", "Cheer"));
+        GameObject male = AddBlankRenderer(AddChild(root, "Male")).gameObject;
+        GameObject female = AddBlankRenderer(AddChild(root, "Female")).gameObject;
+        Set(builder, "m_MaleBody", male);
+        Set(builder, "m_FemaleBody", female);
+
+        HumanCustomizations customizations = root.AddComponent<HumanCustomizations>();
+        Set(customizations, "m_Data", new List<HumanCustomizations.AnchorData>
+        {
+            GamePuppetAnchors(male, HumanBuilder.eThemeKeys.Male, "Male_Head_child", "Male_Torso_Gray_child", "Male_RightArm02", "Male_LeftArm02", "Male_RightLowArm_child", "Male_LeftLowArm_child"),
+            GamePuppetAnchors(female, HumanBuilder.eThemeKeys.Female, "Fem_Head_child", "Fem_Torso01_Gray_child", "Fem_RightArm01_Gray", "Fem_LeftArm01_Gray", "Fem_RightLowArm01_child", "Fem_LeftLowArm01_child")
+        });
+        Set(builder, "m_Customizations", customizations);
         return root;
     }
 
-    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip) where T : CivilianState
+    /// <summary>
+    /// A body's parts: head, torso and arms named as given, hips and legs named alike for both.
+    /// </summary>
+    private static HumanCustomizations.AnchorData GamePuppetAnchors(GameObject body, HumanBuilder.eThemeKeys key, string head, string torso, string rightArm, string leftArm, string rightLowArm, string leftLowArm)
+    {
+        HumanCustomizations.AnchorData data = new HumanCustomizations.AnchorData();
+        data.Key = key;
+        string[] names = { head, rightArm, leftArm, rightLowArm, leftLowArm, "RightLeg_child", "LeftLeg_child", "RightLowLeg_child", "LeftLowLeg_child", "RightFoot_child", "LeftFoot_child", torso, "Hips_child" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            HumanCustomizations.AnchorObject anchor = new HumanCustomizations.AnchorObject();
+            // The names follow the order of HumanCustomizations.ePuppetAnchor.
+            anchor.AnchorID = (HumanCustomizations.ePuppetAnchor)i;
+            anchor.AnchorTransform = AddChild(body, names[i]).transform;
+            data.AddToAnchorList(anchor);
+        }
+        return data;
+    }
+
+    private static void GameCivilianState<T>(GameObject root, string stateId, string onEndState, string loopClip, string startClip) where T : CivilianState
     {
         T state = AddChild(root, stateId).AddComponent<T>();
         state.m_CivilianStateId = stateId;
         Set(state, "m_OnEndState", onEndState);
-        Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData());
+        Set(state, "m_StartAnimation", new AnimationDataController.PlayerAnimationData(startClip, false));
         Set(state, "m_LoopAnimation", new AnimationDataController.PlayerAnimationData(loopClip, true));
         Set(state, "m_EndAnimation", new AnimationDataController.PlayerAnimationData());
     }

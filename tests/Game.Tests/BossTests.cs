@@ -80,28 +80,79 @@ public class BossTests
     }
 
     [Fact]
-    public void TheMorbotKingLosesAPartWhenHurtAndItsOutroStartsWhenItsLifeIsGone()
+    public void WinningSimonAfterTheLeaderFightEndsAtTheMenusPayoffWithTheNextMissionSaved()
     {
-        GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.HEATWAVE, GameEnums.eCharacters.CHASE);
+        // A lone bot's part is the leader fight; its outro brings the machine's Simon game.
+        GameplayBoot.LevelData(GameEnums.eGameType.DISASTER_MACHINE, GameEnums.eLevel.GRIFFIN_ROCK, 0, GameEnums.eCharacters.HEATWAVE);
+        SaveManager.Instance.Save("FTUX_Completed", true);
+        // The menu opens over the start view, as over the program's intro.
+        SceneManager.RegisterScene(GameplayBoot.MENU_VIEW, () => new GameObject(GameplayBoot.MENU_VIEW).AddComponent<View>());
+        Scenes.Set(FlowManager.Instance, "m_StartViewKey", GameplayBoot.MENU_VIEW);
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null);
+        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == "MainMenu", 300);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add("PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE);
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", parameters);
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null, 300);
+        GamePlayContext context = GamePlayContext.Instance;
+
+        // The player changes lane away from what the leader throws on the bot's lane.
+        GameplayBoot.RunUntil(() =>
+        {
+            Character character = context.CurrentCharacter;
+            foreach (Incident incident in UnityEngine.Object.FindObjectsOfType<Incident>())
+            {
+                float ahead = incident.transform.position.x - character.transform.position.x;
+                if (!incident.IsDestroyed && GameplayBoot.IsRunning(character) && Scenes.Get<Lane>(incident, "m_Lane") == context.CurrentLane && ahead > 0f && ahead < 300f)
+                {
+                    if (context.CurrentLane.LaneType == GameEnums.eLane.TOP)
+                    {
+                        character.OnSwipeDown();
+                    }
+                    else
+                    {
+                        character.OnSwipeUp();
+                    }
+                }
+            }
+            return FlowManager.Instance.CurrentView is SimonMissionView;
+        }, 3000);
+        SimonMissionView view = (SimonMissionView)FlowManager.Instance.CurrentView;
+        for (List<SimonButton> pattern = WaitForPattern(view); pattern != null; pattern = WaitForPattern(view))
+        {
+            pattern.ForEach(b => b.OnButtonDown());
+        }
+
+        // The game scene closes once: the menu's payoff saves the next mission.
+        GameplayBoot.RunUntil(() => MainMenuContext.Instance != null && MainMenuContext.Instance.CurrentState != null &&
+            MainMenuContext.Instance.CurrentState.StateId == eMainMenuStateId.DISASTER_PAYOFF_STATE, 900);
+        GameplayBoot.Run(5f);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentView.Key);
+        Assert.Equal(1, SaveManager.Instance.Load("GriffinRockCurrentMissionIndex", 0));
+    }
+
+    [Fact]
+    public void OnlyAPowerFiredAtASpearHurtsTheMorbotKing()
+    {
+        GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.TECHNOPOLIS, 7, GameEnums.eCharacters.BLADES, GameEnums.eCharacters.CHASE);
         MorbotKingGamePlayContext context = (MorbotKingGamePlayContext)GameplayBoot.OpenGameScene();
         GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
         MorbotKing king = Scenes.Get<MorbotKing>(context, "m_MorbotKing");
-        MorbotKingPart rightArm = Scenes.Get<MorbotKingPart>(king, "m_RightArm");
+        Character blades = context.CurrentCharacter;
 
-        // Two bots share the King's life: a hurt short of the first one's share costs no part.
-        king.HurtMorbotKing(20);
-        Assert.False(rightArm.IsDestroyed);
-        king.HurtMorbotKing(30);
-        Assert.True(rightArm.IsDestroyed);
+        // Spears that reach the bot hurt the bot, not the King.
+        GameplayBoot.Run(6f);
+        Assert.Equal(100, Scenes.Get<int>(king, "m_CurrentLife"));
 
-        // The arm falls off, and the second bot takes over the fight.
-        GameplayBoot.RunUntil(() => context.CurrentCharacterIndex == 1 && context.CurrentState.StateId == eGamePlayStateID.PLAY, 900);
-
-        king.HurtMorbotKing(50);
-        GameplayBoot.RunUntil(() => context.CurrentState is GamePlayMorbotKingOutroState, 60);
-
-        // The King dies, Morocco jumps away and the game scene closes back to the menu.
-        GameplayBoot.RunUntil(() => FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.Key == GameplayBoot.MENU_VIEW, 900);
+        // The meter full, Blades fires its whirlwind at the next spear on its lane: the spear's
+        // damage goes back to the King.
+        CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
+        GameplayBoot.RunUntil(() => blades.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(blades), 600);
+        GameplayBoot.RunUntil(() => System.Array.Exists(UnityEngine.Object.FindObjectsOfType<Incident>(), spear => !spear.IsDestroyed &&
+            Scenes.Get<Lane>(spear, "m_Lane") == context.CurrentLane && Mathf.Abs(spear.transform.position.x - blades.transform.position.x - 200f) < 200f), 600);
+        blades.OnSwipeRight();
+        GameplayBoot.RunUntil(() => Scenes.Get<int>(king, "m_CurrentLife") < 100, 60);
     }
 
     [Fact]
