@@ -117,7 +117,7 @@ public static partial class Scenes
 
     /// <summary>
     /// The Morbot King fight: the King walking ahead of the lanes with its detachable arms and
-    /// cannons, the spears it throws, and the play, winning and outro states of the fight.
+    /// cannons, the spears it throws, and the intro, play, winning and outro states of the fight.
     /// </summary>
     public static GameObject BuildMorbotKingContext()
     {
@@ -128,6 +128,7 @@ public static partial class Scenes
         Set(context, "m_TopLaneAnchorOverride", AddAnchor(root, "TopLaneAnchor", new Vector3(-400f, 0f, 0f)));
         Set(context, "m_BottomLaneAnchorOVerride", AddAnchor(root, "BottomLaneAnchor", new Vector3(-400f, -310f, 0f)));
 
+        Set(ReplaceState<GamePlayMorbotKingIntroState>(root, "Intro"), "m_MorbotKing", king);
         GamePlayMorbotKingPlayState play = ReplaceState<GamePlayMorbotKingPlayState>(root, "Play");
         Set(play, "m_MorbotKing", king);
         // The fight ends with the King, not with a time line.

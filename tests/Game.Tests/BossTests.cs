@@ -156,6 +156,26 @@ public class BossTests
     }
 
     [Fact]
+    public void TheMorbotKingTauntsBeforeTheFirstBotAndWalksOnForTheNext()
+    {
+        GameplayBoot.LevelData(GameEnums.eGameType.MORBOT_KING, GameEnums.eLevel.GRIFFIN_ROCK, 4, GameEnums.eCharacters.HEATWAVE, GameEnums.eCharacters.CHASE);
+        MorbotKingGamePlayContext context = (MorbotKingGamePlayContext)GameplayBoot.OpenGameScene();
+        MorbotKing king = Scenes.Get<MorbotKing>(context, "m_MorbotKing");
+        MorbotKingPart legs = Scenes.Get<List<MorbotKingPart>>(king, "m_ChildParts")[1];
+
+        // The taunt ends walking backwards, and the legs' steps sound.
+        GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
+        Assert.True(legs.IsPartPlayingAction(MorbotKingAction.eMorbotKingAction.WALKING_BACKWARDS));
+        GameplayBoot.Run(1f);
+        Assert.Contains(Scenes.Get<List<AudioSource>>(AudioManager.Instance, "m_SFXSources"), source => source.clip != null && source.clip.name == "KingStep");
+
+        // The first bot's share of the King's life gone, the next bot comes out while the King walks.
+        king.HurtMorbotKing(50);
+        GameplayBoot.RunUntil(() => context.CurrentCharacterIndex == 1 && context.CurrentState.StateId == eGamePlayStateID.INTRO, 900);
+        Assert.True(legs.IsPartPlayingAction(MorbotKingAction.eMorbotKingAction.WALK));
+    }
+
+    [Fact]
     public void TheTutorialEndSavesItAsCompletedAndReturnsToTheMenu()
     {
         GameplayBoot.LevelData(GameEnums.eGameType.FTUX, GameEnums.eLevel.FTUX, 0, GameEnums.eCharacters.HEATWAVE);
