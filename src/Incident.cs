@@ -88,8 +88,9 @@ public class Incident : MonoBehaviour
         m_IsDestroyed = false;
         m_Move = moveOnInit;
 
-        PlaceOnLane(defaultLane);
+        // Before the placement, which keeps a leader attack's collider off until its shot lands.
         ActivateCollider();
+        PlaceOnLane(defaultLane);
     }
 
     public virtual void ActivateCollider()

@@ -573,7 +573,8 @@ public static partial class Scenes
         GameObject triggerObject = AddChild(flames, "Trigger");
         BoxCollider2D triggerCollider = triggerObject.AddComponent<BoxCollider2D>();
         triggerCollider.isTrigger = true;
-        triggerCollider.size = new Vector2(800f, 200f);
+        // The flames cover the lane from the target back past the bot.
+        triggerCollider.size = new Vector2(1600f, 200f);
         FlameThrowerTrigger trigger = triggerObject.AddComponent<FlameThrowerTrigger>();
         Set(trigger, "m_Collider", triggerCollider);
         Set(flameThrower, "m_FlameTrigger", trigger);

@@ -9,9 +9,9 @@ public class MissionTests
 {
     #region Helpers
 
-    private static MorbotLeaderShootingIncident LeaderShotAtTheBot()
+    private static MorbotLeaderShootingIncident LeaderShotAtTheBot(string attack = "MorbotLeaderShootingIncident")
     {
-        MorbotLeaderShootingIncident shot = Object.Instantiate(Resources.Load<MorbotLeaderShootingIncident>(Scenes.INCIDENTS_FOLDER + "MorbotLeaderShootingIncident"));
+        MorbotLeaderShootingIncident shot = Object.Instantiate(Resources.Load<MorbotLeaderShootingIncident>(Scenes.INCIDENTS_FOLDER + attack));
         shot.Init(MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.RIGHT),
                   MiniGameCameraHandler.Instance.GetCameraEdge(MiniGameCameraHandler.eCameraLimit.LEFT),
                   SpeedController.Instance.GetSpeedMultiplier());
@@ -138,6 +138,18 @@ public class MissionTests
         }
         GameplayBoot.RunUntil(() => missed.IsDestroyed, 300);
         Assert.Equal(lives, character.LivesLeft);
+    }
+
+    [Fact]
+    public void ALeaderSprayBurnsTheBotsLaneOnceThenRollsAwayHarmless()
+    {
+        GamePlayContext context = GameplayBoot.StartRun();
+        Character character = context.CurrentCharacter;
+        int lives = character.LivesLeft;
+
+        MorbotLeaderShootingIncident spray = LeaderShotAtTheBot("MorbotLeaderSprayIncident");
+        GameplayBoot.RunUntil(() => spray == null, 900);
+        Assert.Equal(lives - 2, character.LivesLeft);
     }
 
     [Fact]
