@@ -8,6 +8,15 @@ public class TouchTests
 {
     private const float FRAME = 1f / 30f;
 
+    /// <summary>
+    /// The touch controller of the in-game UI in a run; the test counts what it hands on.
+    /// </summary>
+    private static GameTouchController GameTouches()
+    {
+        GameplayBoot.StartRun();
+        return GameUI.Instance.TouchController;
+    }
+
     private static void Tap(int fingerId)
     {
         Input.PressTouch(fingerId, new Vector2(300f, 300f));
@@ -19,11 +28,10 @@ public class TouchTests
     [Fact]
     public void SwipesAndTapsReachBothHandlersUntilTouchesAreSuspended()
     {
-        EngineLoop.Reset();
-        GameTouchController controller = new GameObject("GameTouchController").AddComponent<GameTouchController>();
+        GameTouchController controller = GameTouches();
         int taps = 0, swipesUp = 0, swipesDown = 0;
         controller.Initialize(() => taps++, () => swipesUp++, () => swipesDown++, null);
-        TransformationMotion laneSwipe = new GameObject("TransformationMotion").AddComponent<TransformationMotion>();
+        TransformationMotion laneSwipe = Object.FindObjectOfType<TransformationMotion>();
         int laneChanges = 0;
         laneSwipe.OnSwip += () => laneChanges++;
 
@@ -53,8 +61,7 @@ public class TouchTests
     [Fact]
     public void AHeldTouchSwipesAgainOnlyAfterTheResetTimeCountedOutsidePauses()
     {
-        EngineLoop.Reset();
-        GameTouchController controller = new GameObject("GameTouchController").AddComponent<GameTouchController>();
+        GameTouchController controller = GameTouches();
         int swipesDown = 0;
         controller.Initialize(null, null, () => swipesDown++, null);
 

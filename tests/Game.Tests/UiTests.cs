@@ -75,11 +75,7 @@ public class UiTests
     public void ButtonPressedByTouchFiresOnReleaseAndCancelsWhenTheTouchSlidesOff()
     {
         EngineLoop.Reset();
-        GameObject camera = new GameObject("Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().orthographic = true;
-        camera.GetComponent<Camera>().orthographicSize = 540f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        Scenes.BuildCameras();
         UIButton button = Scenes.AddUiButton<UIButton>(new GameObject("Panel"), "Button", Vector3.zero);
         NotificationLog log = new NotificationLog();
         button.RegisterObserver(log);
