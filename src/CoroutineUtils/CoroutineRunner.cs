@@ -41,12 +41,13 @@ namespace CoroutineUtils
         #region Private Methods
 
         /// <summary>
-        /// Waits the delay, then calls the function; a stopped invocation never gets here.
+        /// Waits the delay, then calls the function; a stopped invocation never gets here. A call on
+        /// a component destroyed meanwhile (its scene gone) is dropped, as its own coroutines would be.
         /// </summary>
         private static IEnumerator DelayedCall(DelayedFunction function, float delay)
         {
             yield return new WaitForSeconds(delay);
-            if (function != null)
+            if (function != null && !(function.Target is Object && (Object)function.Target == null))
             {
                 function();
             }

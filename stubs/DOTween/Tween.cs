@@ -1,7 +1,7 @@
 // Stand-in for the DOTween tweening library (DG.Tweening): Tween, Tweener and Sequence. A tween runs over the
 // engine loop's frames (DOTween's own hidden updater), after its delay, for its loops (Restart or Yoyo), and
-// calls OnUpdate, OnComplete and OnKill as DOTween does. It is killed on completion, and at once if its
-// target object has been destroyed.
+// calls OnUpdate, OnComplete and OnKill as DOTween does. It is killed on completion, at once if its target
+// object has been destroyed, and after an error in one of its callbacks (safe mode).
 using System;
 using System.Collections.Generic;
 
@@ -120,20 +120,16 @@ namespace DG.Tweening
 
             Evaluate(local);
 
-            if (m_OnUpdate != null)
+            if (m_OnUpdate != null && !SafeCall(m_OnUpdate))
             {
-                m_OnUpdate();
+                Kill(false);
+                return;
             }
 
             if (complete && !m_Completed)
             {
                 m_Completed = true;
-                if (m_OnComplete != null)
-                {
-                    m_OnComplete();
-                }
-
-                if (m_Owner == null)
+                if ((m_OnComplete != null && !SafeCall(m_OnComplete)) || m_Owner == null)
                 {
                     Kill(false);
                 }
@@ -156,7 +152,7 @@ namespace DG.Tweening
                     m_Completed = true;
                     if (m_OnComplete != null)
                     {
-                        m_OnComplete();
+                        SafeCall(m_OnComplete);
                     }
                 }
             }
@@ -171,7 +167,7 @@ namespace DG.Tweening
             OnKilled();
             if (m_OnKill != null)
             {
-                m_OnKill();
+                SafeCall(m_OnKill);
             }
         }
 
@@ -179,6 +175,24 @@ namespace DG.Tweening
         internal bool HasStarted
         {
             get { return m_StartupDone; }
+        }
+
+        /// <summary>
+        /// DOTween's safe mode (on by default): an error inside a callback is logged as a warning,
+        /// not thrown, and the caller kills the tween.
+        /// </summary>
+        private static bool SafeCall(TweenCallback callback)
+        {
+            try
+            {
+                callback();
+                return true;
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning("DOTween: an error inside a tween callback was taken care of (" + e.TargetSite + ") ► " + e.Message + "\n\n" + e.StackTrace);
+                return false;
+            }
         }
 
         internal virtual bool TargetGone()
