@@ -38,7 +38,7 @@ public class AudioTests
         return cody.transform.parent.Find("CodyMouth").GetComponent<BudgeAnimator>();
     }
 
-    private static string CaptureConsole(Action action)
+    internal static string CaptureConsole(Action action)
     {
         TextWriter original = Console.Out;
         StringWriter captured = new StringWriter();

@@ -108,9 +108,9 @@ public class MainMenuTests
     /// <summary>
     /// Boots into the city selection and waits for its intro to end (the cities can be tapped).
     /// </summary>
-    private DisasterManager BootCitySelection()
+    private DisasterManager BootCitySelection(int griffinRockMissionIndex = 0)
     {
-        DisasterManager manager = BootMenu(true);
+        DisasterManager manager = BootMenu(true, griffinRockMissionIndex);
         Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 2f));
         Run(3f);
         return manager;
@@ -296,19 +296,8 @@ public class MainMenuTests
     [Fact]
     public void BackFromFinishedGame_PayoffCompletesMissionAndSavesNextIndex()
     {
-        DisasterManager manager = BootCitySelection();
-        manager.CurrentLevelData.CityType = GameEnums.eLevel.GRIFFIN_ROCK;
-        manager.CurrentLevelData.CurrentMissionIndex = 0;
-        manager.CurrentLevelData.GameType = GameEnums.eGameType.EVACUATE_CITY;
-        manager.CurrentLevelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
-        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
-        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 10f));
-        m_States.Clear();
+        DisasterManager manager = WinGameAndGoBack(0, GameEnums.eGameType.EVACUATE_CITY);
 
-        // A won game closes with no "Parameters" entry.
-        FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_MAINMENU } });
-
-        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 20f));
         Assert.Equal(new List<string>
         {
             eMainMenuStateId.CHARACTER_PAYOFF_STATE.Value,
@@ -318,6 +307,43 @@ public class MainMenuTests
         }, m_States);
         Assert.Equal(1, SaveManager.Instance.Load("GriffinRockCurrentMissionIndex", 0));
         Assert.Equal(1, manager.GetCityStatus(GameEnums.eLevel.GRIFFIN_ROCK).m_CurrentMissionIndex);
+    }
+
+    [Fact]
+    public void BackFromWonRescue_StragglersOutroEndsQuietlyAfterTheDisasterSceneIsGone()
+    {
+        // The payoff moves on before the stragglers' 3 s outro ends; the city selection then
+        // destroys the disaster scene that holds them.
+        string output = AudioTests.CaptureConsole(() =>
+        {
+            WinGameAndGoBack(1, GameEnums.eGameType.RESCUE_STRAGGLERS);
+            Run(5f);
+        });
+
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(2, SaveManager.Instance.Load("GriffinRockCurrentMissionIndex", 0));
+    }
+
+    /// <summary>
+    /// Launches Griffin Rock's mission from the city selection, closes the game as won and runs
+    /// until the city selection is back.
+    /// </summary>
+    private DisasterManager WinGameAndGoBack(int missionIndex, GameEnums.eGameType gameType)
+    {
+        DisasterManager manager = BootCitySelection(missionIndex);
+        manager.CurrentLevelData.CityType = GameEnums.eLevel.GRIFFIN_ROCK;
+        manager.CurrentLevelData.CurrentMissionIndex = missionIndex;
+        manager.CurrentLevelData.GameType = gameType;
+        manager.CurrentLevelData.Characters = new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE };
+        FlowManager.Instance.TriggerAction("GO_TO_GAME_SCENE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_GAMESCENE } });
+        Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 10f));
+        m_States.Clear();
+
+        // A won game closes with no "Parameters" entry.
+        FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "PortalObjective", TransformerLoadingScreen.eLoadingPortalObjective.TOWARD_MAINMENU } });
+
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.DISASTER_MENU_STATE.Value, 20f));
+        return manager;
     }
 
     #endregion
