@@ -340,7 +340,9 @@ public class GamePlayContext : Context
 
         SpeedController.Instance.SetSpeedMultiplier(0f, 0f, DG.Tweening.Ease.Linear, true);
         GameUI.Instance.HideAllGameUI();
+        // The game stops under the fail popup as under the pause menu (GameSceneView resumes both the same way).
         PauseManager.Instance.Pause();
+        SingletonComponent<TimeScaleController>.Instance.SetTimeScale(0f, 0f);
 
         FlowManager.Instance.TriggerAction(FAIL_POPUP_ACTION);
     }
