@@ -356,6 +356,8 @@ public class CharacterSelectionState : MainMenuState
         // Touches are cancelled first so a tap already in progress cannot reach a button during
         // the roll-out.
         TouchManager.Instance.CancelAllTouches();
+        // Once the countdown has ended the launch goes on: the back key no longer removes a bot.
+        FlowManager.Instance.OnBackButtonPressed = null;
 
         base.StartOutroSequence();
 

@@ -88,8 +88,9 @@ public class CharacterState : State {
 	/// </summary>
 	public virtual void SetCurrentSubState(string stateId) {
 		if(m_CurrentSubState != null) {
-			m_CurrentSubState.OnEnd();
+			// Read before OnEnd, which may clear the current sub-state (SPECIAL_DONE does).
 			m_PreviousSubStateId = m_CurrentSubState.StateId;
+			m_CurrentSubState.OnEnd();
 		}
 		m_CurrentSubState = GetSubState(stateId);
 		if(m_CurrentSubState != null) {

@@ -181,6 +181,7 @@ public class GamePlayContext : Context
         // The pause menu stopped time; the level starts again at normal speed with an empty meter.
         SingletonComponent<TimeScaleController>.Instance.SetTimeScale(1.0f, 0.0f);
         CollectableCounter.Instance.Set(0);
+        GameUI.Instance.StopPowerMeterDepletion();
 
         // An abandoned run counts as a failed attempt; a lost one was counted when it ended.
         if (!m_IsRunOver)
@@ -318,6 +319,12 @@ public class GamePlayContext : Context
 
         if (m_PreviousCharacter != null)
         {
+            // A special leaves with its bot: the next one starts from an empty meter.
+            if (m_PreviousCharacter.SpecialModeActivated)
+            {
+                CollectableCounter.Instance.CancelTransformation();
+                GameUI.Instance.StopPowerMeterDepletion();
+            }
             m_PreviousCharacter.CharacterState.SetCurrentSubState(eCharacterSubStateId.JUMPING_IN_BRIDGE);
         }
 
