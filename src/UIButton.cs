@@ -18,6 +18,9 @@ public class UIButton : Subject, ITouchable, IBUIButton
     protected string m_ButtonDownSpriteName;
     [SerializeField]
     protected bool m_IsEnabled = true;
+    // The size of the button's art, before its transform's scale.
+    [SerializeField]
+    protected Vector2 m_Size = Vector2.one;
 
     protected AlriLix m_Sprite;
     protected ButtonComponent.ButtonState m_State = ButtonComponent.ButtonState.ButtonUp;
@@ -178,8 +181,8 @@ public class UIButton : Subject, ITouchable, IBUIButton
     #region Protected Methods
 
     /// <summary>
-    /// The button is a unit quad scaled by its transform, touchable while its collider (if any) is
-    /// enabled; scaled to nothing (hidden) it has no place to touch.
+    /// The button is a quad of m_Size scaled by its transform, touchable while its collider (if any)
+    /// is enabled; scaled to nothing (hidden) it has no place to touch.
     /// </summary>
     protected bool IsTouched(TouchEvent evt)
     {
@@ -191,7 +194,7 @@ public class UIButton : Subject, ITouchable, IBUIButton
         }
         Vector3 screenPosition = buttonCamera.WorldToScreenPoint(transform.position);
         Vector3 touched = buttonCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, screenPosition.z));
-        Vector3 halfSize = transform.lossyScale * 0.5f;
+        Vector3 halfSize = Vector3.Scale(transform.lossyScale, m_Size) * 0.5f;
         return Mathf.Abs(touched.x - transform.position.x) < Mathf.Abs(halfSize.x)
             && Mathf.Abs(touched.y - transform.position.y) < Mathf.Abs(halfSize.y);
     }

@@ -70,6 +70,7 @@ public static partial class Scenes
         GameObject buttonObject = AddBlankRenderer(AddChild(panelObject, "Button")).gameObject;
         buttonObject.AddComponent<Collider>();
         CustomGameButton button = buttonObject.AddComponent<CustomGameButton>();
+        Set(button, "m_Size", new Vector2(100f, 100f));
         T panel = panelObject.AddComponent<T>();
         Set(panel, "m_UIButton", button);
         panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);

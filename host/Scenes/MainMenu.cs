@@ -216,6 +216,7 @@ public static partial class Scenes
         level.AddComponent<AlriLix>();
         ScalingUIButton button = level.AddComponent<ScalingUIButton>();
         Set(button, "m_NormalScale", MainMenuContext.DISASTER_DISPLAY_FINAL_SCALE);
+        Set(button, "m_Size", new Vector2(200f, 200f));
         level.AddComponent<PulseHint>();
 
         GameObject card = AddChild(level, "StaticDisasterScene");
@@ -286,6 +287,7 @@ public static partial class Scenes
             spot.AddComponent<Collider>();
             spot.AddComponent<RepositionToResizeCam>();
             CharacterLightSpotButton button = spot.AddComponent<CharacterLightSpotButton>();
+            Set(button, "m_Size", new Vector2(150f, 150f));
             Set(button, "m_Bot", MenuSelectionBot(spot, "Bot"));
             Set(button, "m_LightSpotContainer", AddBlankRenderer(AddChild(spot, "LightSpotContainer")).gameObject);
             Set(button, "m_MissionBaseSprite", AddBlankSprite(spot, "MissionBase"));
@@ -310,6 +312,7 @@ public static partial class Scenes
             AddBlankSprite(buttonObject, "Portrait");
             AddChild(buttonObject, "Collider").AddComponent<Collider>();
             CharacterSelectionButton button = buttonObject.AddComponent<CharacterSelectionButton>();
+            Set(button, "m_Size", new Vector2(120f, 120f));
             Set(button, "m_ButtonNamePrefix", GAME_CHARACTERS[i].ToString().EnumToAssetName());
             Set(button, "m_CharacterType", GAME_CHARACTERS[i]);
             Set(button, "m_GlowHint", MenuGlow(buttonObject));

@@ -963,6 +963,7 @@ public static partial class Scenes
         buttonObject.AddComponent<AlriLix>();
         Collider collider = buttonObject.AddComponent<Collider>();
         SimonButton button = buttonObject.AddComponent<SimonButton>();
+        Set(button, "m_Size", new Vector2(150f, 150f));
         Set(button, "m_ButtonID", id);
         Set(button, "m_Collider", collider);
         Set(button, "m_ShutterAnimation", AddAnimationData(AddChild(buttonObject, "Shutter"), MISSION_CLIP_LENGTH, "Open", "Close", "Idle", "Press", "Unpress"));

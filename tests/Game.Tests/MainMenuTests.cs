@@ -95,11 +95,11 @@ public class MainMenuTests
     }
 
     /// <summary>
-    /// A touch on the button's place on screen, as a player gives it.
+    /// A touch on the button's place on screen, as a player gives it: 20 px off its centre.
     /// </summary>
     private static void Tap(UIButton button)
     {
-        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position));
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position) + new Vector3(20f, -20f, 0f));
         EngineLoop.Frame(FRAME);
         Input.ReleaseTouch(0);
         EngineLoop.Frame(FRAME);
