@@ -144,9 +144,13 @@ public class UIButton : Subject, ITouchable, IBUIButton
         }
     }
 
+    /// <summary>
+    /// Only the buttons of the flow's top view take a touch: a view stacked over another covers it.
+    /// </summary>
     public bool OnTouchBegan(TouchEvent evt)
     {
-        return IsTouched(evt) && OnButtonDown();
+        View view = GetComponentInParent<View>();
+        return (view == null || view == FlowManager.Instance.CurrentView) && IsTouched(evt) && OnButtonDown();
     }
 
     /// <summary>

@@ -268,12 +268,16 @@ public class MainMenuTests
     public void LockedBot_StopsAtTheStoreWithoutJoiningTheTeam()
     {
         BootCitySelection();
+        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
         Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
         Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
         Run(3f);
 
         CharacterSelectionButton locked = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>(), button => button.IsLocked);
         Tap(locked);
+        Run(1f);
+        // The popup takes the touches: a bought bot under it joins no team.
+        Tap(FirstUnlockedBot());
         Run(1f);
 
         Assert.Equal("GO_TO_BUY_BOT_POPUP", FlowManager.Instance.PreviousActionKey);
