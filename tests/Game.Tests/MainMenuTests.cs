@@ -95,11 +95,11 @@ public class MainMenuTests
     }
 
     /// <summary>
-    /// A touch on the button's place on screen, as a player gives it.
+    /// A touch on the button's place on screen, as a player gives it: 20 px off its centre.
     /// </summary>
     private static void Tap(UIButton button)
     {
-        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position));
+        Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position) + new Vector3(20f, -20f, 0f));
         EngineLoop.Frame(FRAME);
         Input.ReleaseTouch(0);
         EngineLoop.Frame(FRAME);
@@ -268,12 +268,16 @@ public class MainMenuTests
     public void LockedBot_StopsAtTheStoreWithoutJoiningTheTeam()
     {
         BootCitySelection();
+        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
         Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
         Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
         Run(3f);
 
         CharacterSelectionButton locked = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>(), button => button.IsLocked);
         Tap(locked);
+        Run(1f);
+        // The popup takes the touches: a bought bot under it joins no team.
+        Tap(FirstUnlockedBot());
         Run(1f);
 
         Assert.Equal("GO_TO_BUY_BOT_POPUP", FlowManager.Instance.PreviousActionKey);
