@@ -70,7 +70,7 @@ public static partial class Scenes
         GameObject buttonObject = AddBlankRenderer(AddChild(panelObject, "Button")).gameObject;
         buttonObject.AddComponent<Collider>();
         CustomGameButton button = buttonObject.AddComponent<CustomGameButton>();
-        T panel = panelObject.AddComponent<T>();
+        T panel = AddSilentClips(panelObject.AddComponent<T>());
         Set(panel, "m_UIButton", button);
         panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
         return panel;
@@ -78,7 +78,7 @@ public static partial class Scenes
 
     public static T AddCharacterSubState<T>(GameObject modeObject, string id, string onEnd, string onActionPress, string onChangeLane, string onHitObstacle) where T : CharacterSubState
     {
-        T subState = AddChild(modeObject, id).AddComponent<T>();
+        T subState = AddSilentClips(AddChild(modeObject, id).AddComponent<T>());
         Set(subState, "m_CharacterSubStateID", id);
         Set(subState, "m_OnEndState", onEnd);
         Set(subState, "m_OnActionPress", onActionPress);

@@ -388,14 +388,14 @@ public static partial class Scenes
         collider.size = new Vector2(100f, 200f);
 
         AnimationDataController animation = root.AddComponent<AnimationDataController>();
-        CivilianContext civilian = root.AddComponent<CivilianContext>();
+        CivilianContext civilian = AddSilentClips(root.AddComponent<CivilianContext>());
         Set(civilian, "m_Collider", collider);
         Set(civilian, "m_AnimationController", animation);
         Set(civilian, "m_PuppetContainer", AddChild(root, "Puppet").transform);
         Set(civilian, "m_HintController", GameAnimationData(AddChild(root, "Hint"), "IdleWaves"));
         Set(civilian, "m_BalloonHint", AddBlankSprite(root, "Balloon"));
-        Set(civilian, "m_FemaleSaved", new AudioClip[0]);
-        Set(civilian, "m_MaleSaved", new AudioClip[0]);
+        Set(civilian, "m_FemaleSaved", new[] { CreateSilentClip("CivilianContext.m_FemaleSaved") });
+        Set(civilian, "m_MaleSaved", new[] { CreateSilentClip("CivilianContext.m_MaleSaved") });
 
         // Each state loops its clip until the civilian is reached or has landed; a saved civilian lands
         // in the bot's cockpit (in a rescue, at the payoff) and rides there, shaken by hits and
@@ -598,7 +598,7 @@ public static partial class Scenes
         pause.transform.localPosition = new Vector3(-800f, 400f, 0f);
 
         GameObject livesObject = AddChild(root, "Lives");
-        LifeUIPanel lives = livesObject.AddComponent<LifeUIPanel>();
+        LifeUIPanel lives = AddSilentClips(livesObject.AddComponent<LifeUIPanel>());
         lives.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
         Set(lives, "m_AddHeartParticle", AddChild(livesObject, "AddHeart").AddComponent<ParticleSystem>());
         List<BudgeAnimator> hearts = new List<BudgeAnimator>();
@@ -699,7 +699,7 @@ public static partial class Scenes
     private static T GameMissionPanel<T>(string name) where T : MissionUIPanel
     {
         GameObject root = CreateInactiveRoot(name);
-        T panel = root.AddComponent<T>();
+        T panel = AddSilentClips(root.AddComponent<T>());
         panel.m_HiddenPositionDiff = new Vector3(0f, 200f, 0f);
         return panel;
     }

@@ -553,7 +553,7 @@ public static partial class Scenes
     private static T MenuState<T>(GameObject contextObject, eMainMenuStateId id) where T : MainMenuState
     {
         string stateId = id.Value;
-        T state = AddChild(contextObject, stateId).AddComponent<T>();
+        T state = AddSilentClips(AddChild(contextObject, stateId).AddComponent<T>());
         state.m_MainMenuStateId = stateId;
         return state;
     }

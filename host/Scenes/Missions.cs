@@ -359,7 +359,7 @@ public static partial class Scenes
         foreach (string size in new[] { "IntroPanelSmall", "IntroPanelLarge" })
         {
             GameObject panelObject = CreateInactiveRoot(size);
-            IntroUIPanel panel = panelObject.AddComponent<IntroUIPanel>();
+            IntroUIPanel panel = AddSilentClips(panelObject.AddComponent<IntroUIPanel>());
             Set(panel, "m_Renderer", AddBlankRenderer(panelObject));
             panel.m_HiddenPositionDiff = new Vector3(0f, -1500f, 0f);
             Resources.RegisterPrefab(INTRO_PANELS_FOLDER + size, panelObject);
@@ -489,7 +489,7 @@ public static partial class Scenes
     private static Impact BuildImpact(GameObject parent)
     {
         GameObject impactObject = AddChild(parent, "Impact");
-        Impact impact = impactObject.AddComponent<Impact>();
+        Impact impact = AddSilentClips(impactObject.AddComponent<Impact>());
         Set(impact, "m_Particles", new List<ParticleSystem> { AddChild(impactObject, "Blast").AddComponent<ParticleSystem>() });
         return impact;
     }

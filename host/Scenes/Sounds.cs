@@ -1,7 +1,9 @@
+using System.Reflection;
 using UnityEngine;
 
 // The sound effect clips the game loads by name from Resources/Audio/SFX (AudioManager.PlaySFX,
-// PlayLoopingSFX, FindSFX): each a silent placeholder clip of one second (the sounds are art).
+// PlayLoopingSFX, FindSFX): each a silent placeholder clip of one second (the sounds are art), as are
+// the clips the builders' components hold in their fields.
 public static partial class Scenes
 {
     public const float SFX_LENGTH = 1f;
@@ -56,6 +58,30 @@ public static partial class Scenes
 
     private static void RegisterSound(string name)
     {
-        Resources.Register(AudioManager.SFX_RESOURCE_PATH + name, AudioClip.Create(name, (int)(SFX_LENGTH * 44100), 1, 44100, false));
+        Resources.Register(AudioManager.SFX_RESOURCE_PATH + name, CreateSilentClip(name));
+    }
+
+    public static AudioClip CreateSilentClip(string name)
+    {
+        return AudioClip.Create(name, (int)(SFX_LENGTH * 44100), 1, 44100, false);
+    }
+
+    /// <summary>
+    /// Gives each clip field the builder left empty a silent clip named after its class and field
+    /// (e.g. "SettingsButtonPanel.m_ShowSFX"), as the inspector would hold the sound.
+    /// </summary>
+    public static T AddSilentClips<T>(T component) where T : Component
+    {
+        for (System.Type type = component.GetType(); type != null; type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (field.FieldType == typeof(AudioClip) && field.GetValue(component) == null)
+                {
+                    field.SetValue(component, CreateSilentClip(component.GetType().Name + "." + field.Name));
+                }
+            }
+        }
+        return component;
     }
 }

@@ -10,6 +10,7 @@ using Xunit;
 // Voice-overs (J27): VOController plays a line loaded by name from Voiceovers/<name> through the
 // VoiceoverManager, runs its end callback when it has played and makes Cody talk meanwhile.
 // Animation helpers (J29): BudgeAnimator tells its observers when a clip starts and ends.
+// Menu sounds: the city and bot selection play the clips their states and panels hold.
 public class AudioTests
 {
     private class NotificationLog : IObserver
@@ -168,6 +169,45 @@ public class AudioTests
         Assert.Equal("TRR_Amb_MM_END", source.clip.name);
         EngineLoop.Run(40);
         Assert.False(source.isPlaying);
+    }
+
+    [Fact]
+    public void CityAndBotSelectionPlayTheClipsTheirStatesAndPanelsHold()
+    {
+        EngineLoop.Reset();
+        InAppStore.Reset();
+        Scenes.RegisterAll();
+        SaveManager.Instance.Save("FTUX_Completed", true);
+        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
+        Scenes.BuildFlowManager(Scenes.INTRO_VIEW_KEY);
+        HashSet<string> started = new HashSet<string>();
+        Action<int> run = frames =>
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                EngineLoop.Frame(1f / 30f);
+                foreach (AudioSource source in AudioManager.Instance.GetComponents<AudioSource>())
+                {
+                    if (source.isPlaying)
+                    {
+                        started.Add(source.clip.name);
+                    }
+                }
+            }
+        };
+
+        run(150);
+        MainMenuTests.Tap(MainMenuContext.Instance.DisasterLevelButtons[0]);
+        run(150);
+        MainMenuTests.Tap(MainMenuTests.FirstUnlockedBot());
+        run(30);
+
+        Assert.Subset(started, new HashSet<string>
+        {
+            "DisasterMenuState.m_MainMenuMusic", "DisasterMenuState.m_MapLoadSound", "SettingsButtonPanel.m_ShowSFX",
+            "CharacterSelectionState.m_DisasterProjectorSound", "CharacterSelectionState.m_BotIconSound",
+            "CharacterSelectionState.m_CharacterSelectSound", "CharacterSelectionState.m_ShowCheckMarkPanelSound",
+        });
     }
 
     [Fact]

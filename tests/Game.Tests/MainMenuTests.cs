@@ -97,7 +97,7 @@ public class MainMenuTests
     /// <summary>
     /// A touch on the button's place on screen, as a player gives it.
     /// </summary>
-    private static void Tap(UIButton button)
+    internal static void Tap(UIButton button)
     {
         Input.PressTouch(0, Camera.main.WorldToScreenPoint(button.transform.position));
         EngineLoop.Frame(FRAME);
@@ -116,7 +116,7 @@ public class MainMenuTests
         return manager;
     }
 
-    private static CharacterSelectionButton FirstUnlockedBot()
+    internal static CharacterSelectionButton FirstUnlockedBot()
     {
         foreach (CharacterSelectionButton button in UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>())
         {
