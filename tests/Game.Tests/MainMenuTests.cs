@@ -116,6 +116,20 @@ public class MainMenuTests
         return manager;
     }
 
+    /// <summary>
+    /// Boots into Griffin Rock's bot selection, with the first bot bought (the store answers unpaid),
+    /// and waits for its intro to end.
+    /// </summary>
+    private DisasterManager BootBotSelection()
+    {
+        DisasterManager manager = BootCitySelection();
+        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
+        Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
+        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
+        Run(3f);
+        return manager;
+    }
+
     private static CharacterSelectionButton FirstUnlockedBot()
     {
         foreach (CharacterSelectionButton button in UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>())
@@ -241,12 +255,7 @@ public class MainMenuTests
     [Fact]
     public void FullTeam_CountsDownThenSavesLevelAndLaunchesGameThroughPortal()
     {
-        DisasterManager manager = BootCitySelection();
-        // The store answers unpaid: the player has bought the first bot.
-        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
-        Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
-        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
-        Run(3f);
+        DisasterManager manager = BootBotSelection();
         CountdownObserver countdown = new CountdownObserver();
         UnityEngine.Object.FindObjectOfType<CountdownScreen>().RegisterObserver(countdown);
 
@@ -265,13 +274,31 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void BackKeyAfterTheCountdownEnded_LaunchGoesOnWithTheTeam()
+    {
+        DisasterManager manager = BootBotSelection();
+        CountdownObserver countdown = new CountdownObserver();
+        UnityEngine.Object.FindObjectOfType<CountdownScreen>().RegisterObserver(countdown);
+        Tap(FirstUnlockedBot());
+        Assert.True(RunUntil(() => countdown.Keys.Contains(CountdownScreen.COUNTDOWN_ENDED), 10f));
+
+        // The roll-out has begun: the back key changes nothing.
+        string output = AudioTests.CaptureConsole(() =>
+        {
+            Run(0.3f);
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(RunUntil(() => GameSceneStandIn.LoadedParameters != null, 15f));
+        });
+
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal("GO_TO_GAME_SCENE", FlowManager.Instance.PreviousActionKey);
+        Assert.Equal(new List<GameEnums.eCharacters> { GameEnums.eCharacters.HEATWAVE }, manager.CurrentLevelData.Characters);
+    }
+
+    [Fact]
     public void LockedBot_StopsAtTheStoreWithoutJoiningTheTeam()
     {
-        BootCitySelection();
-        InAppStore.Instance.SetPurchased("HEATWAVE_PACK");
-        Tap(MainMenuContext.Instance.DisasterLevelButtons[GRIFFIN_ROCK_INDEX]);
-        Assert.True(RunUntil(() => CurrentState == eMainMenuStateId.CHARACTER_SELECTION_STATE.Value, 5f));
-        Run(3f);
+        BootBotSelection();
 
         CharacterSelectionButton locked = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectionButton>(), button => button.IsLocked);
         Tap(locked);

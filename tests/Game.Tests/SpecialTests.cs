@@ -18,10 +18,24 @@ public class SpecialTests
         GamePlayContext context = GameplayBoot.StartRun();
         Character character = context.CurrentCharacter;
         character.OnCharacterSubStateBeginDelegate += id => subStatesBegun.Add(id);
+        FillMeterUntilSpecialMode(character);
+        return character;
+    }
 
+    private static void FillMeterUntilSpecialMode(Character character)
+    {
         CollectableCounter.Instance.Set((int)GameConstants.MAXIMUM_ENERGON_COUNT);
         GameplayBoot.RunUntil(() => character.CharacterState.StateId == eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(character), 600);
-        return character;
+    }
+
+    /// <summary>
+    /// Runs until the current character of the current context runs in the play state.
+    /// </summary>
+    private static Character RunUntilNextPlay()
+    {
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance != null && GamePlayContext.Instance.CurrentState != null &&
+            GamePlayContext.Instance.CurrentState.StateId == eGamePlayStateID.PLAY && GameplayBoot.IsRunning(GamePlayContext.Instance.CurrentCharacter), 900);
+        return GamePlayContext.Instance.CurrentCharacter;
     }
 
     #endregion
@@ -135,5 +149,37 @@ public class SpecialTests
         GameplayBoot.RunUntil(() => character.CharacterState.StateId != eCharacterStateId.SPECIAL_MODE && GameplayBoot.IsRunning(character), 300);
 
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void AHandOverOrAStartOverInSpecialModeLeavesAMeterThatFiresTheNextSpecial()
+    {
+        RunInSpecialMode(new List<string>());
+        GamePlayContext context = GamePlayContext.Instance;
+
+        // The first bot's part ends in its special: the next bot's full meter transforms it.
+        context.OnCharacterObjectiveAccomplished();
+        FillMeterUntilSpecialMode(RunUntilNextPlay());
+
+        // Started over from the pause menu in special mode, the new run's full meter transforms its bot.
+        UIButton startOver = Scenes.Get<UIButton>(GameplayBoot.OpenPauseMenu(), "m_ResetLevelButton");
+        startOver.OnButtonDown();
+        startOver.OnButtonFire();
+        GameplayBoot.RunUntil(() => GamePlayContext.Instance != context);
+        FillMeterUntilSpecialMode(RunUntilNextPlay());
+    }
+
+    [Fact]
+    public void AHandOverWhileTheSpecialEndsBringsTheNextBotOut()
+    {
+        Character character = RunInSpecialMode(new List<string>());
+        character.OnSpecialDone();
+        GameplayBoot.Run(0.1f);
+        Assert.Equal((string)eCharacterSubStateId.SPECIAL_DONE, character.CharacterState.CurrentSubState.StateId);
+
+        GamePlayContext context = GamePlayContext.Instance;
+        context.OnCharacterObjectiveAccomplished();
+        Assert.Equal((string)eGamePlayStateID.INTRO, context.CurrentState.StateId);
+        Assert.Equal(eCharacters.CHASE, RunUntilNextPlay().CharacterId);
     }
 }
