@@ -160,7 +160,17 @@ public static partial class Scenes
         GameObject kingObject = AddChild(parent, "MorbotKing");
         kingObject.transform.localPosition = new Vector3(700f, -150f, 0f);
         MorbotKing king = kingObject.AddComponent<MorbotKing>();
-        Set(king, "m_Actions", kingObject.AddComponent<MorbotKingActions>());
+        // Its shots and drills last 2 s at speed 1: from the second bot on (attack speed 2) a spear
+        // comes every second, one lane after the other, which a lane change can still dodge.
+        MorbotKingActions actions = kingObject.AddComponent<MorbotKingActions>();
+        Set(actions, "m_Actions", new List<MorbotKingAction>
+        {
+            new MorbotKingAction(MorbotKingAction.eMorbotKingAction.DRILLING_LEFT, false, 2f),
+            new MorbotKingAction(MorbotKingAction.eMorbotKingAction.DRILLING_RIGHT, false, 2f),
+            new MorbotKingAction(MorbotKingAction.eMorbotKingAction.SHOOTING_LEFT, false, 2f),
+            new MorbotKingAction(MorbotKingAction.eMorbotKingAction.SHOOTING_RIGHT, false, 2f),
+        });
+        Set(king, "m_Actions", actions);
 
         List<MorbotKingPart> childParts = new List<MorbotKingPart>();
         MorbotKingPart[] detachable = new MorbotKingPart[4];
