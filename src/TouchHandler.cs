@@ -48,11 +48,14 @@ public class TouchHandler
     #region Public Methods
 
     /// <summary>
-    /// Offers a new touch; true when this handler took it.
+    /// Offers a new touch; true when this handler took it. Only the touchables of the flow's top view
+    /// take one: a view stacked over another (a popup, the pause menu) covers its buttons and swipes.
     /// </summary>
     public bool TouchBegan(TouchEvent evt)
     {
-        if (m_Fingers.Count > 0 && !m_HandleMultipleTouch)
+        UnityEngine.Component component = m_Touchable as UnityEngine.Component;
+        View view = component != null ? component.GetComponentInParent<View>() : null;
+        if ((m_Fingers.Count > 0 && !m_HandleMultipleTouch) || (view != null && view != FlowManager.Instance.CurrentView))
         {
             return false;
         }

@@ -144,13 +144,9 @@ public class UIButton : Subject, ITouchable, IBUIButton
         }
     }
 
-    /// <summary>
-    /// Only the buttons of the flow's top view take a touch: a view stacked over another covers it.
-    /// </summary>
     public bool OnTouchBegan(TouchEvent evt)
     {
-        View view = GetComponentInParent<View>();
-        return (view == null || view == FlowManager.Instance.CurrentView) && IsTouched(evt) && OnButtonDown();
+        return IsTouched(evt) && OnButtonDown();
     }
 
     /// <summary>

@@ -140,6 +140,8 @@ public class BossTests
         GameplayBoot.RunUntil(() => context.CurrentState.StateId == eGamePlayStateID.PLAY);
         MorbotKing king = Scenes.Get<MorbotKing>(context, "m_MorbotKing");
         Character blades = context.CurrentCharacter;
+        // On the top lane, where the King's left shots land.
+        blades.OnSwipeUp();
 
         // Spears that reach the bot hurt the bot, not the King.
         GameplayBoot.Run(6f);
