@@ -159,7 +159,7 @@ public static partial class Scenes
     {
         GameObject kingObject = AddChild(parent, "MorbotKing");
         kingObject.transform.localPosition = new Vector3(700f, -150f, 0f);
-        MorbotKing king = kingObject.AddComponent<MorbotKing>();
+        MorbotKing king = AddSilentClips(kingObject.AddComponent<MorbotKing>());
         // Its shots and drills last 2 s at speed 1: from the second bot on (attack speed 2) a spear
         // comes every second, one lane after the other, which a lane change can still dodge.
         MorbotKingActions actions = kingObject.AddComponent<MorbotKingActions>();
@@ -217,10 +217,6 @@ public static partial class Scenes
         Set(king, "m_LightningExplosion", AddChild(kingObject, "LightningExplosion").AddComponent<ParticleSystem>());
         Set(king, "m_IntroDust", new List<ParticleSystem> { AddChild(kingObject, "Dust").AddComponent<ParticleSystem>() });
         Set(king, "m_PlasmaAura", AddBlankRenderer(AddChild(kingObject, "PlasmaAura")));
-        foreach (string clip in new[] { "m_TauntSFX", "m_HurtSFX", "m_LosePartSFX", "m_FinalExplosionSFX" })
-        {
-            Set(king, clip, AudioClip.Create(clip, 4410, 1, 44100, false));
-        }
         return king;
     }
 
