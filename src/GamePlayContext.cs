@@ -319,8 +319,8 @@ public class GamePlayContext : Context
 
         if (m_PreviousCharacter != null)
         {
-            // A special leaves with its bot: the next one starts from an empty meter.
-            if (m_PreviousCharacter.SpecialModeActivated)
+            // A special leaves with its bot, also while it is ending: the next one starts from an empty meter.
+            if (m_PreviousCharacter.SpecialModeActivated || m_PreviousCharacter.CharacterState.StateId == (string)eCharacterStateId.SPECIAL_MODE)
             {
                 CollectableCounter.Instance.CancelTransformation();
                 GameUI.Instance.StopPowerMeterDepletion();

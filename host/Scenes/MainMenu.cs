@@ -153,6 +153,7 @@ public static partial class Scenes
 
         DisasterMenuState disasterMenu = MenuState<DisasterMenuState>(contextObject, eMainMenuStateId.DISASTER_MENU_STATE);
         MenuBaseDisasterMenuFields(disasterMenu, table, worldMap, pulses);
+        Set(disasterMenu, "m_MainMenuMusic", GameConstants.MAIN_MENU_MUSIC);
 
         NewDisasterState newDisaster = MenuState<NewDisasterState>(contextObject, eMainMenuStateId.NEW_DISASTER_STATE);
         Set(newDisaster, "m_WorldMap", worldMap);
@@ -182,6 +183,7 @@ public static partial class Scenes
         FTUXDisasterMenuState ftux = MenuState<FTUXDisasterMenuState>(contextObject, eMainMenuStateId.FTUX_DISASTER_MENU_STATE);
         MenuBaseDisasterMenuFields(ftux, table, worldMap, pulses);
         Set(ftux, "m_MainMenuUI", uiElement);
+        Set(ftux, "m_MainMenuMusic", GameConstants.MAIN_MENU_MUSIC);
         GameObject carousel = AddChild(ftux.gameObject, "ScrollingCarousel");
         for (int i = 0; i < GAME_CHARACTERS.Length; i++)
         {

@@ -1,4 +1,5 @@
 using System.Reflection;
+using TelraTia.Extensions;
 using UnityEngine;
 
 // The sound effect clips the game loads by name from Resources/Audio/SFX (AudioManager.PlaySFX,
@@ -53,6 +54,24 @@ public static partial class Scenes
         for (int i = 1; i <= SFX_ELECTRICITY_VARIANTS; i++)
         {
             RegisterSound("TRR_WMG_Electricity_" + i);
+        }
+    }
+
+    // The music loaded by name from Resources/Audio/Music: GameConstants' menu, machine and stinger
+    // music, and each city's game music (GenericFunctions.PlayGameMusic). Silent placeholders too.
+    private const string MUSIC_FOLDER = "Audio/Music/";
+    private static readonly string[] MUSIC_NAMES = { "MainMenuMusic", "DisasterMachineMusic", "BackToBaseStinger", "RollOutStinger" };
+
+    public static void RegisterMusic()
+    {
+        foreach (string name in MUSIC_NAMES)
+        {
+            Resources.Register(MUSIC_FOLDER + name, CreateSilentClip(name));
+        }
+        foreach (GameEnums.eLevel city in GAME_CITIES)
+        {
+            string name = "GameMusic" + city.ToString().EnumToAssetName();
+            Resources.Register(MUSIC_FOLDER + name, CreateSilentClip(name));
         }
     }
 

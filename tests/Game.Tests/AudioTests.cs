@@ -204,7 +204,7 @@ public class AudioTests
 
         Assert.Subset(started, new HashSet<string>
         {
-            "DisasterMenuState.m_MainMenuMusic", "DisasterMenuState.m_MapLoadSound", "SettingsButtonPanel.m_ShowSFX",
+            "MainMenuMusic", "DisasterMenuState.m_MapLoadSound", "SettingsButtonPanel.m_ShowSFX",
             "CharacterSelectionState.m_DisasterProjectorSound", "CharacterSelectionState.m_BotIconSound",
             "CharacterSelectionState.m_CharacterSelectSound", "CharacterSelectionState.m_ShowCheckMarkPanelSound",
         });

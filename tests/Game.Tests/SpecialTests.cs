@@ -5,7 +5,7 @@ using Xunit;
 
 // The specials: a full meter transforms the bot into its special mode, a right swipe fires its
 // power (Heatwave's water jet here), the power clears the obstacles it reaches and the bot runs
-// again; the empty meter brings the bot back to its normal mode.
+// again; the empty meter brings the bot back to its normal mode and the city's music.
 public class SpecialTests
 {
     #region Helpers
@@ -61,6 +61,8 @@ public class SpecialTests
         Assert.Equal(0f, CollectableCounter.Instance.Counter);
         Assert.Contains((string)eCharacterSubStateId.SPECIAL_DONE, subStatesBegun);
         Assert.False(character.SpecialModeActivated);
+        // The power-up music gives way to the city's game music again.
+        Assert.Equal("GameMusicGriffinRock", Scenes.Get<AudioSource>(AudioManager.Instance, "m_MusicSource").clip.name);
     }
 
     [Fact]
@@ -181,5 +183,19 @@ public class SpecialTests
         context.OnCharacterObjectiveAccomplished();
         Assert.Equal((string)eGamePlayStateID.INTRO, context.CurrentState.StateId);
         Assert.Equal(eCharacters.CHASE, RunUntilNextPlay().CharacterId);
+    }
+
+    [Fact]
+    public void AHandOverAsTheSpecialEndsInAJumpLeavesTheNextBotAMeterThatTransformsIt()
+    {
+        Character character = RunInSpecialMode(new List<string>());
+        character.OnActionPress();
+        GameplayBoot.Run(0.05f);
+        character.OnSpecialDone();
+        GameplayBoot.Run(0.05f);
+        Assert.NotEqual((string)eCharacterSubStateId.SPECIAL_DONE, character.CharacterState.CurrentSubState.StateId);
+
+        GamePlayContext.Instance.OnCharacterObjectiveAccomplished();
+        FillMeterUntilSpecialMode(RunUntilNextPlay());
     }
 }
