@@ -604,7 +604,7 @@ public static partial class Scenes
                 Set(fire.AddComponent<ScalableParticleSystem>(), "m_ParticleSystem", fire.AddComponent<ParticleSystem>());
             }
             Set(fireController, "m_Fires", fireList);
-            Set(fireController, "m_FireLoop", AudioClip.Create("FireLoop", 4410, 1, 44100, false));
+            Set(fireController, "m_FireLoop", CreateSilentClip("FireLoop", SHORT_SFX_LENGTH));
         }
         else if (city == GameEnums.eLevel.SEAWEED_TOWN)
         {

@@ -151,7 +151,7 @@ public static partial class Scenes
         Set(outro, "m_MoroccoController", AddAnimationData(morocco, MISSION_CLIP_LENGTH, "JumpStart", "Jump", "JumpEnd", "RunCycle"));
         morocco.SetActive(false);
         Set(outro, "m_DarkeningQuad", AddBlankRenderer(AddChild(root, "DarkeningQuad")));
-        Set(outro, "m_MoroccoEscape", AudioClip.Create("MoroccoEscape", 4410, 1, 44100, false));
+        Set(outro, "m_MoroccoEscape", CreateSilentClip("MoroccoEscape", SHORT_SFX_LENGTH));
         return root;
     }
 
@@ -202,7 +202,7 @@ public static partial class Scenes
                 clip.AddEvent(new AnimationEvent { time = MISSION_CLIP_LENGTH / 2f, functionName = "OnStep" });
             }
         }
-        Set(legs.AddComponent<MorbotKingStepListener>(), "m_StepSFX", new List<AudioClip> { AudioClip.Create("KingStep", 4410, 1, 44100, false) });
+        Set(legs.AddComponent<MorbotKingStepListener>(), "m_StepSFX", new List<AudioClip> { CreateSilentClip("KingStep", SHORT_SFX_LENGTH) });
         Set(king, "m_PartFinalDestination", AddAnchor(kingObject, "PartFloor", new Vector3(0f, -600f, 0f)));
 
         GameObject obstacles = AddChild(kingObject, "Spears");
@@ -1008,8 +1008,8 @@ public static partial class Scenes
 
     private static void MissionSpecialSFX(BaseSpecial special)
     {
-        Set(special, "m_SFX", AudioClip.Create(special.name + "SFX", 4410, 1, 44100, false));
-        Set(special, "m_OnEndSFX", AudioClip.Create(special.name + "EndSFX", 4410, 1, 44100, false));
+        Set(special, "m_SFX", CreateSilentClip(special.name + "SFX", SHORT_SFX_LENGTH));
+        Set(special, "m_OnEndSFX", CreateSilentClip(special.name + "EndSFX", SHORT_SFX_LENGTH));
     }
 
     private static ParticleSystemInfo MissionParticleInfo(float lifetime, float rotation)

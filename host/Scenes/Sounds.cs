@@ -8,6 +8,8 @@ using UnityEngine;
 public static partial class Scenes
 {
     public const float SFX_LENGTH = 1f;
+    // The one-shot clips a few builders set by hand (specials, the King's steps, the menu's fires).
+    public const float SHORT_SFX_LENGTH = 0.1f;
 
     // Names the scripts pass as literals or through AudioLibrary.
     private static readonly string[] SFX_NAMES =
@@ -80,9 +82,9 @@ public static partial class Scenes
         Resources.Register(AudioManager.SFX_RESOURCE_PATH + name, CreateSilentClip(name));
     }
 
-    public static AudioClip CreateSilentClip(string name)
+    public static AudioClip CreateSilentClip(string name, float length = SFX_LENGTH)
     {
-        return AudioClip.Create(name, (int)(SFX_LENGTH * 44100), 1, 44100, false);
+        return AudioClip.Create(name, (int)(length * 44100), 1, 44100, false);
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ public static partial class Scenes
         else
         {
             resource = ScriptableObject.CreateInstance<VoiceoverResource>();
-            resource.AudioClip = AudioClip.Create(name, (int)(VOICEOVER_LENGTH * 44100), 1, 44100, false);
+            resource.AudioClip = CreateSilentClip(name, VOICEOVER_LENGTH);
         }
         resource.name = name;
         resource.Name = name;
