@@ -8,6 +8,7 @@ public class AlriLixVisualElements : BaseDisasterVisualElement
     protected AlriLix m_AlriLix;
     
     private Renderer m_Renderer;
+    private Coroutine m_TransitionOut;
 
 
     #region Monobehaviors
@@ -28,6 +29,12 @@ public class AlriLixVisualElements : BaseDisasterVisualElement
     #region Show/Hiding sequences
     public override void Show(bool showImmediate = false, float duration = 1.0f, Action OnShown = null)
     {
+        if(m_TransitionOut != null)
+        {
+            StopCoroutine(m_TransitionOut);
+            m_TransitionOut = null;
+        }
+
         // The renderer is enabled before the null check, so it is turned on even when the sprite
         // is missing.
         m_Renderer.enabled = true;
@@ -69,7 +76,7 @@ public class AlriLixVisualElements : BaseDisasterVisualElement
             return;
         }
 
-        StartCoroutine(TransitionOut(duration, OnHidden));
+        m_TransitionOut = StartCoroutine(TransitionOut(duration, OnHidden));
     }
 
     protected override IEnumerator TransitionIn(float duration = 1.0f, Action OnTransitionFinished = null)
