@@ -127,6 +127,8 @@ public class CodyController : MonoBehaviour, IVoiceOverVisual
         // ignored.
         m_CodyIn = true;
 
+        m_CodyBudgeAnimator.transform.DOKill();
+
         // The first time the player starts the game, make Cody appear to be miles away so that any printing VO doesn't reveal him too early.
         if ( SaveManager.Instance.Load( "FTUX_Completed", false ) == true )
         {

@@ -9,6 +9,12 @@ namespace DG.Tweening
     {
         #region Transform
 
+        /// <summary>Kills the tweens whose target is this component; returns how many.</summary>
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return MoveVector(target, duration, () => target.position, v => target.position = v, endValue, snapping);
