@@ -101,6 +101,7 @@ public class CountdownScreen : Subject
             yield return waitForEndOfFrame;
         }
 
+        m_CountdownCoroutine = null;
         NotifyObservers(ENDED);
     }
 
