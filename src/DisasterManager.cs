@@ -132,7 +132,7 @@ public class DisasterManager : SingletonComponent<DisasterManager>
 		// city as complete.
 		m_CityStatuses[m_CurrentLevelData.CityType].m_CurrentMissionIndex ++;
 
-		if(IsCurrentLevelCompleted()) {
+		if(m_CityStatuses[m_CurrentLevelData.CityType].m_CurrentMissionIndex >= 8) {
 			// Keeps the index at 8 for a completed city.
 			m_CityStatuses[m_CurrentLevelData.CityType].m_CurrentMissionIndex = 8;
 		}
