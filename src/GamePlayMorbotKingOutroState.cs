@@ -52,7 +52,7 @@ public class GamePlayMorbotKingOutroState : GamePlayOutroState
 
         // The jump path is placed at the king's new x (already shifted 300 by the move), so the
         // jump starts from where he ended.
-        m_JumpPath.transform.position = new Vector3(m_MorbotKing.transform.position.x + 300f, m_JumpPath.transform.position.y, m_JumpPath.transform.position.z);
+        m_JumpPath.transform.position = new Vector3(m_MorbotKing.transform.position.x, m_JumpPath.transform.position.y, m_JumpPath.transform.position.z);
         m_JumpPath.PreCalculatePoints();
         List<Vector3> path = m_JumpPath.PathWorldPoints;
         // Reversing makes the jump run from the path's far end back to its start; path[0] is then
