@@ -28,6 +28,7 @@ public class GameTouchController : MonoBehaviour, ITouchable
 
     private Timer m_ResetTimer;
     private bool m_ResetSwipe;
+    private bool m_SwipedInGesture;
 
     #region Monobehavior Callbacks
     private void Awake()
@@ -182,6 +183,7 @@ public class GameTouchController : MonoBehaviour, ITouchable
     {
         m_HasSwiped = false;
         m_ResetSwipe = false;
+        m_SwipedInGesture = false;
         m_InitialTouchPosition = evt.position;
         return true; // Return true so that the touch is picked up by this mapper.
     }
@@ -196,6 +198,7 @@ public class GameTouchController : MonoBehaviour, ITouchable
         if (m_ResetSwipe)
         {
             m_ResetSwipe = false;
+            m_SwipedInGesture |= m_HasSwiped;
             m_HasSwiped = false;
             m_InitialTouchPosition = evt.position;
         }
@@ -250,7 +253,7 @@ public class GameTouchController : MonoBehaviour, ITouchable
         // Stopped first so the timer cannot reset a gesture that has already ended.
         m_ResetTimer.Stop();
 
-        if (!m_HasSwiped)
+        if (!m_HasSwiped && !m_SwipedInGesture)
         {
             OnScreenTapped();
         }

@@ -62,8 +62,8 @@ public class TouchTests
     public void AHeldTouchSwipesAgainOnlyAfterTheResetTimeCountedOutsidePauses()
     {
         GameTouchController controller = GameTouches();
-        int swipesDown = 0;
-        controller.Initialize(null, null, () => swipesDown++, null);
+        int swipesDown = 0, taps = 0;
+        controller.Initialize(() => taps++, null, () => swipesDown++, null);
 
         Input.PressTouch(0, new Vector2(500f, 900f));
         EngineLoop.Frame(FRAME);
@@ -87,5 +87,13 @@ public class TouchTests
         Input.MoveTouch(0, new Vector2(500f, 600f));
         EngineLoop.Frame(FRAME);
         Assert.Equal(2, swipesDown);
+
+        // Held past the reset once more and let go after a small move: the touch swiped, so it is no tap.
+        EngineLoop.Run(12, FRAME);
+        Input.MoveTouch(0, new Vector2(500f, 595f));
+        EngineLoop.Frame(FRAME);
+        Input.ReleaseTouch(0);
+        EngineLoop.Run(2, FRAME);
+        Assert.Equal(0, taps);
     }
 }
