@@ -449,8 +449,8 @@ public class GameUI : MonoBehaviour
 
     public void SwitchMissionPanels(GameEnums.eGameType newMissionPanelGameType, bool showImmediately, bool resetNewPanel = true)
     {
-        // The old panel is hidden first; m_PanelsTranslator still maps MISSION_PANEL to the panel
-        // from Initialize.
+        // The old panel is hidden first; m_PanelsTranslator still maps MISSION_PANEL to the
+        // current panel until the new one is chosen.
         if (!m_MissionPanel.IsHidden)
         {
             m_MissionPanel.Hide(true, true);
@@ -468,6 +468,8 @@ public class GameUI : MonoBehaviour
                 break;
             }
         }
+
+        m_PanelsTranslator[GameEnums.eGameUIPanel.MISSION_PANEL] = m_MissionPanel;
 
         if (showImmediately)
         {
