@@ -138,6 +138,8 @@ public class IntroPanelController
             GameObject.Destroy(m_Panels[i].gameObject);
             GameObject.Destroy(m_PanelViewers[i].gameObject);
         }
+        m_Panels.Clear();
+        m_PanelViewers.Clear();
 
         m_CurrentPanelIndex = 0;
     }
