@@ -20,10 +20,17 @@ public class IntroUIPanel : UIPanel
     public void Init()
     {
         // Copies the material so each panel shows its own render texture.
-        m_Renderer.material = new Material(m_Renderer.material);
+        Material previousMaterial = m_Renderer.material;
+        m_Renderer.material = new Material(previousMaterial);
+        Object.Destroy(previousMaterial);
 
         // Each panel gets its own square render texture with a 24-bit depth buffer for its viewer
         // camera to draw into.
+        if (m_RenderTexture != null)
+        {
+            m_RenderTexture.Release();
+            Object.Destroy(m_RenderTexture);
+        }
         m_RenderTexture = new RenderTexture(1024, 1024, 24, RenderTextureFormat.RGB565);
         m_RenderTexture.Create();
         m_Renderer.material.mainTexture = m_RenderTexture;

@@ -44,6 +44,11 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Frees the texture's memory on the graphics card; the stand-in holds none.</summary>
+        public void Release()
+        {
+        }
+
         #endregion
     }
 
