@@ -43,9 +43,9 @@ public class LightningBolt : MonoBehaviour
 
         for (int index = 0; index < m_Animations.Count; index++)
         {
-            // Each animation calls OnImpact when it completes, so m_OnImpactDone fires once per
+            // Each animation calls OnImpactDone when it completes, so m_OnImpactDone fires once per
             // animation in the list.
-            m_Animations[index].PlayAnimation(m_ImpactAnimation, OnImpact, true);
+            m_Animations[index].PlayAnimation(m_ImpactAnimation, OnImpactDone, true);
         }
     }
 
