@@ -238,8 +238,8 @@ public class MeterUIPanel : UIButtonPanel
 			}
 			else
 			{
-				// Outside PLAY this continues without yielding, so the loop does not wait for a
-				// frame on this path.
+				// Outside PLAY this waits a frame and continues, skipping the full-meter check.
+				yield return m_WaitForEndOfFrame;
 				continue;
 			}
 
