@@ -84,9 +84,9 @@ public class MoroccoEscapeIntroState : GamePlayIntroState
         m_MoroccoJumpSequence.Append(m_Morocco.transform.DOLocalMoveY(m_Pod.transform.localPosition.y + 200f, m_MoroccoJumpDuration / 2f).SetEase(Ease.OutCirc));
         m_MoroccoJumpSequence.Append(m_Morocco.transform.DOLocalMoveY(m_EnterPodAnchor.localPosition.y, m_MoroccoJumpDuration / 2f).SetEase(Ease.InCirc));
         m_MoroccoJumpSequence.Join(m_Morocco.transform.DOScale(new Vector3(0.15f, 0.15f, 0.15f), m_MoroccoJumpDuration / 2f).SetEase(Ease.InQuint));
-        // The x move spans the whole jump, inserted at 0; with the sequence's own OnComplete,
-        // MoroccoEnteredPod can run twice.
-        m_MoroccoJumpSequence.Insert(0f, m_Morocco.transform.DOLocalMoveX(m_Pod.transform.localPosition.x - 75f, m_MoroccoJumpDuration).OnComplete(MoroccoEnteredPod));
+        // The x move spans the whole jump, inserted at 0; MoroccoEnteredPod runs once, from the
+        // sequence's own OnComplete.
+        m_MoroccoJumpSequence.Insert(0f, m_Morocco.transform.DOLocalMoveX(m_Pod.transform.localPosition.x - 75f, m_MoroccoJumpDuration));
         m_MoroccoJumpSequence.OnComplete(MoroccoEnteredPod);
     }
 
