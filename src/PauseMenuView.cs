@@ -56,6 +56,7 @@ public class PauseMenuView : View
     protected override void OnViewClosed()
     {
         base.OnViewClosed();
+        FlowManager.Instance.OnBackButtonPressed -= ResumeButtonTapped;
         AudioManager.Instance.ResumeAll();
         DisableButtons();
     }
