@@ -57,10 +57,10 @@ public class Planet : MonoBehaviour
         }
 
         m_Animation.PlayAnimation(m_LoopAnimationData, null, true);
-        // Each Show adds the handler again, so a beam shown twice fires it twice unless it was
-        // cleared in between.
+        // Each Show removes the handler before adding it, so a beam shown twice holds it only once.
         for (int i = 0; i < m_PlanetBeams.Count; i++)
         {
+            m_PlanetBeams[i].m_OnAnimationDone -= OnBeamAnimationDone;
             m_PlanetBeams[i].m_OnAnimationDone += OnBeamAnimationDone;
             m_PlanetBeams[i].Show();
         }
