@@ -26,6 +26,11 @@ public class PlanetViewer : MonoBehaviour
     protected void OnDestroy()
     {
         m_OnPlanetBeamAnimationDone = null;
+        if (m_RenderTexture != null)
+        {
+            m_RenderTexture.Release();
+            Destroy(m_RenderTexture);
+        }
     }
 
     public void Show()
@@ -37,12 +42,20 @@ public class PlanetViewer : MonoBehaviour
         }
 
         // Copies the material so the new texture does not change the shared asset.
-        m_ProjectionRenderer.material = new Material(m_ProjectionRenderer.material);
+        Material previousMaterial = m_ProjectionRenderer.material;
+        m_ProjectionRenderer.material = new Material(previousMaterial);
+        Destroy(previousMaterial);
         // A 2:1 texture, 1024 by 512, with a 24-bit depth buffer.
+        if (m_RenderTexture != null)
+        {
+            m_RenderTexture.Release();
+            Destroy(m_RenderTexture);
+        }
         m_RenderTexture = new RenderTexture(1024, 512, 24, RenderTextureFormat.ARGB32);
         m_ProjectionRenderer.material.mainTexture = m_RenderTexture;
         m_Planet.RenderCamera.targetTexture = m_RenderTexture;
 
+        m_Planet.m_OnPlanetBeamAnimationDone -= OnPlanetBeamAnimationDone;
         m_Planet.m_OnPlanetBeamAnimationDone += OnPlanetBeamAnimationDone;
 
         m_Planet.Show();
