@@ -148,6 +148,11 @@ public class PostFTUXDisasterMenuState : BaseDisasterMenuState
     // is set only in StartIntroSequence.
     if ( m_CodyIntroPlayed )
     {
+      m_CodyIntroPlayed = false;
+      if ( m_PlayDisasterSequenceCoroutine != null )
+      {
+        StopCoroutine( m_PlayDisasterSequenceCoroutine );
+      }
       m_PlayDisasterSequenceCoroutine = StartCoroutine( PlayDisasterSequence() );
       // Static screen is set before the projection setup so the refreshed scenes show the red
       // state.
