@@ -66,6 +66,7 @@ public class QuickShadowDashSubState : UsingSpecialPowerSubState
         // shadow afterwards.
         m_BeginParticlesDelayTimer.Stop();
         m_EndParticlesDelayTimer.Stop();
+        Character.BotShadowController.Show();
         m_Special.StopSpecial();
     }
     #endregion
