@@ -67,8 +67,8 @@ public class RewardBannersController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mode is read at call time from DisasterManager. onBannerDisplayed is passed on but never
-	/// invoked by the shown code.
+	/// Mode is read at call time from DisasterManager. onBannerDisplayed is invoked once the
+	/// banner icon is shown.
 	/// </summary>
 	public void ActivateBanner(Action onBannerDisplayed,GameEnums.eLevel level = GameEnums.eLevel.NONE)
     {               
@@ -104,12 +104,16 @@ public class RewardBannersController : MonoBehaviour
             {
                 ShowSilverIcon(cityType);
                 m_SilverBannerAnimationController.PlayAnimation(m_IdleAnimation,null,true);
+                if (onBannerDisplayed != null)
+                    onBannerDisplayed();
             });
         }
         else
         {
             ShowSilverIcon(cityType);
             m_SilverBannerAnimationController.PlayAnimation(m_IdleAnimation, null, true);
+            if (onBannerDisplayed != null)
+                onBannerDisplayed();
         }
     }
 
@@ -126,12 +130,16 @@ public class RewardBannersController : MonoBehaviour
             {
                 ShowGoldIcon(cityType);
                 m_GoldBannerAnimationController.PlayAnimation(m_IdleAnimation, null, true);
+                if (onBannerDisplayed != null)
+                    onBannerDisplayed();
             });
         }
         else
         {
             ShowGoldIcon(cityType);
             m_GoldBannerAnimationController.PlayAnimation(m_IdleAnimation, null, true);
+            if (onBannerDisplayed != null)
+                onBannerDisplayed();
         }
     }
 
