@@ -93,7 +93,12 @@ public class SequenceController : MonoBehaviour
             // disappearance events, which add to or remove from this list.
             for (int i = 0; i < m_SpawnedUnits.Count; ++i)
             {
-                m_SpawnedUnits[i].MoveBy(distToTravel);
+                Unit movedUnit = m_SpawnedUnits[i];
+                movedUnit.MoveBy(distToTravel);
+                if (i >= m_SpawnedUnits.Count || m_SpawnedUnits[i] != movedUnit)
+                {
+                    --i;
+                }
             }
 
             for (int i = 0, count = m_MovingElements.Count; i < count; ++i)
@@ -252,7 +257,8 @@ public class SequenceController : MonoBehaviour
 		{
 			if (m_SpawnedUnits[i].PositionIsInUnit(currentCharacterPosition))
 			{
-				return m_SpawnedUnits[i].UnitData.SequenceData.Name;
+				SequenceData sequenceData = m_SpawnedUnits[i].UnitData.SequenceData;
+				return sequenceData != null ? sequenceData.Name : string.Empty;
 			}
 		}
 		return string.Empty;
