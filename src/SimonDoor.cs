@@ -133,9 +133,10 @@ public class SimonDoor : MonoBehaviour
 
             // Two yoyo loops make one full flash up and back; its completion starts the next flash
             // at a new speed.
-            m_ColorationTween = m_RedInterior.material.DOColor(m_RedInteriorMaxColor, MAX_COLORATION_DURATION).SetLoops(2, LoopType.Yoyo).
-                                                                                                                OnComplete(UpdateInteriorFlashFrequency).
-                                                                                                                OnKill(() => { m_ColorationTween = null; });
+            Tweener colorationTween = m_RedInterior.material.DOColor(m_RedInteriorMaxColor, MAX_COLORATION_DURATION).SetLoops(2, LoopType.Yoyo).
+                                                                                                                OnComplete(UpdateInteriorFlashFrequency);
+            m_ColorationTween = colorationTween;
+            colorationTween.OnKill(() => { if (m_ColorationTween == colorationTween) { m_ColorationTween = null; } });
         }
     }
 
@@ -145,6 +146,21 @@ public class SimonDoor : MonoBehaviour
     public void Stop()
     {
         m_DoorTimer.Stop();
+        if (m_ColorationTween != null)
+        {
+            m_ColorationTween.Kill();
+        }
+        for (int i = 0; i < m_SideTweens.Count; i++)
+        {
+            if (m_SideTweens[i] != null)
+            {
+                m_SideTweens[i].Kill();
+            }
+            m_SideTweens[i] = null;
+            m_SideLights[i].material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
+        }
+        m_RedInterior.material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
+        UpdateLensFlares(m_SideLights[0].material.color);
     }
     #endregion
 
@@ -208,9 +224,10 @@ public class SimonDoor : MonoBehaviour
         // Side lights restart with each interior flash, so both stay in step.
         UpdateSideLightsFlashFrequency(duration);
 
-        m_ColorationTween = m_RedInterior.material.DOColor(m_RedInteriorMaxColor, duration).SetLoops(2, LoopType.Yoyo).
-                                                                                            OnComplete(UpdateInteriorFlashFrequency).
-                                                                                            OnKill(() => { m_ColorationTween = null; });
+        Tweener colorationTween = m_RedInterior.material.DOColor(m_RedInteriorMaxColor, duration).SetLoops(2, LoopType.Yoyo).
+                                                                                            OnComplete(UpdateInteriorFlashFrequency);
+        m_ColorationTween = colorationTween;
+        colorationTween.OnKill(() => { if (m_ColorationTween == colorationTween) { m_ColorationTween = null; } });
     }
 
     /// <summary>

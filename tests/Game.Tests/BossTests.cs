@@ -67,6 +67,13 @@ public class BossTests
         }
         pattern[0].OnButtonDown();
         GameplayBoot.Run(13f);
+        // The door has shut on the unfinished round: its alarm lights are off and stay off.
+        Renderer redInterior = Scenes.Get<Renderer>(view.GetComponentInChildren<SimonDoor>(), "m_RedInterior");
+        for (int i = 0; i < 30; i++)
+        {
+            Assert.Equal(0f, redInterior.material.color.a);
+            EngineLoop.Frame(GameplayBoot.FRAME);
+        }
 
         int rounds = 0;
         for (pattern = WaitForPattern(view); pattern != null; pattern = WaitForPattern(view))
