@@ -597,7 +597,7 @@ public class SimonGameController : MonoBehaviour
         // This also stores the off-screen position into the saved shown position, so another
         // slide-in would go there.
         Vector3 finalPos = m_PanelMoroccoShownPosition = m_PanelMoroccoShownPosition + new Vector3(PANEL_OFFSET, 0, 0);
-        m_DarkeningQuad.material.DOFade(0.0f, 0.7f);
+        m_DarkeningQuad2.material.DOFade(0.0f, 0.7f);
         m_PanelMorocco.transform.DOMove(finalPos, 0.7f)
         .SetEase(Ease.InOutQuad)
         .OnComplete(CleanUp);        
