@@ -116,8 +116,10 @@ public class SpecialEventController : MonoBehaviour
         switch (playStateType)
         {
             case GameEnums.ePlayStateType.SPECIAL_EVENT:
-                // These use +=, so calling PlayIntro more than once adds duplicate handlers;
-                // nothing here unsubscribes them.
+                // Any earlier subscription is removed first, so calling PlayIntro more than once
+                // does not add duplicate handlers.
+                m_SpecialEvent.m_OnSpecialEventIntroBeginDelegate -= OnIntroBegin;
+                m_SpecialEvent.m_OnSpecialEventIntroEndDelegate -= OnIntroEnd;
                 m_SpecialEvent.m_OnSpecialEventIntroBeginDelegate += OnIntroBegin;
                 m_SpecialEvent.m_OnSpecialEventIntroEndDelegate += OnIntroEnd;
                 // Assumes LoadSpecialEvent already created this event; if it is null this throws.
@@ -127,6 +129,8 @@ public class SpecialEventController : MonoBehaviour
                 break;
 
             case GameEnums.ePlayStateType.MORBOT_LEADER:
+                m_MorbotLeaderEvent.m_OnSpecialEventIntroBeginDelegate -= OnIntroBegin;
+                m_MorbotLeaderEvent.m_OnSpecialEventIntroEndDelegate -= OnIntroEnd;
                 m_MorbotLeaderEvent.m_OnSpecialEventIntroBeginDelegate += OnIntroBegin;
                 m_MorbotLeaderEvent.m_OnSpecialEventIntroEndDelegate += OnIntroEnd;
                 m_MorbotLeaderEvent.PlayIntro();
@@ -232,6 +236,10 @@ public class SpecialEventController : MonoBehaviour
 
         // Cleared before the outside delegate fires, so listeners already see no current event.
         m_CurrentSpecialEvent = null;
+        if (m_FirstUnit != null)
+        {
+            m_FirstUnit.m_OnAppearance -= OnFirstUnitAppeared;
+        }
         m_FirstUnit = null;
 
         m_OnSpecialEventEndDelegate.SafeInvoke(specialEvent);
