@@ -136,7 +136,7 @@ namespace System.Collections.Generic
         {
             // Equality and hash are delegated to the inner queue, so two wrappers compare equal
             // only when they share the same inner queue instance.
-            return q.Equals(queue);
+            return queue is FixedSizedQueue<T> && q.Equals(((FixedSizedQueue<T>)queue).q);
         }
 
         public override int GetHashCode()
