@@ -155,20 +155,21 @@ namespace TelraTia.BelnoTra.Layouts
             }
             else
             {
+                float widthRatio = m_WidthRatio;
                 if (isLeftEmpty)
                 {
-                    // When one side has no active children, the serialized ratio is overwritten
+                    // When one side has no active children, the ratio for this pass is taken
                     // from the other side's active share. For 4 right children with 2 active, this
                     // gives 0.25 * 2 / 4 = 0.125.
-                    m_WidthRatio = (1f / m_RightChildren.Count) * rightActiveChildCount / m_RightChildren.Count;
+                    widthRatio = (1f / m_RightChildren.Count) * rightActiveChildCount / m_RightChildren.Count;
                 }
                 else if (isRightEmpty)
                 {
-                    m_WidthRatio = (1f / m_LeftChildren.Count) * leftActiveChildCount / m_LeftChildren.Count;
+                    widthRatio = (1f / m_LeftChildren.Count) * leftActiveChildCount / m_LeftChildren.Count;
                 }
 
                 float parentWidth = m_ParentRectTransform.rect.width - spacing;
-                float imageWidth = parentWidth * m_WidthRatio;
+                float imageWidth = parentWidth * widthRatio;
                 float imageHeight = imageWidth * m_ImageAspectRatio;
 
                 leftImageSize.y = imageHeight;
