@@ -236,9 +236,11 @@ namespace TelraTia.BudgeAnimations
                 return;
             }
 
-            // The slot index is the current count; after a removal this can reuse a slot name
-            // still held by another clip.
-            string dummyAnimName = string.Format(RUNTIME_CLIP_NAME_FORMAT, m_RuntimeOverrideAnimationClips.Keys.Count);
+            // The slot index is the lowest index whose slot name no other clip holds.
+            int slotIndex = 0;
+            while (m_RuntimeOverrideTriggers.ContainsValue(string.Format(RUNTIME_CLIP_NAME_FORMAT, slotIndex)))
+                ++slotIndex;
+            string dummyAnimName = string.Format(RUNTIME_CLIP_NAME_FORMAT, slotIndex);
 
             // Dictionary.Add throws if a clip with the same name was already added.
             m_RuntimeOverrideAnimationClips.Add(animationClip.name, animationClip);
@@ -390,9 +392,9 @@ namespace TelraTia.BudgeAnimations
 
                 bool shouldPlayNext = false;
                 shouldPlayNext |= !IsPlaying(); // Queue an animation if something is IsPlaying. If the Idle animations are the only animations IsPlaying (and if play defaults is on), skip queuing.
-                // Plays at once when idle or when the current clip is not a default; while a
-                // default idle is playing the item waits for that clip's end event.
-                shouldPlayNext |= m_PlayAutomatically && !IsPlayingDefaultAnimation();
+                // Plays at once when idle or when a default idle is playing; while any other clip
+                // is playing the item waits for that clip's end event.
+                shouldPlayNext |= m_PlayAutomatically && IsPlayingDefaultAnimation();
                 if(shouldPlayNext)
                 {
                     PlayNextAnimation();
@@ -422,7 +424,9 @@ namespace TelraTia.BudgeAnimations
                     m_OnClipEnded.ContainsKey(previousAnimationName) && 
                     m_OnClipEnded[previousAnimationName] != null)
                 {
-                    m_OnClipEnded[previousAnimationName](previousAnimationName);
+                    Action<string> interruptedAction = m_OnClipEnded[previousAnimationName];
+                    m_OnClipEnded.Remove(previousAnimationName);
+                    interruptedAction(previousAnimationName);
                 }
 
                 // The caller's Hashtable is changed in place by adding LAST_ANIMATION_NAME.
@@ -883,7 +887,13 @@ namespace TelraTia.BudgeAnimations
             {
                 // Loop replays the same clip only when nothing is queued; otherwise the block
                 // below moves to the queue.
-                PlayAnimation(m_LastAnimationName, m_LastAnimationParameters);
+                string loopAnimationName = m_LastAnimationName;
+                foreach (KeyValuePair<string, string> runtimeTrigger in m_RuntimeOverrideTriggers)
+                {
+                    if (runtimeTrigger.Value == m_LastAnimationName)
+                        loopAnimationName = runtimeTrigger.Key;
+                }
+                PlayAnimation(loopAnimationName, m_LastAnimationParameters);
             }
             
             // Callbacks and advancing happen for non-repeating modes, or for loop and ping-pong
@@ -961,8 +971,6 @@ namespace TelraTia.BudgeAnimations
         private void SetSpeed(float speed)
         {
             m_Speed = speed;
-            // Also becomes the baseline that ResetParameters and OnAnimationClipStart restore.
-            m_InitialSpeed = speed;
 
             if (m_Animator != null && m_Animator.isInitialized)
             {
