@@ -41,8 +41,8 @@ public class VoiceOverDataUtils
 
 	/// <summary>
 	/// City keys carry the eLevel value minus one, so the first city (eLevel 2, if GRIFFIN_ROCK is
-	/// 2) maps to "CS_1". GetCityProgressVO can also build "CS_MISSION", which has no entry and
-	/// throws.
+	/// 2) maps to "CS_1". GetCityProgressVO can also build "CS_MISSION", which has no entry, so
+	/// it returns an empty string.
 	/// </summary>
 	private static readonly Dictionary<string, string> CITY_STATUS_VO = new Dictionary<string, string>
 	{
@@ -121,8 +121,8 @@ public class VoiceOverDataUtils
 	};
 
 	/// <summary>
-	/// GetDisasterMachineVO looks up "DM_HINT", which has no entry, so that call throws
-	/// KeyNotFoundException.
+	/// GetDisasterMachineVO looks up "DM_HINT", which has no entry, so that call returns an empty
+	/// string.
 	/// </summary>
 	private static readonly Dictionary<string, string> DISASTER_MACHINE_VO = new Dictionary<string, string>
 	{
@@ -352,9 +352,13 @@ public class VoiceOverDataUtils
 
 	public static string GetCityProgressVO(bool newStatus)
 	{
-		// A false argument builds "CS_MISSION", which is not in the table and throws.
+		// A false argument builds "CS_MISSION", which is not in the table, so an error is logged
+		// and an empty string is returned.
 		string key = "CS_" + (newStatus ? "CITY" : "MISSION");
-		return CITY_STATUS_VO[key];
+		if (CITY_STATUS_VO.ContainsKey(key))
+			return CITY_STATUS_VO[key];
+		UnityEngine.Debug.LogError("Could not find city status VO " + key);
+		return string.Empty;
 	}
 
 	public static string GetCityCompleteVO(eLevel city)
@@ -564,9 +568,13 @@ public class VoiceOverDataUtils
 
 	public static string GetDisasterMachineVO()
 	{
-		// "DM_HINT" is not in DISASTER_MACHINE_VO, so this call throws KeyNotFoundException.
+		// "DM_HINT" is not in DISASTER_MACHINE_VO, so this call logs an error and returns an
+		// empty string.
 		string key = "DM_HINT";
-		return DISASTER_MACHINE_VO[key];
+		if (DISASTER_MACHINE_VO.ContainsKey(key))
+			return DISASTER_MACHINE_VO[key];
+		UnityEngine.Debug.LogError("Could not find disaster machine VO " + key);
+		return string.Empty;
 	}
 
 	public static string GetDisasterMachineFinishVO()
