@@ -70,8 +70,9 @@ public class WarningHint : MonoBehaviour
             m_Tweener.Kill(false);
         }
 
-        m_Tweener = m_WarningSprite.MeshRenderer.material.DOFade(alpha, 0.5f)
-            .OnKill(() => {m_Tweener = null; });
+        Tweener tweener = m_WarningSprite.MeshRenderer.material.DOFade(alpha, 0.5f);
+        m_Tweener = tweener;
+        tweener.OnKill(() => { if (m_Tweener == tweener) { m_Tweener = null; } });
 
         if (m_Stopping) {
             m_Tweener.OnComplete(OnHintCompleted);
