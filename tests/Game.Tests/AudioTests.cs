@@ -7,9 +7,9 @@ using TelraTia.Voiceovers.VoiceoverResources;
 using UnityEngine;
 using Xunit;
 
-// Voice-overs (J27): VOController plays a line loaded by name from Voiceovers/<name> through the
+// Voice-overs: VOController plays a line loaded by name from Voiceovers/<name> through the
 // VoiceoverManager, runs its end callback when it has played and makes Cody talk meanwhile.
-// Animation helpers (J29): BudgeAnimator tells its observers when a clip starts and ends.
+// Animation helpers: BudgeAnimator tells its observers when a clip starts and ends.
 // Menu sounds: the city and bot selection play the clips their states and panels hold.
 public class AudioTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The flow between views and the program's start (issue 4).
+// The flow between views and the program's start.
 public class FlowTests
 {
     private const float FRAME_TIME = 1f / 30f;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
 
-// Device quality, analytics settings and the store's locks (issue 7).
+// Device quality, analytics settings and the store's locks.
 public class ServiceTests
 {
     [Theory]

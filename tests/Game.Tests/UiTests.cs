@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// UI (J21, J22, J26): buttons pressed by touch, the pause menu and fail popup over the game scene
+// UI: buttons pressed by touch, the pause menu and fail popup over the game scene
 // from the program's start, the settings entry behind the age gate, the legal buttons that need the
 // internet.
 public class UiTests
