@@ -129,14 +129,7 @@ public class SimonDoor : MonoBehaviour
         {
             m_DoorTimer.Start(duration);
 
-            UpdateSideLightsFlashFrequency(MAX_COLORATION_DURATION);
-
-            // Two yoyo loops make one full flash up and back; its completion starts the next flash
-            // at a new speed.
-            Tweener colorationTween = m_RedInterior.material.DOColor(m_RedInteriorMaxColor, MAX_COLORATION_DURATION).SetLoops(2, LoopType.Yoyo).
-                                                                                                                OnComplete(UpdateInteriorFlashFrequency);
-            m_ColorationTween = colorationTween;
-            colorationTween.OnKill(() => { if (m_ColorationTween == colorationTween) { m_ColorationTween = null; } });
+            FlashAlarmLights(MAX_COLORATION_DURATION);
         }
     }
 
@@ -146,20 +139,7 @@ public class SimonDoor : MonoBehaviour
     public void Stop()
     {
         m_DoorTimer.Stop();
-        if (m_ColorationTween != null)
-        {
-            m_ColorationTween.Kill();
-        }
-        for (int i = 0; i < m_SideTweens.Count; i++)
-        {
-            if (m_SideTweens[i] != null)
-            {
-                m_SideTweens[i].Kill();
-            }
-            m_SideTweens[i] = null;
-            m_SideLights[i].material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
-        }
-        m_RedInterior.material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
+        TurnOffAlarmLights();
         UpdateLensFlares(m_SideLights[0].material.color);
     }
     #endregion
@@ -185,22 +165,9 @@ public class SimonDoor : MonoBehaviour
             SetSpeedBased().
                OnComplete(() =>
                {
-                   // Stop red light blinking
-                   if (m_ColorationTween != null)
-                   {
-                       m_ColorationTween.Kill();
-                   }
-                   // Stop side light blinking & turn them off
-                   for (int i = 0; i < m_SideTweens.Count; i++)
-                   {
-                       // Side tweens are only killed here, after the slam, so lights keep blinking
-                       // while the door moves.
-                       m_SideTweens[i].Kill();
-                       m_SideTweens[i] = null;
-                       m_SideLights[i].material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
-                   }
-                   // Turn off red light
-                   m_RedInterior.material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
+                   // The lights are only turned off here, after the slam, so they keep blinking
+                   // while the door moves.
+                   TurnOffAlarmLights();
 
                    // Loops are stopped after reporting failure, and the close sound plays after
                    // that.
@@ -219,15 +186,45 @@ public class SimonDoor : MonoBehaviour
     protected void UpdateInteriorFlashFrequency()
     {
         // Flash time shrinks from 0.8 s to 0.2 s as time runs out; at ratio 0.5 it is 0.5 s.
-        float duration = Mathf.Lerp(MAX_COLORATION_DURATION, MIN_COLORATION_DURATION, m_DoorTimer.Ratio);
+        FlashAlarmLights(Mathf.Lerp(MAX_COLORATION_DURATION, MIN_COLORATION_DURATION, m_DoorTimer.Ratio));
+    }
 
-        // Side lights restart with each interior flash, so both stay in step.
+    /// <summary>
+    /// One flash of the red interior, up and back in two yoyo loops of duration; its completion
+    /// starts the next flash at a new speed. Side lights restart with each interior flash, so both
+    /// stay in step.
+    /// </summary>
+    protected void FlashAlarmLights(float duration)
+    {
         UpdateSideLightsFlashFrequency(duration);
 
         Tweener colorationTween = m_RedInterior.material.DOColor(m_RedInteriorMaxColor, duration).SetLoops(2, LoopType.Yoyo).
                                                                                             OnComplete(UpdateInteriorFlashFrequency);
         m_ColorationTween = colorationTween;
+        // A completed flash is killed after its OnComplete has stored the next one, so only the
+        // held flash clears the field.
         colorationTween.OnKill(() => { if (m_ColorationTween == colorationTween) { m_ColorationTween = null; } });
+    }
+
+    /// <summary>
+    /// Kills the red and side light flashes and turns all the alarm lights off.
+    /// </summary>
+    protected void TurnOffAlarmLights()
+    {
+        if (m_ColorationTween != null)
+        {
+            m_ColorationTween.Kill();
+        }
+        for (int i = 0; i < m_SideTweens.Count; i++)
+        {
+            if (m_SideTweens[i] != null)
+            {
+                m_SideTweens[i].Kill();
+            }
+            m_SideTweens[i] = null;
+            m_SideLights[i].material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
+        }
+        m_RedInterior.material.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
     }
 
     /// <summary>
