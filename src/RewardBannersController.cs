@@ -104,16 +104,14 @@ public class RewardBannersController : MonoBehaviour
             {
                 ShowSilverIcon(cityType);
                 m_SilverBannerAnimationController.PlayAnimation(m_IdleAnimation,null,true);
-                if (onBannerDisplayed != null)
-                    onBannerDisplayed();
+                onBannerDisplayed.SafeInvoke();
             });
         }
         else
         {
             ShowSilverIcon(cityType);
             m_SilverBannerAnimationController.PlayAnimation(m_IdleAnimation, null, true);
-            if (onBannerDisplayed != null)
-                onBannerDisplayed();
+            onBannerDisplayed.SafeInvoke();
         }
     }
 
@@ -130,16 +128,14 @@ public class RewardBannersController : MonoBehaviour
             {
                 ShowGoldIcon(cityType);
                 m_GoldBannerAnimationController.PlayAnimation(m_IdleAnimation, null, true);
-                if (onBannerDisplayed != null)
-                    onBannerDisplayed();
+                onBannerDisplayed.SafeInvoke();
             });
         }
         else
         {
             ShowGoldIcon(cityType);
             m_GoldBannerAnimationController.PlayAnimation(m_IdleAnimation, null, true);
-            if (onBannerDisplayed != null)
-                onBannerDisplayed();
+            onBannerDisplayed.SafeInvoke();
         }
     }
 
