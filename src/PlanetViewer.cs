@@ -26,11 +26,7 @@ public class PlanetViewer : MonoBehaviour
     protected void OnDestroy()
     {
         m_OnPlanetBeamAnimationDone = null;
-        if (m_RenderTexture != null)
-        {
-            m_RenderTexture.Release();
-            Destroy(m_RenderTexture);
-        }
+        ReleaseRenderTexture();
     }
 
     public void Show()
@@ -46,11 +42,7 @@ public class PlanetViewer : MonoBehaviour
         m_ProjectionRenderer.material = new Material(previousMaterial);
         Destroy(previousMaterial);
         // A 2:1 texture, 1024 by 512, with a 24-bit depth buffer.
-        if (m_RenderTexture != null)
-        {
-            m_RenderTexture.Release();
-            Destroy(m_RenderTexture);
-        }
+        ReleaseRenderTexture();
         m_RenderTexture = new RenderTexture(1024, 512, 24, RenderTextureFormat.ARGB32);
         m_ProjectionRenderer.material.mainTexture = m_RenderTexture;
         m_Planet.RenderCamera.targetTexture = m_RenderTexture;
@@ -60,6 +52,18 @@ public class PlanetViewer : MonoBehaviour
 
         m_Planet.Show();
         InitProjection();
+    }
+
+    /// <summary>
+    /// Frees the render texture of the last Show, if any.
+    /// </summary>
+    protected void ReleaseRenderTexture()
+    {
+        if (m_RenderTexture != null)
+        {
+            m_RenderTexture.Release();
+            Destroy(m_RenderTexture);
+        }
     }
 
     protected void LoadPlanet()
