@@ -20,6 +20,10 @@ public class HittingObstacleOnJumpSubState : HittingObstacleSubState {
 	#region UNITY_CALLBACKS
 	public override void OnBegin () {
 		base.OnBegin();
+		// The base has already ended a hit on an invincible character: its jump lands on its own.
+		if (!m_IsRunning) {
+			return;
+		}
 		m_Falling = true;
 
 		// Starts the fall before the speed recovery settings below are set.

@@ -77,6 +77,9 @@ public class LightningShieldPowerSubState : UsingSpecialPowerSubState
     private void Initialize()
     {
         m_Anchor.gameObject.SetActive(false);
+        // The scale set in the scene is kept as the base that every ScaleShield factor multiplies,
+        // read before any Reset or fade changes it.
+        m_InitialLocalScale = m_Anchor.localScale;
     }
 
     private void ActivateLightningShield()
@@ -85,8 +88,6 @@ public class LightningShieldPowerSubState : UsingSpecialPowerSubState
         m_Anchor.SetParent(Character.CharacterAnchors.SpecialPowerAnchor);
         m_Anchor.Reset();
         m_Anchor.gameObject.SetActive(true);
-        // The scale set in the scene is kept as the base that every ScaleShield factor multiplies.
-        m_InitialLocalScale = m_Anchor.localScale;
         m_Anchor.localScale = Vector3.zero;
 
         FadeInLightningShield(m_ShieldFadeInTime);

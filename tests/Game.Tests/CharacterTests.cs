@@ -59,6 +59,20 @@ public class CharacterTests
 
         GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character), 90);
         Assert.Equal(0f, character.transform.localPosition.y, 1);
+
+        // A hit in the air that finds the bot made invincible before it begins is skipped: no fall.
+        int lives = character.LivesLeft;
+        jumpButton.OnButtonDown();
+        jumpButton.OnButtonFire();
+        GameplayBoot.Run(0.2f);
+        character.OnObstacleHitted("Obstacle", "Segment");
+        character.MakeInvincible(1f);
+        EngineLoop.Frame(GameplayBoot.FRAME);
+        Assert.Equal((string)eCharacterSubStateId.HITTING_OBSTACLE_JUMP, character.CharacterState.CurrentSubState.StateId);
+        GameplayBoot.Run(0.1f);
+        Assert.True(character.transform.localPosition.y > 100f);
+        Assert.Equal(lives, character.LivesLeft);
+        GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character) && character.transform.localPosition.y < 0.1f, 90);
     }
 
     [Fact]

@@ -66,6 +66,27 @@ public class SpecialTests
     }
 
     [Fact]
+    public void ChasesShieldGrowsToTheScaleItHasInTheSceneEachTimeItIsFired()
+    {
+        GameplayBoot.LevelData(eGameType.RESCUE_STRAGGLERS, eLevel.GRIFFIN_ROCK, 0, eCharacters.CHASE, eCharacters.HEATWAVE);
+        GameObject chase = Resources.Load<GameObject>("Prefabs/Game/Characters/Chase");
+        Scenes.Get<Transform>(chase.GetComponentInChildren<LightningShieldPowerSubState>(true), "m_Anchor").localScale = new Vector3(2f, 2f, 2f);
+        GameplayBoot.OpenGameScene();
+        Character character = RunUntilNextPlay();
+        FillMeterUntilSpecialMode(character);
+
+        for (int i = 0; i < 2; i++)
+        {
+            character.OnSwipeRight();
+            GameplayBoot.Run(0.1f);
+            Transform shield = Scenes.Get<Transform>(character.CharacterState.CurrentSubState, "m_Anchor");
+            GameplayBoot.Run(0.6f);
+            Assert.True(shield.localScale.x > 1.5f);
+            GameplayBoot.RunUntil(() => GameplayBoot.IsRunning(character) && !shield.gameObject.activeSelf, 300);
+        }
+    }
+
+    [Fact]
     public void ASpecialPressedWithTheMeterNotFullDoesNothing()
     {
         GamePlayContext context = GameplayBoot.StartRun();
